@@ -1,0 +1,50 @@
+namespace TracerDAQ.Applications
+{
+#region Enumerations
+    public enum DownloadMode
+    {
+        Binary,
+        Text
+    }
+    /// <summary>
+    /// Values match operating-system major version numbers, with -1 and 0 kept for failure and
+    /// unknown.
+    /// </summary>
+    public enum OS_MJVERSION
+    {
+        OS_MJ_VERSION_ERROR = -1,
+        OS_MJ_VERSION_UNKNOWN = 0,
+        OS_MJ_VERSION_NT4 = 4,
+        OS_MJ_VERSION_NT5 = 5,
+        OS_MJ_VERSION_VISTA = 6
+    }
+    internal enum ControlState
+    {
+        Initializing,
+        Initialized
+    }
+    public enum ETriggerType
+    {
+        None,  // (Manual) - default value if it wasn't specifically set
+        Internal,
+        External,
+        TimeInterval
+    }
+    public enum EStopCondition
+    {
+        /// <summary>
+        /// Stops once a set count of triggers has been processed.
+        /// </summary>
+        eNumberOfTriggers, // finish processing data at a specific count
+        eTimespan          // finish processing data at a specific time.
+    }
+    
+#endregion
+   #region delegates
+    internal delegate void
+    ProcessNumericUpDownValueChanged(System.Windows.Forms.NumericUpDown sender);
+    internal delegate void 
+    ProcessNumericUpDownEdit(System.Windows.Forms.NumericUpDown sender);
+#endregion
+
+}
