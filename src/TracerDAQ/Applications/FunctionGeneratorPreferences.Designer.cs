@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using RentaZa.TracerDAQ.Instruments;
-using RentaZa.TracerDAQ.Collections;
 
 using Microsoft.Win32;
 

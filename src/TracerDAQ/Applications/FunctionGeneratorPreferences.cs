@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using RentaZa.TracerDAQ.Instruments;
-using RentaZa.TracerDAQ.Collections;
 
 using Microsoft.Win32;
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RentaZa.TracerDAQ.Instruments;
-using RentaZa.TracerDAQ.Instruments.MccDaq;
+using static RentaZa.TracerDAQ.Instruments.MccDaq;
 
 namespace TracerDAQ.Applications
 {

@@ -4,11 +4,8 @@ using System.Drawing;
 using System.ComponentModel;
 using Microsoft.Win32;
 
-using RentaZa.Forms.Design;
 using RentaZa.TracerDAQ.Instruments;
-using Interop.ULStructs;
 
-using Ttypes = Interop.TTypes;
 
 namespace TracerDAQ.Applications
 {

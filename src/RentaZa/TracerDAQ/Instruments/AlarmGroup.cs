@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Drawing.Design;
 
 using RentaZa.TracerDAQ;
-using RentaZa.TracerDAQ.Exceptions;
 
 
 namespace RentaZa.TracerDAQ.Instruments

@@ -1,7 +1,6 @@
 namespace RentaZa.TracerDAQ.Instruments
 {
     using RentaZa;
-    using RentaZa.DAQ;
     using System;
     using System.Globalization;
     using System.Reflection;

@@ -89,7 +89,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// Constructs a channel group from an array of channels.
         /// </summary>
         /// <param name="channel">An array of one or more channels</param>
-        public ChannelGroup(Channel[] channel)
+        public ChannelGroup(params Channel[] channel)
         {
             // A null array leaves the count at its default of 0 instead of throwing; GetChannels
             // and the ChannelN properties then return null.
@@ -107,7 +107,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// <param name="numberOfChannels">The number of channels desired from the list. This number is coerced as described for
         /// the <see cref="ChannelGroup.NumberOfChannels">NumberOfChannels</see> property.</param>
         /// <param name="channel">An array of one or more channels</param>
-        public ChannelGroup(int numberOfChannels, Channel[] channel)
+        public ChannelGroup(int numberOfChannels, params Channel[] channel)
         {
             // Clamping rules: with channels present, the count is forced into 1..Length; for
             // example 0 becomes 1 and 10 with 4 channels becomes 4. A null or empty array forces

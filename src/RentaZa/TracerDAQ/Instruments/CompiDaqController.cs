@@ -6,7 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Threading;
 using System.Security.Permissions;
 using System.Reflection;
-using MccDaq;
+using static RentaZa.TracerDAQ.Instruments.MccDaq;
 
 using System.Runtime.CompilerServices;
 
@@ -42,10 +42,10 @@ namespace RentaZa.TracerDAQ.Instruments
 			FunctionInfo diFunctionInfo = new FunctionInfo();
 			FunctionInfo ciFunctionInfo = new FunctionInfo();
 
-			MccDaq.MccDaq.GetFunctionInfo(deviceID, FunctionType.Ai, ref aiFunctionInfo);
-			MccDaq.MccDaq.GetFunctionInfo(deviceID, FunctionType.Ti, ref tiFunctionInfo);
-			MccDaq.MccDaq.GetFunctionInfo(deviceID, FunctionType.Di, ref diFunctionInfo);
-			MccDaq.MccDaq.GetFunctionInfo(deviceID, FunctionType.Ci, ref ciFunctionInfo);
+			MccDaq.GetFunctionInfo(deviceID, FunctionType.Ai, ref aiFunctionInfo);
+			MccDaq.GetFunctionInfo(deviceID, FunctionType.Ti, ref tiFunctionInfo);
+			MccDaq.GetFunctionInfo(deviceID, FunctionType.Di, ref diFunctionInfo);
+			MccDaq.GetFunctionInfo(deviceID, FunctionType.Ci, ref ciFunctionInfo);
 
 			compositeFunctionInfoList.Add(aiFunctionInfo);
 			compositeFunctionInfoList.Add(tiFunctionInfo);
@@ -150,7 +150,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							}
 							else if (this.digitalWidth == DigitalWidth.PortBased)
 							{
-								int HighSpeedDILongCheck = MccDaq.MccDaq.GetWidthOfHighSpeedPort(deviceType, channelInfo.channel);
+								int HighSpeedDILongCheck = MccDaq.GetWidthOfHighSpeedPort(deviceType, channelInfo.channel);
 								if (HighSpeedDILongCheck == 4)
 								{
 									channelTypeWorkingList.Add((short)16);
@@ -172,7 +172,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 				//Setup arrays for driver call
 				int newIndex = 0;
-				int compositeInputType = MccDaq.MccDaq.GetCompositeInputDeviceType(deviceType);
+				int compositeInputType = MccDaq.GetCompositeInputDeviceType(deviceType);
 				for (int i = 0; i < channelInfoList.Count; i++)
 				{
 					if (channelInfoList[i].type != ResourceType.DiChannel)
@@ -364,13 +364,13 @@ namespace RentaZa.TracerDAQ.Instruments
 				minScanRate = functionInfo.minHWPacedRate;
                 
 				int tcTypeNumber = -1;
-				MccDaq.MccDaq.GetConfig(2, deviceID, 0, 166, ref tcTypeNumber);
+				MccDaq.GetConfig(2, deviceID, 0, 166, ref tcTypeNumber);
 				// The rate is divided by the value returned for config item 166, which is assumed
 				// to be non-zero.
 				maxScanRate = maxScanRate / tcTypeNumber;
 
 				int powerSource = -1;
-				MccDaq.MccDaq.GetConfig(2, deviceID, 0, 270, ref powerSource);
+				MccDaq.GetConfig(2, deviceID, 0, 270, ref powerSource);
 				if (powerSource == 2)
 				{
 					maxScanRate = maxScanRate / 5.0f;
@@ -397,7 +397,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				maxScanRate = (float)Math.Min((double)functionInfo.maxHWPacedRate, functionInfo.maxThroughput / aiChannelCount);
 				minScanRate = functionInfo.minHWPacedRate;
 				int powerSource = -1;
-				MccDaq.MccDaq.GetConfig(2, deviceID, 0, 270, ref powerSource);
+				MccDaq.GetConfig(2, deviceID, 0, 270, ref powerSource);
 				if (powerSource == 2)
 				{
 					maxScanRate = maxScanRate / 5.0f;

@@ -323,7 +323,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.White;
                             ForeColor = System.Drawing.Color.Navy;
                             contrastFactor = 0.55f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 Color color = Color.Black;
                                 switch (channel % 4)
@@ -349,7 +349,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.Black;
                             ForeColor = System.Drawing.Color.Lime;
                             contrastFactor = 0.5f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 Color color = Color.Black;
                                 switch (channel % 4)
@@ -375,7 +375,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.Black;
                             ForeColor = System.Drawing.Color.Aqua;
                             contrastFactor = 0.7f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Aqua;
                             }
@@ -385,7 +385,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.Ivory;
                             ForeColor = System.Drawing.Color.Black;
                             contrastFactor = 0.5f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Black;
                             }
@@ -395,7 +395,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.FromArgb(0xFF, 0xE3, 0xDB, 0xBB);
                             ForeColor = System.Drawing.Color.Black;
                             contrastFactor = 0.55f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Black;
                             }
@@ -405,7 +405,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.FromArgb(0xFF, 0xB8, 0xCC, 0xB7);
                             ForeColor = System.Drawing.Color.Black;
                             contrastFactor = 0.55f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Black;
                             }
@@ -415,7 +415,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.Black;
                             ForeColor = System.Drawing.Color.White;
                             contrastFactor = 0.7f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.White;
                             }
@@ -425,7 +425,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.Black;
                             ForeColor = System.Drawing.Color.FromArgb(0xFF, 0xFF, 0xFF, 0x80);
                             contrastFactor = 0.7f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.FromArgb(0xFF, 0xFF, 0xFF, 0x80);
                             }
@@ -435,7 +435,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.White;
                             ForeColor = System.Drawing.Color.Navy;
                             contrastFactor = 0.6f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Navy;
                             }
@@ -445,7 +445,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.White;
                             ForeColor = System.Drawing.Color.Maroon;
                             contrastFactor = 0.54f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.Maroon;
                             }
@@ -455,7 +455,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             BackColor = System.Drawing.Color.MidnightBlue;
                             ForeColor = System.Drawing.Color.LightSteelBlue;
                             contrastFactor = 0.6f;
-                            for (int channel = 0; channel < Controller.maxChannels; channel++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 channelGroup.channel[channel].color = System.Drawing.Color.LightSteelBlue;
                             }

@@ -5,8 +5,6 @@ namespace RentaZa.TracerDAQ.Instruments
 	using System.Threading;
 	using System.Diagnostics;
 	using Microsoft.Win32;
-	using RentaZa.TracerDAQ.Graphics;
-	using RentaZa.TracerDAQ.DigitalSignalProcessing;
 	    using System.Reflection;
 	
 	/// <summary>

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
-using RentaZa.TracerDAQ.Common;
 
 namespace RentaZa.TracerDAQ.Instruments
 {

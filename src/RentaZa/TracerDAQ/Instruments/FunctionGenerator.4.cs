@@ -9,8 +9,6 @@ using System.Drawing.Printing;
 using System.Threading;
 using System.Security;
 using System.Security.Cryptography;
-using RentaZa.ULStat;
-using RentaZa.ULMCCFP;
 
 namespace RentaZa.TracerDAQ.Instruments {
 	public partial class FunctionGenerator : Controller, IOwner {
@@ -609,7 +607,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 			}
 			// Sends the finished buffer with its time and rate while refreshMutex is still held,
 			// so listeners see a complete buffer.
-			DynamicInvoke(ab, new Object[] { this, new ScanDataEventArgs(DateTime.Now, scanRate, scanData)});
+			DynamicInvoke(PatternChangedEvent, new Object[] { this, new ScanDataEventArgs(DateTime.Now, scanRate, scanData)});
 			refreshMutex.ReleaseMutex();
 		}
 		#endregion

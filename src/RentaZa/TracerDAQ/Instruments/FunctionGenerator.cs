@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
-using RentaZa.DAQmx;
-using RentaZa.TracerDAQ.Management;
 
 namespace RentaZa.TracerDAQ.Instruments
 {
@@ -529,7 +527,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     {                                   
                                         // The sweep mode limits rely on SweepMode being ordered
                                         // with Off lowest and Exponential highest.
-                                        if (timebase.sweep.sweepMode < Sweep.SweepMode.Exponential)
+                                        if (timebase.sweep.sweepMode < SweepMode.Exponential)
                                         {
                                             mouseOnActiveHotspot = true;
                                         }
@@ -537,7 +535,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     }                                       
                                     else
                                     {
-                                        if (timebase.sweep.sweepMode > Sweep.SweepMode.Off)
+                                        if (timebase.sweep.sweepMode > SweepMode.Off)
                                         {
                                             mouseOnActiveHotspot = true;
                                         }
@@ -550,7 +548,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 {
                                     if (e.Delta > 0)
                                     {
-                                        if (timebase.sweep.sweepMode < Sweep.SweepMode.Exponential)
+                                        if (timebase.sweep.sweepMode < SweepMode.Exponential)
                                         {
                                             mouseOnActiveHotspot = true;
                                         }
@@ -558,7 +556,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     }                               
                                     else
                                     {
-                                        if (timebase.sweep.sweepMode > Sweep.SweepMode.Off)
+                                        if (timebase.sweep.sweepMode > SweepMode.Off)
                                         {
                                             mouseOnActiveHotspot = true;
                                         }
@@ -571,7 +569,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 // With a sweep active, the time and start/end frequency controls
                                 // are live. With sweep Off, only the single base frequency control
                                 // is. The two sets are never tested on the same move.
-                                if (timebase.sweep.sweepMode != Sweep.SweepMode.Off)
+                                if (timebase.sweep.sweepMode != SweepMode.Off)
                                 {                                                                                                              
                                     if (timebase.sweep.sweepTimeUpArrowHotspotRect.Contains(e.X, e.Y))
                                     {

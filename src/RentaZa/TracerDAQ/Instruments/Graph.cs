@@ -382,7 +382,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     // At most maxMarkers entries are copied. If the incoming array is shorter, the
                     // remaining markers keep their current settings.
-                    for (int t = 0; t < Graph.maxMarkers && t < value.marker.Length; t++)
+                    for (int t = 0; t < maxMarkers && t < value.marker.Length; t++)
                     {
                         // A null entry is reported with its index and skipped. The other entries
                         // are still applied.
@@ -1254,7 +1254,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 // markerItem stays within 0 .. maxMarkers - 1. Auto-repeat starts only when a step
                 // was actually taken, so holding at the limit does not start the repeater.
-                if (this.markerItem < Graph.maxMarkers - 1)
+                if (this.markerItem < maxMarkers - 1)
                 {
                     this.markerItem++;
                     OnPropertyChanged(ChangeNature.Generic);
@@ -1280,7 +1280,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta > 0)
             {
-                if (this.markerItem < Graph.maxMarkers - 1)
+                if (this.markerItem < maxMarkers - 1)
                 {
                     this.markerItem++;
                     OnPropertyChanged(ChangeNature.Generic);

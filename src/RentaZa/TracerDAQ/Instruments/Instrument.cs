@@ -1341,19 +1341,19 @@ namespace RentaZa.TracerDAQ.Instruments
 		}
 
 		[System.Reflection.Obfuscation(Exclude=false, Feature="default", StripAfterObfuscation=false)] 
-		internal void RaiseStatusChangedEvent(object[] eventArgs)
+		internal void RaiseStatusChangedEvent(params object[] eventArgs)
 		{
 			DynamicInvoke(StatusChanged, eventArgs );
 		}
 
 		[System.Reflection.Obfuscation(Exclude=false, Feature="default", StripAfterObfuscation=false)] 
-		internal void RaiseGenericChangeEvent(object[] eventArgs)
+		internal void RaiseGenericChangeEvent(params object[] eventArgs)
 		{
 			DynamicInvoke(GenericChange, eventArgs );
 		}
 
 		[System.Reflection.Obfuscation(Exclude=false, Feature="default", StripAfterObfuscation=false)] 
-		internal void RaiseNumberOfChannelsChangedEvent(object[] eventArgs)
+		internal void RaiseNumberOfChannelsChangedEvent(params object[] eventArgs)
 		{
 			DynamicInvoke(NumberOfChannelsChanged, eventArgs );
 		}

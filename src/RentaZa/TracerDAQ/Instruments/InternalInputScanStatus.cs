@@ -1,51 +1,6 @@
 namespace RentaZa.TracerDAQ.Instruments
 {
     /// <summary>
-    /// Describes the DaqModule's current status.
-    /// </summary>
-    public enum Status
-    {
-        /// <summary>
-        /// The DaqModule is completing the final activities to finish a 
-        /// scan or finish a single value operation. 
-        /// The ErrorCode contains the final completion code.
-        /// </summary>
-        Idle,
-
-        /// <summary>
-        /// The DaqModule is in the process of trying to start a scan.
-        /// The ErrorCode contains whether we succeeded
-        /// or failed to start the scan.
-        /// </summary>
-        Starting,
-
-        /// <summary>
-        /// For a scan, the DaqModule is waiting for the onboard hardware to 
-        /// trigger it. In this state, no scan information is available.
-        /// For a single value operation, this status is unused.
-        /// </summary>
-        Triggered,
-
-        /// <summary>
-        /// The operation succeeded so far.
-        /// </summary>
-        Running,
-
-        /// <summary>
-        /// The DaqModule is in the process of trying to stop the 
-        /// scan or single operation. 
-        /// The ErrorCode contains whether we succeeded
-        /// or failed to start the scan.
-        /// </summary>
-        Stopping,
-
-        /// <summary>
-        /// The scan is in the process of being prepared. The user doesn't see this.
-        /// </summary>
-        Preparing
-    }
-
-    /// <summary>
     /// Provides the status of the DaqModule.
     /// </summary>
 	internal struct DaqModuleStatus

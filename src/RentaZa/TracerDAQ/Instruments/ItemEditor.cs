@@ -16,11 +16,7 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
 using TracerDAQ;
-using TracerDAQ.Panels;
-using TracerDAQ.Plots;
-using TracerDAQ.Services;
 using TracerDAQ.Properties;
-using TracerDAQ.TracerTalk;
 
 namespace RentaZa.TracerDAQ.Instruments
 {

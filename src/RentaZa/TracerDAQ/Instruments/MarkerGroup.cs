@@ -73,7 +73,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// Constructs a marker group from an array of <see cref="Marker">Marker</see> object.
         /// </summary>
         /// <param name="marker">An array of one or more markers</param>
-        public MarkerGroup(Marker[] marker)
+        public MarkerGroup(params Marker[] marker)
         {
             // No owner and no count are set, so GetMarker always returns null and NumberOfMarkers
             // reports 0 for a group built this way, while GetMarkers and the MarkerN properties

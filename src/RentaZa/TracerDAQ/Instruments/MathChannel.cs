@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Resources;
 using System.Xml.Serialization;
 using Microsoft.DirectX.Direct3D;
-using RentaZa.TracerDAQ.Instruments.Device;
 
 namespace RentaZa.TracerDAQ.Instruments
 {

@@ -38,7 +38,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		/// <summary>
 		/// Initializes a new instance of the MccDaqConfig class.
 		/// </summary>
-		public MccDaqConfig(string selectFilter, ConfigCluster[] configClusters)
+		public MccDaqConfig(string selectFilter, params ConfigCluster[] configClusters)
 		{
 			// Only this public constructor marks the instance as a carier, which is the form
 			// produced by the code generated from MccDaqConfigConverter. The internal constructors

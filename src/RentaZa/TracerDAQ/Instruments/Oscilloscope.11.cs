@@ -14,30 +14,7 @@ using System.Reflection.Emit;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
-using RentaZa.Hid;
-using RentaZa.Hid.Controls;
-using RentaZa.Hid.Devices;
-using RentaZa.Hid.IOCommands;
-using RentaZa.Hid.IOCommands.Composite;
-using RentaZa.Hid.IOCommands.Events;
-using RentaZa.Hid.IOCommands.Transaction;
-using RentaZa.Hid.IOCommands.Transaction.Advanced;
-using RentaZa.Hid.IOCommands.Transaction.Control;
-using RentaZa.Hid.IOCommands.Transaction.IO;
-using RentaZa.Hid.IOCommands.Transaction.Status;
-using RentaZa.Hid.IOCommands.Transaction.Simplified;
-using RentaZa.Hid.StreamInterfaces;
-using RentaZa.Hid.StreamInterfaces.Constants;
-using RentaZa.Hid.StreamInterfaces.Data;
-using RentaZa.Hid.StreamInterfaces.Encapsulation;
-using RentaZa.Hid.StreamInterfaces.Streams;
-using RentaZa.Hid.Utility;
-using RentaZa.Hid.Utility.HidConstants;
 
-using RentaZa.TracerDAQ.Domain.DataAcquisition;
-using RentaZa.TracerDAQ.Domain.DataAcquisition.Acquisition;
-using RentaZa.TracerDAQ.Domain.DataAcquisition.Daq;
-using RentaZa.TracerDAQ.Domain.Device;
 
 namespace RentaZa.TracerDAQ.Instruments
 {

@@ -1054,7 +1054,7 @@ namespace RentaZa.TracerDAQ.Instruments
          {
             // Font size, width and location are all derived from m_DxMFont in plot units, so the
             // edit box scales with the panel.
-            channelNameEdit.Font = new Font("Lucida Console", FixDeltaY(1.5F * m_DxMFont) + .5F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
+            channelNameEdit.Font = new System.Drawing.Font("Lucida Console", FixDeltaY(1.5F * m_DxMFont) + .5F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             channelNameEdit.Width = FixDeltaX(9.5F * m_DxMFont);
             channelNameEdit.Location = new Point(FixTransX(alphaFactor - 18.75F * m_DxMFont), FixTransY(0.25F));
          }

@@ -5,10 +5,6 @@ using System.ServiceProcess;
 using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX;
-using BlueMapper =RentaZa.DotNet.BlueMapper;
-using BlueMapperDigital =RentaZa.DotNet.BlueMapperDigital;
-using BlueMapperTable = RentaZa.DotNet.BlueMapperTable;
-using BlueMapperTableAI = RentaZa.DotNet.BlueMapper.TableMode.TableAI;
 using RentaZa;
 
 namespace RentaZa.TracerDAQ.Instruments

@@ -356,7 +356,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // Fill out trig fade cover
             // ------------------------
 
-            vertsColor = Utility.AlphaAdjust(this.alphaFactor, BackColor);
+            vertsColor = Utility.AlphaAdjust(alphaFactor, BackColor);
 
             // Six vertices make two triangles, 0-1-2 and 3-4-5, covering the whole plot area with
             // BackColor at the alpha set by alphaFactor.
@@ -399,7 +399,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // Fill out mark fade cover
             // ------------------------
 
-            vertsColor = Utility.AlphaAdjust(this.alphaFactor, BackColor);
+            vertsColor = Utility.AlphaAdjust(alphaFactor, BackColor);
 
             // Same two-triangle layout as the trig cover, but it covers only the right quarter of
             // the plot (X 0.5 to 1).
@@ -442,7 +442,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // Fill out menu fade cover
             // ------------------------
 
-            vertsColor = Utility.AlphaAdjust(this.alphaFactor, Color.FromArgb(Utility.ColorBlending(0.5f, ForeColor, Color.FromArgb(ForeColor.A, 255 - ForeColor.R, 255 - ForeColor.G, 255 - ForeColor.B))));
+            vertsColor = Utility.AlphaAdjust(alphaFactor, Color.FromArgb(Utility.ColorBlending(0.5f, ForeColor, Color.FromArgb(ForeColor.A, 255 - ForeColor.R, 255 - ForeColor.G, 255 - ForeColor.B))));
 
             vertices = menuFadeCover;
             tempVerts = (CustomVertex.PositionColored[])vertices.Lock(0, LockFlags.None);

@@ -873,7 +873,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 triggerDataMinimum = float.MaxValue;
 
                 if (readyForCloning)
-                    DynamicInvoke(bm, new object[] { this, new EventArgs() });
+                    DynamicInvoke(FrameCompleted, new object[] { this, new EventArgs() });
             }
             else
                 RenderStatus();

@@ -61,7 +61,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 if (laneGroup.lane[i].labelVisible)
                 {
                     // position the label at the center of the Lane
-                    laneGroup.lane[i].labelPosition = this.m_YScalingCoeficient * (laneGroup.lane[i].medianPosition - (0.1f +
+                    laneGroup.lane[i].labelPosition = m_YScalingCoeficient * (laneGroup.lane[i].medianPosition - (0.1f +
                                                                     laneGroup.lane[i].labelClone.Length * this.m_DxSFont) / 2);
                 }
 
@@ -492,7 +492,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     readyForAlarmData = false;
                     if (vertsDataLength > 0)
                     {
-                        DynamicInvoke(q, new Object[] { this, new AlarmEventArgs(alarmData) });
+                        DynamicInvoke(AlarmStateChanged, new Object[] { this, new AlarmEventArgs(alarmData) });
                         int numberOfOutputs = GetNumberOfItems(ModuleType.Auxiliary);
                         int outputIndex = 0;
                         if (alarmDaqData == null || alarmDaqData.Length != numberOfOutputs)

@@ -6,8 +6,6 @@ using System.IO;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Windows.Forms;
-using RentaZa.DAQWRAPLib;
-using RentaZa.TracerDAQ.Instruments.DirectX9;
 #endregion
 namespace RentaZa.TracerDAQ.Instruments
 {

@@ -9,12 +9,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
-using RentaZa.DataAcq.StripChart;
-using RentaZa.DataAcq.StripChart.Efx;
-using RentaZa.DataAcq;
-using RentaZa.DataAcq.Types;
 
-using RentaZa.TracerDAQ.Instruments.Properties;
 
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX.Diagnostics;
-using RentaZa.TracerDAQ.Utilities;
 
 namespace RentaZa.TracerDAQ.Instruments
 {
@@ -761,11 +760,11 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (m_edition == Edition.Professional)
 				{
 					menuPage = MenuPage.MemosEdit;
-					memoLabelEdit.Font = new Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
+					memoLabelEdit.Font = new System.Drawing.Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
 					memoLabelEdit.Width = FixDeltaX(1.8f);
 					memoLabelEdit.Location = new Point(FixTransX(-0.9f), FixTransY(0.7f));
 					memoLabelEdit.Text = "";
-					memoCommentEdit.Font = new Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
+					memoCommentEdit.Font = new System.Drawing.Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
 					memoCommentEdit.Width = FixDeltaX(1.8f);
 					memoCommentEdit.Height = FixDeltaY(1.0f);
 					memoCommentEdit.Location = new Point(FixTransX(-0.9f), FixTransY(0.3f));
@@ -787,7 +786,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				else
 				{
 					menuPage = MenuPage.MemosView;
-					memoListView.Font = new Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
+					memoListView.Font = new System.Drawing.Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
 					memoListView.Width = FixDeltaX(1.8f);
 					memoListView.Height = FixDeltaY(1.4f);
 					memoListView.Columns[0].Width = FixDeltaX(3 * m_DxMFont);
@@ -807,7 +806,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				refreshMutex.WaitOne();
 				menuPage = MenuPage.MemosView;
-				memoListView.Font = new Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
+				memoListView.Font = new System.Drawing.Font("Lucida Console", FixDeltaY(1.5f * m_DxMFont) + 0.5f, FontStyle.Regular, GraphicsUnit.Point, 0);
 				memoListView.Width = FixDeltaX(1.8f);
 				memoListView.Height = FixDeltaY(1.4f);
 				memoListView.Columns[0].Width = FixDeltaX(3 * m_DxMFont);

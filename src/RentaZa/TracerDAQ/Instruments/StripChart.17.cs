@@ -76,7 +76,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.channelNameEdit.Font = new Font("Lucida Console", this.FixDeltaY((1.5f * this.m_DxMFont)) + 0.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
 
                     this.channelNameEdit.Width = this.FixDeltaX((11.5f * this.m_DxMFont));
-                    this.channelNameEdit.Location = new System.Drawing.Point(this.FixTransX(this.alphaFactor - (18.75f * this.m_DxMFont)), this.FixTransY(0.25f));
+                    this.channelNameEdit.Location = new System.Drawing.Point(this.FixTransX(alphaFactor - (18.75f * this.m_DxMFont)), this.FixTransY(0.25f));
                 }
                 if (this.memoLabelEdit.Visible)
                 {

@@ -4,8 +4,6 @@ using System.Drawing;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using System.Xml.Serialization;
-using RentaZa.GraphingService;
-using RentaZa.XmlSerializationSupportV2;
 using System.Reflection;
 using System.Collections.Generic;
 

@@ -928,31 +928,31 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             if (numberOfLanesChanged)
             {
-                DynamicInvoke(r, this,new ValueChangedEventArgs(laneGroup.numberOfLanesClone));
+                DynamicInvoke(NumberOfLanesChanged, this,new ValueChangedEventArgs(laneGroup.numberOfLanesClone));
             }
             if (numberOfAlarmsChanged)
             {
-                DynamicInvoke(s, this,new ValueChangedEventArgs(alarmGroup.numberOfAlarmsClone));
+                DynamicInvoke(NumberOfAlarmsChanged, this,new ValueChangedEventArgs(alarmGroup.numberOfAlarmsClone));
             }
             if (triggerSourceChanged)
             {
-                DynamicInvoke(v, this,new TriggerSourceChangedEventArgs(triggerSourceClone));
+                DynamicInvoke(TriggerSourceChanged, this,new TriggerSourceChangedEventArgs(triggerSourceClone));
             }
             if (triggerCountChanged)
             {
-                DynamicInvoke(w, this,new ValueChangedEventArgs(triggerCountClone));
+                DynamicInvoke(ScanTriggerCountChanged, this,new ValueChangedEventArgs(triggerCountClone));
             }
             if (scanRateChanged)
             {
-                DynamicInvoke(t, this,new ValueChangedEventArgs(scanRateClone));
+                DynamicInvoke(ScanRateChanged, this,new ValueChangedEventArgs(scanRateClone));
             }
             if (scanTimeSpanChanged)
             {
-                DynamicInvoke(u, this,new ValueChangedEventArgs(scanTimeSpanClone));
+                DynamicInvoke(ScanTimeSpanChanged, this,new ValueChangedEventArgs(scanTimeSpanClone));
             }
             if (dataSourceChanged)
             {
-                DynamicInvoke(z, this,new DataSourceChangedEventArgs(dataSourceClone));
+                DynamicInvoke(DataSourceChanged, this,new DataSourceChangedEventArgs(dataSourceClone));
             }
             RaiseGenericChangeEvent( this,new EventArgs());
             propertyChangeMutex.ReleaseMutex();

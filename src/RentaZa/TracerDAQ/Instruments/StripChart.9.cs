@@ -2,7 +2,6 @@ namespace RentaZa.TracerDAQ.Instruments
 {
 	using System;
 	using System.Drawing;
-	using RentaZa.TracerDAQ.Services;
 	using Microsoft.DirectX;
 	using Microsoft.DirectX.Direct3D;
 
@@ -322,11 +321,11 @@ namespace RentaZa.TracerDAQ.Instruments
 			verts[6].Z = 0.0f;
 			verts[6].Color = this.vertsColor;
 			verts[7].X =FixPosX(1);
-			verts[7].Y = FixPosY(this.alphaFactor);
+			verts[7].Y = FixPosY(alphaFactor);
 			verts[7].Z = 0.0f;
 			verts[7].Color = this.vertsColor;
 			verts[8].X =dispLast;
-			verts[8].Y = this.m_YScalingCoeficient;
+			verts[8].Y = m_YScalingCoeficient;
 			verts[8].Z = 0.0f;
 			verts[8].Color = this.vertsColor;
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RentaZa.TracerDAQ.Panels;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 

@@ -595,14 +595,14 @@ namespace RentaZa.TracerDAQ.Instruments
          // Maps display units (-1..1, centre 0) to panel pixels, with a margin of
          // Width/m_XPositionCoeficient on each side. For a 500-pixel panel, position 0 gives pixel
          // 250.
-         return ((int)Math.Round((double)(position * (this.displayPanel.Width / 2f - this.displayPanel.Width / this.m_XPositionCoeficient) + this.displayPanel.Width / 2f)));
+         return ((int)Math.Round((double)(position * (this.displayPanel.Width / 2f - this.displayPanel.Width / m_XPositionCoeficient) + this.displayPanel.Width / 2f)));
       }
 
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
       protected override int TransformedY(float position)
       {
          // Y is flipped: positive display units move up, toward smaller pixel rows.
-         return ((int)Math.Round((double)(this.displayPanel.Height / 2f - position * (this.displayPanel.Height / 2f - this.displayPanel.Height / this.m_YPositionCoeficient))));
+         return ((int)Math.Round((double)(this.displayPanel.Height / 2f - position * (this.displayPanel.Height / 2f - this.displayPanel.Height / m_YPositionCoeficient))));
       }
 
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
@@ -610,13 +610,13 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          // Same scale as TransformedX without the centre offset, so it converts sizes rather than
          // positions.
-         return ((int)Math.Round((double)(delta * (this.displayPanel.Width / 2f - this.displayPanel.Width / this.m_XPositionCoeficient))));
+         return ((int)Math.Round((double)(delta * (this.displayPanel.Width / 2f - this.displayPanel.Width / m_XPositionCoeficient))));
       }
 
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
       protected override int TransDeltaY(float delta)
       {
-         return ((int)Math.Round((double)(delta * (this.displayPanel.Height / 2f - this.displayPanel.Height / this.m_YPositionCoeficient))));
+         return ((int)Math.Round((double)(delta * (this.displayPanel.Height / 2f - this.displayPanel.Height / m_YPositionCoeficient))));
       }
 
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]

@@ -11,8 +11,8 @@ using System.ServiceProcess;
 namespace RentaZa.TracerDAQ.Instruments
 {
 	// Class TracerDAQ.Oscilloscope  - This is the interface between the software and the GUI.
-	[ToolboxBitmap(typeof(Oscilloscope)), Obfuscation(Exclude = true, ApplyToMembers = true)]
-	public class Oscilloscope : Graph, IOwner
+	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+	public partial class Oscilloscope : Graph, IOwner
 	{
 
 		// GUI Display Control Methods -  Directly called from the GUI to control the display.
