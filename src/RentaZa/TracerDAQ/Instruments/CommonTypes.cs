@@ -551,6 +551,7 @@ namespace RentaZa.TracerDAQ.Instruments
         OneBit,
         EightBits,
         SixteenBits,
+        PortBased,
     }
     #endregion
 
