@@ -876,7 +876,7 @@ namespace TracerDAQ.Applications
 
             if (functionGenerator1.DaqSettings.ShowConfigDialog(this) == DialogResult.OK)
             {
-                GalsarenDaqConfig config = functionGenerator1.DaqSettings.Config as GalsarenDaqConfig;
+                MccDaqConfig config = functionGenerator1.DaqSettings.Config as MccDaqConfig;
 
                 // Cluster i sets the units of channel i. A cluster with an empty Alpha leaves its
                 // channel's units as they were. The "mA" test is case-sensitive, so any other
@@ -1447,10 +1447,10 @@ namespace TracerDAQ.Applications
 
         private void SetDaqEditorApplicationToolTips()
         {
-            // Direct cast. InitializeStd and InitializePro always install a GalsarenDaqConfig, so
+            // Direct cast. InitializeStd and InitializePro always install a MccDaqConfig, so
             // it holds unless DaqSettings is replaced with another type.
-            GalsarenDaqConfig config = (GalsarenDaqConfig)functionGenerator1.DaqSettings.Config;
-            GalsarenDaqEditor dlg = config.editor;
+            MccDaqConfig config = (MccDaqConfig)functionGenerator1.DaqSettings.Config;
+            MccDaqEditor dlg = config.editor;
 
             dlg.showApplicationToolTips = m_ShowToolTips;
         }
@@ -1514,7 +1514,7 @@ namespace TracerDAQ.Applications
         private void InitializeStd()
         {
             functionGenerator1.DaqSettings = new DaqSettings(
-                new GalsarenDaqConfig(   
+                new MccDaqConfig(   
                     "Analog Out Only", // Prefix for file name 
                     new ConfigCluster(string.Empty, string.Empty, string.Empty),
                     new ConfigCluster(string.Empty, string.Empty, string.Empty) ),
@@ -1525,7 +1525,7 @@ namespace TracerDAQ.Applications
         private void InitializePro()
         {
             functionGenerator1.DaqSettings = new DaqSettings(
-                new GalsarenDaqConfig(   
+                new MccDaqConfig(   
                     "Analog Out Only", // Prefix for file name 
                     new ConfigCluster(string.Empty, string.Empty, string.Empty),
                     new ConfigCluster(string.Empty, string.Empty, string.Empty),

@@ -262,7 +262,7 @@ namespace TracerDAQ.Applications
           Probe probe = m_Oscilloscope.channelGroup.GetChannel(channel).Probe;
           TriggerMode triggerMode = m_Oscilloscope.channelGroup.GetChannel(channel).TriggerMode;
           double triggerLevel = m_Oscilloscope.ChannelGroup.GetChannel(channel).TriggerLevel;
-          TriggerSlope triggerSlope = m_Oscilloscope.ChannelGroup.GetChannel(channel).TriggerSlope;
+          Slope triggerSlope = m_Oscilloscope.ChannelGroup.GetChannel(channel).TriggerSlope;
 
           if (enabled != _enabled)
             enabledCheckBox.CheckState = CheckState.Indeterminate;
@@ -428,7 +428,7 @@ namespace TracerDAQ.Applications
 
           // Switching to Auto starts from the channel's current automatic scale and redraws at
           // once.
-          if (channel.Scale == ChannelScale.Auto)
+          if (channel.Scale == ChannelScale.ToAutoScale)
           {
             channel.scaleClone = channel.currentAutoScale;
             m_Oscilloscope.Refresh();

@@ -32,7 +32,7 @@ namespace TracerDAQ.Applications
         #region PROTECTED FIELDS
 
         private OscilliscopeChannelConfigEditor m_ChannelConfigEditor;
-        private OscilloscopeDisplayConfigEditor m_DisplayConfigEditor;
+        private StripChartDisplayConfigEditor m_DisplayConfigEditor;
         private OscilloscopeTriggerConfigEditor m_TriggerConfigEditor;
         private OscilloscopeMeasurementWindow m_MeasurementWindow;
 
@@ -374,7 +374,7 @@ namespace TracerDAQ.Applications
                 }
                 else
                 {
-                    oscilloscope1.DaqSettings = new DaqSettings(new GalsarenDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
+                    oscilloscope1.DaqSettings = new DaqSettings(new MccDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
                                                                                                    new ConfigCluster("", "", ""),
                                                                                                    new ConfigCluster("", "", "")),
                                                                 new DaqFilter(true, false, false, false, false, false, false, true));
@@ -827,7 +827,7 @@ namespace TracerDAQ.Applications
                     // neighbouring clusters with different Alpha values inside the channel count
                     // shows the message once.
                     bool resetTrigger = false;
-                    GalsarenDaqConfig config = oscilloscope1.DaqSettings.Config as GalsarenDaqConfig;
+                    MccDaqConfig config = oscilloscope1.DaqSettings.Config as MccDaqConfig;
                     for (int i = 0; i < config.ConfigClusters.Length; i++)
                     {
                         ConfigCluster item = config.ConfigClusters[i];
@@ -848,13 +848,13 @@ namespace TracerDAQ.Applications
 
                         // A cluster with an empty Alpha keeps type None, so its channel's units
                         // are left unchanged.
-                        GalsarenDaq.ResourceType type = GalsarenDaq.ResourceType.None;
+                        MccDaq.ResourceType type = MccDaq.ResourceType.None;
                         if (item.Alpha != string.Empty)
                         {
                             type = GetChannelType(item.Beta);
                         }
 
-                        if (type == GalsarenDaq.ResourceType.AiChannel)
+                        if (type == MccDaq.ResourceType.AiChannel)
                         {
                             oscilloscope1.ChannelGroup.channel[i].units = "V";
                         }
@@ -871,32 +871,32 @@ namespace TracerDAQ.Applications
         /// AiChannel, and a string holding both "Ti" and "Ai" also gives AiChannel. A string with
         /// none of the four gives None.
         /// </summary>
-        private GalsarenDaq.ResourceType GetChannelType(string channelString)
+        private MccDaq.ResourceType GetChannelType(string channelString)
         {
             if (channelString.Contains("Ai"))
             {
-                return GalsarenDaq.ResourceType.AiChannel;
+                return MccDaq.ResourceType.AiChannel;
             }
             else if (channelString.Contains("Ti"))
             {
-                return GalsarenDaq.ResourceType.TiChannel;
+                return MccDaq.ResourceType.TiChannel;
             }
             else if (channelString.Contains("Di"))
             {
-                return GalsarenDaq.ResourceType.DiChannel;
+                return MccDaq.ResourceType.DiChannel;
             }
             else if (channelString.Contains("Ci"))
             {
-                return GalsarenDaq.ResourceType.CiChannel;
+                return MccDaq.ResourceType.CiChannel;
             }
-            return GalsarenDaq.ResourceType.None;
+            return MccDaq.ResourceType.None;
         }
 
         private void displayConfigurationToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (m_DisplayConfigEditor == null)
             {
-                m_DisplayConfigEditor = new OscilloscopeDisplayConfigEditor(oscilloscope1, this);
+                m_DisplayConfigEditor = new StripChartDisplayConfigEditor(oscilloscope1, this);
             }
             m_DisplayConfigEditor.ShowDialog();
         }
@@ -1163,8 +1163,8 @@ namespace TracerDAQ.Applications
         {
             // This is an explicit cast: a DaqSettings.Config of any other type throws
             // InvalidCastException here.
-            GalsarenDaqConfig galsarenDaqConfig = (GalsarenDaqConfig)oscilloscope1.DaqSettings.Config;
-            GalsarenDaqEditor galsarenDaqEditor = galsarenDaqConfig.editor;
+            MccDaqConfig galsarenDaqConfig = (MccDaqConfig)oscilloscope1.DaqSettings.Config;
+            MccDaqEditor galsarenDaqEditor = galsarenDaqConfig.editor;
             galsarenDaqEditor.showApplicationToolTips = m_ShowToolTips;
             return;
         }
@@ -1496,7 +1496,7 @@ namespace TracerDAQ.Applications
                 new Channel("CHANNEL0", true, true, ChannelScale.To5VPerDiv, Color.Aqua, PlotStyle.Solid, 0.0F, Slope.Rising, TriggerMode.Auto, Probe.X1),
                 new Channel("CHANNEL1", true, true, ChannelScale.To5VPerDiv, Color.Aqua, PlotStyle.Solid, 0.0F, Slope.Rising, TriggerMode.Auto, Probe.X1));
             oscilloscope1.MaxChannels = 2;
-            this.oscilloscope1.DaqSettings = new DaqSettings(new GalsarenDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
+            this.oscilloscope1.DaqSettings = new DaqSettings(new MccDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
                                                                                                new ConfigCluster("", "", ""),
                                                                                                new ConfigCluster("", "", "")),
                                                             new DaqFilter(true, false, false, false, false, false, false, true));
@@ -1523,7 +1523,7 @@ namespace TracerDAQ.Applications
                 new Channel("CHANNEL2", true, true, ChannelScale.To5VPerDiv, Color.Aqua, PlotStyle.Solid, 0.0F, Slope.Rising, TriggerMode.Auto, Probe.X1),
                 new Channel("CHANNEL3", true, true, ChannelScale.To5VPerDiv, Color.Aqua, PlotStyle.Solid, 0.0F, Slope.Rising, TriggerMode.Auto, Probe.X1));
             oscilloscope1.MaxChannels = 4;
-            this.oscilloscope1.DaqSettings = new DaqSettings(new GalsarenDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
+            this.oscilloscope1.DaqSettings = new DaqSettings(new MccDaqConfig("Analog In Only", new ConfigCluster("", "", ""),
                                                                                                new ConfigCluster("", "", ""),
                                                                                                new ConfigCluster("", "", ""),
                                                                                                new ConfigCluster("", "", ""),

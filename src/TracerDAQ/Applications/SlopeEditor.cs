@@ -46,7 +46,7 @@ namespace TracerDAQ.Applications
             // Filling the whole swatch first keeps any earlier drawing from showing through.
             e.Graphics.FillRectangle(new SolidBrush((Color)backcolor), e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
 
-            if ((TriggerSlope)e.Value == TriggerSlope.Falling)
+            if ((Slope)e.Value == Slope.Falling)
             {
                 Point[] downPoints = new Point[4];
                 // Points sit at fifths of the width and quarters of the height. For a 20x16 box at
@@ -58,7 +58,7 @@ namespace TracerDAQ.Applications
                 points = downPoints;
             }
 
-            if ((TriggerSlope)e.Value == TriggerSlope.Rising)
+            if ((Slope)e.Value == Slope.Rising)
             {
                 Point[] upPoints = new Point[4];
                 upPoints[0] = new Point(e.Bounds.X + (int)Math.Round(1 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));

@@ -778,7 +778,7 @@ namespace TracerDAQ.Applications
             // resets the daq card value in the nums box when a new alarm is selected.
             if (settingsTabControl.SelectedIndex == 1)
             {
-                if (deviceList[alarmsListBox.SelectedIndex].type != MccDaq.ResourceType.NoResource)
+                if (deviceList[alarmsListBox.SelectedIndex].type != MccDaq.ResourceType.None)
                 {
                     daqDeviceComboBox.SelectedItem = deviceList[alarmsListBox.SelectedIndex];
                     this.PopulateDaqChannelComboBox();

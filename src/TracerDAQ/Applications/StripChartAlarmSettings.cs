@@ -756,7 +756,7 @@ namespace TracerDAQ.Applications
 
       // In the Basic edition the whole tab control is disabled and only the upgrade link is
       // offered.
-      if(Instrument.m_edition == ULPropsInfo.Edition.Basic)
+      if(Instrument.m_edition == Edition.Standard)
       {
         m_alarmSettingsTabControl.Enabled = false;
 

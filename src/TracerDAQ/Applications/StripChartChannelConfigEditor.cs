@@ -954,7 +954,7 @@ namespace TracerDAQ.Applications
             //
             // Cannot add or remove channels if in transition.
             //
-            if ((m_StripChart.DataSource == DataSource.Data) &&
+            if ((m_StripChart.DataSource == DataSource.Internal) &&
                 (m_StripChart.activeStatus == ActiveStatus.Stopped))
             {
                 numberOfChannelsNumericUpDown.Enabled = true;
@@ -1017,7 +1017,7 @@ namespace TracerDAQ.Applications
             // editions see the link label instead.
             if (Instrument.m_edition == Edition.Professional)
             {
-                if (m_StripChart.DataSource == DataSource.Data)
+                if (m_StripChart.DataSource == DataSource.Internal)
                 {
                     enableScalingCheckBox.Enabled = true;
                     multiplierNumericUpDown.Enabled = true;

@@ -1011,7 +1011,7 @@ namespace TracerDAQ.Applications
 
                     rangeStyleComboBox.DataSource = Enum.GetValues(m_StripChart.LaneGroup.lane[0].Range.RangeStyle.GetType());
                     rangeStyleComboBox.SelectedItem = m_StripChart.LaneGroup.lane[0].Range.RangeStyle;
-                    if (m_StripChart.LaneGroup.lane[0].Range.RangeStyle == RangeStyle.Manual)
+                    if (m_StripChart.LaneGroup.lane[0].Range.RangeStyle == RangeStyle.Fixed)
                     {
                         upperLimitNumericUpDown.Enabled = true;
                         lowerLimitNumericUpDown.Enabled = true;
@@ -1345,7 +1345,7 @@ namespace TracerDAQ.Applications
                     laneLabelTextBox.Text = m_StripChart.LaneGroup.lane[laneIndex].Label;
                     rangeStyleComboBox.SelectedItem = m_StripChart.LaneGroup.lane[laneIndex].Range.RangeStyle;
 
-                    if (m_StripChart.LaneGroup.lane[laneIndex].Range.RangeStyle == RangeStyle.Manual)
+                    if (m_StripChart.LaneGroup.lane[laneIndex].Range.RangeStyle == RangeStyle.Fixed)
                     {
                         upperLimitNumericUpDown.Enabled = true;
                         lowerLimitNumericUpDown.Enabled = true;
@@ -1505,7 +1505,7 @@ namespace TracerDAQ.Applications
                     {
                         m_StripChart.LaneGroup.lane[index].Range.RangeStyle = rangeStyle;
                     }
-                    if (rangeStyle == RangeStyle.Manual)
+                    if (rangeStyle == RangeStyle.Fixed)
                     {
                         upperLimitNumericUpDown.Enabled = true;
                         lowerLimitNumericUpDown.Enabled = true;

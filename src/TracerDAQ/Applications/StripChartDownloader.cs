@@ -107,7 +107,7 @@ namespace TracerDAQ.Applications
 		private System.Windows.Forms.NumericUpDown numberOfLinesNumericUpDown;
 		private System.Windows.Forms.NumericUpDown startingLineNumericUpDown;
 
-        private DownloadMode m_mode = DownloadMode.BinaryOrEnhancedText;
+        private DownloadMode m_mode = DownloadMode.Binary;
         private StripChart m_StripChart;
         private StripChartForm m_Owner;
         private string m_DataLoggerFilePath;
@@ -878,7 +878,7 @@ namespace TracerDAQ.Applications
             {
                 m_OpenFileDlg = new OpenFileDialog();
                 m_OpenFileDlg.InitialDirectory = this.m_DataLoggerFilePath;
-                if(m_mode == DownloadMode.BinaryOrEnhancedText)
+                if(m_mode == DownloadMode.Binary)
                 {
                     m_OpenFileDlg.Filter = "binary files (*.bin)|*.bin";
                 }
@@ -914,7 +914,7 @@ namespace TracerDAQ.Applications
                     this.m_NumberOfCjcChannels = 0;
                     this.m_NumberOfDioChannels = 0;
                     this.m_FilePath = sourceTextBox.Text = m_OpenFileDlg.FileName;
-                    if (m_mode == DownloadMode.BinaryOrEnhancedText)
+                    if (m_mode == DownloadMode.Binary)
                     {
                         ClearSelectionList();
                         PopulateDialogFromBinaryFile(m_FilePath);
@@ -1143,7 +1143,7 @@ namespace TracerDAQ.Applications
         {
             if (this.entireFileRadioButton.Checked)
             {
-                if (m_mode == DownloadMode.BinaryOrEnhancedText)
+                if (m_mode == DownloadMode.Binary)
                 {
                     this.startDatePicker.Enabled = false;
                     this.startTimePicker.Enabled = false;
@@ -1160,7 +1160,7 @@ namespace TracerDAQ.Applications
             }
             else if (this.rangeRadioButton.Checked)
             {
-                if (m_mode == DownloadMode.BinaryOrEnhancedText)
+                if (m_mode == DownloadMode.Binary)
                 {
                     this.startDatePicker.Enabled = true;
                     this.startTimePicker.Enabled = true;
@@ -1182,7 +1182,7 @@ namespace TracerDAQ.Applications
             // read here instead.
             m_checkCancelEvent = true;
             Cursor cursor;
-            if (m_mode == DownloadMode.BinaryOrEnhancedText)
+            if (m_mode == DownloadMode.Binary)
             {
                 cursor = this.Cursor;
                 this.Cursor = Cursors.WaitCursor;
@@ -1308,7 +1308,7 @@ namespace TracerDAQ.Applications
         {
             e.Cancel = true;
             string topic;
-            if (this.m_mode == DownloadMode.BinaryOrEnhancedText)
+            if (this.m_mode == DownloadMode.Binary)
             {
                 topic = "/1-Strip_Chart/Data_Operations/SC_BinImport.htm";
             }
@@ -2231,7 +2231,7 @@ namespace TracerDAQ.Applications
         /// </summary>
         private void CheckEnableOkButton()
         {
-            if(rangeRadioButton.Checked && m_mode == DownloadMode.BinaryOrEnhancedText)
+            if(rangeRadioButton.Checked && m_mode == DownloadMode.Binary)
             {
                 DateTime startRange = GetStartDateTimeFromControls();
                 DateTime endRange = GetEndDateTimeFromControls();
@@ -2552,7 +2552,7 @@ namespace TracerDAQ.Applications
 
         private void ResetRangeClick(object sender, EventArgs e)
         {
-            if (this.m_mode == DownloadMode.BinaryOrEnhancedText)
+            if (this.m_mode == DownloadMode.Binary)
             {
                 // Rereads the file's start and end times and restores the picker bounds.
                 this.ReadAndSetDateTimeValues();

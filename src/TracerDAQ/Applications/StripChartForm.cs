@@ -1765,7 +1765,7 @@ namespace TracerDAQ.Applications
 		{
 			// Playback mode is switched on only from a stopped chart that is not already in
 			// playback.
-			if (StripChartControl.Status == Status.Stopped && !StripChartControl.PlaybackMode)
+			if (StripChartControl.Status == Status.Idle && !StripChartControl.PlaybackMode)
 			{
 				StripChartControl.PlaybackMode = true;
 			}
@@ -1990,7 +1990,7 @@ namespace TracerDAQ.Applications
             // this handler sets the config menu access, and graph controls enabled state
 			EnableActionMenuItems(e.Status);
 			// DAQ settings are editable only when stopped and not holding an imported file.
-			if (!m_loggerFileLoaded && e.Status == Status.Stopped)
+			if (!m_loggerFileLoaded && e.Status == Status.Idle)
 			{
 				EnableDaqSettingsMenuItems(true);
 			}
@@ -2005,7 +2005,7 @@ namespace TracerDAQ.Applications
 
             // A stop caused by a trigger timeout is shown in red with the active trigger type's
             // name.
-            if (e.Status == Status.Stopped)
+            if (e.Status == Status.Idle)
 			{
 				if (StripChartControl.timeoutOccurred)
 				{
@@ -2201,7 +2201,7 @@ namespace TracerDAQ.Applications
                 StripChartControl.dataSource == DataSource.External ||
                 StripChartControl.dataSource == DataSource.History)
 			{
-				if (status == Status.Stopped)
+				if (status == Status.Idle)
 				{
 					daqToolStripMenuItem.Enabled = true;
 					playbackToolStripMenuItem.Enabled = true;
@@ -2255,7 +2255,7 @@ namespace TracerDAQ.Applications
             }
             else
 			{
-				if (status == Status.Stopped)
+				if (status == Status.Idle)
 				{
 					daqToolStripMenuItem.Enabled = true;
 					playbackToolStripMenuItem.Enabled = true;

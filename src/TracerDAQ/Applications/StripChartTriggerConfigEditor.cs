@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RentaZa.TracerDAQ.Instruments;
+using Action = RentaZa.TracerDAQ.Instruments.Action;
 
 namespace TracerDAQ.Applications
 {
@@ -355,9 +356,9 @@ namespace TracerDAQ.Applications
             }
 
             m_StripChart.ScanStartTime = m_CurrentPage.ScanStartTime;
-            // A timeout applies only when there is no stop condition and the page enables
+            // A timeout applies only when the stop condition is a trigger count and the page enables
             // timeouts. SetParameters copies ScanTimeout without this test.
-            if (m_CurrentPage.StopCondition == EStopCondition.None && m_CurrentPage.EnableTimeouts)
+            if (m_CurrentPage.StopCondition == EStopCondition.eNumberOfTriggers && m_CurrentPage.EnableTimeouts)
             {
                 m_StripChart.ScanTimeout = m_CurrentPage.ScanTimeout;
             }
@@ -385,7 +386,7 @@ namespace TracerDAQ.Applications
                     //Sets the trigger count to be the count to be used if the stop condition does not involve time
                     // if the stop condition does involve time then we will use the count that was calculated for the
                     // previous chart before this scan was Started.
-                    if (m_TriggerTypeExternal.StopCondition == EStopCondition.None)
+                    if (m_TriggerTypeExternal.StopCondition == EStopCondition.eNumberOfTriggers)
                     {
                         m_StripChart.TriggerCount = m_TriggerTypeExternal.TriggerCount;
                     }
@@ -403,7 +404,7 @@ namespace TracerDAQ.Applications
                     //Sets the trigger count to be the count to be used if the stop condition does not involve time
                     // if the stop condition does involve time then we will use the count that was calculated for the
                     // previous chart before this scan was Started.
-                    if (m_TriggerTypeInternal.StopCondition == EStopCondition.None)
+                    if (m_TriggerTypeInternal.StopCondition == EStopCondition.eNumberOfTriggers)
                     {
                         m_StripChart.TriggerCount = m_TriggerTypeInternal.TriggerCount;
                     }
@@ -569,7 +570,7 @@ namespace TracerDAQ.Applications
         {
             //this method sets the instrument object to all ready
             //read only if instrument scanning
-            if (m_StripChart.DataSource != DataSource.TimedScan)
+            if (m_StripChart.DataSource != DataSource.Internal)
                 return;
 
             bool valid = true;

@@ -757,7 +757,7 @@ namespace TracerDAQ.Applications
             // Only whole seconds are shown, and milliseconds of minTimout are dropped.
             decimal[] time = new decimal[] { minTimout.Days, minTimout.Hours, minTimout.Minutes, minTimout.Seconds };
 
-            if (m_StopCondition == EStopCondition.eNumber)
+            if (m_StopCondition == EStopCondition.eNumberOfTriggers)
             {
                 s = "For the specified number of triggers the minimum timeout timepsan is";
             }
@@ -864,7 +864,7 @@ namespace TracerDAQ.Applications
             // The number of samples per channel is rate × the acquire time for eNumber, and rate ×
             // the total timespan otherwise. It is capped at int.MaxValue before the cast so the
             // cast to int cannot overflow. For example, 1000 Hz × 60 s gives 60000.
-            if (this.m_StopCondition == EStopCondition.eNumber)
+            if (this.m_StopCondition == EStopCondition.eNumberOfTriggers)
             {
                 sampleCount = (int)Math.Min((double)int.MaxValue,
                     ((double)value * this.AcquireTimespan.TotalSeconds));
@@ -1338,7 +1338,7 @@ namespace TracerDAQ.Applications
         {
             // For eNumber, the timeout is kept as float seconds in StopConditionTimeout. Otherwise
             // it becomes StopConditionTimespan and the trigger count is recomputed from it.
-            if (this.m_StopCondition == EStopCondition.eNumber)
+            if (this.m_StopCondition == EStopCondition.eNumberOfTriggers)
             {
                 TimeSpan timeout = new TimeSpan(Convert.ToInt32(m_timeoutDaysNumericUpDownRef.Value),
                    Convert.ToInt32(m_timeoutHoursNumericUpDownRef.Value),
@@ -1567,7 +1567,7 @@ namespace TracerDAQ.Applications
                 else
                 { numberOfTriggers = Convert.ToDouble(m_triggerCountNumericUpDownRef.Value); }
 
-                if (m_StopCondition == EStopCondition.eNumber)
+                if (m_StopCondition == EStopCondition.eNumberOfTriggers)
                 {
                     // For example, 5 triggers × 20 s gives 100 s. The TimeSpan(h, m, s)
                     // constructor normalizes 100 s to 1 minute 40 seconds.
@@ -1649,7 +1649,7 @@ namespace TracerDAQ.Applications
             int[] time = new int[] { timespan.Days, timespan.Hours, timespan.Minutes, timespan.Seconds };
 
             // Ask user to change timeout
-            if (m_StopCondition == EStopCondition.eNumber && m_enableTimeoutCheckBoxRef.Checked)
+            if (m_StopCondition == EStopCondition.eNumberOfTriggers && m_enableTimeoutCheckBoxRef.Checked)
             {
                 ErrorMsg = "The timeout timespan is too short for the specified acquisition timespan.";
                 ErrorMsg += Environment.NewLine;

@@ -66,7 +66,7 @@ namespace TracerDAQ.Applications
             this.label20 = new System.Windows.Forms.Label();
             this.externalTriggerToolTip = new System.Windows.Forms.ToolTip(this.components);
             this.scanRateGroupBox = new System.Windows.Forms.GroupBox();
-            this.scanRateNumericTextBox = new TracerDAQ.Applications.NumericTextBox();
+            this.scanRateNumericTextBox = new TracerDAQ.NumericTextBox();
             this.settingsTabControl = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
             this.tabPage2 = new System.Windows.Forms.TabPage();

@@ -102,7 +102,7 @@ namespace TracerDAQ.Applications
             settingsTabControl.SelectedIndex = 0;
 
             //if the data source is not from the instrument, just return.
-            if (m_StripChart.DataSource != StripChart.DataSourceType.eDataSourceInstrument)
+            if (m_StripChart.DataSource != DataSource.Internal)
                 return;
 
             m_Editor.EnableControlsForValidation(true);
@@ -513,7 +513,7 @@ namespace TracerDAQ.Applications
             ScanRate = Convert.ToSingle(scanRateNumericTextBox.Value);
 
             //error checking for NO hardware trigger source
-            GalsarenDaqConfig config = m_StripChart.DaqSettings.Config as GalsarenDaqConfig;
+            MccDaqConfig config = m_StripChart.DaqSettings.Config as MccDaqConfig;
             ConfigCluster cc = config.ConfigClusters[config.ConfigClusters.Length - 1];
             // An empty Alpha on the last config cluster counts as no hardware trigger source. This
             // is checked first, and it shows the Scan tab.
@@ -829,7 +829,7 @@ namespace TracerDAQ.Applications
             int numSamplesPerChannel = (int)(acquireTimespan.TotalSeconds * scanRate);
             if (m_Editor.OKButton.Enabled)
             {
-                GalsarenDaqConfig config = (GalsarenDaqConfig)m_StripChart.DaqSettings.moduleClone.GetConfig();
+                MccDaqConfig config = (MccDaqConfig)m_StripChart.DaqSettings.moduleClone.GetConfig();
                 ConfigCluster cc = config.ConfigClusters[config.ConfigClusters.Length - 1];
                 string stAlpha = cc.Alpha;
                 string stBeta = cc.Beta;

@@ -943,7 +943,7 @@ namespace TracerDAQ.Applications
 
             // Non-real-time charts leave here, before the handlers below are attached and before
             // m_Initializing is cleared.
-            if (m_StripChart.DataSource != StripChart.DataSourceType.eRealTime)
+            if (m_StripChart.DataSource != DataSource.Internal)
                 return;
 
             SaveDecimalPlacesAndIncrements();

@@ -81,7 +81,7 @@ namespace TracerDAQ.Applications
 		{
 			// Only the driver-buffer source uses this page; otherwise nothing is initialized and
 			// no handlers are attached.
-			if(m_StripChart.DataSource != DataSource.DriverBuffer)
+			if(m_StripChart.DataSource != DataSource.Internal)
 				return;
 		m_Editor.EnableControlsForValidation(true);
 			// Init changes the seconds control's DecimalPlaces and Increment, so they are saved
@@ -432,7 +432,7 @@ namespace TracerDAQ.Applications
             this.triggerNoneToolTip = new System.Windows.Forms.ToolTip(this.components);
             this.scanRateGroupBox = new System.Windows.Forms.GroupBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.scanRateNumericTextBox = new TracerDAQ.Applications.NumericTextBox();
+            this.scanRateNumericTextBox = new TracerDAQ.NumericTextBox();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabPage1 = new System.Windows.Forms.TabPage();
             this.timespannGroupBox.SuspendLayout();

@@ -64,7 +64,7 @@ namespace TracerDAQ.Applications
             settingsTabControl.SelectedIndex = 0;
 
             // For any other data source the page is left exactly as it was.
-            if (this.m_StripChart.DataSource == EStripChartDataSource.eAcquireData)
+            if (this.m_StripChart.DataSource == DataSource.Internal)
             {
                 this.m_Editor.EnableControlsForValidation(true);
                 // This must run before DecimalPlaces and Increment are changed below, so that

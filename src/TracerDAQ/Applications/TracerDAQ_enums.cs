@@ -38,6 +38,15 @@ namespace TracerDAQ.Applications
         eNumberOfTriggers, // finish processing data at a specific count
         eTimespan          // finish processing data at a specific time.
     }
+    /// <summary>
+    /// The tab indexes of a trigger page's settings: Scan, Arm, Stop.
+    /// </summary>
+    public enum ETabs
+    {
+        eScanTab,
+        eArmTab,
+        eStopTab
+    }
     
 #endregion
    #region delegates
