@@ -517,9 +517,9 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             List<string> list = new List<string>();
             
-            // Only Trace modules get the channel names. Every other caller gets an empty list,
+            // Only Primary modules get the channel names. Every other caller gets an empty list,
             // matching the zero count from GetNumberOfItems.
-            if (callerModuleType == ModuleType.Trace)
+            if (callerModuleType == ModuleType.Primary)
             {
                 for (int channel = 0; channel < channelGroup.numberOfChannelsClone; channel++)
                     list.Add(channelGroup.channel[channel].name);
@@ -529,7 +529,7 @@ namespace RentaZa.TracerDAQ.Instruments
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override int GetNumberOfItems(ModuleType callerModuleType)
         {
-            if (callerModuleType == ModuleType.Trace)
+            if (callerModuleType == ModuleType.Primary)
                 return channelGroup.numberOfChannelsClone;
             return 0;
         }

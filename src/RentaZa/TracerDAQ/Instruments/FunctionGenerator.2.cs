@@ -129,7 +129,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					maxPacketSize = 32;
 				}
 
-                m_isDaqConfigurationValid = ((GalsarenDaqConfig)daqSettings.Config).IsDaqChannelsValid(); 
+                m_isDaqConfigurationValid = ((MccDaqConfig)daqSettings.Config).IsDaqChannelsValid(); 
 			}
 
 			if (Instrument.m_edition == Edition.Professional)

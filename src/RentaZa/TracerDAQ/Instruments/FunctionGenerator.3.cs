@@ -79,7 +79,7 @@ namespace RentaZa.TracerDAQ.Instruments
             defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, ForeColor);
 
             UpdateRectangle(TransformedX(-1f), TransformedY(1.125f + m_DyTFont/2), TransDeltaX(2f), TransDeltaY(m_DyTFont));
-            if (daqGenerator == DaqGenerator.Hardware)
+            if (daqGenerator == DaqGenerator.Internal)
             {
                 // While the hardware is starting up, the rate line is replaced by a wait message.
                 // This only happens when the generator is not stopped and the module is not yet
@@ -182,7 +182,7 @@ namespace RentaZa.TracerDAQ.Instruments
             defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, BackColor);
 
             // output to DAQ device indicator
-            if (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 int scanPerCh;
                 // Samples per cycle is the scan rate divided by the waveform frequency, truncated
@@ -272,17 +272,17 @@ namespace RentaZa.TracerDAQ.Instruments
 
                 if (hotspotEnabled)
                 {
-                    // This relies on the order of PatternType: DC is the lowest value and Random
+                    // This relies on the order of PatternType: Flat is the lowest value and Arbitrary
                     // the highest, so they mark the ends of the pattern cycle. Reordering the enum
                     // would move the faded arrows.
-                    if (channelGroup.channel[channelItemClone].pattern.patternType >= PatternType.Random)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType >= PatternType.Arbitrary)
                     {
                         drawString = "▲▼";
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
                         drawString = "▼";
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, channelGroup.channel[channelItemClone].color);
                     }
-                    if (channelGroup.channel[channelItemClone].pattern.patternType <= PatternType.DC)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType <= PatternType.Flat)
                     {
                         drawString = "▼";
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
@@ -316,7 +316,7 @@ namespace RentaZa.TracerDAQ.Instruments
             drawString = "AMPLITUDE :" + Utility.MeasureString(channelGroup.channel[channelItemClone].pattern.amplitude, channelGroup.channel[channelItemClone].units).PadLeft(9) + " ▲▼";
             // A DC pattern has no amplitude, so the whole row is faded and no arrow limits are
             // drawn.
-            if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+            if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
             {
                 defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
             }
@@ -387,7 +387,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 x = rectangle.X + (int)((3.0 / 4.0) * rectangle.Width);
                 channelGroup.channel[channelItemClone].pattern.phaseEditRect = new Rectangle(x, rectangle.Y, 10 * (rectangle.Width / 48), rectangle.Height);
                 drawString = "PHASE     :" + Utility.MeasureString(channelGroup.channel[channelItemClone].pattern.phaseDegree, "º").PadLeft(9) + " ▲▼";
-                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                 {
                     defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
                 }
@@ -435,7 +435,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 // Duty cycle only has meaning for the remaining patterns. For Ramp, Arbitrary,
                 // Random and DC the row is shown faded.
                 if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Ramp || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Arbitrary ||
-                    channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                    channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                 {
                     defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
                 }
@@ -477,7 +477,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 channelGroup.channel[channelItemClone].pattern.multiplierUpArrowHotspotRect = new Rectangle(x, rectangle.Y, rectangle.Width / 48, rectangle.Height);
                 channelGroup.channel[channelItemClone].pattern.multiplierDownArrowHotspotRect = new Rectangle(channelGroup.channel[channelItemClone].pattern.multiplierUpArrowHotspotRect.Right + 1, rectangle.Y, rectangle.Width / 48, rectangle.Height);
                 drawString = "MULTIPLIER:" + channelGroup.channel[channelItemClone].pattern.multiplier.ToString().PadLeft(9) + " ▲▼";
-                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                 {
                     defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, vertsColor);
                 }
@@ -566,16 +566,16 @@ namespace RentaZa.TracerDAQ.Instruments
                 // Padding to 8 with left alignment puts the " ▲▼" at characters 20 and 21.
                 drawString = "SWEEP MODE:" + timebase.sweep.sweepMode.ToString().Substring(0, 3).PadLeft(8) + " ▲▼";
 
-                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                     defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor);
                 else
                     defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, ForeColor);
 
                 if (hotspotEnabled)
                 {
-                    // This relies on SweepMode ordering, with Off as the lowest and Down as the
+                    // This relies on SweepMode ordering, with Off as the lowest and Exponential as the
                     // highest value.
-                    if (timebase.sweep.sweepMode >= SweepMode.Down)
+                    if (timebase.sweep.sweepMode >= SweepMode.Exponential)
                     {
                         // The trailing space in "▲ " makes the overdraw repaint only the up arrow.
                         // " ▼" does the same for the down arrow, since the text is left-aligned
@@ -608,7 +608,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     x = rectangle.X + (int)((11.0f / 47.0f) * rectangle.Width);
                     timebase.sweep.sweepTimeEditRect = new Rectangle(x, rectangle.Y, 8 * (rectangle.Width / 47), rectangle.Height);
                     drawString = "SWEEP TIME:" + Utility.MeasureString(timebase.sweep.sweepTime, "s").PadLeft(8) + " ▲▼";
-                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor);
                     else
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, ForeColor);
@@ -642,7 +642,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     x = rectangle.X + (int)((3.0 / 4.0) * rectangle.Width);
                     timebase.sweep.startFrequencyEditRect = new Rectangle(x, rectangle.Y, 10 * (rectangle.Width / 48), rectangle.Height);
                     drawString = "START FRQ :" + Utility.MeasureString(timebase.sweep.startFrequency, "Hz").PadLeft(9) + " ▲▼";
-                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor);
                     else
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
@@ -678,7 +678,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     x = rectangle.X + (int)((3.0 / 4.0) * rectangle.Width);
                     timebase.sweep.endFrequencyEditRect = new Rectangle(x, rectangle.Y, 10 * (rectangle.Width / 48), rectangle.Height);
                     drawString = "END FRQ   :" + Utility.MeasureString(timebase.sweep.endFrequency, "Hz").PadLeft(9) + " ▲▼";
-                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor);
                     else
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
@@ -716,7 +716,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     // The base frequency row shows timebase.frequency itself, the same value used
                     // for samples per cycle when sweep is off.
                     drawString = "BASE FRQ  :" + Utility.MeasureString(timebase.frequency, "Hz").PadLeft(9) + " ▲▼";
-                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.DC)
+                    if (channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Random || channelGroup.channel[channelItemClone].pattern.patternType == PatternType.Flat)
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor);
                     else
                         defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);

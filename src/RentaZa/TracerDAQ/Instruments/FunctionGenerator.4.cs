@@ -80,7 +80,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 			if (channelGroup.channel[this.channelItemClone].enabled) {
 				for (double Loop = 0; Loop < defaultScansPerCycle && vertIndex < maxCountPerScreen; Loop += Skip) {
 					if (Edition.Professional == Instrument.m_edition) {
-						if (SweepMode.None != timebase.sweep.sweepMode) {
+						if (SweepMode.Off != timebase.sweep.sweepMode) {
 							newAdvancement = Loop;
 							switch (timebase.sweep.sweepMode) {
 								case SweepMode.Linear:
@@ -124,7 +124,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 					// Short 50% square or pulse cycles without a sweep are padded with repeated
 					// points, so the edges draw as steps across the screen. For example 10 scans
 					// and 100 points gives (100-10)/9 = 10 extra per sample.
-					if (channelGroup.channel[this.channelItemClone].pattern.DutyCycle == 50 && SweepMode.None == timebase.sweep.sweepMode && defaultScansPerCycle < (maxCountPerScreen / 2)) {
+					if (channelGroup.channel[this.channelItemClone].pattern.DutyCycle == 50 && SweepMode.Off == timebase.sweep.sweepMode && defaultScansPerCycle < (maxCountPerScreen / 2)) {
 						Extraloops = (int)((maxCountPerScreen - defaultScansPerCycle) / (defaultScansPerCycle - 1));
 						divisor = ((int)defaultScansPerCycle + (((int)defaultScansPerCycle - 1) * Extraloops)) - 1;
 					}
@@ -539,7 +539,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 		protected override bool ShouldProcessFurther(Status daqStatus) {
 			if (daqStatus != Status.Running) {
 				return false;}
-			if (!DaqGenerator.None.Equals(daqGenerator)) {
+			if (!DaqGenerator.Internal.Equals(daqGenerator)) {
 				return false;}
 			if (ActiveStatus.Stopped == activeStatus) {
 				return false;}
@@ -566,7 +566,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 						// Phase within the cycle. With 100 scans per cycle, scan 250 gives 50.
 						Advancement = (i % defaultScansPerCycle);
 						if (Edition.Professional == Instrument.m_edition) {
-							if (SweepMode.None != timebase.sweep.sweepMode) {
+							if (SweepMode.Off != timebase.sweep.sweepMode) {
 								switch (timebase.sweep.sweepMode) {
 									case SweepMode.Linear:
 										// Linear sweep runs from startFrequency toward

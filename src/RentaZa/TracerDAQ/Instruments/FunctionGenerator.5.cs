@@ -401,7 +401,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                 refreshMutex.ReleaseMutex();
                 mutexHeld = false;
-                OnPropertyChanged(ChangeNature.Validate);
+                OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pattern);
             }
             catch(Exception ex)
             {
@@ -476,7 +476,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 
             refreshMutex.ReleaseMutex();
-            this.OnPropertyChanged(ChangeNature.Validate);
+            this.OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pattern);
         }
         #endregion
 
@@ -521,7 +521,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta >= 0)
             {
-                if (channelGroup.channel[this.channelItemClone].pattern.patternType < PatternType.LO)
+                if (channelGroup.channel[this.channelItemClone].pattern.patternType < PatternType.Arbitrary)
                 {
                     channelGroup.channel[this.channelItemClone].pattern.patternType++;
                     OnPropertyChanged(ChangeNature.Pattern);
@@ -532,7 +532,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     }
                 }
             }
-            else if (channelGroup.channel[this.channelItemClone].pattern.patternType > PatternType.DC)
+            else if (channelGroup.channel[this.channelItemClone].pattern.patternType > PatternType.Flat)
             {
                 channelGroup.channel[this.channelItemClone].pattern.patternType--;
                 OnPropertyChanged(ChangeNature.Pattern);
@@ -545,13 +545,13 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta > 0)
             {
-                if (channelGroup.channel[this.channelItemClone].pattern.patternType < PatternType.LO)
+                if (channelGroup.channel[this.channelItemClone].pattern.patternType < PatternType.Arbitrary)
                 {
                     channelGroup.channel[this.channelItemClone].pattern.patternType++;
                     OnPropertyChanged(ChangeNature.Pattern);
                 }
             }
-            else if (channelGroup.channel[this.channelItemClone].pattern.patternType > PatternType.DC)
+            else if (channelGroup.channel[this.channelItemClone].pattern.patternType > PatternType.Flat)
             {
                 channelGroup.channel[this.channelItemClone].pattern.patternType--;
                 OnPropertyChanged(ChangeNature.Pattern);
@@ -568,7 +568,7 @@ namespace RentaZa.TracerDAQ.Instruments
         protected void ProcessAmplitudeUpArrowChange(MouseEventArgs e)
         {
             // DC patterns have no amplitude function
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta >= 0)
                 {
@@ -596,7 +596,7 @@ namespace RentaZa.TracerDAQ.Instruments
         protected void ProcessAmplitudeDownArrowChange(MouseEventArgs e)
         {
             // DC patterns have no amplitude function
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta > 0)
                 {
@@ -675,7 +675,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // Comment: The phase shift in degrees
             // DC and Random patterns have no phase shift function.
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta >= 0)
                 {
@@ -718,7 +718,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // Comment: The phase shift in degrees
             // DC and Random patterns have no phase shift function.
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta > 0)
                 {
@@ -761,7 +761,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // Comment: The duty cycle percentage
             // Ramp, Arbitrary, Random and DC patterns have no duty cycle function.
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Ramp && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Arbitrary && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Ramp && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Arbitrary && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta >= 0)
                 {
@@ -791,7 +791,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // Comment: The duty cycle percentage
             // Ramp, Arbitrary, Random and DC patterns have no duty cycle function.
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Ramp && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Arbitrary && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Ramp && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Arbitrary && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta > 0)
                 {
@@ -818,7 +818,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             // Comment: The pulse or trigger multiplier
             // Random and DC patterns have no multiplier function.
-            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.DC)
+            if (channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Random && channelGroup.channel[this.channelItemClone].pattern.patternType != PatternType.Flat)
             {
                 if (e.Delta >= 0)
                 {

@@ -30,25 +30,25 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         protected void ProcessMultiplierDownArrowChange(MouseEventArgs e)
         {
-            // Random and Square patterns ignore the multiplier arrows entirely. Both comparisons
+            // Random and Flat patterns ignore the multiplier arrows entirely. Both comparisons
             // are always evaluated because the operator is the non-short-circuit &.
             if (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Random
-                 & channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Square)
+                 & channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat)
             {
-                // A wheel step up on the down arrow raises the multiplier. It stops at M10 and
+                // A wheel step up on the down arrow raises the multiplier. It stops at X10 and
                 // never starts the repeat timer.
                 if (e.Delta > 0)
                 {
                     // This relies on the Multiplier enum values being consecutive, so that +1 and
                     // -1 move exactly one setting.
-                    if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.M10)
+                    if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.X10)
                     {
                         channelGroup.channel[channelItemClone].pattern.multiplier = channelGroup.channel[channelItemClone].pattern.multiplier + 1;
                         OnPropertyChanged(ChangeNature.Pattern);
                     }
                     return;
                 }
-                else if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.M1)
+                else if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.X1)
                 {
                     channelGroup.channel[channelItemClone].pattern.multiplier = channelGroup.channel[channelItemClone].pattern.multiplier - 1;
                     OnPropertyChanged(ChangeNature.Pattern);
@@ -123,9 +123,9 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta >= 0)
             {
-                // The sweep mode runs from Off up to Invert and relies on consecutive enum values.
+                // The sweep mode runs from Off up to Exponential and relies on consecutive values.
                 // At either end the arrow does nothing.
-                if (timebase.sweep.sweepMode < SweepMode.Invert)
+                if (timebase.sweep.sweepMode < SweepMode.Exponential)
                 {
                     timebase.sweep.sweepMode = timebase.sweep.sweepMode + 1;
                     OnPropertyChanged(ChangeNature.Pattern);
@@ -149,7 +149,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta > 0)
             {
-                if (timebase.sweep.sweepMode < SweepMode.Invert)
+                if (timebase.sweep.sweepMode < SweepMode.Exponential)
                 {
                     timebase.sweep.sweepMode = timebase.sweep.sweepMode + 1;
                     OnPropertyChanged(ChangeNature.Pattern);

@@ -404,7 +404,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     }
                     else
                     {
-                        OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupNumberOfChannelsInvalid, String.Format(CultureInfo.InvariantCulture, "NumberOfChannels was set to an invalid value. The valid range for this device is (1-{0}).", maxChannels), ErrorAction.NoAction);
+                        OnInstrumentErrorOccurred(InstrumentErrorCodes.NumberOfChannelsInvalid, String.Format(CultureInfo.InvariantCulture, "NumberOfChannels was set to an invalid value. The valid range for this device is (1-{0}).", maxChannels), ErrorAction.NoAction);
                     }
 
                     for (i = 0; i < maxChannels && i < value.channel.Length; i++)
@@ -412,7 +412,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         // Channel settings.
                         if (value.channel[i] == null)
                         {
-                            OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
+                            OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
                         }
                         else
                         {
@@ -426,7 +426,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                                 else
                                 {
-                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternPatternTypeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.PatternType was set to an invalid value.", i), ErrorAction.NoAction);
+                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternTypeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.PatternType was set to an invalid value.", i), ErrorAction.NoAction);
                                 }
                                 if (value.channel[i].pattern.amplitude >= 0.0f)
                                 {
@@ -434,7 +434,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                                 else
                                 {
-                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternAmplitudeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.Amplitude was set to an invalid value.", i), ErrorAction.NoAction);
+                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternAmplitudeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.Amplitude was set to an invalid value.", i), ErrorAction.NoAction);
                                 }
                                 channelGroup.channel[i].pattern.dcLevel = value.channel[i].pattern.dcLevel;
                                 channelGroup.channel[i].pattern.phaseDegree = value.channel[i].pattern.phaseDegree;
@@ -444,7 +444,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                                 else
                                 {
-                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternDutyCycleInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.DutyCycle was set to an invalid value.", i), ErrorAction.NoAction);
+                                    OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternDutyCycleInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.DutyCycle was set to an invalid value.", i), ErrorAction.NoAction);
                                 }
                                 // Professional only properties
                                 if (Instrument.m_edition == Edition.Professional)
@@ -455,7 +455,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     }
                                     else
                                     {
-                                        OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternRateMultiplierInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.RateMultiplier was set to an invalid value.", i), ErrorAction.NoAction);
+                                        OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternRateMultiplierInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.RateMultiplier was set to an invalid value.", i), ErrorAction.NoAction);
                                     }
                                     if (value.channel[i].pattern.gateRatioPercent >= 0 && value.channel[i].pattern.gateRatioPercent <= 100)
                                     {
@@ -463,18 +463,18 @@ namespace RentaZa.TracerDAQ.Instruments
                                     }
                                     else
                                     {
-                                        OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternGateRatioInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.GateRatio was set to an invalid value.", i), ErrorAction.NoAction);
+                                        OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternGateRatioInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern.GateRatio was set to an invalid value.", i), ErrorAction.NoAction);
                                     }
                                 }
                             }
                             else
                             {
-                                OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupChannelPatternInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern was set to an invalid value.", i), ErrorAction.NoAction);
+                                OnInstrumentErrorOccurred(InstrumentErrorCodes.PatternInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pattern was set to an invalid value.", i), ErrorAction.NoAction);
                             }
                         }
                     }
 
-                    OnPropertyChanged(ChangeNature.ScanInfo);
+                    OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pattern);
                 }
             }
         }

@@ -143,7 +143,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 if (e.Delta >= 0)
                                 {                                  
                                     // The pattern limits rely on PatternType being ordered with
-                                    // Off lowest and Arbitrary highest; the casts to int compare
+                                    // Flat lowest and Arbitrary highest; the casts to int compare
                                     // their positions in that order.
                                     if ((int)channelGroup.channel[channelItemClone].pattern.patternType < (int)PatternType.Arbitrary)
                                     {
@@ -153,7 +153,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }                                      
                                 else
                                 {
-                                    if ((int)channelGroup.channel[channelItemClone].pattern.patternType > (int)PatternType.Off)
+                                    if ((int)channelGroup.channel[channelItemClone].pattern.patternType > (int)PatternType.Flat)
                                     {
                                         mouseOnActiveHotspot = true;
                                     }
@@ -174,7 +174,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                                 else
                                 {
-                                    if ((int)channelGroup.channel[channelItemClone].pattern.patternType > (int)PatternType.Off)
+                                    if ((int)channelGroup.channel[channelItemClone].pattern.patternType > (int)PatternType.Flat)
                                     {
                                         mouseOnActiveHotspot = true;
                                     }
@@ -184,10 +184,10 @@ namespace RentaZa.TracerDAQ.Instruments
                                 processDisplayHotspotDelegate = ProcessPatternDownArrowChange;
                             } 
                                 
-                            // Amplitude is hidden while the pattern is Off, so its rectangles are
+                            // Amplitude is hidden while the pattern is Flat, so its rectangles are
                             // ignored and the pointer can fall through to the controls tested
                             // later.
-                            if (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Off)
+                            if (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat)
                             {
                                 if (channelGroup.channel[channelItemClone].pattern.amplitudeUpArrowHotspotRect.Contains(e.X, e.Y))
                                 {
@@ -247,7 +247,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                             }
                                 
-                            // The DC level is tested for every pattern, including Off, and is
+                            // The DC level is tested for every pattern, including Flat, and is
                             // bounded by both range limits with no clamp at zero, since an offset
                             // may be negative.
                             if (channelGroup.channel[channelItemClone].pattern.dcLevelUpArrowHotspotRect.Contains(e.X, e.Y))
@@ -301,10 +301,10 @@ namespace RentaZa.TracerDAQ.Instruments
                             }                 
                             
                             // Phase and everything nested under it, including duty cycle,
-                            // multiplier, gating and sweep, are skipped for Random and Off
+                            // multiplier, gating and sweep, are skipped for Random and Flat
                             // patterns.
                             if ((channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Random) &&
-                                (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Off))
+                                (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat))
                             {
                                 if (channelGroup.channel[channelItemClone].pattern.phaseUpArrowHotspotRect.Contains(e.X, e.Y))
                                 {
@@ -358,12 +358,12 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }                  
 
                                 // Duty cycle is offered only in the Professional edition, and only
-                                // for pattern types other than Ramp, Arbitrary, Random and Off.
+                                // for pattern types other than Ramp, Arbitrary, Random and Flat.
                                 if ((m_edition == Edition.Professional)                             && 
                                     (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Ramp)     &&
                                     (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Arbitrary) &&
                                     (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Random)    &&
-                                    (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Off))
+                                    (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat))
                                 {
                                     if (channelGroup.channel[channelItemClone].pattern.dutyCycleUpArrowHotspotRect.Contains(e.X, e.Y))
                                     {
@@ -418,18 +418,18 @@ namespace RentaZa.TracerDAQ.Instruments
                                     }
                                 }
         
-                                // This repeats the Random/Off exclusion of the enclosing block, so
+                                // This repeats the Random/Flat exclusion of the enclosing block, so
                                 // the multiplier is shown under the same conditions as phase.
                                 if ((channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Random) && 
-                                    (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Off))
+                                    (channelGroup.channel[channelItemClone].pattern.patternType != PatternType.Flat))
                                 {
                                     if (channelGroup.channel[channelItemClone].pattern.multiplierUpArrowHotspotRect.Contains(e.X, e.Y))
                                     {
                                         if (e.Delta >= 0)
                                         {                                     
                                             // The multiplier limits rely on the Multiplier enum
-                                            // being ordered from One up to Ten.
-                                            if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.Ten)
+                                            // being ordered from X1 up to X10.
+                                            if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.X10)
                                             {
                                                 mouseOnActiveHotspot = true;
                                             }
@@ -437,7 +437,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                         }                                      
                                         else
                                         {
-                                            if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.One)
+                                            if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.X1)
                                             {
                                                 mouseOnActiveHotspot = true;
                                             }
@@ -450,7 +450,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     {
                                         if (e.Delta > 0)
                                         {                                   
-                                            if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.Ten)
+                                            if (channelGroup.channel[channelItemClone].pattern.multiplier < Multiplier.X10)
                                             {
                                                 mouseOnActiveHotspot = true;
                                             }
@@ -458,7 +458,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                         }                                      
                                         else
                                         {
-                                            if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.One)
+                                            if (channelGroup.channel[channelItemClone].pattern.multiplier > Multiplier.X1)
                                             {
                                                 mouseOnActiveHotspot = true;
                                             }

@@ -665,7 +665,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		public virtual int GetMaxItems(ModuleType callerModuleType)
 		{
 			// Only channels have a maximum in this class. Every other module type reports zero.
-			if (callerModuleType == ModuleType.Channel)
+			if (callerModuleType == ModuleType.Primary)
 				return maxChannels;
 			else 
 				return 0;

@@ -759,12 +759,12 @@ namespace RentaZa.TracerDAQ.Instruments
                     object notification = value.GetType().GetProperty("Notification").GetValue(value, null);
                     object condition = value.GetType().GetProperty("Condition").GetValue(value, null);
 
-                    // A disabled alarm hides Source, Level and Proximity, since they matter only
-                    // when a condition is evaluated.
-                    if ((Condition)condition == Condition.Disable)
+                    // A custom condition hides Source, Level and Proximity, since they matter only
+                    // when a built-in condition is evaluated.
+                    if ((Condition)condition == Condition.Custom)
                     {
                         // The output levels are listed only when notification includes hardware.
-                        if ((Notification)notification == Notification.Software_and_Hardware)
+                        if ((Notification)notification == Notification.VisualAndHardware)
                         {
                             sorted = new string[] { "Name", "Color", "Condition", "CustomModule", "Latency", "Notification", "AlarmOutput", "WarningOutput", "DefaultOutput" };
 
@@ -775,7 +775,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                         }
                     }
-                    else if ((Notification)notification == Notification.Software_and_Hardware)
+                    else if ((Notification)notification == Notification.VisualAndHardware)
                     {
 
                         sorted = new string[] { "Name", "Color", "Condition", "Source", "Level", "Proximity", "Latency", "Notification", "AlarmOutput", "WarningOutput", "DefaultOutput" };
@@ -815,9 +815,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 // get state of properties
                 object mode = value.GetType().GetProperty("SweepMode").GetValue(value, null);
 
-                // Only a dynamic sweep shows its range and time; any other mode shows the mode
+                // Any sweep mode but Off shows its range and time; Off shows the mode
                 // selector alone.
-                if ((SweepMode)mode == SweepMode.Dynamic)
+                if ((SweepMode)mode != SweepMode.Off)
                 {
                     sorted = new string[] { "SweepMode", "StartFrequency", "EndFrequency", "SweepTime" };
 
@@ -858,7 +858,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     // duty cycle is not applicable for sine and triangle
                     remove.Add("DutyCycle");
                 }
-                else if ((PatternType)pattern == PatternType.Noise)
+                else if ((PatternType)pattern == PatternType.Random)
                 {
                     remove.Add("Phase"); 
                     remove.Add("DutyCycle");
@@ -870,7 +870,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         remove.Add("RateMultiplier");
                     }
                 }
-                else if ((PatternType)pattern == PatternType.DC)
+                else if ((PatternType)pattern == PatternType.Flat)
                 {
                     // A DC pattern keeps only the level settings, because amplitude, phase and
                     // duty cycle have no effect on a constant output.

@@ -156,7 +156,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		{
 			this.scale = scale;
 			// Auto is never copied into scaleClone, so scaleClone keeps its default here.
-			if(scale != TimebaseScale.Auto)
+			if(scale != TimebaseScale.ToAutoScale)
 			{
 				scaleClone = scale;
 			}
@@ -305,13 +305,13 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					// This range check depends on Auto being the lowest enum member and the scales
 					// being in ascending order.
-					if(value >= TimebaseScale.Auto && value <= timebaseMaxValue)
+					if(value >= TimebaseScale.ToAutoScale && value <= timebaseMaxValue)
 					{
 						scale = value;
 						
 							// Only fixed scales are remembered in scaleClone. Selecting Auto keeps
 							// the last fixed scale.
-							if(scale != TimebaseScale.Auto)
+							if(scale != TimebaseScale.ToAutoScale)
 						{
 							scaleClone = scale;
 						}
@@ -453,7 +453,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		{
 			// The span ranges below do not overlap, so their order does not matter. A negative
 			// span matches none of them and keeps the previous settings.
-			if(scale == TimebaseScale.Auto)
+			if(scale == TimebaseScale.ToAutoScale)
 			{
 				// Spans of 1000 days or more all use 100 d/div, the largest scale.
 				if(dataTimeSpan >= 8.64E+7f)

@@ -315,7 +315,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                if (value.channel[i] == null)
                {
-                  OnInstrumentErrorOccurred(InstrumentErrorCodes.InvalidChannel, string.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
+                  OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupInvalid, string.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
                }
                else
                {
@@ -354,13 +354,13 @@ namespace RentaZa.TracerDAQ.Instruments
                   }
                   else
                   {
-                     OnInstrumentErrorOccurred(InstrumentErrorCodes.InvalidPulse, string.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pulse was set to an invalid value.", i), ErrorAction.NoAction);
+                     OnInstrumentErrorOccurred(InstrumentErrorCodes.PulseInvalid, string.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Pulse was set to an invalid value.", i), ErrorAction.NoAction);
                   }
                }
             }
-            // One AllProperty change pass applies everything, including a full reset if the
+            // One ChannelEnable | Pulse pass applies everything, including a full reset if the
             // channel count changed.
-            this.OnPropertyChanged(ChangeNature.AllProperty);
+            this.OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pulse);
          }
       }
 
@@ -2248,7 +2248,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // The lock is released before the change pass, which takes it again.
             this.refreshMutex.ReleaseMutex();
             refreshMutexHeld = false;
-            this.OnPropertyChanged(ChangeNature.AllProperty);
+            this.OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pulse);
          }
          catch (Exception ex)
          {
@@ -2295,7 +2295,7 @@ namespace RentaZa.TracerDAQ.Instruments
          this.daqSettings.filter.AllowCO = this.daqFilter.allowCO;
          this.daqSettings.filter.AllowHT = this.daqFilter.allowHT;
          this.refreshMutex.ReleaseMutex();
-         this.OnPropertyChanged(ChangeNature.AllProperty);
+         this.OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.Pulse);
       }
 
       protected void ProcessDaqRunChange(MouseEventArgs e)
