@@ -156,7 +156,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // scaleClone keeps the last fixed scale, so Auto never overwrites it and a later
             // switch back out of Auto can use it.
-            if (scale != ChannelScale.Auto)
+            if (scale != ChannelScale.ToAutoScale)
                 scaleClone = scale;
         }
 
@@ -568,7 +568,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         scale = value;
                         // Auto is remembered only in scale, while scaleClone keeps the last fixed
                         // value, matching the constructor.
-                        if (scale != ChannelScale.Auto)
+                        if (scale != ChannelScale.ToAutoScale)
                             scaleClone = scale;
 
                         if (PropertyChanged != null)
@@ -1110,7 +1110,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         internal void ProcessScale(float enabledChannels)
         {
-            if (scale == ChannelScale.Auto)
+            if (scale == ChannelScale.ToAutoScale)
             {
                 // The product maximorum * enabledChannels is compared against each band's limits,
                 // so a signal is scaled more coarsely as more channels share the screen. Above

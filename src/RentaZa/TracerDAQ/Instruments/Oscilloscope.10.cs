@@ -596,13 +596,12 @@ namespace RentaZa.TracerDAQ.Instruments
 					binaryReader.ReadInt32();
 				}                
 				int cfgSource = binaryReader.ReadInt32();
-				// A source not defined in TriggerSource, or a channel source from 0 up to the
-				// external clock trigger that is at or above maxChannels, falls back to
-				// SourceNone. This keeps a file from a larger device from pointing at a missing
-				// channel.
-				if (!Enum.IsDefined(typeof(TriggerSource), cfgSource) || (cfgSource >= 0 && cfgSource <= (int)TriggerSource.ExternalFallingEdgeClockTrigger && cfgSource >= maxChannels))
+				// A source not defined in TriggerSource, or a channel source from 0 up to
+				// Channel47 that is at or above maxChannels, falls back to None. This keeps a
+				// file from a larger device from pointing at a missing channel.
+				if (!Enum.IsDefined(typeof(TriggerSource), cfgSource) || (cfgSource >= 0 && cfgSource <= (int)TriggerSource.Channel47 && cfgSource >= maxChannels))
 				{
-					cfgSource = (int)TriggerSource.SourceNone;
+					cfgSource = (int)TriggerSource.None;
 				}
 				if ((int)triggerSource != cfgSource)
 				{
@@ -912,7 +911,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				// The mutex is released before OnPropertyChanged, so handlers that refresh the
 				// display can take it again.
 				refreshMutex.ReleaseMutex();
-				ChangeNature chg = ChangeNature.Redraw | ChangeNature.Recalculate;
+				ChangeNature chg = ChangeNature.Generic | ChangeNature.ChannelEnable | ChangeNature.MarkerEnable;
 				if (reset)
 				{
 					chg|=ChangeNature.PartialReset;

@@ -126,7 +126,7 @@ namespace RentaZa.TracerDAQ.Instruments
             daqSettings.filter.AllowHT = daqFilter.allowHT;
 
 			refreshMutex.ReleaseMutex();
-			ChangeNature changeNature = ChangeNature.Generic | ChangeNature.RenderReset;
+			ChangeNature changeNature = ChangeNature.Generic | ChangeNature.ChannelEnable | ChangeNature.MarkerEnable;
 			if (needDataReset){
 				changeNature |= ChangeNature.PartialReset;
 			}
@@ -619,7 +619,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		}
 		protected void ProcessChannelProbeUpArrowChange(MouseEventArgs e){
 			if (e.Delta >= 0){
-				if (channelGroup.channel[channelItem].probe < Probe.X50){
+				if (channelGroup.channel[channelItem].probe < Probe.X1000){
 					channelGroup.channel[channelItem].probe ++;
 					OnPropertyChanged(ChangeNature.Generic);
 					if (e.Delta == 0 && !mouseDownEventCloner.Enabled && m_mouseDown){
@@ -635,7 +635,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		}
 		protected void ProcessChannelProbeDownArrowChange(MouseEventArgs e){
 			if (e.Delta > 0){
-				if (channelGroup.channel[channelItem].probe < Probe.X50){
+				if (channelGroup.channel[channelItem].probe < Probe.X1000){
 					channelGroup.channel[channelItem].probe ++;
 					OnPropertyChanged(ChangeNature.Generic);
 				}
@@ -691,7 +691,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		}
 		protected void ProcessMathPlotStyleUpArrowChange(MouseEventArgs e){
 			if (e.Delta >= 0){
-				if (mathChannel.plotStyle < PlotStyle.Diamonds){
+				if (mathChannel.plotStyle < PlotStyle.Dots){
 					mathChannel.plotStyle ++;
 					OnPropertyChanged(ChangeNature.Generic);
 					if (e.Delta == 0 && !mouseDownEventCloner.Enabled && m_mouseDown){
@@ -707,7 +707,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		}
 		protected void ProcessMathPlotStyleDownArrowChange(MouseEventArgs e){
 			if (e.Delta > 0){
-				if (mathChannel.plotStyle < PlotStyle.Diamonds){
+				if (mathChannel.plotStyle < PlotStyle.Dots){
 					mathChannel.plotStyle ++;
 					OnPropertyChanged(ChangeNature.Generic);
 				}

@@ -27,9 +27,9 @@ namespace RentaZa.TracerDAQ.Instruments
             suppressRefresh = true;
             for (int i = 0; i < count; ++i)
             {
-               // The limit is checked on every step, so a coarse step near MaxScale stops at
-               // MaxScale instead of going past it.
-               if ((int)timebase.scale < (int)TimebaseScale.MaxScale)
+               // The limit is checked on every step, so a coarse step near To10sPerDiv stops at
+               // To10sPerDiv instead of going past it.
+               if ((int)timebase.scale < (int)TimebaseScale.To10sPerDiv)
                {
                   timebase.scale += 1;
                   // scaleClone is updated with scale on every step so both always hold the same
@@ -55,7 +55,7 @@ namespace RentaZa.TracerDAQ.Instruments
             suppressRefresh = true;
             for (int i = 0; i < count; ++i)
             {
-               if ((int)timebase.scale > (int)TimebaseScale.MinScale)
+               if ((int)timebase.scale > (int)TimebaseScale.To1µsPerDiv)
                {
                   timebase.scale -= 1;
                   timebase.scaleClone = timebase.scale;
@@ -83,7 +83,7 @@ namespace RentaZa.TracerDAQ.Instruments
             suppressRefresh = true;
             for (int i = 0; i < count; ++i)
             {
-               if ((int)timebase.scale < (int)TimebaseScale.MaxScale)
+               if ((int)timebase.scale < (int)TimebaseScale.To10sPerDiv)
                {
                   timebase.scale += 1;
                   timebase.scaleClone = timebase.scale;
@@ -97,7 +97,7 @@ namespace RentaZa.TracerDAQ.Instruments
             suppressRefresh = true;
             for (int i = 0; i < count; ++i)
             {
-               if ((int)timebase.scale > (int)TimebaseScale.MinScale)
+               if ((int)timebase.scale > (int)TimebaseScale.To1µsPerDiv)
                {
                   timebase.scale -= 1;
                   timebase.scaleClone = timebase.scale;
@@ -158,14 +158,14 @@ namespace RentaZa.TracerDAQ.Instruments
          }
 
          // Wheel-up or a click raises the range. The step guard also needs scale below
-         // ShowRateLimit.
+         // To1000VPerDiv.
          if (e.Delta >= 0)
          {
             for (int k = 0; k < count; ++k)
             {
-               // Steps happen only while scale lies strictly between 0 and ShowRateLimit. Once a
-               // step reaches ShowRateLimit, the rest of the steps do nothing.
-               if ((int)channelGroup.channel[Channel.CurrentChannel].scale < (int)ChannelScale.ShowRateLimit && (int)channelGroup.channel[Channel.CurrentChannel].scale > 0)
+               // Steps happen only while scale lies strictly between 0 and To1000VPerDiv. Once a
+               // step reaches To1000VPerDiv, the rest of the steps do nothing.
+               if ((int)channelGroup.channel[Channel.CurrentChannel].scale < (int)ChannelScale.To1000VPerDiv && (int)channelGroup.channel[Channel.CurrentChannel].scale > 0)
                {
                   channelGroup.channel[Channel.CurrentChannel].scale += 1;
                   channelGroup.channel[Channel.CurrentChannel].scaleClone = channelGroup.channel[Channel.CurrentChannel].scale;
@@ -184,9 +184,8 @@ namespace RentaZa.TracerDAQ.Instruments
          {
             for (int k = 0; k < count; ++k)
             {
-               // This shortening branch uses the same guard as raising, strictly between 0 and
-               // ShowRateLimit, and not MinScale.
-               if ((int)channelGroup.channel[Channel.CurrentChannel].scale < (int)ChannelScale.ShowRateLimit && (int)channelGroup.channel[Channel.CurrentChannel].scale > 0)
+               // Lowering stops at To1mVPerDiv, as from the down arrow.
+               if ((int)channelGroup.channel[Channel.CurrentChannel].scale > (int)ChannelScale.To1mVPerDiv)
                {
                   channelGroup.channel[Channel.CurrentChannel].scale -= 1;
                   channelGroup.channel[Channel.CurrentChannel].scaleClone = channelGroup.channel[Channel.CurrentChannel].scale;
@@ -211,7 +210,7 @@ namespace RentaZa.TracerDAQ.Instruments
          {
             for (int k = 0; k < count; ++k)
             {
-               if ((int)channelGroup.channel[Channel.CurrentChannel].scale < (int)ChannelScale.ShowRateLimit && (int)channelGroup.channel[Channel.CurrentChannel].scale > 0)
+               if ((int)channelGroup.channel[Channel.CurrentChannel].scale < (int)ChannelScale.To1000VPerDiv && (int)channelGroup.channel[Channel.CurrentChannel].scale > 0)
                {
                   channelGroup.channel[Channel.CurrentChannel].scale += 1;
                   channelGroup.channel[Channel.CurrentChannel].scaleClone = channelGroup.channel[Channel.CurrentChannel].scale;
@@ -223,8 +222,8 @@ namespace RentaZa.TracerDAQ.Instruments
          {
             for (int k = 0; k < count; ++k)
             {
-               // Lowering from the down arrow stops at MinScale.
-               if ((int)channelGroup.channel[Channel.CurrentChannel].scale > (int)ChannelScale.MinScale)
+               // Lowering from the down arrow stops at To1mVPerDiv.
+               if ((int)channelGroup.channel[Channel.CurrentChannel].scale > (int)ChannelScale.To1mVPerDiv)
                {
                   channelGroup.channel[Channel.CurrentChannel].scale -= 1;
                   channelGroup.channel[Channel.CurrentChannel].scaleClone = channelGroup.channel[Channel.CurrentChannel].scale;
@@ -248,10 +247,10 @@ namespace RentaZa.TracerDAQ.Instruments
          // Only clicks act here; wheel events are ignored.
          if (e.Delta == 0)
          {
-            // When the channel is on, it is switched to auto scale. scaleClone is read after the
+            // A channel not on auto scale is switched to it. scaleClone is read after the
             // notification, so it stores currentAutoScale as it stands at that point. This is the
-            // value a later range step or an OFF state restores.
-            if (channelGroup.channel[Channel.CurrentChannel].scale != ChannelScale.OFF)
+            // value a later range step or a second click restores.
+            if (channelGroup.channel[Channel.CurrentChannel].scale != ChannelScale.ToAutoScale)
             {
                channelGroup.channel[Channel.CurrentChannel].scale = ChannelScale.ToAutoScale;
                OnPropertyChanged(ChangeNature.Generic);
@@ -261,8 +260,8 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else
             {
-               // When the channel is OFF, this restores the saved manual or auto scale from
-               // scaleClone.
+               // When the channel is already on auto scale, this restores the saved manual or
+               // auto scale from scaleClone.
                channelGroup.channel[Channel.CurrentChannel].scale = channelGroup.channel[Channel.CurrentChannel].scaleClone;
                OnPropertyChanged(ChangeNature.Generic);
             }
@@ -307,11 +306,11 @@ namespace RentaZa.TracerDAQ.Instruments
       protected void ProcessChannelReferenceSelect(MouseEventArgs e)
       {
          // Note that we can never select both ref traces simultaneously. Also, the channel must have refLength > zero.
-         if ((int)selection != (int)(Channel.CurrentReference + Selection.ChannelReference) && channelGroup.channel[Channel.CurrentReference].refLength > 0 && channelGroup.channel[Channel.CurrentReference].recall)
+         if ((int)selection != (int)(Channel.CurrentReference + Selection.Reference0) && channelGroup.channel[Channel.CurrentReference].refLength > 0 && channelGroup.channel[Channel.CurrentReference].recall)
          {
             // The reference becomes selected only if it is not already selected, has stored points
             // and is being recalled.
-            selection = (Selection)((int)Channel.CurrentReference + (int)Selection.ChannelReference);
+            selection = (Selection)((int)Channel.CurrentReference + (int)Selection.Reference0);
          }
       }
 
@@ -417,7 +416,7 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          // this code ensures that the Trigger Level Cursor will only be selected when
          // the double-click is used (since we are using a single click)!
-         selection = (Selection)((int)Channel.CurrentChannel + (int)Selection.ChannelTriggerLevel);
+         selection = (Selection)((int)Channel.CurrentChannel + (int)Selection.Trigger0Y);
 
          // The selection is set on every click, but the level is reset only on a double-click. The
          // reset puts the trigger line on the channel's baseline, with a delta and level of 0.
@@ -427,14 +426,14 @@ namespace RentaZa.TracerDAQ.Instruments
             // The selection index must fall within the cloned channel count, and that channel must
             // be enabled, allowed to trigger and be the current trigger source. The same check
             // guards the drag handler.
-            if (selection >= Selection.ChannelTriggerLevel && selection < Selection.ChannelTriggerLevel + channelGroup.numberOfChannelsClone && ChannelTriggerAllowed((int)selection - (int)Selection.ChannelTriggerLevel) && channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelTriggerLevel))
+            if (selection >= Selection.Trigger0Y && selection < Selection.Trigger0Y + channelGroup.numberOfChannelsClone && ChannelTriggerAllowed((int)selection - (int)Selection.Trigger0Y) && channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0Y))
             {
-               channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYPosition = channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].position;
-               channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYDelta = 0f;
-               channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerLevel = 0f;
+               channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYPosition = channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].position;
+               channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYDelta = 0f;
+               channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerLevel = 0f;
 
                // this block is *critical*, it saves having to move the mouse twice to make a selection active!
-               if (y < channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYPosition - .05f || y > channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYPosition + .05f)
+               if (y < channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYPosition - .05f || y > channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYPosition + .05f)
                {
                   displayPanel.Cursor = Cursors.Arrow;
                }
@@ -450,7 +449,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
          // Dragging only moves the level of the channel that passed the same checks as at
          // selection.
-         if (selection >= Selection.ChannelTriggerLevel && selection < Selection.ChannelTriggerLevel + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelTriggerLevel) && ChannelTriggerAllowed((int)selection - (int)Selection.ChannelTriggerLevel))
+         if (selection >= Selection.Trigger0Y && selection < Selection.Trigger0Y + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0Y) && ChannelTriggerAllowed((int)selection - (int)Selection.Trigger0Y))
          {
             // The persist timer is stopped while dragging, so the display redraws straight away.
             if (persistTimer.Enabled)
@@ -460,13 +459,13 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // The position is floored to steps of 0.01: 0.456 becomes 0.45, and -0.456 becomes
             // -0.46.
-            channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYPosition = (float)(Math.Floor(100.0F * y)) / 100.0F;
+            channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYPosition = (float)(Math.Floor(100.0F * y)) / 100.0F;
             // The delta is kept relative to the channel baseline, so the offset handlers can move
             // the trigger line along with the trace.
-            channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYDelta = channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYPosition - channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].position;
+            channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYDelta = channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYPosition - channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].position;
             // The level is the screen delta divided by scaleFactor, so it is in signal units. A
             // scaleFactor of 0 would give an infinite or NaN level.
-            channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerLevel = channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].triggerYDelta / channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerLevel].scaleFactor;
+            channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerLevel = channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].triggerYDelta / channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].scaleFactor;
 
             FastRefreshGraphics();
          }
@@ -477,18 +476,18 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          // this code ensures that the Trigger Level Cursor will only be selected when
          // the double-click is used (since we are using a single click)!
-         selection = (Selection)((int)Channel.CurrentChannel + (int)Selection.ChannelTriggerPosition);
+         selection = (Selection)((int)Channel.CurrentChannel + (int)Selection.Trigger0X);
 
          // A double-click resets the trigger's horizontal position to 0, the centre.
          if (e.Clicks == 2)
          {
             float x = PositionX(e.X);
-            if (selection >= Selection.ChannelTriggerPosition && selection < Selection.ChannelTriggerPosition + channelGroup.numberOfChannelsClone && ChannelTriggerAllowed((int)selection - (int)Selection.ChannelTriggerPosition) && channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelTriggerPosition))
+            if (selection >= Selection.Trigger0X && selection < Selection.Trigger0X + channelGroup.numberOfChannelsClone && ChannelTriggerAllowed((int)selection - (int)Selection.Trigger0X) && channelGroup.channel[(int)selection - (int)Selection.Trigger0X].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0X))
             {
-               channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].triggerXPosition = 0f;
+               channelGroup.channel[(int)selection - (int)Selection.Trigger0X].triggerXPosition = 0f;
 
                // this block is *critical*, it saves having to move the mouse twice to make a selection active!
-               if (x < channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].triggerXPosition - .04f || x > channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].triggerXPosition + .04f)
+               if (x < channelGroup.channel[(int)selection - (int)Selection.Trigger0X].triggerXPosition - .04f || x > channelGroup.channel[(int)selection - (int)Selection.Trigger0X].triggerXPosition + .04f)
                {
                   displayPanel.Cursor = Cursors.Arrow;
                }
@@ -501,7 +500,7 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          float x = PositionX(e.X);
 
-         if (selection >= Selection.ChannelTriggerPosition && selection < Selection.ChannelTriggerPosition + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelTriggerPosition) && ChannelTriggerAllowed((int)selection - (int)Selection.ChannelTriggerPosition))
+         if (selection >= Selection.Trigger0X && selection < Selection.Trigger0X + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.Trigger0X].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0X) && ChannelTriggerAllowed((int)selection - (int)Selection.Trigger0X))
          {
             if (persistTimer.Enabled)
             {
@@ -511,7 +510,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // The position is floored to 0.01 steps and then clamped to [-1, 1], so a drag outside
             // the plot pins the trigger at the edge.
             float tmp = (float)(Math.Floor(100 * x)) / 100;
-            channelGroup.channel[(int)selection - (int)Selection.ChannelTriggerPosition].TriggerPosition = Math.Min(1.0F, Math.Max(-1.0F, tmp));
+            channelGroup.channel[(int)selection - (int)Selection.Trigger0X].TriggerPosition = Math.Min(1.0F, Math.Max(-1.0F, tmp));
 
             FastRefreshGraphics();
          }
@@ -522,11 +521,11 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          // this code ensures that a cursor will only be selected when the
          // double-click is used (since we are using a single click)!
-         selection = Channel.CurrentChannel + Selection.ChannelSelect;
+         selection = Channel.CurrentChannel + Selection.Channel0;
 
          // A double-click on a channel handle toggles between its own offset and the default
          // layout slot.
-         if (e.Clicks == 2 && selection >= Selection.ChannelSelect && selection < Selection.ChannelSelect + channelGroup.numberOfChannelsClone)
+         if (e.Clicks == 2 && selection >= Selection.Channel0 && selection < Selection.Channel0 + channelGroup.numberOfChannelsClone)
          {
             float y = PositionY(e.Y);
 
@@ -538,7 +537,7 @@ namespace RentaZa.TracerDAQ.Instruments
                if (channelGroup.channel[k].enabled)
                {
 
-                  if ((int)selection == k + (int)Selection.ChannelSelect)
+                  if ((int)selection == k + (int)Selection.Channel0)
                   {
 
 
@@ -588,7 +587,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                                     if (channelGroup.channel[i].position != 0f)
                                     {
-                                       selection = (Selection)(i + (int)Selection.ChannelSelect);
+                                       selection = (Selection)(i + (int)Selection.Channel0);
                                        break;
                                     }
                                  }
@@ -598,7 +597,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                            // When the selection moved to a later channel, the outer loop ends,
                            // because that channel is already handled.
-                           if (selection != (Selection)(k + (int)Selection.ChannelSelect))
+                           if (selection != (Selection)(k + (int)Selection.Channel0))
                            {
                               break;
                            }
@@ -656,7 +655,7 @@ namespace RentaZa.TracerDAQ.Instruments
       protected void ProcessChannelOffsetChange(MouseEventArgs e)
       {
          // Dragging moves only an enabled channel picked by an earlier channel select.
-         if (selection >= Selection.ChannelSelect && selection < Selection.ChannelSelect + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].enabled)
+         if (selection >= Selection.Channel0 && selection < Selection.Channel0 + channelGroup.numberOfChannelsClone && channelGroup.channel[(int)selection - (int)Selection.Channel0].enabled)
          {
             float y = PositionY(e.Y);
             // y is clamped to [-1, 1] before flooring, so the trace can never leave the plot area.
@@ -667,17 +666,17 @@ namespace RentaZa.TracerDAQ.Instruments
                persistTimer.Stop();
             }
 
-            channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].position = (float)(Math.Floor(100.0F * y)) / 100.0F;
+            channelGroup.channel[(int)selection - (int)Selection.Channel0].position = (float)(Math.Floor(100.0F * y)) / 100.0F;
 
             // The trigger line keeps its delta from the trace and is clamped to ±1, as in channel
             // select.
-            if (Math.Abs(channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].position) <= 1F)
+            if (Math.Abs(channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.Channel0].position) <= 1F)
             {
-               channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYPosition = channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].position;
+               channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYPosition = channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.Channel0].position;
             }
             else
             {
-               channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYPosition = (channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].position) / Math.Abs(channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.ChannelSelect].position);
+               channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYPosition = (channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.Channel0].position) / Math.Abs(channelGroup.channel[(int)selection - (int)Selection.Channel0].triggerYDelta + channelGroup.channel[(int)selection - (int)Selection.Channel0].position);
             }
 
             FastRefreshGraphics();
@@ -721,7 +720,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                            if (channelGroup.channel[k].position != 0f)
                            {
-                              selection = (Selection)((int)(k + Selection.ChannelSelect));
+                              selection = (Selection)((int)(k + Selection.Channel0));
                               break;
                            }
                         }
@@ -785,7 +784,7 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          // this code ensures that a cursor will only be selected when the
          // double-click is used (since we are using a single click)!
-         selection = Marker.CurrentMarker + Selection.MarkerSelect;
+         selection = Marker.CurrentMarker + Selection.Marker0;
 
          // Marker readouts are requested only when there is data and at least one channel is
          // measuring.
@@ -803,17 +802,17 @@ namespace RentaZa.TracerDAQ.Instruments
 
          // A double-click swaps the marker between vertical and horizontal. Its position is
          // negated so the marker lands on a mirrored coordinate on the new axis.
-         if (e.Clicks == 2 && selection >= Selection.MarkerSelect && selection < Selection.MarkerSelect + maxMarkers)
+         if (e.Clicks == 2 && selection >= Selection.Marker0 && selection < Selection.Marker0 + maxMarkers)
          {
-            if (markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].orientation == Orientation.Vertical)
+            if (markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation == Orientation.Vertical)
             {
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].orientation = Orientation.Horizontal;
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].position *= -1;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation = Orientation.Horizontal;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].position *= -1;
             }
             else
             {
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].orientation = Orientation.Vertical;
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].position *= -1;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation = Orientation.Vertical;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].position *= -1;
             }
          }
       }
@@ -824,7 +823,7 @@ namespace RentaZa.TracerDAQ.Instruments
          float x = PositionX(e.X);
          float y = PositionY(e.Y);
 
-         if (selection >= Selection.MarkerSelect && selection < Selection.MarkerSelect + maxMarkers && markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].enabled)
+         if (selection >= Selection.Marker0 && selection < Selection.Marker0 + maxMarkers && markerGroup.marker[(int)selection - (int)Selection.Marker0].enabled)
          {
             if (persistTimer.Enabled)
             {
@@ -833,15 +832,15 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // A vertical marker follows x and a horizontal one follows y. Each is clamped to [-1,
             // 1] and floored to 0.01.
-            if (markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].orientation == Orientation.Vertical)
+            if (markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation == Orientation.Vertical)
             {
                x = (float)Math.Min(1.0F, Math.Max(-1.0F, x));
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].position = (float)(Math.Floor(100.0F * x)) / 100.0F;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].position = (float)(Math.Floor(100.0F * x)) / 100.0F;
             }
             else
             {
                y = (float)Math.Min(1.0F, Math.Max(-1.0F, y));
-               markerGroup.marker[(int)selection - (int)Selection.MarkerSelect].position = (float)(Math.Floor(100.0F * y)) / 100.0F;
+               markerGroup.marker[(int)selection - (int)Selection.Marker0].position = (float)(Math.Floor(100.0F * y)) / 100.0F;
             }
 
             // Marker data is refreshed after a move only when there are vertices to measure.
@@ -910,11 +909,11 @@ namespace RentaZa.TracerDAQ.Instruments
 
             switch (keyValue)
             {
-               case (int)ControlModifierKeys.CtrlKey:
+               case (int)Keys.ControlKey:
                   refresh = ProcessCtrlKeyDown();
                   break;
 
-               case (int)ControlModifierKeys.ShiftKey:
+               case (int)Keys.ShiftKey:
                   refresh = ProcessShiftKeyDown();
                   break;
 
@@ -944,11 +943,11 @@ namespace RentaZa.TracerDAQ.Instruments
          {
             int keyValue = m.WParam.ToInt32();
 
-            if (keyValue == (int)ControlModifierKeys.CtrlKey)
+            if (keyValue == (int)Keys.ControlKey)
             {
                refresh = ProcessCtrlKeyUp();
             }
-            else if (keyValue == (int)ControlModifierKeys.ShiftKey)
+            else if (keyValue == (int)Keys.ShiftKey)
             {
                refresh = ProcessShiftKeyUp();
             }

@@ -783,9 +783,9 @@ namespace RentaZa.TracerDAQ.Instruments
 					// The module is copied even when null, so assigning a MathChannel without a
 					// module clears the current one.
 					this.mathChannel.customModule = value.customModule;
-					// This range test assumes the PlotStyle values from Line to Stairs are
+					// This range test assumes the PlotStyle values from Solid to Dots are
 					// contiguous; a new style added outside that range is rejected.
-					if (value.plotStyle >= PlotStyle.Line  && value.plotStyle <= PlotStyle.Stairs)
+					if (value.plotStyle >= PlotStyle.Solid  && value.plotStyle <= PlotStyle.Dots)
 					{
 						mathChannel.plotStyle = value.plotStyle;
 					}

@@ -300,7 +300,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
             }
             timebase.scale = TimebaseScale.ToAutoScale;
-            OnPropertyChanged(ChangeNature.Channel | ChangeNature.Reset | ChangeNature.Timebase);
+            OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.PartialReset | ChangeNature.Timing);
         }
 
         [System.Reflection.Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
@@ -315,7 +315,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
             }
             timebase.scale = TimebaseScale.To1msPerDiv;
-            OnPropertyChanged(ChangeNature.Channel | ChangeNature.Filter | ChangeNature.Reset | ChangeNature.Timebase);
+            OnPropertyChanged(ChangeNature.ChannelEnable | ChangeNature.FullReset | ChangeNature.PartialReset | ChangeNature.Timing);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]

@@ -29,30 +29,30 @@ namespace RentaZa.TracerDAQ.Instruments
                 return;
             }
 
-            // Only channel, trigger and marker selections react to the wheel. Math and later
-            // selections are ignored.
-            if (selectionClone == Selection.None || selectionClone >= Selection.Math)
+            // Only channel, trigger and marker selections react to the wheel. Math, the selections
+            // before it and the references are ignored.
+            if (selectionClone == Selection.None || selectionClone <= Selection.Math || selectionClone >= Selection.Reference0)
                 return;
 
             int index;
-            if (selectionClone >= Selection.Channel1 && selectionClone < Selection.Channel1 + channelGroup.numberOfChannelsClone)
+            if (selectionClone >= Selection.Channel0 && selectionClone < Selection.Channel0 + channelGroup.numberOfChannelsClone)
             {
-                index = selectionClone - Selection.Channel1;
+                index = selectionClone - Selection.Channel0;
                 if (!channelGroup.channel[index].enabled)
                     return;
                 channelGroup.channel[index].position = StepPosition(channelGroup.channel[index].position, e.Delta);
                 FollowTriggerYPosition(index);
             }
-            if (selectionClone >= Selection.TriggerPosition1 && selectionClone < Selection.TriggerPosition1 + channelGroup.numberOfChannelsClone)
+            if (selectionClone >= Selection.Trigger0X && selectionClone < Selection.Trigger0X + channelGroup.numberOfChannelsClone)
             {
-                index = selectionClone - Selection.TriggerPosition1;
+                index = selectionClone - Selection.Trigger0X;
                 if (!channelGroup.channel[index].enabled)
                     return;
                 channelGroup.channel[index].triggerXPosition = StepPosition(channelGroup.channel[index].triggerXPosition, e.Delta);
             }
-            if (selectionClone >= Selection.TriggerLevel1 && selectionClone < Selection.TriggerLevel1 + channelGroup.numberOfChannelsClone)
+            if (selectionClone >= Selection.Trigger0Y && selectionClone < Selection.Trigger0Y + channelGroup.numberOfChannelsClone)
             {
-                index = selectionClone - Selection.TriggerLevel1;
+                index = selectionClone - Selection.Trigger0Y;
                 if (!channelGroup.channel[index].enabled)
                     return;
                 channelGroup.channel[index].triggerYPosition = StepPosition(channelGroup.channel[index].triggerYPosition, e.Delta);
@@ -62,9 +62,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 channelGroup.channel[index].triggerYDelta = channelGroup.channel[index].triggerYPosition - channelGroup.channel[index].position;
                 channelGroup.channel[index].triggerLevel = channelGroup.channel[index].triggerYDelta / channelGroup.channel[index].scaleFactor;
             }
-            if (selectionClone >= Selection.Marker1 && selectionClone < Selection.Marker1 + maxMarkers)
+            if (selectionClone >= Selection.Marker0 && selectionClone < Selection.Marker0 + maxMarkers)
             {
-                index = selectionClone - Selection.Marker1;
+                index = selectionClone - Selection.Marker0;
                 if (!markerGroup.marker[index].enabled)
                     return;
                 markerGroup.marker[index].position = StepPosition(markerGroup.marker[index].position, e.Delta);
@@ -145,7 +145,7 @@ namespace RentaZa.TracerDAQ.Instruments
             else
                 configChanged = daqSettings.module.ReviewConfig(daqSettings.config, daqSettings.filter, m_recallingConfig);
 
-            if (dataSource == DataSource.DaqModule)
+            if (dataSource == DataSource.Internal)
             {
                 if (configChanged)
                     restartRequired = true;
@@ -168,17 +168,17 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     message = "In order apply the new settings, it is required to stop\nthe current acquisition and reset the data accumulated so far.\n\n";
                     message += "Please click OK to proceed or Cancel to discard the changes\nand preserve the current settings.";
-                    // With AutoDiscard, the dialog is never shown. With Prompt, Cancel also
+                    // With AutoDiscard, the dialog is never shown. With Popup, Cancel also
                     // discards. Discarding rolls back every pending value to its clone and then
                     // leaves.
                     if (criticalChange == CriticalChange.AutoDiscard
-                        || criticalChange == CriticalChange.Prompt
+                        || criticalChange == CriticalChange.Popup
                         && MessageBox.Show(this, message, "Critical Settings Change Detected", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Cancel)
                     {
                         dataSource = dataSourceClone;
                         triggerSource = triggerSourceClone;
                         channelGroup.numberOfChannels = channelGroup.numberOfChannelsClone;
-                        if (dataSource == DataSource.DaqModule)
+                        if (dataSource == DataSource.Internal)
                         {
                             daqSettings.module = daqSettings.moduleClone;
                             daqSettings.config = null;
@@ -243,7 +243,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     if (channelGroup.channel[i].enabled)
                         enabledChannels++;
-                    else if (selectionClone == Selection.Channel1 + i)
+                    else if (selectionClone == Selection.Channel0 + i)
                         selectionClone = Selection.None;
                 }
                 if (DesignMode || (changeNature & ChangeNature.IgnoreDesignMode) == ChangeNature.IgnoreDesignMode)
@@ -294,17 +294,17 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (channelNameEdit.Visible)
             {
-                if (menuPage != MenuPage.Channel || channelItemClone != channelItem)
+                if (menuPage != MenuPage.Channels || channelItemClone != channelItem)
                     channelNameEdit.Visible = false;
             }
 
             // Trigger level and position handles only stay selected for the current trigger source
             // channel.
-            if (selectionClone >= Selection.TriggerLevel1 && selectionClone < Selection.TriggerLevel1 + channelGroup.numberOfChannelsClone
-                && selectionClone - Selection.TriggerLevel1 != (int)triggerSource)
+            if (selectionClone >= Selection.Trigger0Y && selectionClone < Selection.Trigger0Y + channelGroup.numberOfChannelsClone
+                && selectionClone - Selection.Trigger0Y != (int)triggerSource)
                 selectionClone = Selection.None;
-            if (selectionClone >= Selection.TriggerPosition1 && selectionClone < Selection.TriggerPosition1 + channelGroup.numberOfChannelsClone
-                && selectionClone - Selection.TriggerPosition1 != (int)triggerSource)
+            if (selectionClone >= Selection.Trigger0X && selectionClone < Selection.Trigger0X + channelGroup.numberOfChannelsClone
+                && selectionClone - Selection.Trigger0X != (int)triggerSource)
                 selectionClone = Selection.None;
 
             if (Instrument.m_edition == Edition.Professional)
@@ -342,7 +342,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // When the DAQ module will be restarted below, the config is applied there instead,
             // while the acquisition thread is held off.
-            if (!restartRequired || dataSource != DataSource.DaqModule || DesignMode)
+            if (!restartRequired || dataSource != DataSource.Internal || DesignMode)
             {
                 if (configChanged || m_recallingConfig)
                     ApplyModuleConfig();
@@ -351,7 +351,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             refreshMutex.ReleaseMutex();
 
-            if (dataSource == DataSource.DaqModule && !DesignMode)
+            if (dataSource == DataSource.Internal && !DesignMode)
             {
                 if (restartRequired)
                 {

@@ -51,7 +51,7 @@ namespace RentaZa.TracerDAQ.Instruments
               channelGroup.channel[channelIndex].recall)
           {
             device.SetStreamSource(0, channelGroup.channel[channelIndex].refData, 0);
-            if (channelGroup.channel[channelIndex].refPlotStyle == PlotStyle.Lines)
+            if (channelGroup.channel[channelIndex].refPlotStyle == PlotStyle.Solid)
               device.DrawPrimitives(PrimitiveType.LineStrip, 0, channelGroup.channel[channelIndex].refLength);
             if (channelGroup.channel[channelIndex].refPlotStyle == PlotStyle.Dots)
               device.DrawPrimitives(PrimitiveType.PointList, 0, channelGroup.channel[channelIndex].refLength);
@@ -72,7 +72,7 @@ namespace RentaZa.TracerDAQ.Instruments
           if (vertsDataLength > 0)
           {
             device.SetStreamSource(0, channelGroup.channel[channelIndex].curData, 0);
-            if (channelGroup.channel[channelIndex].plotStyle == PlotStyle.Lines)
+            if (channelGroup.channel[channelIndex].plotStyle == PlotStyle.Solid)
               device.DrawPrimitives(PrimitiveType.LineStrip, 0, vertsDataLength);
             if (channelGroup.channel[channelIndex].plotStyle == PlotStyle.Dots)
               device.DrawPrimitives(PrimitiveType.PointList, 0, vertsDataLength);
@@ -94,7 +94,7 @@ namespace RentaZa.TracerDAQ.Instruments
           vertsDataLength > 0)
       {
         device.SetStreamSource(0, mathChannel.curData, 0);
-        if (mathChannel.plotStyle == PlotStyle.Lines)
+        if (mathChannel.plotStyle == PlotStyle.Solid)
           device.DrawPrimitives(PrimitiveType.LineStrip, 0, vertsDataLength);
         if (mathChannel.plotStyle == PlotStyle.Dots)
           device.DrawPrimitives(PrimitiveType.PointList, 0, vertsDataLength);
@@ -114,7 +114,7 @@ namespace RentaZa.TracerDAQ.Instruments
       // When the original trigger conditions no longer hold, the held frame is dimmed with the
       // trigger cover. Only when that is not the case is the marker cover considered, so the two
       // covers never stack.
-      if (VerifyOrigTrigConditions() == false && triggerMode != TriggerMode.None)
+      if (VerifyOrigTrigConditions() == false && triggerMode != TriggerMode.Auto)
       {
         device.SetStreamSource(0, trigFadeCover, 0);
         device.DrawPrimitives(PrimitiveType.TriangleList, 0, 2);
@@ -186,7 +186,7 @@ namespace RentaZa.TracerDAQ.Instruments
           if (hotspotEnabled)
           {
             //  Fade out not available UP arrow "▲"
-            if (channelGroup.channel[channelIndex].scaleClone >= Scales.Items - 1)
+            if (channelGroup.channel[channelIndex].scaleClone >= ChannelScale.To1000VPerDiv)
             {
               // The trailing space keeps the overlay to the ▲ glyph only, leaving ▼ in full
               // colour.
@@ -197,7 +197,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
 
             //  Fade out not available DOWN arrow "▼"
-            if (channelGroup.channel[channelIndex].scaleClone <= 1)
+            if ((int)channelGroup.channel[channelIndex].scaleClone <= 1)
             {
               // The leading space skips the ▲ column, so only ▼ is redrawn faded.
               drawString = new string(' ', 6) + " ▼";
@@ -217,8 +217,8 @@ namespace RentaZa.TracerDAQ.Instruments
                           TransformedY(-1.125f + m_DyTFont/2),
                           TransDeltaX(m_DxTFont), TransDeltaY(m_DyTFont));
           drawString = "A";
-          // The "A" box is shown filled only while the channel scale equals Scales._1mV.
-          if (channelGroup.channel[channelIndex].scale == Scales._1mV)
+          // The "A" box is shown filled only while the channel scale equals ToAutoScale.
+          if (channelGroup.channel[channelIndex].scale == ChannelScale.ToAutoScale)
           {
             device.DrawPrimitives(PrimitiveType.TriangleList, 0, 2);
             defaultFont.DrawText(null, drawString, rectangle,
@@ -321,7 +321,7 @@ namespace RentaZa.TracerDAQ.Instruments
             device.SetStreamSource(0, channelGroup.channel[channelIndex].slopeHotspot, 0);
             // The slope buffer holds two 3-segment strips: vertices 0-3 form the rising symbol and
             // 4-7 the falling one.
-            if (channelGroup.channel[channelIndex].triggerSlope == TriggerSlope.Rising)
+            if (channelGroup.channel[channelIndex].triggerSlope == Slope.Rising)
               device.DrawPrimitives(PrimitiveType.LineStrip, 0, 3);
             else
               device.DrawPrimitives(PrimitiveType.LineStrip, 4, 3);
@@ -418,11 +418,11 @@ namespace RentaZa.TracerDAQ.Instruments
           //  Trigger Markers
           if (ChannelTriggerAllowed(channelIndex) &&
               triggerSource == (TriggerSource) channelIndex &&
-              dataSource == DataSource.Device)
+              dataSource == DataSource.Internal)
           {
             // Selecting trigger level or trigger position shows the same three guide traces. Only
             // the readout text differs.
-            if (selectionClone == Selection.TriggerLevel0 + channelIndex)
+            if (selectionClone == Selection.Trigger0Y + channelIndex)
             {
               //  Selected Trigger Level
               UpdateRectangle(TransformedX(-1.00f), TransformedY(1.1875f + m_DyTFont/2),
@@ -447,7 +447,7 @@ namespace RentaZa.TracerDAQ.Instruments
               device.DrawPrimitives(PrimitiveType.PointList, 1, 149);
             }
 
-            if (selectionClone == Selection.TriggerPosition0 + channelIndex)
+            if (selectionClone == Selection.Trigger0X + channelIndex)
             {
               //  Selected Trigger Position
               UpdateRectangle(TransformedX(-1.00f), TransformedY(1.1875f + m_DyTFont/2),
@@ -629,8 +629,8 @@ namespace RentaZa.TracerDAQ.Instruments
                            DrawTextFormat.Top,
                            ForeColor);
 
-      // At Times._1ns_pt both timebase arrows are faded, whatever hotspotEnabled says.
-      if (timebase.scale == Times._1ns_pt)
+      // At ToAutoScale both timebase arrows are faded, whatever hotspotEnabled says.
+      if (timebase.scale == TimebaseScale.ToAutoScale)
       {
         drawString = new string(' ', 6) + "▲▼";
         defaultFont.DrawText(null, drawString, rectangle,
@@ -640,7 +640,7 @@ namespace RentaZa.TracerDAQ.Instruments
       else if (hotspotEnabled)
       {
         // As with channel scales, the top index fades ▲ and index 1 or below fades ▼.
-        if (timebase.scale >= Times.Items - 1)
+        if (timebase.scale >= TimebaseScale.To10sPerDiv)
         {
           //  Fade out not available ▲ arrow
           drawString = new string(' ', 6) + "▲ ";
@@ -649,7 +649,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                basicFadeColor);
         }
 
-        if (timebase.scale <= 1)
+        if ((int)timebase.scale <= 1)
         {
           //  Fade out not available ▼ arrow
           drawString = new string(' ', 6) + " ▼";
@@ -670,7 +670,7 @@ namespace RentaZa.TracerDAQ.Instruments
       // Title bar *************************************************************
 
       //  Selected Title Bar
-      if (selectionClone == Selection.Title)
+      if (selectionClone == Selection.Timebase)
       {
         UpdateRectangle(TransformedX(-1.00f), TransformedY(1.1875f + m_DyTFont/2),
                         TransDeltaX(1.55f), TransDeltaY(m_DyTFont));
@@ -894,7 +894,7 @@ namespace RentaZa.TracerDAQ.Instruments
                            ForeColor);
 
       // Device initialization notice
-      if (dataSourceClone == DataSource.Device &&
+      if (dataSourceClone == DataSource.Internal &&
           selectionClone == Selection.None &&
           activeStatus != ActiveStatus.Stopped &&
           daqSettings.moduleClone.Initialized == false)
@@ -1028,7 +1028,7 @@ namespace RentaZa.TracerDAQ.Instruments
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
 
               //  Fade not available '▲' up arrow
-              if (mathChannel.plotStyle >= PlotStyles.Items - 1)
+              if (mathChannel.plotStyle >= PlotStyle.Dots)
               {
                 drawString = "▲▼";
                 menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,
@@ -1140,7 +1140,7 @@ namespace RentaZa.TracerDAQ.Instruments
             menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
 
             //  Fade not available '▲' up arrow
-            if (channelGroup.channel[channelItem].plotStyle >= PlotStyles.Items - 1)
+            if (channelGroup.channel[channelItem].plotStyle >= PlotStyle.Dots)
             {
               drawString = "▲▼";
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,
@@ -1175,7 +1175,7 @@ namespace RentaZa.TracerDAQ.Instruments
             menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
 
             //  Fade not available '▲' up arrow
-            if (channelGroup.channel[channelItem].triggerMode >= TriggerModes.Items - 1)
+            if (channelGroup.channel[channelItem].triggerMode >= TriggerMode.Single)
             {
               drawString = "▲▼";
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,
@@ -1213,7 +1213,7 @@ namespace RentaZa.TracerDAQ.Instruments
             menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
 
             //  Fade not available '▲' up arrow
-            if (channelGroup.channel[channelItem].probe >= Probes.Items - 1)
+            if (channelGroup.channel[channelItem].probe >= Probe.X1000)
             {
               drawString = "▲▼";
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,
@@ -1353,7 +1353,7 @@ namespace RentaZa.TracerDAQ.Instruments
             menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
 
             //  Fade not available '▲' up arrow
-            if ((int) markerGroup.marker[markerItem].orientation >= Orientations.Items - 1)
+            if ((int) markerGroup.marker[markerItem].orientation >= (int) Orientation.Horizontal)
             {
               drawString = "▲▼";
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,
@@ -1425,7 +1425,7 @@ namespace RentaZa.TracerDAQ.Instruments
             menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right, ForeColor);
           
             //  Fade not available '▲' up arrow
-            if (colorScheme >= Schemes.Items - 1)
+            if (colorScheme >= ColorScheme.Midnight)
             {
               drawString = "▲▼";
               menuFont.DrawText(null, drawString, rectangle, DrawTextFormat.Right,

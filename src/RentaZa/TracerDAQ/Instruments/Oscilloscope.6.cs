@@ -245,7 +245,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				// Reference trace storage exists only in the Professional edition, so refData,
 				// refX, refY, refZ and refColor stay null otherwise. The dispose path checks the
 				// edition in the same way.
-				if (Instrument.m_edition == Instrument.Edition.Professional)
+				if (Instrument.m_edition == Edition.Professional)
 				{
 					channelGroup.channel[i].refData = new VertexBuffer(typeof(CustomVertex.PositionColored), maxCountPerScreen,
 																		d, 0, CustomVertex.PositionColored.Format, Pool.Default);
@@ -274,7 +274,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			// The math channel buffers are likewise Professional-only. visualBuffer holds one row
 			// per source channel, maxChannels by maxCountPerScreen.
-			if (Instrument.m_edition == Instrument.Edition.Professional)
+			if (Instrument.m_edition == Edition.Professional)
 			{
 				mathChannel.curData = new VertexBuffer(typeof(CustomVertex.PositionColored), maxCountPerScreen,
 														d, 0, CustomVertex.PositionColored.Format, Pool.Default);
@@ -414,7 +414,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 				// The edition is checked here because refData is only created for the Professional
 				// edition.
-				if (Instrument.m_edition == Instrument.Edition.Professional)
+				if (Instrument.m_edition == Edition.Professional)
 					if (channelGroup.channel[i].refData != null && !channelGroup.channel[i].refData.Disposed)
 						channelGroup.channel[i].refData.Dispose();
 
@@ -455,7 +455,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					channelGroup.channel[i].slopeHotspot.Dispose();
 			}
 
-			if (Instrument.m_edition == Instrument.Edition.Professional)
+			if (Instrument.m_edition == Edition.Professional)
 			{
 				if (mathChannel.curData != null && !mathChannel.curData.Disposed) // !...Disposed ensures 'previously disposed' scenario is handled
 					mathChannel.curData.Dispose();

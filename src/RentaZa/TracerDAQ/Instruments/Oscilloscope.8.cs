@@ -224,12 +224,12 @@ namespace RentaZa.TracerDAQ.Instruments {
 					verts.Unlock();
 
 					// Vertices 0 to 2 take vertsColor and vertices 3 to 5 take endColorArgb, so
-					// each half of the square can differ. Off makes both halves dim, Normal makes
+					// each half of the square can differ. Auto makes both halves dim, Normal makes
 					// both full color, and Single makes the first half dim and the second full
 					// color. Any other mode keeps the color last set for the reference hotspot and
 					// a black second half.
 					int endColorArgb = Color.Black.ToArgb(); // Indeterminate, hollow
-					if( this.ChannelGroup.channel[i].TriggerMode == TriggerMode.Off ) {
+					if( this.ChannelGroup.channel[i].TriggerMode == TriggerMode.Auto ) {
 						vertsColor = Utility.ColorBlending( 0.5f, channelGroup.channel[i].color, BackColor );
 						endColorArgb = vertsColor;
 					}
@@ -361,7 +361,7 @@ namespace RentaZa.TracerDAQ.Instruments {
 					verts.Unlock();
 
 					// Trigger level and time markers are built only for analog input.
-					if( dataSource == DataSource.AnalogInput ) {
+					if( dataSource == DataSource.Internal ) {
 						verts = channelGroup.channel[i].triggerYMarker;
 						vertsData = (CustomVertex.PositionColored[])verts.Lock(0, 0);
                     
@@ -823,14 +823,14 @@ namespace RentaZa.TracerDAQ.Instruments {
 		/// <summary>
 		/// A timebase scale factor above 1 / waitTimeTriggerLimit allows triggering for any index,
 		/// even one out of range. For example, a limit of 10 gives a threshold of 0.1. Below that
-		/// threshold, the channel must exist and its trigger mode must not be Off.
+		/// threshold, the channel must exist and its trigger mode must not be Auto.
 		/// </summary>
 		private bool ChannelTriggerAllowed( int channelIndex ) {
 			if( timebase.scaleFactor > 1.0f / waitTimeTriggerLimit ) {
 				return true;
 			}
 			else if( channelIndex >= 0 && channelIndex < channelGroup.numberOfChannelsClone ) {
-				if( channelGroup.channel[channelIndex].triggerMode != TriggerMode.Off ) {
+				if( channelGroup.channel[channelIndex].triggerMode != TriggerMode.Auto ) {
 					return true;
 				}
 			}

@@ -306,7 +306,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (daqStatus != Status.Running)
                 return false;
-            if (dataSource != DataSource.TracerDAQ)
+            if (dataSource != DataSource.Internal)
                 return false;
             if (activeStatus == ActiveStatus.Stopped)
                 return false;

@@ -368,12 +368,12 @@ namespace RentaZa.TracerDAQ.Instruments
             set
             {
                 // Rejects values outside the enum and Custom. It also rejects analog sources at or
-                // above the channel count, which relies on Analog00 through Analog31 having the
-                // integer values 0 through 31. Invalid values are reported and leave the current
+                // above the channel count, which relies on Channel0 through Channel47 having the
+                // integer values 0 through 47. Invalid values are reported and leave the current
                 // source as it was.
                 if (!Enum.IsDefined(typeof(TriggerSource), value) ||
                     (value == TriggerSource.Custom) ||
-                    ((value >= TriggerSource.Analog00 && value <= TriggerSource.Analog31) && ((int)value >= this.maxChannels)))
+                    ((value >= TriggerSource.Channel0 && value <= TriggerSource.Channel47) && ((int)value >= this.maxChannels)))
                 {
                     this.OnInstrumentErrorOccurred(InstrumentErrorCodes.TriggerSourceInvalid, "Invalid trigger source for this device.", ErrorAction.NoAction);
                     return;
@@ -415,7 +415,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     resetBuffer = true;
                 }
 
-                if (value.scale >= TimebaseScale.Timebase_500 && value.scale <= TimebaseScale.Timebase_50)
+                if (value.scale >= TimebaseScale.ToAutoScale && value.scale <= TimebaseScale.To10sPerDiv)
                 {
                     timebase.scale = value.scale;
                 }
@@ -424,9 +424,9 @@ namespace RentaZa.TracerDAQ.Instruments
                     OnInstrumentErrorOccurred(InstrumentErrorCodes.TimebaseScaleInvalid, "Scale was set to an invalid value for this device.", ErrorAction.NoAction);
                 }
 
-                // scaleClone keeps the last scale that is not Timebase_0. A value of Timebase_0
+                // scaleClone keeps the last scale that is not ToAutoScale. A value of ToAutoScale
                 // leaves the previous scale in place.
-                if (timebase.scale != TimebaseScale.Timebase_0) timebase.scaleClone = timebase.scale;
+                if (timebase.scale != TimebaseScale.ToAutoScale) timebase.scaleClone = timebase.scale;
                 OnPropertyChanged(ChangeNature.PartialReset);
             }
         }
@@ -474,7 +474,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     if (value.channel[i] == null)
                     {
-                        OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
+                        OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
                         continue;
                     }
 
@@ -505,7 +505,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelNameInvalid, "Name was set to an invalid value.", ErrorAction.NoAction);
                     }
 
-                    if (value.channel[i].scale >= AnalogScale.RxE7 && value.channel[i].scale <= AnalogScale.Rx1E_6)
+                    if (value.channel[i].scale >= ChannelScale.ToAutoScale && value.channel[i].scale <= ChannelScale.To1000VPerDiv)
                     {
                         this.channelGroup.channel[i].scale = value.channel[i].scale;
                     }
@@ -541,7 +541,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         OnInstrumentErrorOccurred(InstrumentErrorCodes.TriggerModeInvalid, "TriggerMode was set to an invalid value.", ErrorAction.NoAction);
                     }
 
-                    if (value.channel[i].probe >= Probe.Probe_X1 && value.channel[i].probe <= Probe.Probe_X100)
+                    if (value.channel[i].probe >= Probe.X1 && value.channel[i].probe <= Probe.X1000)
                     {
                         this.channelGroup.channel[i].probe = value.channel[i].probe;
                     }
@@ -564,9 +564,9 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.channelGroup.channel[i].enabled = value.channel[i].enabled;
                     this.channelGroup.channel[i].triggerLevel = value.channel[i].triggerLevel;
 
-                    // scaleClone keeps the last scale that is not RxE7, the lower bound of the
-                    // accepted range.
-                    if (this.channelGroup.channel[i].scale != AnalogScale.RxE7) this.channelGroup.channel[i].scaleClone = this.channelGroup.channel[i].scale;
+                    // scaleClone keeps the last scale that is not ToAutoScale, the lower bound of
+                    // the accepted range.
+                    if (this.channelGroup.channel[i].scale != ChannelScale.ToAutoScale) this.channelGroup.channel[i].scaleClone = this.channelGroup.channel[i].scale;
 
                 }
 

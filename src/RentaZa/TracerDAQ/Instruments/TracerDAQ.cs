@@ -138,12 +138,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta >= 0)
 								{
-									if (mathChannel.plotStyle < PlotStyle.DotPlot) mouseOnActiveHotspot = true;
+									if (mathChannel.plotStyle < PlotStyle.Dots) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (mathChannel.plotStyle > PlotStyle.LinePlot) mouseOnActiveHotspot = true;
+									if (mathChannel.plotStyle > PlotStyle.Solid) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessMathPlotStyleUpArrowChange);
@@ -152,12 +152,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (mathChannel.plotStyle < PlotStyle.DotPlot) mouseOnActiveHotspot = true;
+									if (mathChannel.plotStyle < PlotStyle.Dots) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (mathChannel.plotStyle > PlotStyle.LinePlot) mouseOnActiveHotspot = true;
+									if (mathChannel.plotStyle > PlotStyle.Solid) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessMathPlotStyleDownArrowChange);
@@ -212,12 +212,12 @@ namespace RentaZa.TracerDAQ.Instruments
 									// This indexes channel[channelItem] directly, so channelItem
 									// must already lie within the channel array whenever the
 									// Channels page is shown.
-									if (channelGroup.channel[channelItem].plotStyle < PlotStyle.DotPlot) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Dots) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].plotStyle > PlotStyle.LinePlot) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Solid) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessPlotStyleUpArrowChange);
@@ -226,12 +226,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (channelGroup.channel[channelItem].plotStyle < PlotStyle.DotPlot) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Dots) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].plotStyle > PlotStyle.LinePlot) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Solid) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessPlotStyleDownArrowChange);
@@ -240,12 +240,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta >= 0)
 								{
-									if (channelGroup.channel[channelItem].triggerMode < TriggerMode.Continuous) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].triggerMode < TriggerMode.Single) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].triggerMode > TriggerMode.Normal) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].triggerMode > TriggerMode.Auto) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessChannelTriggerModeUpArrowChange);
@@ -254,12 +254,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (channelGroup.channel[channelItem].triggerMode < TriggerMode.Continuous) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].triggerMode < TriggerMode.Single) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].triggerMode > TriggerMode.Normal) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].triggerMode > TriggerMode.Auto) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessChannelTriggerModeDownArrowChange);
@@ -268,12 +268,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta >= 0)
 								{
-									if (channelGroup.channel[channelItem].probe < Probe.Probe1000) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].probe < Probe.X1000) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].probe > Probe.Probe1) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].probe > Probe.X1) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessChannelProbeUpArrowChange);
@@ -282,12 +282,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (channelGroup.channel[channelItem].probe < Probe.Probe1000) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].probe < Probe.X1000) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (channelGroup.channel[channelItem].probe > Probe.Probe1) mouseOnActiveHotspot = true;
+									if (channelGroup.channel[channelItem].probe > Probe.X1) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessChannelProbeDownArrowChange);
@@ -365,12 +365,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta >= 0)
 								{
-									if (markerGroup.marker[markerItem].orientation < Orientation.Y) mouseOnActiveHotspot = true;
+									if (markerGroup.marker[markerItem].orientation < Orientation.Horizontal) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (markerGroup.marker[markerItem].orientation > Orientation.X) mouseOnActiveHotspot = true;
+									if (markerGroup.marker[markerItem].orientation > Orientation.Vertical) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessMarkerOrientationUpArrowChange);
@@ -379,12 +379,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (markerGroup.marker[markerItem].orientation < Orientation.Y) mouseOnActiveHotspot = true;
+									if (markerGroup.marker[markerItem].orientation < Orientation.Horizontal) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (markerGroup.marker[markerItem].orientation > Orientation.X) mouseOnActiveHotspot = true;
+									if (markerGroup.marker[markerItem].orientation > Orientation.Vertical) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessMarkerOrientationDownArrowChange);
@@ -426,12 +426,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta >= 0)
 								{
-									if (ColorScheme < ColorScheme.Bluegreen) mouseOnActiveHotspot = true;
+									if (ColorScheme < ColorScheme.Midnight) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (ColorScheme > ColorScheme.Blackwhite) mouseOnActiveHotspot = true;
+									if (ColorScheme > ColorScheme.Lcd1) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessColorSchemeUpArrowChange);
@@ -440,12 +440,12 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (e.Delta > 0)
 								{
-									if (ColorScheme < ColorScheme.Bluegreen) mouseOnActiveHotspot = true;
+									if (ColorScheme < ColorScheme.Midnight) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 								}
 								else
 								{
-									if (ColorScheme > ColorScheme.Blackwhite) mouseOnActiveHotspot = true;
+									if (ColorScheme > ColorScheme.Lcd1) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 								}
 								processMenuHotspotDelegate = new ProcessMenuHotspotDelegate(ProcessColorSchemeDownArrowChange);
@@ -515,21 +515,21 @@ namespace RentaZa.TracerDAQ.Instruments
 							mouseOnActiveHotspot = true;
 							processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseShowRateChange);
 						}
-						else if (timebase.scale != TimebaseScale.Invalid)
+						else if (timebase.scale != TimebaseScale.ToAutoScale)
 						{
 							if (timebase.upArrowHotspotRect.Contains(e.X, e.Y))
 							{
 								if (0 <= e.Delta)
 								{
-									// The timebase range runs from PlayBack up to Nanosecond_5,
+									// The timebase range runs from To1µsPerDiv up to To10sPerDiv,
 									// and the arrow is active only when there is room to step.
-									if (timebase.scale < TimebaseScale.Nanosecond_5) mouseOnActiveHotspot = true;
+									if (timebase.scale < TimebaseScale.To10sPerDiv) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 									processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseUpArrowChange);
 								}
 								else
 								{
-									if (timebase.scale > TimebaseScale.PlayBack) mouseOnActiveHotspot = true;
+									if (timebase.scale > TimebaseScale.To1µsPerDiv) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 									processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseDownArrowChange);
 								}
@@ -538,13 +538,13 @@ namespace RentaZa.TracerDAQ.Instruments
 							{
 								if (0 < e.Delta)
 								{
-									if (timebase.Scale < TimebaseScale.Nanosecond_5) mouseOnActiveHotspot = true;
+									if (timebase.Scale < TimebaseScale.To10sPerDiv) mouseOnActiveHotspot = true;
 									mouseOnUpArrowHotspot = true;
 									processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseUpArrowChange);
 								}
 								else
 								{
-									if (timebase.Scale > TimebaseScale.PlayBack) mouseOnActiveHotspot = true;
+									if (timebase.Scale > TimebaseScale.To1µsPerDiv) mouseOnActiveHotspot = true;
 									mouseOnDownArrowHotspot = true;
 									processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseDownArrowChange);
 								}
@@ -579,11 +579,11 @@ namespace RentaZa.TracerDAQ.Instruments
 								{
 									if (e.Delta >= 0)
 									{
-										// Range arrows step between FiveVolt_20mV and
-										// TwentyVolt_200mV. CurrentChannel is updated only when a
+										// Range arrows step between To1mVPerDiv and
+										// To1000VPerDiv. CurrentChannel is updated only when a
 										// step is possible, so hovering an arrow at its limit does
 										// not change the current channel.
-										if (channelGroup.channel[i].scaleClone < Scale.TwentyVolt_200mV)
+										if (channelGroup.channel[i].scaleClone < ChannelScale.To1000VPerDiv)
 										{
 											Channel.CurrentChannel = i;
 											mouseOnActiveHotspot = true;
@@ -593,7 +593,7 @@ namespace RentaZa.TracerDAQ.Instruments
 									}
 									else
 									{
-										if (channelGroup.channel[i].scaleClone > Scale.FiveVolt_20mV)
+										if (channelGroup.channel[i].scaleClone > ChannelScale.To1mVPerDiv)
 										{
 											Channel.CurrentChannel = i;
 											mouseOnActiveHotspot = true;
@@ -607,7 +607,7 @@ namespace RentaZa.TracerDAQ.Instruments
 								{
 									if (e.Delta > 0)
 									{
-										if (channelGroup.channel[i].scaleClone < Scale.TwentyVolt_200mV)
+										if (channelGroup.channel[i].scaleClone < ChannelScale.To1000VPerDiv)
 										{
 											Channel.CurrentChannel = i;
 											mouseOnActiveHotspot = true;
@@ -617,7 +617,7 @@ namespace RentaZa.TracerDAQ.Instruments
 									}
 									else
 									{
-										if (channelGroup.channel[i].scaleClone > Scale.FiveVolt_20mV)
+										if (channelGroup.channel[i].scaleClone > ChannelScale.To1mVPerDiv)
 										{
 											Channel.CurrentChannel = i;
 											mouseOnActiveHotspot = true;
@@ -740,7 +740,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							// Trigger markers can be grabbed only on live instrument data, and
 							// only on the enabled channel that is the current trigger source
 							// (TriggerSource is compared by its channel index).
-							if (dataSource == DataSource.Instrument)
+							if (dataSource == DataSource.Internal)
 							{
 								for (int i = 0; i < channelGroup.numberOfChannelsClone; i++)
 								{
@@ -833,11 +833,11 @@ namespace RentaZa.TracerDAQ.Instruments
 				// any drag handling.
 				x = (float)Math.Min(1, Math.Max(-1, x));
 				y = (float)Math.Min(1, Math.Max(-1, y));
-				// Selection values for channels are consecutive from ChannelOne. For example,
-				// ChannelOne + 2 maps to channel index 2. Offsets change only on enabled channels.
-				if (selection >= Selection.ChannelOne && selection < Selection.ChannelOne + maxChannels)
+				// Selection values for channels are consecutive from Channel0. For example,
+				// Channel0 + 2 maps to channel index 2. Offsets change only on enabled channels.
+				if (selection >= Selection.Channel0 && selection < Selection.Channel0 + maxChannels)
 				{
-					if (channelGroup.channel[(int)selection - (int)Selection.ChannelOne].enabled)
+					if (channelGroup.channel[(int)selection - (int)Selection.Channel0].enabled)
 						ProcessChannelOffsetChange(e);
 				}
 				// The math channel offset can be dragged only in the Professional edition and
@@ -848,21 +848,21 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 				// A trigger level drag is applied only while the selected channel is enabled and
 				// is still the trigger source. The same rule holds for trigger position below.
-				if (selection >= Selection.ChannelOneTriggerLevel && selection < Selection.ChannelOneTriggerLevel + channelGroup.numberOfChannelsClone)
+				if (selection >= Selection.Trigger0Y && selection < Selection.Trigger0Y + channelGroup.numberOfChannelsClone)
 				{
-					if (channelGroup.channel[(int)selection - (int)Selection.ChannelOneTriggerLevel].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelOneTriggerLevel))
+					if (channelGroup.channel[(int)selection - (int)Selection.Trigger0Y].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0Y))
 						ProcessChannelTriggerLevelChange(e);
 				}
-				if (selection >= Selection.ChannelOneTriggerPosition && selection < Selection.ChannelOneTriggerPosition + channelGroup.numberOfChannelsClone)
+				if (selection >= Selection.Trigger0X && selection < Selection.Trigger0X + channelGroup.numberOfChannelsClone)
 				{
-					if (channelGroup.channel[(int)selection - (int)Selection.ChannelOneTriggerPosition].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.ChannelOneTriggerPosition))
+					if (channelGroup.channel[(int)selection - (int)Selection.Trigger0X].enabled && triggerSource == (TriggerSource)((int)selection - (int)Selection.Trigger0X))
 						ProcessChannelTriggerPositionChange(e);
 				}
-				// Marker selections are likewise consecutive from MarkerOne, up to maxMarkers of
+				// Marker selections are likewise consecutive from Marker0, up to maxMarkers of
 				// them.
-				if (selection >= Selection.MarkerOne && selection < Selection.MarkerOne + maxMarkers)
+				if (selection >= Selection.Marker0 && selection < Selection.Marker0 + maxMarkers)
 				{
-					if (markerGroup.marker[(int)selection - (int)Selection.MarkerOne].enabled)
+					if (markerGroup.marker[(int)selection - (int)Selection.Marker0].enabled)
 						ProcessMarkerPositionChange(e);
 				}
 				x = (float)Math.Min(1, Math.Max(-1, x));
