@@ -438,7 +438,7 @@ namespace RentaZa.TracerDAQ.Instruments
             
 			if (!taskMutex.WaitOne(0, true))
 			{
-				status = Status.Error;
+				status = MccDaq.Status.Error;
 				errorCode = 2007;
 				return;
 			}
@@ -524,13 +524,13 @@ namespace RentaZa.TracerDAQ.Instruments
 				{
 					if (channelTypeArray[i] == 16 || channelTypeArray[i] == 1)
 					{
-						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i], Direction.SignalIn);
+						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i], MccDaq.Direction.SignalIn);
 					}
 					if (channelTypeArray[i] == 2)
 					{
-						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i], Direction.SignalIn);
+						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i], MccDaq.Direction.SignalIn);
 						// A 16-bit port is set up as two consecutive ports, both as inputs.
-						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i] + 1, Direction.SignalIn);
+						errorCode = ulSynchronizer.DConfig(deviceID, channelNumberArray[i] + 1, MccDaq.Direction.SignalIn);
 					}
 
 				}
@@ -558,7 +558,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 				if (errorCode != 0)
 				{
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 					ulSynchronizer.StopBackground(deviceID, functionType);
 					taskMutex.ReleaseMutex();
 				}
@@ -584,7 +584,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			}
 			else
 			{
-				status = Status.Idle;
+				status = MccDaq.Status.Idle;
 			}
 			initialized = true;
 		}
@@ -595,7 +595,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if (TaskRunning)
 			{
 				TaskRunning = false;
-				status = Status.Idle;
+				status = MccDaq.Status.Idle;
 				taskMutex.ReleaseMutex();
 			}
 		}
@@ -606,7 +606,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if (TaskRunning)
 			{
 				TaskRunning = false;
-				status = Status.Running;
+				status = MccDaq.Status.Running;
 				if (functionInfo.pacerSupport && !pacerOverride)
 				{
 					int tCurCount = 0;
@@ -614,11 +614,11 @@ namespace RentaZa.TracerDAQ.Instruments
 					int tempError = 0;
 					tempError = ulSynchronizer.StopBackground(deviceID, functionType);
 					//For dead devices, the driver call never sets the status to idle, so it never exits.
-					while (status == Status.Running)
+					while (status == MccDaq.Status.Running)
 					{
 						if (IsDeadDeviceErrorCode(tempError))
 						{
-							status = Status.Idle;
+							status = MccDaq.Status.Idle;
 						}
 						else
 						{
@@ -627,12 +627,12 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					if (tempError != 0)
 					{
-						status = Status.Error;
+						status = MccDaq.Status.Error;
 					}
 				}
 				else
 				{
-					status = Status.Idle;
+					status = MccDaq.Status.Idle;
 				}
 				taskMutex.ReleaseMutex();
 			}
@@ -693,12 +693,12 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 				if (errorCode != 0)
 				{
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 				}
 			}
 			else
 			{
-				status = Status.Idle;
+				status = MccDaq.Status.Idle;
 			}
 			base.UpdateStatus();
 		}
@@ -722,7 +722,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 
 				int tcValueIndex = 0;
-				ushort* pData = (ushort*)memory.Handle.ToPointer();
+				ushort* pData = (ushort*)memory.Handle;
 				//Get all the IP temp values each scan;
 				if (tiChannelCount > 0)
 				{
@@ -934,7 +934,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 				xferMutex.WaitOne();
 
-				ushort* pData = (ushort*)memory.Handle.ToPointer();
+				ushort* pData = (ushort*)memory.Handle;
 				for (int i = 0; i < channelCount; i++)
 				{
 					channelInfo = channelInfoList[i];
@@ -955,7 +955,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if (!(channelInfo.type == ResourceType.AiChannel || channelInfo.type == ResourceType.TiChannel || channelInfo.type == ResourceType.DiChannel || channelInfo.type == ResourceType.CiChannel))
 			{
 				errorCode = 3006;
-				status = Status.Error;
+				status = MccDaq.Status.Error;
 				return;
 			}
 			if (channelInfo.type == ResourceType.AiChannel)
@@ -965,7 +965,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[0].numberOfChannels - 1)))
 				{
 					errorCode = 3006;
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 					return;
 				}
 				ResourceInfo tempRangeInfo = new ResourceInfo();
@@ -979,7 +979,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[1].numberOfChannels - 1)))
 				{
 					errorCode = 3006;
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 					return;
 				}
 				channelInfo.lowerLimit = channelInfo.requestedLowerLimit;
@@ -990,7 +990,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[2].numberOfChannels - 1)))
 				{
 					errorCode = 3006;
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 					return;
 				}
 				channelInfo.lowerLimit = 0.0f;
@@ -1001,7 +1001,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[3].numberOfChannels - 1)))
 				{
 					errorCode = 3006;
-					status = Status.Error;
+					status = MccDaq.Status.Error;
 					return;
 				}
 				channelInfo.lowerLimit = channelInfo.requestedLowerLimit;
@@ -1016,7 +1016,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					if (channelInfoList[i].channel == channelInfo.channel)
 					{
 						errorCode = 3002;
-						status = Status.Error;
+						status = MccDaq.Status.Error;
 						return;
 					}
 				}

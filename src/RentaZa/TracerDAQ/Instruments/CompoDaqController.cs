@@ -184,7 +184,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if(memory.Handle == 0)
 			{
 				status = MccDaq.Status.Error;
-				errorCode = (int)ErrorCodes.MemAlloc;
+				errorCode = (int)ErrorInfo.ErrorCode.NoBufferAllocated;
 				return;
 			}
 
@@ -229,7 +229,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 					errorCode = ulSynchronizer.DaqOutScan(deviceID, channelNumberArray, channelTypeArray, channelGainArray, channelCount, ref daqScanRate, totalCount, memory.Handle, options);
 
-					if(errorCode != (int)ErrorCodes.NoErrors)
+					if(errorCode != (int)ErrorInfo.ErrorCode.NoErrors)
 					{
 						status = MccDaq.Status.Error;
 						ulSynchronizer.StopBackground(deviceID, functionType);
@@ -251,7 +251,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			else
 			{
 				status = MccDaq.Status.Error;
-				errorCode = (int)ErrorCodes.MutexLocked;
+				errorCode = (int)ErrorInfo.ErrorCode.AlreadyActive;
 
 			}
 		}
@@ -285,14 +285,14 @@ namespace RentaZa.TracerDAQ.Instruments
 					previousIndex = currentIndex;
 				}
 				
-				if(errorCode != (int)ErrorCodes.NoErrors)
+				if(errorCode != (int)ErrorInfo.ErrorCode.NoErrors)
 				{
 					status = MccDaq.Status.Error;
 				}
 			}
 			else
 			{
-				if(errorCode != (int)ErrorCodes.NoErrors)
+				if(errorCode != (int)ErrorInfo.ErrorCode.NoErrors)
 				{
 					status = MccDaq.Status.Error;
 				}
@@ -315,7 +315,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			if(channelInfoList.Count == 0)
 			{
-				errorCode = (int)ErrorCodes.InvalidArgument;
+				errorCode = (int)ErrorInfo.ErrorCode.BadChannelList;
 				status = MccDaq.Status.Error;
 				return;
 			}
@@ -459,12 +459,12 @@ namespace RentaZa.TracerDAQ.Instruments
 		[System.Reflection.Obfuscation(Exclude = false)]
 		public override void AddChannel(MccDaq.ChannelInfo channelInfo)
 		{
-			errorCode = (int)ErrorCodes.NoErrors;
+			errorCode = (int)ErrorInfo.ErrorCode.NoErrors;
 
 			//check correct resource type..
 			if( (channelInfo.type != MccDaq.ResourceType.AoChannel) && (channelInfo.type != MccDaq.ResourceType.DoChannel) )
 			{
-				errorCode = (int)ErrorCodes.InvalidChannel;
+				errorCode = (int)ErrorInfo.ErrorCode.BadChannelType;
 				status = MccDaq.Status.Error;
 				return;
 			}
@@ -476,7 +476,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				// from index 1.
 				if((channelInfo.channel < 0) || (channelInfo.channel > (compositeFunctionInfoList[0].numberOfChannels - 1)))
 				{
-					errorCode = (int)ErrorCodes.InvalidChannel;
+					errorCode = (int)ErrorInfo.ErrorCode.BadChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -493,7 +493,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				if((channelInfo.channel < 0) || (channelInfo.channel > (compositeFunctionInfoList[1].numberOfChannels - 1)))
 				{
-					errorCode = (int)ErrorCodes.InvalidChannel;
+					errorCode = (int)ErrorInfo.ErrorCode.BadChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -510,7 +510,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				{
 					if(channelInfoList[entryIndex].channel == channelInfo.channel)
 					{
-						errorCode =(int)ErrorCodes.ChannelCountExceeded;
+						errorCode =(int)ErrorInfo.ErrorCode.BadChannelList;
 						status = MccDaq.Status.Error;
 						return;
 					}

@@ -232,7 +232,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     case (int)PatternType.Ramp:
                         pattern = new Bitmap(global::TracerDAQ.Properties.Resources.RampPattern);
                         break;
-                    case (int)PatternType.Constant:
+                    case (int)PatternType.Flat:
                         pattern = new Bitmap(global::TracerDAQ.Properties.Resources.ConstantPattern);
                         break;
                     case (int)PatternType.Random:
@@ -533,4 +533,16 @@ namespace RentaZa.TracerDAQ.Instruments
                 e.Graphics.DrawLines(pen, points);
         }
     }
+
+    /// <summary>
+    /// Design-time editors named by [Editor] attributes. They add nothing to UITypeEditor.
+    /// </summary>
+    public class DaqConfigEditor : UITypeEditor { }
+    public class DaqModuleEditor : UITypeEditor { }
+    public class DaqSettingsEditor : UITypeEditor { }
+    public class DaqGeneratorEditor : UITypeEditor { }
+    public class DataSourceEditor : UITypeEditor { }
+    public class FileFormatEditor : UITypeEditor { }
+    public class FunctionEditor : UITypeEditor { }
+    public class MccDaqConfigEditor : UITypeEditor { }
 }

@@ -34,7 +34,7 @@ namespace RentaZa.TracerDAQ.Instruments
 		{
 			// A driver error with any action other than ShowErrorDialog keeps the default values:
 			// code 0 and a message of 256 null characters.
-			if (type == InstrumentErrorCodeType.DriverError && action != ErrorAction.ShowErrorDialog) return;
+			if (type == InstrumentErrorCodeType.UniversalLibraryErrorCode && action != ErrorAction.ShowErrorDialog) return;
 			m_ErrorType = (int)type;
 			m_ErrorCode = code;
 			m_ErrorMessage = message;

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Security;
 
 using Microsoft.Win32;
-using RentaZa.DAQ.Mcc.Info;
 
 #pragma warning disable 1591    // http://msdn.microsoft.com/en-us/library/441722ys(vs.80).aspx
 
@@ -990,6 +989,52 @@ internal class MccDaq
     }
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum AIChannelType
+    {
+        /// <summary>
+        /// Channel types in the composite output scan list (DaqOutScan): Se for an analog output
+        /// channel, Disabled for a digital output port. The values are the subsystem codes that
+        /// MccDaqController names ANALOG and DIGITAL16.
+        /// </summary>
+        Se = 0,
+        Disabled = 2,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum BoardInfo
+    {
+        /// <summary>
+        /// Configuration items of InfoType.BOARDINFO, passed to GetConfig as plain integers.
+        /// </summary>
+        BOARDTYPE = 1,
+        CURGAIN = 3,
+        BASECLOCK = 4,
+        SENSORTYPE = 5,
+        TCTYPE = 347,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum ChannelType
+    {
+        /// <summary>
+        /// Kind of counter behind a CI channel, given in the mask of its CiChannel resource.
+        /// </summary>
+        Ctr32 = 1,
+        Ctr = 2,
+        CtrEvent = 5,
+        CtrFreq = 6,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum CounterInfo
+    {
+        /// <summary>
+        /// Configuration items of InfoType.CTRINFO, passed to GetConfig as plain integers.
+        /// </summary>
+        COUNTERTYPE = 2,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
     internal enum CounterType
     {
         /// <summary>
@@ -1004,6 +1049,9 @@ internal class MccDaq
         CtrScan = 6,
         CtrTimer = 7,
         PulseTimer = 9,
+        CTR16 = 10,
+        CTRDAC = 11,
+        CTR16A = 12,
     }
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
@@ -1136,6 +1184,16 @@ internal class MccDaq
     }
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum InfoType
+    {
+        /// <summary>
+        /// Kinds of configuration information, the first argument of GetConfig.
+        /// </summary>
+        BOARDINFO = 2,
+        CTRINFO = 4,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
     internal enum Options
     {
         /// <summary>
@@ -1191,6 +1249,28 @@ internal class MccDaq
     }
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum Scale
+    {
+        /// <summary>
+        /// Range codes of CI channels: Count reports raw counts. Count must stay above NoScale.
+        /// </summary>
+        NoScale = 5,
+        Count = 6,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum SensorType
+    {
+        /// <summary>
+        /// Sensor of a temperature channel, as GetConfig reports it for BoardInfo.SENSORTYPE.
+        /// </summary>
+        RTD = 1,
+        Semiconductor = 2,
+        TC = 3,
+        Thermistor = 4,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
     internal enum Signal
     {
         AdcConvert = 1,
@@ -1230,6 +1310,44 @@ internal class MccDaq
         /// 96 is AoSupport | DoSupport (32 + 64). CoSupport is not included.
         /// </summary>
         AllOutputSupport = 96,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum TCType
+    {
+        /// <summary>
+        /// Thermocouple type, as GetConfig reports it for BoardInfo.TCTYPE.
+        /// </summary>
+        J = 1,
+        K = 2,
+        T = 3,
+        E = 4,
+        R = 5,
+        S = 6,
+        B = 7,
+        NNM = 8,
+    }
+
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    internal enum TriggerType
+    {
+        /// <summary>
+        /// Trigger types passed to SetTrigger as plain integers.
+        /// </summary>
+        TrigAbove = 0,
+        TrigBelow = 1,
+        TrigNegHysteresis = 2,
+        TrigPosHysteresis = 3,
+        TrigAboveHysteresis = 4,
+        TrigBelowHysteresis = 5,
+        TrigInsideHysteresis = 6,
+        TrigOutsideHysteresis = 7,
+        TrigGtHi = 8,
+        TrigGtLo = 9,
+        TrigHi = 10,
+        TrigLo = 11,
+        TrigPosEdge = 12,
+        TrigNegEdge = 13,
     }
 }
 }

@@ -58,6 +58,30 @@ namespace RentaZa.TracerDAQ.Instruments
         protected const int DEADADCDEV = 5;
         protected const int DEADDEV = 161;
 
+        /// <summary>
+        /// Driver error codes the controllers set or test; ErrorMessage gets their text from the
+        /// driver.
+        /// </summary>
+        internal static class ErrorInfo
+        {
+            internal enum ErrorCode
+            {
+                NoErrors = 0,
+                AlreadyActive = 22,
+                BadRange = 30,
+                BadBoardType = 41,
+                BadPortConfig = 44,
+                FunctionNotSupported = 52,
+                DevUnAvailable = 164,
+                BadChannelType = 172,
+                BadChannel = 301,
+                BadPortType = 302,
+                BadChannelList = 303,
+                InterfaceNotSupported = 304,
+                NoBufferAllocated = 1073,
+            }
+        }
+
         #region Main Public and Protected Attrbibutes
         public List<MccDaq.ChannelInfo> channelInfoList = new List<MccDaq.ChannelInfo>();
         protected Dictionary<int, int> portInfoList = new Dictionary<int, int>();
@@ -648,7 +672,7 @@ namespace RentaZa.TracerDAQ.Instruments
             checkReadRecycle = false;
             checkScanRecycle = false;
             this.errorMessage = "";
-            this.status = Status.Idle;
+            this.status = MccDaq.Status.Idle;
             this.TaskRunning = false;
             this.started = false;
             this.scanPostSync = false;
@@ -683,7 +707,7 @@ namespace RentaZa.TracerDAQ.Instruments
             if (!this.started && this.scanCount > 0)
             {
                 this.started = true;
-                if (this.startTrigger.TriggerType != TriggerType.Inactive)
+                if (this.startTrigger.TriggerType != TriggerType.Immediate)
                 {
                     this.scanStartTime = Utility.GetCurrentTime();
                     this.scanStartTime -= (double)this.scanCount / this.scanRate;

@@ -27,6 +27,32 @@ namespace RentaZa.TracerDAQ.Instruments
         const int CBN_CLOSEUP = 8;
 
         /// <summary>
+        /// List-view column of each sub-item: the label, then alpha, beta and gamma, each followed
+        /// by its drop-down arrow.
+        /// </summary>
+        enum TextIndex
+        {
+            Zero = 0,
+            One = 1,
+            Two = 2,
+            Three = 3,
+            Four = 4,
+            Five = 5,
+            Six = 6,
+        }
+
+        /// <summary>
+        /// Index of the alpha, beta and gamma selection lists in dropDownVisible and
+        /// dropDownExecute.
+        /// </summary>
+        enum EditIndex
+        {
+            Alpha = 0,
+            Beta = 1,
+            Gamma = 2,
+        }
+
+        /// <summary>
         /// Turns the descriptive device, channel and range tooltips on or off. The error balloon in
         /// toolTip does not depend on it.
         /// </summary>
@@ -1156,7 +1182,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         resType = MccDaq.ResourceType.CoChannel;
                         break;
                     case "All Supported...":
-                        if ((int)type == (int)DaqFilter.Input)
+                        if ((int)type == (int)ModuleType.Primary)
                         {
                             sm = MccDaq.SupportMask.AllInputSupport;
                             resType = MccDaq.ResourceType.AllInputChannels;
@@ -2311,7 +2337,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         sm = MccDaq.SupportMask.TrigSupport;
                         break;
                     case "All Supported...":
-                        if ((int)type == (int)DaqFilter.Input)
+                        if ((int)type == (int)ModuleType.Primary)
                         {
                             sm = MccDaq.SupportMask.AllInputSupport;
                         }
@@ -2390,7 +2416,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         resType = MccDaq.ResourceType.TriggerSource;
                         break;
                     case "All Supported...":
-                        if ((int)type == (int)DaqFilter.Input)
+                        if ((int)type == (int)ModuleType.Primary)
                         {
                             resType = MccDaq.ResourceType.AllInputChannels;
                         }
@@ -3173,7 +3199,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // edit.
             foundInvalidChannel = false;
 
-            if (Instrument.m_edition == Edition.TracerDAQStarter)
+            if (Instrument.m_edition == Edition.Standard)
             {
                 trigListView.Enabled = false;
                 proLinkLabel.Text = string.Empty;
@@ -3603,7 +3629,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             // In the edition checked here, the link text is shown only while a page other than the
             // first is selected.
-            if (Instrument.m_edition == Edition.TracerDAQStarter)
+            if (Instrument.m_edition == Edition.Standard)
             {
                 if (this.daqTabControl.SelectedIndex == 0)
                 {

@@ -350,7 +350,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 deviceScanRate = scanRate;
                 MccDaqController controller = taskList[i];
 
-                if (controller.StartTrigger.TriggerType == TriggerType.SoftWare)
+                if (controller.StartTrigger.TriggerType == TriggerType.Immediate)
                 {
                    
                     controller.Start(ref deviceScanRate, numberOfScans);
