@@ -393,12 +393,12 @@ namespace RentaZa.TracerDAQ.Instruments
                             if (!value.marker[t].color.IsEmpty)
                                 this.markerGroup.marker[t].color = value.marker[t].color;
                             else
-                                OnInstrumentErrorOccurred(InstrumentErrorCodes.MarkerGroupColorInvalid, string.Format(CultureInfo.InvariantCulture, "MarkerGroup.Marker{0}.Color was set to an invalid value.", t), ErrorAction.NoAction);
+                                OnInstrumentErrorOccurred(InstrumentErrorCodes.MarkerColorInvalid, string.Format(CultureInfo.InvariantCulture, "MarkerGroup.Marker{0}.Color was set to an invalid value.", t), ErrorAction.NoAction);
 
                             if (Enum.IsDefined(typeof(Orientation), value.marker[t].orientation))
                                 this.markerGroup.marker[t].orientation = value.marker[t].orientation;
                             else
-                                OnInstrumentErrorOccurred(InstrumentErrorCodes.MarkerGroupOrientationInvalid, string.Format(CultureInfo.InvariantCulture, "MarkerGroup.Marker{0}.Orientation was set to an invalid value.", t), ErrorAction.NoAction);
+                                OnInstrumentErrorOccurred(InstrumentErrorCodes.MarkerOrientationInvalid, string.Format(CultureInfo.InvariantCulture, "MarkerGroup.Marker{0}.Orientation was set to an invalid value.", t), ErrorAction.NoAction);
 
                             // Enabled is copied without validation, because a bool has no invalid
                             // values.
@@ -1498,9 +1498,9 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta >= 0)
             {
-                // ColorScheme is kept between DarkBrown and CustomDark. The change goes through
+                // ColorScheme is kept between Lcd1 and Midnight. The change goes through
                 // the ColorScheme property, and no OnPropertyChanged call is made here.
-                if (this.ColorScheme < ColorScheme.CustomDark)
+                if (this.ColorScheme < ColorScheme.Midnight)
                     this.ColorScheme++;
 
                 if (e.Delta == 0 && !this.mouseDownEventCloner.Enabled && this.m_mouseDown)
@@ -1508,7 +1508,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else
             {
-                if (this.ColorScheme > ColorScheme.DarkBrown)
+                if (this.ColorScheme > ColorScheme.Lcd1)
                     this.ColorScheme--;
             }
         }
@@ -1520,12 +1520,12 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta > 0)
             {
-                if (this.ColorScheme < ColorScheme.CustomDark)
+                if (this.ColorScheme < ColorScheme.Midnight)
                     this.ColorScheme++;
             }
             else
             {
-                if (this.ColorScheme > ColorScheme.DarkBrown)
+                if (this.ColorScheme > ColorScheme.Lcd1)
                     this.ColorScheme--;
 
                 if (e.Delta == 0 && !this.mouseDownEventCloner.Enabled && this.m_mouseDown)

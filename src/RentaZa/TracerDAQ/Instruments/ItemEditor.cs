@@ -91,19 +91,19 @@ public override void PaintValue(PaintValueEventArgs e)
 			// lines drawn over it readable.
 			Color fillColor = Color.FromArgb(Utility.ColorBlending(0.3f, (Color)color, (Color)backColor));
 
-			// Exceeds shades the top third, and Inside shades the bottom third. ImpulseFlip shades
+			// Greater-than shades the top third, and less-than the bottom third. Custom shades
 			// a right-hand band and draws both threshold lines.
-			if ((ConditionType)condition == ConditionType.Exceeds)
+			if ((Condition)condition == Condition.GreaterThan || (Condition)condition == Condition.GreaterThanOrEqual)
 			{
 				e.Graphics.FillRectangle(new SolidBrush(fillColor), e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height / 3);
 				e.Graphics.DrawLine(pen, e.Bounds.X, e.Bounds.Y + e.Bounds.Height / 3, e.Bounds.X + e.Bounds.Width - 1, e.Bounds.Y + e.Bounds.Height / 3);
 			}
-			else if ((ConditionType)condition == ConditionType.Inside)
+			else if ((Condition)condition == Condition.LessThan || (Condition)condition == Condition.LessThanOrEqual)
 			{
 				e.Graphics.FillRectangle(new SolidBrush(fillColor), e.Bounds.X, e.Bounds.Y + 2 * e.Bounds.Height / 3, e.Bounds.Width, e.Bounds.Height / 3);
 				e.Graphics.DrawLine(pen, e.Bounds.X, e.Bounds.Y + 2 * e.Bounds.Height / 3, e.Bounds.X + e.Bounds.Width - 1, e.Bounds.Y + 2 * e.Bounds.Height / 3);
 			}
-			else if ((ConditionType)condition == ConditionType.ImpulseFlip)
+			else if ((Condition)condition == Condition.Custom)
 			{
 				// This fill starts three quarters of the way across but is a third of the width
 				// wide, so it runs past the right edge and is clipped to the bounds.
@@ -571,7 +571,7 @@ public override void PaintValue(PaintValueEventArgs e)
 				// A marker is drawn as a vertical line whenever the owner has more than one lane,
 				// even if its orientation is horizontal. Only single-lane owners show horizontal
 				// markers.
-				if ((MarkerOrientation)orientation == MarkerOrientation.Vertical || (Int32)numberOfLanes != 1)
+				if ((Orientation)orientation == Orientation.Vertical || (Int32)numberOfLanes != 1)
 					points = new Point[] {
 						new Point(e.Bounds.X + (Int32)((Single)position * width2) + width2, e.Bounds.Y),	// Top edge.
 						new Point(e.Bounds.X + (Int32)((Single)position * width2) + width2, e.Bounds.Y + e.Bounds.Height - 1)	// Bottom edge.
@@ -607,7 +607,7 @@ public override void PaintValue(PaintValueEventArgs e)
 
 				if ((Boolean)enabled)
 				{
-					if ((MarkerOrientation)orientation == MarkerOrientation.Vertical || (Int32)numberOfLanes != 1)
+					if ((Orientation)orientation == Orientation.Vertical || (Int32)numberOfLanes != 1)
 						points = new Point[] {
 							new Point(e.Bounds.X + (Int32)((Single)position * width2) + width2, e.Bounds.Y),	// Top edge.
 							new Point(e.Bounds.X + (Int32)((Single)position * width2) + width2, e.Bounds.Y + e.Bounds.Height - 1)	// Bottom edge.

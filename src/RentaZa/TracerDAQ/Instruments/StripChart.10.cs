@@ -499,18 +499,18 @@ namespace RentaZa.TracerDAQ.Instruments
                             alarmDaqData = new float[numberOfOutputs];
 
                         // Only alarms with notification enabled take an output slot, and they fill
-                        // the slots in order. States other than Alarm, Warning and None consume no
+                        // the slots in order. States other than Alarm, Warning and NoAlarm consume no
                         // slot. The auxiliary output count must cover every enabled alarm, or the
                         // array index throws.
                         for (int i = 0; i < alarmGroup.numberOfAlarmsClone; i++)
                         {
-                            if (alarmGroup.alarm[i].notificationClone != Notification.Disabled)
+                            if (alarmGroup.alarm[i].notificationClone != Notification.VisualOnly)
                             {
                                 if (alarmData[i] == AlarmState.Alarm)
                                     alarmDaqData[outputIndex++] = alarmGroup.alarm[i].alarmOutput;
                                 else if (alarmData[i] == AlarmState.Warning)
                                     alarmDaqData[outputIndex++] = alarmGroup.alarm[i].warningOutput;
-                                else if (alarmData[i] == AlarmState.None)
+                                else if (alarmData[i] == AlarmState.NoAlarm)
                                     alarmDaqData[outputIndex++] = alarmGroup.alarm[i].defaultOutput;
                             }
                         }
@@ -627,7 +627,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 // The auto timebase gets the displayed duration, 2 * samples / scanRate. Any other
                 // timebase scale passes 0.
-                if (timebase.scale == TimebaseScale.Auto)
+                if (timebase.scale == TimebaseScale.ToAutoScale)
                     timebase.ProcessScale(2.0f * DisplayLastCount() / scanRateClone);
                 else
                     timebase.ProcessScale(0.0f);

@@ -754,7 +754,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 return false;
             }
             else;
-            if (dataSourceClone != DataSource.Device)
+            if (dataSourceClone != DataSource.Internal)
             {
                 return false;
             }
@@ -822,7 +822,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else;
 
-            if (dataSourceClone != DataSource.Device)
+            if (dataSourceClone != DataSource.Internal)
             {
                 return false;
             }
@@ -909,7 +909,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 return false;
             }
             else;
-            if (dataSourceClone != DataSource.Device)
+            if (dataSourceClone != DataSource.Internal)
             {
                 return false;
             }

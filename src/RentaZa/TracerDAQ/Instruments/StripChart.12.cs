@@ -28,8 +28,8 @@ namespace RentaZa.TracerDAQ.Instruments
                     // at NoAlarm.
                     if (channelIndex <= (channelGroup.numberOfChannelsClone - 1))
                     {
-                        AlarmGrp.AlarmItem.Condition conditionClone = alarmGroup.alarm[alarmIndex].conditionClone;
-                        if ((conditionClone == AlarmGrp.AlarmItem.Condition.GreaterThan) || (conditionClone == AlarmGrp.AlarmItem.Condition.GreaterThanOrEqual))
+                        Condition conditionClone = alarmGroup.alarm[alarmIndex].conditionClone;
+                        if ((conditionClone == Condition.GreaterThan) || (conditionClone == Condition.GreaterThanOrEqual))
                         {
                             // Only the scans added in this block are examined. The warning and
                             // alarm counters carry over between blocks, so the latency spans block
@@ -40,7 +40,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 // With level 10 and proximity 2, a greater-than alarm warns above
                                 // 8 and alarms above 10.
                                 float alarmLevelLess = alarmGroup.alarm[alarmIndex].levelClone - alarmGroup.alarm[alarmIndex].proximityClone;
-                                if (((conditionClone == AlarmGrp.AlarmItem.Condition.GreaterThan) && (dataBuffer[channelIndex, dataBufferIndex] > alarmLevelLess)) || ((conditionClone == AlarmGrp.AlarmItem.Condition.GreaterThanOrEqual) && (dataBuffer[channelIndex, dataBufferIndex] >= alarmLevelLess)))
+                                if (((conditionClone == Condition.GreaterThan) && (dataBuffer[channelIndex, dataBufferIndex] > alarmLevelLess)) || ((conditionClone == Condition.GreaterThanOrEqual) && (dataBuffer[channelIndex, dataBufferIndex] >= alarmLevelLess)))
                                 {
                                     alarmGroup.alarm[alarmIndex].warningCount++;
                                     // The count of consecutive scans is converted to time by
@@ -69,12 +69,12 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                             }
                         }
-                        else if ((conditionClone == AlarmGrp.AlarmItem.Condition.LessThan) || (conditionClone == AlarmGrp.AlarmItem.Condition.LessThanOrEqual))
+                        else if ((conditionClone == Condition.LessThan) || (conditionClone == Condition.LessThanOrEqual))
                         {
                             for (int dataBufferIndex = scanCountOut; dataBufferIndex < scanCount; dataBufferIndex++)
                             {
                                 float alarmLevelGreater = alarmGroup.alarm[alarmIndex].levelClone + alarmGroup.alarm[alarmIndex].proximityClone;
-                                if (((conditionClone == AlarmGrp.AlarmItem.Condition.LessThan) && (dataBuffer[channelIndex, dataBufferIndex] < alarmLevelGreater)) || ((conditionClone == AlarmGrp.AlarmItem.Condition.LessThanOrEqual) && (dataBuffer[channelIndex, dataBufferIndex] <= alarmLevelGreater)))
+                                if (((conditionClone == Condition.LessThan) && (dataBuffer[channelIndex, dataBufferIndex] < alarmLevelGreater)) || ((conditionClone == Condition.LessThanOrEqual) && (dataBuffer[channelIndex, dataBufferIndex] <= alarmLevelGreater)))
                                 {
                                     alarmGroup.alarm[alarmIndex].warningCount++;
                                     if ((alarmGroup.alarm[alarmIndex].warningCount / scanRateClone) >= alarmGroup.alarm[alarmIndex].latencyClone)
@@ -100,7 +100,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 }
                             }
                         }
-                        else if (conditionClone == AlarmGrp.AlarmItem.Condition.Custom)
+                        else if (conditionClone == Condition.Custom)
                         {
                             alarmGroup.alarm[alarmIndex].alarmState = alarmGroup.alarm[alarmIndex].customModuleClone.ProcessData(dataBuffer, scanCountOut, (scanCount - scanCountOut), scanRateClone);
                         }
@@ -218,7 +218,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     }
                     UpdateMemoView();
                 }
-                else if ((dataSourceClone != Instruments.DataSource.Device) || !ExternalTriggerActive())
+                else if ((dataSourceClone != Instruments.DataSource.Internal) || !ExternalTriggerActive())
                 {
                     currentDaqCount = daqCountSinceLastStart = 0;
                     startDaqTime = DateTime.Now;
@@ -240,7 +240,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 triggerChannelIndex = (int) triggerSourceClone;
                 triggerDataMaximum = float.MinValue;
                 triggerDataMinimum = float.MaxValue;
-                if ((dataSourceClone != Instruments.DataSource.Device) || !ExternalTriggerActive())
+                if ((dataSourceClone != Instruments.DataSource.Internal) || !ExternalTriggerActive())
                 {
                     proxiDaqTime = DateTime.Now;
                     lastStartDaqTime = proxiDaqTime;
@@ -262,7 +262,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 return;
             }
 
-            if (dataSourceClone == Instruments.DataSource.Device)
+            if (dataSourceClone == Instruments.DataSource.Internal)
             {
                 // When the trigger channel has no trigger, the condition counts as already met, so
                 // data flows straight into the buffer.
@@ -339,7 +339,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             currentDaqCount += freshData.GetLength(1);
                             daqCountSinceLastStart += freshData.GetLength(1);
 
-                            if (customTriggerDisplayMode == CustomTriggerDisplayMode.Message)
+                            if (customTriggerDisplayMode == CustomTriggerDisplayMode.TimespanRemaining)
                             {
                                 RenderStatus();
                             }
@@ -417,7 +417,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         // A sample at or above the upper band disarms it again. The arm check runs
                         // before the fire check, so one sample can do both only if the lower band
                         // is at or above the level.
-                        if (triggerSlope == EdgeSlope.Positive)
+                        if (triggerSlope == Slope.Rising)
                         {
                             if (freshData[triggerChannelIndex, freshDataIndex] <= triggerLevelLess)
                             {
@@ -536,7 +536,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         dataBuffer[channelIndex, dataBufferIndex[channelIndex]] = freshData[channelIndex, freshDataIndex];
                         // Without a trigger, or for a source other than a device, the buffer fills
                         // straight to its end and the run stops.
-                        if ((triggerSourceClone == TriggerSource.None) || (dataSource != Instruments.DataSource.Device))
+                        if ((triggerSourceClone == TriggerSource.None) || (dataSource != Instruments.DataSource.Internal))
                         {
                             if ((++dataBufferIndex[channelIndex]) >= dataBufferLength)
                             {
@@ -654,7 +654,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 #endregion
 
                 #region Logger Processing
-                if (dataSourceClone == Instruments.DataSource.Device)
+                if (dataSourceClone == Instruments.DataSource.Internal)
                 {
                     unsavedData = true;
                     if (loggerEnabled)
@@ -720,7 +720,7 @@ namespace RentaZa.TracerDAQ.Instruments
                         TransitionToPlaybackMode();
                     }
 
-                    if (loggerEnabled && (dataSourceClone == Instruments.DataSource.Device))
+                    if (loggerEnabled && (dataSourceClone == Instruments.DataSource.Internal))
                     {
                         memoList.Add(new Memo(scanCountOut, MemoType.LogStop, blockDaqTime));
                     }

@@ -358,7 +358,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				path += configId + configExtension;
 			}
 			if (File.Exists(path) == false) return;
-            RecallConfig(path, (userConfig ? ConfigHandling.User : ConfigHandling.System), applyChanges);
+            RecallConfig(path, (userConfig ? ConfigHandling.User : ConfigHandling.Native), applyChanges);
 		}
 
         [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]

@@ -235,7 +235,7 @@ namespace RentaZa.TracerDAQ.Instruments
         protected void ProcessTimebaseUpArrowChange(MouseEventArgs e)
         {
             // The step count depends on the current increment level, and each step is clamped. For
-            // example a jump of 5 starting two steps below MilliSeconds200p0 stops after two
+            // example a jump of 5 starting two steps below To100dPerDiv stops after two
             // steps.
             int pJump = PropertyIncrementValues.Timebase[(int)propertyIncrementLevel];
 
@@ -246,7 +246,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 suppressRefresh = true;
                 for (int i = 0; i < pJump; i++)
                 {
-                    if (timebase.scale < TimebaseScale.MilliSeconds200p0)
+                    if (timebase.scale < TimebaseScale.To100dPerDiv)
                     {
                         timebase.scale += 1;
                         timebase.scaleClone = timebase.scale;
@@ -268,7 +268,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 suppressRefresh = true;
                 for (int i = 0; i < pJump; i++)
                 {
-                    if (timebase.scale > TimebaseScale.MicroSeconds2p0)
+                    if (timebase.scale > TimebaseScale.To1µsPerDiv)
                     {
                         timebase.scale -= 1;
                         timebase.scaleClone = timebase.scale;
@@ -302,7 +302,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 suppressRefresh = true;
                 for (int i = 0; i < pJump; i++)
                 {
-                    if (timebase.scale < TimebaseScale.MilliSeconds200p0)
+                    if (timebase.scale < TimebaseScale.To100dPerDiv)
                     {
                         timebase.scale += 1;
                         timebase.scaleClone = timebase.scale;
@@ -317,7 +317,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 suppressRefresh = true;
                 for (int i = 0; i < pJump; i++)
                 {
-                    if (timebase.scale > TimebaseScale.MicroSeconds2p0)
+                    if (timebase.scale > TimebaseScale.To1µsPerDiv)
                     {
                         timebase.scale -= 1;
                         timebase.scaleClone = timebase.scale;
@@ -351,9 +351,8 @@ namespace RentaZa.TracerDAQ.Instruments
             if (e.Delta == 0)
             {
                 int i = Lane.CurrentLane;
-                // The styles cycle from NonDisplayed to Auto to NonOverlapped to Fixed, and stop
-                // at Fixed. A Fixed lane does not change and only raises the notification.
-                if (laneGroup.lane[i].range.rangeStyle == RangeStyle.NonDisplayed)
+                // The styles cycle from Fixed to Auto to NonOverlapped and back to Fixed.
+                if (laneGroup.lane[i].range.rangeStyle == RangeStyle.Fixed)
                     laneGroup.lane[i].range.rangeStyle = RangeStyle.Auto;
                 else if (laneGroup.lane[i].range.rangeStyle == RangeStyle.Auto)
                     laneGroup.lane[i].range.rangeStyle = RangeStyle.NonOverlapped;
@@ -369,10 +368,10 @@ namespace RentaZa.TracerDAQ.Instruments
         /// <remarks>There is no physical interface equivelent available for this interface.</remarks>
         protected void ProcessLaneUpperScaleChange(MouseEventArgs e)
         {
-            // The lane selection values are laid out consecutively from Lane1Upper, so lane index
-            // 2 maps to Lane1Upper + 2.
+            // The lane selection values are laid out consecutively from Lane0Upper, so lane index
+            // 2 maps to Lane0Upper + 2.
             if (e.Clicks == 2)
-                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane1Upper);
+                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane0Upper);
         }
 
         /// <summary>
@@ -382,7 +381,7 @@ namespace RentaZa.TracerDAQ.Instruments
         protected void ProcessLaneLowerScaleChange(MouseEventArgs e)
         {
             if (e.Clicks == 2)
-                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane1Lower);
+                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane0Lower);
         }
 
         /// <summary>
@@ -393,7 +392,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // A double click selects the lane area only when no lane is already selected. Every
             // other click restores the saved lane selection, and this may be None.
             if (e.Clicks == 2 && laneSelectionClone == Selection.None)
-                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane1Area);
+                selection = (Selection)(Lane.CurrentLane + (int)Selection.Lane0);
             else
                 selection = laneSelectionClone;
         }
@@ -416,8 +415,8 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         protected void ProcessMarkerSelect(MouseEventArgs e)
         {
-            // Marker selection values are consecutive from Marker1, indexed by the current marker.
-            selection = (Selection)(Marker.CurrentMarker + (int)Selection.Marker1);
+            // Marker selection values are consecutive from Marker0, indexed by the current marker.
+            selection = (Selection)(Marker.CurrentMarker + (int)Selection.Marker0);
             if (vertsDataLength > 0)
                 readyForMarkerData = true;
         }
@@ -501,7 +500,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta >= 0)
             {
-                if (playbackRate < PlaybackRate.Useful4x)
+                if (playbackRate < PlaybackRate.X1000)
                 {
                     playbackRate += 1;
                     OnPropertyChanged(ChangeNature.Generic);
@@ -514,7 +513,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else
             {
-                if (playbackRate > PlaybackRate.Reverse4x)
+                if (playbackRate > PlaybackRate.X0Pt001)
                 {
                     playbackRate -= 1;
                     OnPropertyChanged(ChangeNature.Generic);
@@ -538,7 +537,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (e.Delta > 0)
             {
-                if (playbackRate < PlaybackRate.Useful4x)
+                if (playbackRate < PlaybackRate.X1000)
                 {
                     playbackRate += 1;
                     OnPropertyChanged(ChangeNature.Generic);
@@ -546,7 +545,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else
             {
-                if (playbackRate > PlaybackRate.Reverse4x)
+                if (playbackRate > PlaybackRate.X0Pt001)
                 {
                     playbackRate -= 1;
                     OnPropertyChanged(ChangeNature.Generic);
@@ -616,18 +615,18 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // A marker is horizontal only in single-lane view or with a lane selected. Otherwise
             // its position follows X even when it is oriented horizontally.
-            if (markerGroup.marker[(int)selection - (int)Selection.Marker1].orientation == Orientation.Horizontal &&
+            if (markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation == Orientation.Horizontal &&
                                                                                         (laneGroup.numberOfLanesClone == 1 || laneSelectionClone != Selection.None))
             {
                 cPY = (float)Math.Min(1.0, Math.Max(-1.0, cPY));
                 // The position is clamped to the range -1 to 1 and floored to two decimals, so
                 // 0.337 becomes 0.33 and -0.331 becomes -0.34.
-                markerGroup.marker[(int)selection - (int)Selection.Marker1].position = (float)Math.Floor(100f * cPY) / 100F;
+                markerGroup.marker[(int)selection - (int)Selection.Marker0].position = (float)Math.Floor(100f * cPY) / 100F;
             }
             else
             {
                 cPX = (float)Math.Min(1.0, Math.Max(-1.0, cPX));
-                markerGroup.marker[(int)selection - (int)Selection.Marker1].position = (float)Math.Floor(100f * cPX) / 100F;
+                markerGroup.marker[(int)selection - (int)Selection.Marker0].position = (float)Math.Floor(100f * cPX) / 100F;
             }
 
             if (vertsDataLength > 0)
@@ -700,14 +699,14 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 // The position is negated before the orientation flips, keeping the same sign
                 // change as the lane selection toggle.
-                markerGroup.marker[(int)selection - (int)Selection.Marker1].position *= (-1);
-                switch (markerGroup.marker[(int)selection - (int)Selection.Marker1].orientation)
+                markerGroup.marker[(int)selection - (int)Selection.Marker0].position *= (-1);
+                switch (markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation)
                 {
                     case Orientation.Vertical:
-                        markerGroup.marker[(int)selection - (int)Selection.Marker1].orientation = Orientation.Horizontal;
+                        markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation = Orientation.Horizontal;
                         break;
                     case Orientation.Horizontal:
-                        markerGroup.marker[(int)selection - (int)Selection.Marker1].orientation = Orientation.Vertical;
+                        markerGroup.marker[(int)selection - (int)Selection.Marker0].orientation = Orientation.Vertical;
                         break;
                 }
                 configChanged = true;
@@ -734,20 +733,20 @@ namespace RentaZa.TracerDAQ.Instruments
                 laneScaleEdit.Width = TransDeltaX(7F * m_DxSFont);
                 laneScaleEdit.Height = TransDeltaY(1.5F * m_DySFont);
 
-                // Upper selections occupy the block that starts at Lane1Upper, one value per
+                // Upper selections occupy the block that starts at Lane0Upper, one value per
                 // configured lane; any other value is treated as a lower selection.
-                if ((int)laneSelectionScale >= (int)Selection.Lane1Upper &&
-                  (int)laneSelectionScale < ((int)Selection.Lane1Upper + laneGroup.numberOfLanesClone))
+                if ((int)laneSelectionScale >= (int)Selection.Lane0Upper &&
+                  (int)laneSelectionScale < ((int)Selection.Lane0Upper + laneGroup.numberOfLanesClone))
                 {
-                    laneScaleEdit.Location = new Point(0, TransformedY(laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane1Upper].upperPositionClone));
+                    laneScaleEdit.Location = new Point(0, TransformedY(laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane0Upper].upperPositionClone));
                     // The invariant culture is used so the decimal separator parses the same way
                     // on any locale.
-                    laneScaleEdit.Text = laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane1Upper].range.upperLimit.ToString(CultureInfo.InvariantCulture);
+                    laneScaleEdit.Text = laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane0Upper].range.upperLimit.ToString(CultureInfo.InvariantCulture);
                 }
                 else
                 {
-                    laneScaleEdit.Location = new Point(0, TransformedY(laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane1Lower].lowerPositionClone + m_DySFont));
-                    laneScaleEdit.Text = laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane1Lower].range.lowerLimit.ToString(CultureInfo.InvariantCulture);
+                    laneScaleEdit.Location = new Point(0, TransformedY(laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane0Lower].lowerPositionClone + m_DySFont));
+                    laneScaleEdit.Text = laneGroup.lane[(int)laneSelectionScale - (int)Selection.Lane0Lower].range.lowerLimit.ToString(CultureInfo.InvariantCulture);
                 }
                 laneScaleEdit.Visible = true;
                 laneScaleEdit.Focus();

@@ -115,18 +115,18 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.laneScaleEdit.Font = new Font("Lucida Console", this.TransDeltaY((1.5f * this.m_DxSFont)) + 0.5f, FontStyle.Bold, GraphicsUnit.Point, 0);
                     this.laneScaleEdit.Width = this.TransDeltaX((7f * this.m_DxSFont));
                     this.laneScaleEdit.Height = this.TransDeltaY((float) (1.5 * this.m_DySFont));
-                    // Selections from Lane67 up to, but not including, Lane67 plus the lane count
-                    // address lane index (selection - Lane67), so Lane67 + 2 places the editor at
+                    // Selections from Lane0Upper up to, but not including, Lane0Upper plus the lane count
+                    // address lane index (selection - Lane0Upper), so Lane0Upper + 2 places the editor at
                     // lane 2's upper position.
-                    if (((this.laneSelectionScale >= Selection.Lane67)) && ((this.laneSelectionScale < (Selection.Lane67 + this.laneGroup.numberOfLanesClone))))
+                    if (((this.laneSelectionScale >= Selection.Lane0Upper)) && ((this.laneSelectionScale < (Selection.Lane0Upper + this.laneGroup.numberOfLanesClone))))
                     {
-                        this.laneScaleEdit.Location = new Point(0, this.TransformedY(this.laneGroup.lane[(int) (this.laneSelectionScale - Selection.Lane67)].upperPositionClone));
+                        this.laneScaleEdit.Location = new Point(0, this.TransformedY(this.laneGroup.lane[(int) (this.laneSelectionScale - Selection.Lane0Upper)].upperPositionClone));
                     }
                     else
                     {
-                        // Any other selection is indexed from Lane99, and the editor sits at that
+                        // Any other selection is indexed from Lane0Lower, and the editor sits at that
                         // lane's lower position offset by one m_DySFont.
-                        this.laneScaleEdit.Location = new Point(0, this.TransformedY(this.laneGroup.lane[(int) (this.laneSelectionScale - Selection.Lane99)].lowerPositionClone + this.m_DySFont));
+                        this.laneScaleEdit.Location = new Point(0, this.TransformedY(this.laneGroup.lane[(int) (this.laneSelectionScale - Selection.Lane0Lower)].lowerPositionClone + this.m_DySFont));
                     }
                 }
                 this.refreshMutex.ReleaseMutex();

@@ -17,21 +17,21 @@ namespace RentaZa.TracerDAQ.Instruments
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override int GetNumberOfItems(ModuleType callerModuleType)
 		{
-			// Channel callers get every configured channel. Any other caller gets alarms, but only
+			// Primary callers get every configured channel. Any other caller gets alarms, but only
 			// in the Professional edition; other editions report zero items. This count must match
 			// the filtering in GetItemNames.
-			if (callerModuleType == ModuleType.Channel)
+			if (callerModuleType == ModuleType.Primary)
 			{
 				return channelGroup.numberOfChannelsClone;
 			}
 			else if(Instrument.m_edition == Edition.Professional)
 			{
 				int count = 0;
-				// Only alarms whose notification is not None are counted. With 4 alarms and 2 set
-				// to None, the result is 2.
+				// Only alarms whose notification is not VisualOnly are counted. With 4 alarms and 2 set
+				// to VisualOnly, the result is 2.
 				for(int i = 0; i < alarmGroup.numberOfAlarmsClone; i ++)
 				{
-					if(alarmGroup.alarm[i].notificationClone != Notification.None)
+					if(alarmGroup.alarm[i].notificationClone != Notification.VisualOnly)
 					{
 						count ++;
 					}
@@ -50,7 +50,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			// This must use the same branches and filters as GetNumberOfItems, so that names line
 			// up with the reported count.
-			if (callerModuleType == ModuleType.Channel)
+			if (callerModuleType == ModuleType.Primary)
 			{
 				for (int i = 0; i < channelGroup.numberOfChannelsClone; i ++)
 				{
@@ -61,7 +61,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				for(int i = 0; i < alarmGroup.numberOfAlarmsClone; i ++)
 				{
-					if(alarmGroup.alarm[i].notificationClone != Notification.None)
+					if(alarmGroup.alarm[i].notificationClone != Notification.VisualOnly)
 					{
 						itemNames.Add(alarmGroup.alarm[i].name);
 					}
@@ -252,7 +252,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				// underlying value is 8 or more is rejected. A rejected value leaves the current
 				// source unchanged.
 				if(!Enum.IsDefined(typeof(TriggerSource), value) || 
-					(value >= TriggerSource.Channel0 && value <= TriggerSource.PlusChannel31 && (int)value >= maxChannels) ||
+					(value >= TriggerSource.Channel0 && value <= TriggerSource.Channel47 && (int)value >= maxChannels) ||
 					(value == TriggerSource.External && daqSettings.filter.allowHT == false))
 				{
 					OnInstrumentErrorOccurred(InstrumentErrorCodes.TriggerSourceInvalid, "Invalid trigger source for this device.", ErrorAction.NoAction);
@@ -315,9 +315,9 @@ namespace RentaZa.TracerDAQ.Instruments
 					return; 
 				}
 
-				// Only scales from Scale5uS through Scale1YR are accepted. A rejected scale keeps
+				// Only scales from ToAutoScale through To100dPerDiv are accepted. A rejected scale keeps
 				// the old scale, but the steps below still run.
-				if(value.scale >= TimeSpanScale.Scale5uS && value.scale <= TimeSpanScale.Scale1YR)
+				if(value.scale >= TimebaseScale.ToAutoScale && value.scale <= TimebaseScale.To100dPerDiv)
 				{
 					timebase.scale = value.scale;
 				}
@@ -327,7 +327,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 
 				// Copy the time span scale to the scale clone if necessary
-				if (timebase.scale != TimeSpanScale.User)
+				if (timebase.scale != TimebaseScale.ToAutoScale)
 				{
 					timebase.scaleClone = timebase.scale;
 				}
@@ -385,7 +385,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					// A null lane is reported and skipped; the remaining lanes are still applied.
 					if(value.lane[i] == null)
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.LaneInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0} was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.LaneGroupInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0} was set to an invalid value.", i), ErrorAction.NoAction);
 						continue;
 					}
 
@@ -403,12 +403,12 @@ namespace RentaZa.TracerDAQ.Instruments
 						}
 						else
 						{
-							OnInstrumentErrorOccurred(InstrumentErrorCodes.RangeStyleInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0}.Range.RangeStyle was set to an invalid value.", i), ErrorAction.NoAction);
+							OnInstrumentErrorOccurred(InstrumentErrorCodes.LaneRangeStyleInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0}.Range.RangeStyle was set to an invalid value.", i), ErrorAction.NoAction);
 						}
 					}
 					else
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.RangeInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0}.Range was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.LaneRangeInvalid, String.Format(CultureInfo.InvariantCulture, "LaneGroup.Lane{0}.Range was set to an invalid value.", i), ErrorAction.NoAction);
 					}
 					
 					if(value.lane[i].label != null)
@@ -470,7 +470,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				{
 					if(value.channel[i] == null)
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelGroupInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0} was set to an invalid value.", i), ErrorAction.NoAction);
 						continue;
 					}
 
@@ -514,7 +514,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					else
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelNameInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Name was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelNameInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Units was set to an invalid value.", i), ErrorAction.NoAction);
 					}
 
 					// The destination is a lane index and must lie in 0..maxLanes-1. Out-of-range
@@ -525,7 +525,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					else
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.DestinationInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Destination was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.ChannelDestinationInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.Destination was set to an invalid value.", i), ErrorAction.NoAction);
 					}
 
 					if(Enum.IsDefined(typeof(PlotStyle), value.channel[i].plotStyle))
@@ -543,7 +543,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					else
 					{
-						OnInstrumentErrorOccurred(InstrumentErrorCodes.SlopeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.TriggerSlope was set to an invalid value.", i), ErrorAction.NoAction);
+						OnInstrumentErrorOccurred(InstrumentErrorCodes.TriggerSlopeInvalid, String.Format(CultureInfo.InvariantCulture, "ChannelGroup.Channel{0}.TriggerSlope was set to an invalid value.", i), ErrorAction.NoAction);
 					}
 
 					// Color.Empty is rejected, while any named or ARGB color is accepted.
@@ -606,7 +606,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					{
 						if(value.alarm[i] == null)
 						{
-							OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0} was set to an invalid value.", i), ErrorAction.NoAction);
+							OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmGroupInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0} was set to an invalid value.", i), ErrorAction.NoAction);
 							continue;
 						}
 
@@ -637,9 +637,9 @@ namespace RentaZa.TracerDAQ.Instruments
 
 						// Channel sources must have a numeric value below maxChannels, the same
 						// rule TriggerSource applies.
-						if(!Enum.IsDefined(typeof(Source), value.alarm[i].source) || (value.alarm[i].source >= Source.Channel0 && value.alarm[i].source <= Source.PlusChannel31 && (int)value.alarm[i].source >= maxChannels))
+						if(!Enum.IsDefined(typeof(Source), value.alarm[i].source) || (value.alarm[i].source >= Source.Channel0 && value.alarm[i].source <= Source.Channel47 && (int)value.alarm[i].source >= maxChannels))
 						{
-							OnInstrumentErrorOccurred(InstrumentErrorCodes.SourceInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Source was set to an invalid value.", i), ErrorAction.NoAction);
+							OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmSourceInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Source was set to an invalid value.", i), ErrorAction.NoAction);
 						}
 						else
 						{
@@ -652,7 +652,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						}
 						else
 						{
-							OnInstrumentErrorOccurred(InstrumentErrorCodes.ConditionInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Condition was set to an invalid value.", i), ErrorAction.NoAction);
+							OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmConditionInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Condition was set to an invalid value.", i), ErrorAction.NoAction);
 						}
 
 						// The alarm level is copied without any checks.
@@ -668,7 +668,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							}
 							else
 							{
-								OnInstrumentErrorOccurred(InstrumentErrorCodes.ProximityInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Alarm.Proximity set to an invalid value.", i), ErrorAction.NoAction);
+								OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmProximityInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Alarm.Proximity set to an invalid value.", i), ErrorAction.NoAction);
 							}
 
 							// Latency must be at least 0.1; 0 or negative values keep the current
@@ -679,7 +679,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							}
 							else
 							{
-								OnInstrumentErrorOccurred(InstrumentErrorCodes.LatencyInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Alarm.Latency set to an invalid value.", i), ErrorAction.NoAction);
+								OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmLatencyInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Alarm.Latency set to an invalid value.", i), ErrorAction.NoAction);
 							}
 
 							if(Enum.IsDefined(typeof(Notification), value.alarm[i].notification))
@@ -688,7 +688,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							}
 							else
 							{
-								OnInstrumentErrorOccurred(InstrumentErrorCodes.NotificationInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Notification set to an invalid value.", i), ErrorAction.NoAction);
+								OnInstrumentErrorOccurred(InstrumentErrorCodes.AlarmNotificationInvalid, String.Format(CultureInfo.InvariantCulture, "AlarmGroup.Alarm{0}.Notification set to an invalid value.", i), ErrorAction.NoAction);
 							}
 						}
 

@@ -931,13 +931,13 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     // A value that is too small is reported through the error event and not
                     // stored, so the previous span stays in force.
-                    base.OnInstrumentErrorOccurred(InstrumentErrorCodes.ScanTimeSpanOutOfRange, string.Format(CultureInfo.InvariantCulture, "ScanTimeSpan too small ({0}s).\n\nThe minimum acquisition time supported by this device is 1µs.", new object[] { value }), ErrorAction.NoAction);
+                    base.OnInstrumentErrorOccurred(InstrumentErrorCodes.ScanTimespanInvalid, string.Format(CultureInfo.InvariantCulture, "ScanTimeSpan too small ({0}s).\n\nThe minimum acquisition time supported by this device is 1µs.", new object[] { value }), ErrorAction.NoAction);
                 }
                 else
                 {
                     // Any other rejected value is reported as too high, with the current
                     // maxScanTimeSpan in the message. The stored span is left unchanged.
-                    base.OnInstrumentErrorOccurred(InstrumentErrorCodes.ScanTimeSpanOutOfRange, string.Format(CultureInfo.InvariantCulture, "ScanTimeSpan too high ({0}s).\n\nThe maximum acquisition time supported by this device is {1}s,\ni.e. the equivalent in seconds of 999days, 23h, 59min and 59sec.", new object[] { value, this.maxScanTimeSpan }), ErrorAction.NoAction);
+                    base.OnInstrumentErrorOccurred(InstrumentErrorCodes.ScanTimespanInvalid, string.Format(CultureInfo.InvariantCulture, "ScanTimeSpan too high ({0}s).\n\nThe maximum acquisition time supported by this device is {1}s,\ni.e. the equivalent in seconds of 999days, 23h, 59min and 59sec.", new object[] { value, this.maxScanTimeSpan }), ErrorAction.NoAction);
                 }
             }
         }

@@ -397,11 +397,11 @@ namespace RentaZa.TracerDAQ.Instruments
                         this.FastRefreshGraphics();
                     }
 
-                    // The marker selections are consecutive enum values starting at Marker1, with
+                    // The marker selections are consecutive enum values starting at Marker0, with
                     // maxMarkers entries. The lane and channel checks below use the same pattern
                     // with numberOfLanesClone entries.
-                    if (((int)selection >= (int)Selection.Marker1) &&
-                        ((int)selection < (int)Selection.Marker1 + maxMarkers))
+                    if (((int)selection >= (int)Selection.Marker0) &&
+                        ((int)selection < (int)Selection.Marker0 + maxMarkers))
                     {
                         this.selectionClone = selection;
                         // If in Stopped or Pause mode, only update markers, otherwise update
@@ -421,15 +421,15 @@ namespace RentaZa.TracerDAQ.Instruments
 
                     if (e.Clicks == 2)
                     {
-                        if (((int)selection >= (int)Selection.LaneGraphic1) &&
-                          ((int)selection < (int)Selection.LaneGraphic1 + laneGroup.numberOfLanesClone))
+                        if (((int)selection >= (int)Selection.Lane0) &&
+                          ((int)selection < (int)Selection.Lane0 + laneGroup.numberOfLanesClone))
                         {
                             this.ChangeLaneSelection();
                             this.FastRefreshGraphics();
                         }
 
-                        if (((int)selection >= (int)Selection.Marker1) &&
-                          ((int)selection < (int)Selection.Marker1 + maxMarkers))
+                        if (((int)selection >= (int)Selection.Marker0) &&
+                          ((int)selection < (int)Selection.Marker0 + maxMarkers))
                         {
                             this.ChangeMarkerOrientation();
                             this.FastRefreshGraphics();
@@ -437,12 +437,12 @@ namespace RentaZa.TracerDAQ.Instruments
                         
                     }
 
-                    // A click on a channel or a lane scale opens the lane scale editor and returns
+                    // A click on a lane's upper or lower scale opens the lane scale editor and returns
                     // at once, skipping any further handling of this press.
-                    if (((int)selection >= (int)Selection.Channel1) &&
-                      ((int)selection < (int)Selection.Channel1 + laneGroup.numberOfLanesClone) ||
-                      ((int)selection >= (int)Selection.Lane1Scale) &&
-                      ((int)selection < (int)Selection.Lane1Scale + laneGroup.numberOfLanesClone))
+                    if (((int)selection >= (int)Selection.Lane0Upper) &&
+                      ((int)selection < (int)Selection.Lane0Upper + laneGroup.numberOfLanesClone) ||
+                      ((int)selection >= (int)Selection.Lane0Lower) &&
+                      ((int)selection < (int)Selection.Lane0Lower + laneGroup.numberOfLanesClone))
                     {
                         this.ChangeLaneScale();
                         this.FastRefreshGraphics();
@@ -544,7 +544,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 // zoom or pan has a lane to act on.
                 if ((playbackMode == true) && (laneGroup.NumberOfLanes == 1))
                 {
-                    this.selectionClone = this.selection = this.laneSelectionClone = Selection.LaneGraphic1;
+                    this.selectionClone = this.selection = this.laneSelectionClone = Selection.Lane0;
                 }
             }
 
@@ -572,11 +572,11 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 zoomInProgress = false;
 
-                // Zooming in needs a lane selection within LaneGraphic1..LaneGraphic1+31 and a
+                // Zooming in needs a lane selection within Lane0..Lane0+31 and a
                 // lasso with nonzero width and height. A lasso with no width or no height would
                 // give a zero range.
                 if ((playbackMode == true) &&
-                  (laneSelectionClone >= Selection.LaneGraphic1 && laneSelectionClone <= Selection.LaneGraphic1 + 31) &&
+                  (laneSelectionClone >= Selection.Lane0 && laneSelectionClone <= Selection.Lane0 + 31) &&
                   (lassoStartPt.X != lassoStopPt.X) && (lassoStartPt.Y != lassoStopPt.Y))
                     ZoomIn();
 
@@ -916,9 +916,9 @@ namespace RentaZa.TracerDAQ.Instruments
         [System.Reflection.Obfuscation(Feature = "default", Exclude = false, StripAfterObfuscation = false)]
         protected override void ZoomIn()
         {
-            // The lane index is the selection's offset from LaneGraphic1. The caller guarantees
+            // The lane index is the selection's offset from Lane0. The caller guarantees
             // 0..31.
-            int selectedLane = laneSelectionClone - Selection.LaneGraphic1;
+            int selectedLane = laneSelectionClone - Selection.Lane0;
             suppressRefresh = true;
 
             Lane lane = laneGroup.lane[selectedLane];
@@ -1212,19 +1212,19 @@ namespace RentaZa.TracerDAQ.Instruments
             // now do Y position grip and move calculation and modifications.
             double gripAndMoveDeltaY = gripAndMoveCurrentPt.Y - gripAndMovePreviousPt.Y;
             float rangeLow =
-              laneGroup.lane[(int)(laneSelectionClone - (int)Selection.LaneGraphic1)].Range.LowerLimit;
+              laneGroup.lane[(int)(laneSelectionClone - (int)Selection.Lane0)].Range.LowerLimit;
             float rangeHigh =
-              laneGroup.lane[(int)(laneSelectionClone - (int)Selection.LaneGraphic1)].Range.UpperLimit;
+              laneGroup.lane[(int)(laneSelectionClone - (int)Selection.Lane0)].Range.UpperLimit;
 
             float rangeDif = rangeHigh - rangeLow;
             // The lane height is 2 relative units. A drag of ΔY moves both limits by range×ΔY/2;
             // for example, a drag of 0.2 on a 0..10 range moves both limits by 1.
             float changeRangeDif = rangeDif * ((float)gripAndMoveDeltaY / 2f);
 
-            laneGroup.lane[(int)(laneSelectionClone - (int)Selection.LaneGraphic1)].Range.LowerLimit -= 
+            laneGroup.lane[(int)(laneSelectionClone - (int)Selection.Lane0)].Range.LowerLimit -= 
                 changeRangeDif;
 
-            laneGroup.lane[(int)(laneSelectionClone - (int)Selection.LaneGraphic1)].Range.UpperLimit -= 
+            laneGroup.lane[(int)(laneSelectionClone - (int)Selection.Lane0)].Range.UpperLimit -= 
                 changeRangeDif;
 
             updateChannelsDisplay = true;

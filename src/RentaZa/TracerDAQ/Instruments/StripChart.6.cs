@@ -148,14 +148,14 @@ namespace RentaZa.TracerDAQ.Instruments
                             {
                                 if (e.Delta >= 0)
                                 {
-                                    // Plot styles are compared as ordered enum values, from Line
-                                    // at the bottom to Stair at the top.
-                                    if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Stair) { this.mouseOnActiveHotspot = true; }
+                                    // Plot styles are compared as ordered enum values, from Solid
+                                    // at the bottom to Dots at the top.
+                                    if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Dots) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnUpArrowHotspot = true;
                                 }
                                 else
                                 {
-                                    if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Line) { this.mouseOnActiveHotspot = true; }
+                                    if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Solid) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnDownArrowHotspot = true;
                                 }
 
@@ -166,12 +166,12 @@ namespace RentaZa.TracerDAQ.Instruments
                             {
                                 if (e.Delta > 0)
                                 {
-                                    if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Stair) { this.mouseOnActiveHotspot = true; }
+                                    if (channelGroup.channel[channelItem].plotStyle < PlotStyle.Dots) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnUpArrowHotspot = true;
                                 }
                                 else
                                 {
-                                    if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Line) { this.mouseOnActiveHotspot = true; }
+                                    if (channelGroup.channel[channelItem].plotStyle > PlotStyle.Solid) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnDownArrowHotspot = true;
                                 }
 
@@ -331,13 +331,13 @@ namespace RentaZa.TracerDAQ.Instruments
                                     if (e.Delta >= 0)
                                     {
                                         // Orientation is compared as an ordered enum value, from
-                                        // Horizontal up to Vertical.
-                                        if (markerGroup.marker[markerItem].orientation < Marker.Flags.Vertical) { this.mouseOnActiveHotspot = true; }
+                                        // Vertical up to Horizontal.
+                                        if (markerGroup.marker[markerItem].orientation < Orientation.Horizontal) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnUpArrowHotspot = true;
                                     }
                                     else
                                     {
-                                        if (markerGroup.marker[markerItem].orientation > Marker.Flags.Horizontal) { this.mouseOnActiveHotspot = true; }
+                                        if (markerGroup.marker[markerItem].orientation > Orientation.Vertical) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnDownArrowHotspot = true;
                                     }
                                 }
@@ -351,12 +351,12 @@ namespace RentaZa.TracerDAQ.Instruments
                                 {
                                     if (e.Delta > 0)
                                     {
-                                        if (markerGroup.marker[markerItem].orientation < Marker.Flags.Vertical) { this.mouseOnActiveHotspot = true; }
+                                        if (markerGroup.marker[markerItem].orientation < Orientation.Horizontal) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnUpArrowHotspot = true;
                                     }
                                     else
                                     {
-                                        if (markerGroup.marker[markerItem].orientation > Marker.Flags.Horizontal) { this.mouseOnActiveHotspot = true; }
+                                        if (markerGroup.marker[markerItem].orientation > Orientation.Vertical) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnDownArrowHotspot = true;
                                     }
                                 }
@@ -406,13 +406,13 @@ namespace RentaZa.TracerDAQ.Instruments
                                 if (e.Delta >= 0)
                                 {
                                     // Colour schemes are compared as ordered enum values, from
-                                    // Dark1 up to Light7.
-                                    if (this.ColorScheme < Instruments.ColorScheme.Light7) { this.mouseOnActiveHotspot = true; }
+                                    // Lcd1 up to Midnight.
+                                    if (this.ColorScheme < Instruments.ColorScheme.Midnight) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnUpArrowHotspot = true;
                                 }
                                 else
                                 {
-                                    if (this.ColorScheme > Instruments.ColorScheme.Dark1) { this.mouseOnActiveHotspot = true; }
+                                    if (this.ColorScheme > Instruments.ColorScheme.Lcd1) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnDownArrowHotspot = true;
                                 }
 
@@ -423,12 +423,12 @@ namespace RentaZa.TracerDAQ.Instruments
                             {
                                 if (e.Delta > 0)
                                 {
-                                    if (this.ColorScheme < Instruments.ColorScheme.Light7) { this.mouseOnActiveHotspot = true; }
+                                    if (this.ColorScheme < Instruments.ColorScheme.Midnight) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnUpArrowHotspot = true;
                                 }
                                 else
                                 {
-                                    if (this.ColorScheme > Instruments.ColorScheme.Dark1) { this.mouseOnActiveHotspot = true; }
+                                    if (this.ColorScheme > Instruments.ColorScheme.Lcd1) { this.mouseOnActiveHotspot = true; }
                                     this.mouseOnDownArrowHotspot = true;
                                 }
 
@@ -589,7 +589,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     {
                         // Run is offered when DAQ is stopped and playback is neither running nor
                         // paused, or when DAQ is paused, which resumes it.
-                        if (dataSourceClone == DataSource.Daq && displayRectangles.DaqRun.Contains(e.X, e.Y))
+                        if (dataSourceClone == DataSource.Internal && displayRectangles.DaqRun.Contains(e.X, e.Y))
                         {
                             if ((activeStatus == ActiveStatus.Stopped && playbackStatus != ActiveStatus.Started && playbackStatus != ActiveStatus.Paused) ||
                                 activeStatus == ActiveStatus.Paused)
@@ -623,7 +623,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                         else if (displayRectangles.PlaybackMode.Contains(e.X, e.Y))
                         {
-                            if (dataSourceClone == DataSource.Daq)
+                            if (dataSourceClone == DataSource.Internal)
                             {
                                 this.mouseOnActiveHotspot = true;
                                 processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessPlaybackModeChange);
@@ -692,7 +692,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             for (int lane = 0; lane < laneGroup.numberOfLanesClone; lane++)
                             {
                                 if (laneGroup.lane[lane].upperScaleHotspotRect.Contains(e.X, e.Y) &&
-                                    laneGroup.lane[lane].Range.RangeStyle == Range.Style.Auto &&
+                                    laneGroup.lane[lane].Range.RangeStyle == RangeStyle.Auto &&
                                     menuPage == MenuPage.None)
                                 {
                                     this.mouseOnActiveHotspot = true;
@@ -708,7 +708,7 @@ namespace RentaZa.TracerDAQ.Instruments
                             for (int lane = 0; lane < laneGroup.numberOfLanesClone; lane++)
                             {
                                 if (laneGroup.lane[lane].lowerScaleHotspotRect.Contains(e.X, e.Y) &&
-                                    laneGroup.lane[lane].Range.RangeStyle == Range.Style.Auto &&
+                                    laneGroup.lane[lane].Range.RangeStyle == RangeStyle.Auto &&
                                     menuPage == MenuPage.None)
                                 {
                                     this.mouseOnActiveHotspot = true;
@@ -728,7 +728,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 this.mouseOnActiveHotspot = true;
                                 processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseShowRateChange);
                             }
-                            else if (timebase.scale != TimebaseRange.Scale.Auto)
+                            else if (timebase.scale != TimebaseScale.ToAutoScale)
                             {
                                 if (timebase.upArrowHotspotRect.Contains(e.X, e.Y))
                                 {
@@ -737,15 +737,15 @@ namespace RentaZa.TracerDAQ.Instruments
                                     // down handler, not just the flag.
                                     if (e.Delta >= 0)
                                     {
-                                        // The timebase runs from Seconds1 up to Seconds60,
+                                        // The timebase runs from To1µsPerDiv up to To100dPerDiv,
                                         // compared as ordered enum values.
-                                        if (timebase.scale < TimebaseRange.Scale.Seconds60) { this.mouseOnActiveHotspot = true; }
+                                        if (timebase.scale < TimebaseScale.To100dPerDiv) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnUpArrowHotspot = true;
                                         processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseUpArrowChange);
                                     }
                                     else
                                     {
-                                        if (timebase.scale > TimebaseRange.Scale.Seconds1) { this.mouseOnActiveHotspot = true; }
+                                        if (timebase.scale > TimebaseScale.To1µsPerDiv) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnDownArrowHotspot = true;
                                         processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseDownArrowChange);
                                     }
@@ -754,13 +754,13 @@ namespace RentaZa.TracerDAQ.Instruments
                                 {
                                     if (e.Delta > 0)
                                     {
-                                        if (timebase.Scale < TimebaseRange.Scale.Seconds60) { this.mouseOnActiveHotspot = true; }
+                                        if (timebase.Scale < TimebaseScale.To100dPerDiv) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnUpArrowHotspot = true;
                                         processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseUpArrowChange);
                                     }
                                     else
                                     {
-                                        if (timebase.Scale > TimebaseRange.Scale.Seconds1) { this.mouseOnActiveHotspot = true; }
+                                        if (timebase.Scale > TimebaseScale.To1µsPerDiv) { this.mouseOnActiveHotspot = true; }
                                         this.mouseOnDownArrowHotspot = true;
                                         processDisplayHotspotDelegate = new ProcessDisplayHotspotDelegate(ProcessTimebaseDownArrowChange);
                                     }

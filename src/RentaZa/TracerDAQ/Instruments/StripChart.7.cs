@@ -219,42 +219,42 @@ namespace RentaZa.TracerDAQ.Instruments
             laneScaleEdit.Visible = false;
             try
             {
-                // Upper-scale selections map to lane indices from Lane0UpperScale. Anything else
-                // is treated as a lower-scale selection offset from Lane0LowerScale.
-                if (laneSelectionScale >= Selection.Lane0UpperScale && laneSelectionScale <= Selection.Lane31UpperScale)
+                // Upper-scale selections map to lane indices from Lane0Upper. Anything else
+                // is treated as a lower-scale selection offset from Lane0Lower.
+                if (laneSelectionScale >= Selection.Lane0Upper && laneSelectionScale <= Selection.Lane31Upper)
                 {
                     laneScaleEdit.Tag = Convert.ToSingle(laneScaleEdit.Text);
-                    laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.UpperLimit = (float)laneScaleEdit.Tag;
+                    laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.UpperLimit = (float)laneScaleEdit.Tag;
                     // The text is rewritten from the range's display string, so the box shows the
                     // value as the range stored and formatted it.
-                    laneScaleEdit.Text = laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.displayUpperLimit;
+                    laneScaleEdit.Text = laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.displayUpperLimit;
                     // Equal limits would give a zero-height span. The lower limit is mirrored
                     // instead, e.g. upper 5 and lower 5 become 5 and -5.
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.UpperLimit == laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.LowerLimit)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.UpperLimit == laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.LowerLimit)
                     {
-                        laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.LowerLimit = -1f * laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.UpperLimit;
+                        laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.LowerLimit = -1f * laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.UpperLimit;
                     }
                     // If both limits are 0 the mirror above leaves a zero span, so the lower limit
                     // is forced to -1, giving -1..0.
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.LowerLimit == 0 && laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.UpperLimit == 0)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.LowerLimit == 0 && laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.UpperLimit == 0)
                     {
-                        laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.LowerLimit = -1;
+                        laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.LowerLimit = -1;
                     }
                 }
                 else
                 {
                     laneScaleEdit.Tag = Convert.ToSingle(laneScaleEdit.Text);
-                    laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.LowerLimit = (float)laneScaleEdit.Tag;
-                    laneScaleEdit.Text = laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.displayLowerLimit;
+                    laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.LowerLimit = (float)laneScaleEdit.Tag;
+                    laneScaleEdit.Text = laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.displayLowerLimit;
                     // Lower-limit edits follow the same rules: equal limits mirror the upper
                     // limit, and both zero forces the upper limit to 1, giving 0..1.
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.LowerLimit == laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.UpperLimit)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.LowerLimit == laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.UpperLimit)
                     {
-                        laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.UpperLimit = -1f * laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.LowerLimit;
+                        laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.UpperLimit = -1f * laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.LowerLimit;
                     }
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.UpperLimit == 0 && laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.LowerLimit == 0)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.UpperLimit == 0 && laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.LowerLimit == 0)
                     {
-                        laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.UpperLimit = 1;
+                        laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.UpperLimit = 1;
                     }
                 }
             }
@@ -347,7 +347,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
             }
             // For module acquisition, any daq config change also forces a full reset.
-            if (dataSource == DataSource.Module)
+            if (dataSource == DataSource.Internal)
             {
                 if (updateDaqConfig)
                 {
@@ -372,7 +372,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     {
                         message = "In order apply the new settings, it is required to stop\nthe current acquisition and reset the data accumulated so far.\n\n";
                     }
-                    else if (dataSourceClone == DataSource.Module)
+                    else if (dataSourceClone == DataSource.Internal)
                     {
                         message = "Unsaved data detected. In order apply the new settings,\nit is required to reset the accumulated data.\n\n";
                     }
@@ -724,16 +724,16 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 // The selected scale may be an upper or lower one; the index is rebased on the
                 // matching Lane0 selection.
-                if (laneSelectionScale >= Selection.Lane0UpperScale && laneSelectionScale < Selection.Lane0UpperScale + laneGroup.numberOfLanesClone)
+                if (laneSelectionScale >= Selection.Lane0Upper && laneSelectionScale < Selection.Lane0Upper + laneGroup.numberOfLanesClone)
                 {
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0UpperScale].range.rangeStyle != RangeStyle.Automatic)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Upper].range.rangeStyle != RangeStyle.Auto)
                     {
                         laneScaleEdit.Visible = false;
                     }
                 }
                 else
                 {
-                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0LowerScale].range.rangeStyle != RangeStyle.Automatic)
+                    if (laneGroup.lane[laneSelectionScale - Selection.Lane0Lower].range.rangeStyle != RangeStyle.Auto)
                     {
                         laneScaleEdit.Visible = false;
                     }
@@ -815,7 +815,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 // With a full reset on a module source, the daq config is pushed later under
                 // daqModuleMutex instead of here.
-                if (!fullReset || dataSourceClone != DataSource.Module || DesignMode)
+                if (!fullReset || dataSourceClone != DataSource.Internal || DesignMode)
                 {
                     if (updateDaqConfig || m_recallingConfig)
                     {
@@ -833,7 +833,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             refreshMutex.ReleaseMutex();
 
-            if (dataSourceClone == DataSource.Module)
+            if (dataSourceClone == DataSource.Internal)
             {
                 if (!DesignMode)
                 {

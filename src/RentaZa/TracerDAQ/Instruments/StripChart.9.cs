@@ -369,7 +369,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			vb.Unlock();
 			vb = this.playerModeHotspot;
 			// The playback mode button is lit only while the source is live acquisition.
-			if ( RentaZa.TracerDAQ.Instruments.DataSource.Acquisition == this.dataSource )
+			if ( RentaZa.TracerDAQ.Instruments.DataSource.Internal == this.dataSource )
 				this.vertsColor = ForeColor.ToArgb();
 			else
 				this.vertsColor = basicFadeColor;

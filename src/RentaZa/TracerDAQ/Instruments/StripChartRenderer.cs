@@ -38,7 +38,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			for ( int i = 0; i < laneGroup.numberOfLanesClone; i++ )
 			{
-				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.CH00Scale )
+				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.Lane0 )
 				{
 					if ( Instrument.m_edition == Edition.Professional && displayMemos )
 					{
@@ -89,7 +89,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							// that shift must not build up across lanes.
 							float localpos = position;
 
-							if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.CH00Scale )
+							if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.Lane0 )
 							{
 								switch ( memo.memoType )
 								{
@@ -171,8 +171,8 @@ namespace RentaZa.TracerDAQ.Instruments
 									}
 
 									// The logger row repeats acquisition events, but never user
-									// memos, untyped memos or plain stops.
-									if ( loggerEnabled && memo.memoType != MemoType.User && memo.memoType != MemoType.None && memo.memoType != MemoType.DaqStop )
+									// memos or plain stops.
+									if ( loggerEnabled && memo.memoType != MemoType.User && memo.memoType != MemoType.DaqStop )
 									{
 										// logger headers
 										UpdateRectangle( positionString, positionStatus, TransDeltaX( 1.0f ), TransDeltaY( m_DySFont ) );
@@ -201,9 +201,9 @@ namespace RentaZa.TracerDAQ.Instruments
 			for ( int i = 0; i < channelGroup.numberOfChannelsClone; i++ )
 			{
 				// A channel is drawn only when no lane is selected, or when its destination lane
-				// is the selected one. The selection enum value minus CH00Scale gives the lane
+				// is the selected one. The selection enum value minus Lane0 gives the lane
 				// index.
-				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone - ( int )Selection.CH00Scale == ( int )channelGroup.channel[i].destinationClone )
+				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone - ( int )Selection.Lane0 == ( int )channelGroup.channel[i].destinationClone )
 				{
 					if ( channelGroup.channel[i].visible )
 					{
@@ -211,7 +211,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						{
 							device.SetStreamSource( 0, channelGroup.channel[i].curData, 0 );
 
-							if ( channelGroup.channel[i].plotStyle == PlotStyle.Lines )
+							if ( channelGroup.channel[i].plotStyle == PlotStyle.Solid )
 								device.DrawPrimitives( PrimitiveType.LineStrip, 0, vertsDataLength );
 
 							if ( channelGroup.channel[i].plotStyle == PlotStyle.Dots )
@@ -265,7 +265,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					{
 						int k = ( int )channelGroup.channel[n].destinationClone;
 
-						if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone - ( int )Selection.CH00Scale == k )
+						if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone - ( int )Selection.Lane0 == k )
 						{
 							if ( channelGroup.channel[n].visible && vertsDataLength > 0 && alarmGroup.alarm[i].pointsCount > 0 )
 							{
@@ -315,18 +315,18 @@ namespace RentaZa.TracerDAQ.Instruments
 			drawString = timebase.scaleString.PadRight( 6 ) + @"▲▼";
 			defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, ForeColor );
 
-			if ( timebase.scale != TimebaseScale.UserDefined )
+			if ( timebase.scale != TimebaseScale.ToAutoScale )
 			{
 				if ( hotspotEnabled )
 				{
 					// At the slowest scale only ▲ is redrawn faded, and at the fastest only ▼, so
 					// the overlay greys out the direction that cannot be taken.
-					if ( timebase.scale >= TimebaseScale.S100ms )
+					if ( timebase.scale >= TimebaseScale.To100dPerDiv )
 					{
 						drawString = new string( ' ', 6 ) + @"▲ ";
 						defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor );
 					}
-					else if ( timebase.scale <= TimebaseScale.uS500 )
+					else if ( timebase.scale <= TimebaseScale.To1µsPerDiv )
 					{
 						drawString = new string( ' ', 6 ) + @" ▼";
 						defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor );
@@ -341,7 +341,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			}
 			else
 			{
-				// A user-defined timebase has no preset steps, so both arrows are shown faded.
+				// The auto timebase has no preset steps, so both arrows are shown faded.
 				drawString = new string( ' ', 6 ) + @"▲▼";
 				defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor );
 			}
@@ -352,10 +352,10 @@ namespace RentaZa.TracerDAQ.Instruments
 			UpdateRectangle( TransformedX( 0.974f - ( m_DxTFont / 2.0f ) ), TransformedY( 1.1f + ( m_DyTFont / 2.0f ) ), TransDeltaX( m_DxTFont ), TransDeltaY( m_DyTFont ) );
 			drawString = "A";
 
-			// In user-defined mode the "A" button is filled and its letter is drawn in the
-			// background colour, which reads as the inverted, "not auto" look. Vertex buffer
+			// In auto mode the "A" button is filled and its letter is drawn in the
+			// background colour, as on the lanes' auto buttons. Vertex buffer
 			// autoHotspot is still bound from the outline draw.
-			if ( timebase.scale == TimebaseScale.UserDefined )
+			if ( timebase.scale == TimebaseScale.ToAutoScale )
 			{
 				device.DrawPrimitives( PrimitiveType.TriangleList, 0, 2 );
 				defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, BackColor );
@@ -364,7 +364,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Left, ForeColor );
 
 			// scan rate label
-			if ( selectionClone == Selection.Graph )
+			if ( selectionClone == Selection.Timebase )
 			{
 				UpdateRectangle( TransformedX( -1.0f ), TransformedY( 1.1875f + ( m_DyTFont / 2.0f ) ), TransDeltaX( 1.55f ), TransDeltaY( m_DyTFont ) );
 				// The rate is padded to 8 characters so the data source suffix keeps a fixed
@@ -382,7 +382,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			// plot numeric labels for lane scales
 			for ( int i = 0; i < laneGroup.numberOfLanesClone; i++ )
 			{
-				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.CH00Scale )
+				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.Lane0 )
 				{
 					Lane lane = laneGroup.lane[i];
 
@@ -393,8 +393,8 @@ namespace RentaZa.TracerDAQ.Instruments
 					UpdateRectangle( TransformedX( -1.08f ), TransformedY( ( lane.medianPosition ) + 0.0375f ), TransDeltaX( 0.06f ), TransDeltaY( 0.075f ) );
 					drawString = "A";
 
-					// Any range style other than User shows the auto button filled.
-					if ( lane.range.rangeStyle != RangeStyle.User )
+					// Any range style other than Fixed shows the auto button filled.
+					if ( lane.range.rangeStyle != RangeStyle.Fixed )
 					{
 						device.DrawPrimitives( PrimitiveType.TriangleList, 0, 2 );
 						defaultFont.DrawText( null, drawString, rectangle, DrawTextFormat.Center, BackColor );
@@ -474,7 +474,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							int n = 0;
 
 							if ( laneSelectionClone != Selection.None )
-								n = ( int )laneSelectionClone - ( int )Selection.CH00Scale;
+								n = ( int )laneSelectionClone - ( int )Selection.Lane0;
 
 							if ( laneGroup.lane[n].range.rangeStyle != RangeStyle.NonOverlapped )
 							{
@@ -504,7 +504,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							continue;
 						}
 
-						if ( countStyle == CountStyle.Clock )
+						if ( countStyle == CountStyle.TimeSpan )
 						{
 							markerGroup.marker[i].positionString = timebase.TimeStringFromPosition( markerGroup.marker[i].position, DisplayLastCount() / ( double )scanRateClone );
 							// The faded template fills the columns that the real time string
@@ -526,12 +526,12 @@ namespace RentaZa.TracerDAQ.Instruments
 
 						if ( markerGroup.marker[i != 0 ? 0 : maxMarkers - 1].enabled ) // more than one marker for delta position
 						{
-							// A time delta is shown when the partner marker has Nil orientation,
+							// A time delta is shown when the partner marker is vertical,
 							// or when several lanes are visible with none selected, since markers
 							// are vertical in that case.
-							if ( markerGroup.marker[i != 0 ? 0 : maxMarkers - 1].orientation == Orientation.Nil || ( laneGroup.numberOfLanesClone != 1 && laneSelectionClone == Selection.None ) )
+							if ( markerGroup.marker[i != 0 ? 0 : maxMarkers - 1].orientation == Orientation.Vertical || ( laneGroup.numberOfLanesClone != 1 && laneSelectionClone == Selection.None ) )
 							{
-								if ( countStyle == CountStyle.Clock )
+								if ( countStyle == CountStyle.TimeSpan )
 								{
 									drawString =  "  Δ: " + timebase.TimeStringFromDeltaPos( markerGroup.marker[i].position, markerGroup.marker[i != 0 ? 0 : maxMarkers - 1].position, DisplayLastCount(), scanRateClone ).PadLeft( 6 );
 									// The padding leaves the position columns blank so the delta
@@ -614,7 +614,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 					string histPosLabel = "Hist Pos:";
 
-					if ( countStyle == CountStyle.Clock )
+					if ( countStyle == CountStyle.TimeSpan )
 					{
 						// The cursor count is converted to seconds by dividing by the scan rate.
 						drawString = Timebase.TimeString( playerCursorCount / ( double )scanRateClone, false );
@@ -754,7 +754,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				drawString = drawString + drawString.PadRight( 6 );
 			}
 
-			if ( dataSourceClone == DataSource.Device )
+			if ( dataSourceClone == DataSource.Internal )
 			{
 				if ( loggerEnabled )
 					drawString = drawString.PadRight( 9 ) + "Logger On";
@@ -776,11 +776,11 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			// The span and wait read-outs share the header line with the graph, marker and player
 			// texts, so they are drawn only when none of those is selected.
-			if ( selectionClone != Selection.Graph && selectionClone != Selection.Marker0 && selectionClone != Selection.Marker1 && selectionClone != Selection.Player )
+			if ( selectionClone != Selection.Timebase && selectionClone != Selection.Marker0 && selectionClone != Selection.Marker1 && selectionClone != Selection.Player )
 			{
 				if ( !pendingTimer.Enabled && activeStatus != ActiveStatus.Waiting )
 				{
-					if ( dataSourceClone == DataSource.Device && activeStatus != ActiveStatus.Stopped )
+					if ( dataSourceClone == DataSource.Internal && activeStatus != ActiveStatus.Stopped )
 					{
 						if ( !daqSettings.moduleClone.Initialized )
 						{
@@ -792,7 +792,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						{
 							UpdateRectangle( TransformedX( -1.0f ), TransformedY( 1.1875f + ( m_DyTFont / 2.0f ) ), TransDeltaX( 1.55f ), TransDeltaY( m_DyTFont ) );
 
-							if ( countStyle == CountStyle.Clock )
+							if ( countStyle == CountStyle.TimeSpan )
 							{
 								if ( customTriggerDisplayMode == CustomTriggerDisplayMode.TimespanRemaining )
 								{
@@ -826,7 +826,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					{
 						UpdateRectangle( TransformedX( -1.0f ), TransformedY( 1.1875f + ( m_DyTFont / 2.0f ) ), TransDeltaX( 1.55f ), TransDeltaY( m_DyTFont ) );
 
-						if ( countStyle == CountStyle.Clock )
+						if ( countStyle == CountStyle.TimeSpan )
 						{
 							if ( customTriggerDisplayMode == CustomTriggerDisplayMode.TimespanRemaining )
 							{
@@ -1045,7 +1045,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						drawString = "Plot Style: " + channelGroup.channel[channelItem].plotStyle.ToString().PadRight( 14, '.' ) + " ▲▼";
 						menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 
-						if ( channelGroup.channel[channelItem].plotStyle >= PlotStyle.Dashed )
+						if ( channelGroup.channel[channelItem].plotStyle >= PlotStyle.Dots )
 						{
 							drawString = @"▲▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1054,7 +1054,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 						}
 
-						if ( channelGroup.channel[channelItem].plotStyle <= PlotStyle.Lines )
+						if ( channelGroup.channel[channelItem].plotStyle <= PlotStyle.Solid )
 						{
 							drawString = @"▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1095,7 +1095,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 						// Lane indices run from 0 to lane count - 1, so the top bound is the last
 						// lane.
-						if ( channelGroup.channel[channelItem].destination >= laneGroup.numberOfLanesClone - 1 )
+						if ( ( int )channelGroup.channel[channelItem].destination >= laneGroup.numberOfLanesClone - 1 )
 						{
 							drawString = @"▲▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1196,7 +1196,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
 						}
 
-						if ( markerGroup.marker[ markerItem ].orientation >= Orientation.Vertical )
+						if ( markerGroup.marker[ markerItem ].orientation >= Orientation.Horizontal )
 						{
 							drawString = @"▲▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1205,7 +1205,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 						}
 
-						if ( markerGroup.marker[markerItem].orientation <= Orientation.Nil )
+						if ( markerGroup.marker[markerItem].orientation <= Orientation.Vertical )
 						{
 							drawString = @"▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1248,7 +1248,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						drawString = "Col Scheme: " + ColorScheme.ToString().PadRight( 14, '.' ) + " ▲▼";
 						menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 
-						if ( colorScheme >= ColorScheme.FreshAir)
+						if ( colorScheme >= ColorScheme.Midnight)
 						{
 							drawString = @"▲▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1257,7 +1257,7 @@ namespace RentaZa.TracerDAQ.Instruments
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 						}
 
-						if ( colorScheme <= ColorScheme.Classic )
+						if ( colorScheme <= ColorScheme.Lcd1 )
 						{
 							drawString = @"▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1321,7 +1321,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						drawString = "User Lanes: " + string.Format( System.Globalization.CultureInfo.InvariantCulture, "{0}", laneGroup.numberOfLanesClone ).PadRight( 14, '.' ) + " ▲▼";
 						menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, ForeColor );
 
-						if ( laneGroup.numberOfLanesClone >= maxLanes - 1 )
+						if ( laneGroup.numberOfLanesClone >= maxLanes )
 						{
 							drawString = @"▲▼";
 							menuFont.DrawText( null, drawString, rectangle, DrawTextFormat.Right, basicFadeColor );
@@ -1387,7 +1387,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			// y-axis upper & lower
 			UpdateRectangle( TransformedX( 0.0f ), TransformedY( -1.025f ), TransDeltaX( 1.0f ), TransDeltaY( m_DyTFont ) );
 
-			if ( countStyle == CountStyle.Clock )
+			if ( countStyle == CountStyle.TimeSpan )
 			{
 				// Position 1 is the newest edge, so this label gives the time of the last
 				// displayed scan.
@@ -1406,7 +1406,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			UpdateRectangle( TransformedX( -1.0f ), TransformedY( -1.025f ), TransDeltaX( 1.0f ), TransDeltaY( m_DyTFont ) );
 
-			if ( countStyle == CountStyle.Clock )
+			if ( countStyle == CountStyle.TimeSpan )
 			{
 				// Position -1 is the oldest edge of the chart.
 				drawString = timebase.TimeStringFromPosition( -1, DisplayLastCount() / ( double )scanRateClone );
@@ -1421,7 +1421,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			}
 
 			// playback lasso, selected region
-			if ( playbackMode && zoomInProgress && laneSelectionClone >= Selection.CH00Scale && laneSelectionClone <= Selection.CH32Scale )
+			if ( playbackMode && zoomInProgress && laneSelectionClone >= Selection.Lane0 && laneSelectionClone <= Selection.Lane31 )
 			{
 				device.SetStreamSource( 0, lasso, 0 );
 				device.DrawPrimitives( PrimitiveType.LineStrip, 0, 5 );
@@ -1435,7 +1435,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
 			for ( int i = 0; i < laneGroup.numberOfLanesClone; i++ )
 			{
-				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.CH00Scale )
+				if ( laneSelectionClone == Selection.None || ( int )laneSelectionClone == i + ( int )Selection.Lane0 )
 				{
 					if ( laneGroup.lane[i].labelVisible )
 					{
