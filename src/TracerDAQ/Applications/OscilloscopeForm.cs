@@ -1256,7 +1256,7 @@ namespace TracerDAQ.Applications
 
             UpdateTriggerMessage("Trigger Source:  " + oscilloscope1.TriggerSource.ToString());
 
-            if (tb.Scale != TimebaseScale.NotInitialized)           
+            if (tb.Scale != TimebaseScale.ToAutoScale)           
             {
                 // The scale is parsed from its own name, so index is just the enum's integer
                 // value. It is used to index TimebaseValues, so the enum order must match the

@@ -48,6 +48,15 @@ namespace TracerDAQ.Applications
         eStopTab
     }
     
+    /// <summary>
+    /// Codes that the applications compare with InstrumentException.ErrorCode: invalid DAQ input
+    /// settings, and the driver's code for output data that could not keep up with the pacer.
+    /// </summary>
+    internal static class ErrorCode
+    {
+        public const int DaqConfiguration = (int)RentaZa.TracerDAQ.Instruments.DaqConfigErrorCodes.DaqSettingsPrimaryConfigInvalid;
+        public const int PacerOverrunError = 29;
+    }
 #endregion
    #region delegates
     internal delegate void
