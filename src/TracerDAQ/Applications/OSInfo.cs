@@ -90,17 +90,17 @@ namespace TracerDAQ.Applications
         /// </summary>
         public bool IsWindows2000
         {
-            // Always the exact opposite of IsWindowsVista, so any major version other than 6
-            // reports true.
-            get { return (m_Os.Version.Major != m_majorVersionVista); }
+            // Always the exact opposite of IsWindowsVista.
+            get { return !IsWindowsVista; }
         }
 
         /// <summary>
-        /// property used to check if OS is a Vista derivative
+        /// property used to check if OS is a Vista derivative. Other platforms report their own
+        /// version numbers (a Linux kernel 6.x also has major version 6), so only Windows counts.
         /// </summary>
         public bool IsWindowsVista
         {
-            get { return (m_Os.Version.Major == m_majorVersionVista); }
+            get { return (m_PlatformId == PlatformID.Win32NT && m_Os.Version.Major == m_majorVersionVista); }
         }
 
         /// <summary>

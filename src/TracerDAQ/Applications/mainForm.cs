@@ -24,7 +24,12 @@ namespace TracerDAQ.Applications {
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel statusToolStripStatusLabel;
+        private System.Windows.Forms.Button stripChartButton;
+        private System.Windows.Forms.Button oscilloscopeButton;
+        private System.Windows.Forms.Button functionGeneratorButton;
+        private System.Windows.Forms.Button rateGeneratorButton;
         private AboutForm m_AboutForm = null;
+        private Edition m_Edition;
         #endregion
 
         /// <summary>
@@ -50,6 +55,10 @@ namespace TracerDAQ.Applications {
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.statusToolStripStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
+            this.stripChartButton = new System.Windows.Forms.Button();
+            this.oscilloscopeButton = new System.Windows.Forms.Button();
+            this.functionGeneratorButton = new System.Windows.Forms.Button();
+            this.rateGeneratorButton = new System.Windows.Forms.Button();
             this.menuStrip1.SuspendLayout();
             this.statusStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -121,11 +130,51 @@ namespace TracerDAQ.Applications {
             this.statusToolStripStatusLabel.Spring = true;
             this.statusToolStripStatusLabel.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
+            // stripChartButton
+            // 
+            this.stripChartButton.Location = new System.Drawing.Point(12, 36);
+            this.stripChartButton.Name = "stripChartButton";
+            this.stripChartButton.Size = new System.Drawing.Size(174, 40);
+            this.stripChartButton.TabIndex = 3;
+            this.stripChartButton.Text = "&Strip Chart";
+            this.stripChartButton.Click += new System.EventHandler(this.stripChartButton_Click);
+            // 
+            // oscilloscopeButton
+            // 
+            this.oscilloscopeButton.Location = new System.Drawing.Point(198, 36);
+            this.oscilloscopeButton.Name = "oscilloscopeButton";
+            this.oscilloscopeButton.Size = new System.Drawing.Size(174, 40);
+            this.oscilloscopeButton.TabIndex = 4;
+            this.oscilloscopeButton.Text = "&Oscilloscope";
+            this.oscilloscopeButton.Click += new System.EventHandler(this.oscilloscopeButton_Click);
+            // 
+            // functionGeneratorButton
+            // 
+            this.functionGeneratorButton.Location = new System.Drawing.Point(12, 88);
+            this.functionGeneratorButton.Name = "functionGeneratorButton";
+            this.functionGeneratorButton.Size = new System.Drawing.Size(174, 40);
+            this.functionGeneratorButton.TabIndex = 5;
+            this.functionGeneratorButton.Text = "&Function Generator";
+            this.functionGeneratorButton.Click += new System.EventHandler(this.functionGeneratorButton_Click);
+            // 
+            // rateGeneratorButton
+            // 
+            this.rateGeneratorButton.Location = new System.Drawing.Point(198, 88);
+            this.rateGeneratorButton.Name = "rateGeneratorButton";
+            this.rateGeneratorButton.Size = new System.Drawing.Size(174, 40);
+            this.rateGeneratorButton.TabIndex = 6;
+            this.rateGeneratorButton.Text = "&Rate Generator";
+            this.rateGeneratorButton.Click += new System.EventHandler(this.rateGeneratorButton_Click);
+            // 
             // mainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(384, 162);
+            this.Controls.Add(this.rateGeneratorButton);
+            this.Controls.Add(this.functionGeneratorButton);
+            this.Controls.Add(this.oscilloscopeButton);
+            this.Controls.Add(this.stripChartButton);
             this.Controls.Add(this.statusStrip1);
             this.Controls.Add(this.menuStrip1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -156,6 +205,8 @@ namespace TracerDAQ.Applications {
 
             InitializeComponent();
 
+            m_Edition = QueryInstalledEdition();
+
             try {
                 ULPropsInfo.ReadULPropsFile();
                 this.statusToolStripStatusLabel.Text = String.Empty;
@@ -166,7 +217,31 @@ namespace TracerDAQ.Applications {
         }
         #endregion
 
+        /// <summary>
+        /// Queries the installed products for the edition. Professional is a paid upgrade and
+        /// no licence for it is installed here, so the answer is Standard.
+        /// </summary>
+        private static Edition QueryInstalledEdition() {
+            return Edition.Standard;
+        }
+
         #region Event Handlers
+
+        private void stripChartButton_Click(object sender, EventArgs e) {
+            new StripChartForm(m_Edition).Show();
+        }
+
+        private void oscilloscopeButton_Click(object sender, EventArgs e) {
+            new OscilloscopeForm(m_Edition).Show();
+        }
+
+        private void functionGeneratorButton_Click(object sender, EventArgs e) {
+            new FunctionGeneratorForm(m_Edition).Show();
+        }
+
+        private void rateGeneratorButton_Click(object sender, EventArgs e) {
+            new RateGeneratorForm(m_Edition).Show();
+        }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e) {
             this.Close();
