@@ -33,10 +33,25 @@ namespace TracerDAQ.Tests
         /// <summary>Clicks the menu item of this name, wherever it is in the form's menus.</summary>
         public static void Click(Form form, string itemName)
         {
-            ToolStripItem[] found = form.MainMenuStrip.Items.Find(itemName, true);
-            if (found.Length == 0)
+            ToolStripItem found = Find(form.MainMenuStrip.Items, itemName);
+            if (found == null)
                 throw new ArgumentException("no menu item " + itemName);
-            found[0].PerformClick();
+            found.PerformClick();
+        }
+
+        // Mono's ToolStripItemCollection.Find does not look into the drop-down items.
+        private static ToolStripItem Find(ToolStripItemCollection items, string itemName)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                if (item.Name == itemName)
+                    return item;
+                ToolStripDropDownItem menu = item as ToolStripDropDownItem;
+                ToolStripItem found = menu == null ? null : Find(menu.DropDownItems, itemName);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>
