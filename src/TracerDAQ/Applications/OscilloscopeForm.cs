@@ -275,7 +275,7 @@ namespace TracerDAQ.Applications
         }
 
         /// <summary>
-        /// Each Load slot is enabled only if user&lt;i&gt;.osc exists in the configuration folder
+        /// Each Load slot is enabled only if User&lt;i&gt;.osc exists in the configuration folder
         /// and is not empty. The check runs on every hover, so slots saved since the last hover
         /// appear.
         /// </summary>
@@ -286,7 +286,7 @@ namespace TracerDAQ.Applications
 
             for (int i = 0; i < m_NumberOfConfigurations; i++)
             {
-                fileName = m_Preferences.ConfigurationFilePath + "\\user" + i + ".osc";
+                fileName = m_Preferences.ConfigurationFilePath + "\\User" + i + ".osc";
                 if (File.Exists(fileName))
                 {
                     FileInfo fi = new FileInfo(fileName);
@@ -1814,7 +1814,6 @@ namespace TracerDAQ.Applications
             this.loadConfigurationToolStripMenuItem.Size = new System.Drawing.Size(177, 22);
             this.loadConfigurationToolStripMenuItem.Text = "&Load Configuration";
             this.loadConfigurationToolStripMenuItem.MouseHover += new System.EventHandler(this.loadConfigurationToolStripMenuItem_MouseHover);
-            this.loadConfigurationToolStripMenuItem.Click += new System.EventHandler(this.user1ToolStripMenuItem_Load_Click);
             // 
             // user0ToolStripMenuItem_Load
             // 
