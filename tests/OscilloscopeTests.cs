@@ -1,0 +1,264 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Action = System.Action;
+using Timer = System.Windows.Forms.Timer;
+using Microsoft.Win32;
+using RentaZa.TracerDAQ.Instruments;
+using TracerDAQ.Applications;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace TracerDAQ.Tests
+{
+    public class OscilloscopeTests : IDisposable
+    {
+        private readonly ITestOutputHelper output;
+
+        public OscilloscopeTests(ITestOutputHelper output)
+        {
+            this.output = output;
+            Driver.Install();
+            Start();
+        }
+
+        public void Dispose()
+        {
+            foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
+                if (open is OscilloscopeForm)
+                    ((Form)open).Close();
+            Ui.SetVoltage(0, 0);
+            Ui.SetVoltage(1, 0);
+        }
+
+        [Fact]
+        public void DaqHardwareSettingsFillTheChannelsFromTheBoard()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                ConfigureDaq(form);
+                MccDaqConfig config = (MccDaqConfig)form.OscilloscopeControl.DaqSettings.Config;
+                Assert.Equal("Ai0", config.ConfigClusters[0].Beta);
+                Assert.Equal("Ai1", config.ConfigClusters[1].Beta);
+                Assert.Equal("-10 to +10 V", config.ConfigClusters[0].Gamma);
+                Assert.Equal("V", form.OscilloscopeControl.ChannelGroup.channel[0].units);
+            }
+        }
+
+        [Fact]
+        public void CaptureShowsTheVoltagesOnTheAnalogOutputs()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                Ui.SetVoltage(0, 2.5);
+                Ui.SetVoltage(1, -1.25);
+                Ui.Click(form, "startToolStripMenuItem");
+                Assert.True(Ui.Pump(() => osc.ChannelGroup.GetChannel(1).GetWaveform() != null, 5000), "no frame");
+                Assert.Equal(Status.Running, osc.Status);
+                Assert.False(Item(form, "startToolStripMenuItem").Enabled);
+                Ui.Click(form, "stopToolStripMenuItem");
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
+                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.All(osc.ChannelGroup.GetChannel(0).GetWaveform(), v => Assert.Equal(2.5, v, 2));
+                Assert.All(osc.ChannelGroup.GetChannel(1).GetWaveform(), v => Assert.Equal(-1.25, v, 2));
+            }
+        }
+
+        [Fact]
+        public void UserConfigurationsAreSavedAndLoadedBySlot()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
+                osc.ChannelGroup.GetChannel(1).Name = "SLOT3";
+                Ui.Click(form, "user3ToolStripMenuItem_Save");
+                Assert.True(File.Exists(Path.Combine(ConfigFolder, "User3.osc")));
+                Assert.Equal("Oscilloscope - User3 configuration", form.Text);
+
+                osc.Timebase.Scale = TimebaseScale.To1msPerDiv;
+                osc.ChannelGroup.GetChannel(1).Name = "OTHER";
+                Ui.Click(form, "loadConfigurationToolStripMenuItem");
+                Assert.Equal("OTHER", osc.ChannelGroup.GetChannel(1).Name);
+                Invoke(Item(form, "loadConfigurationToolStripMenuItem"), "OnMouseHover", EventArgs.Empty);
+                Assert.True(Item(form, "user3ToolStripMenuItem_Load").Enabled);
+                Assert.False(Item(form, "user2ToolStripMenuItem_Load").Enabled);
+                Ui.Click(form, "user3ToolStripMenuItem_Load");
+                Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
+                Assert.Equal("SLOT3", osc.ChannelGroup.GetChannel(1).Name);
+                Assert.Equal("Oscilloscope - User3 configuration", form.Text);
+            }
+        }
+
+        [Fact]
+        public void NamedConfigurationsAreSavedAndLoaded()
+        {
+            string path = Path.Combine(DataFolder, "bench.osc");
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                osc.ChannelGroup.GetChannel(0).Name = "BENCH";
+                FileDialog(path, 1);
+                Ui.Click(form, "namedConfigurationToolStripMenuItem");
+                Assert.True(File.Exists(path));
+                Assert.EndsWith("bench.osc configuration", form.Text);
+
+                osc.ChannelGroup.GetChannel(0).Name = "OTHER";
+                FileDialog(path, 1);
+                Ui.Click(form, "namedConfigurationToolStripMenuItem1");
+                Assert.Equal("BENCH", osc.ChannelGroup.GetChannel(0).Name);
+            }
+        }
+
+        [Fact]
+        public void ClosingKeepsTheSetupInLastOscForTheNextStart()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                form.OscilloscopeControl.Timebase.Scale = TimebaseScale.To50msPerDiv;
+                form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name = "LAST";
+                Ui.Click(form, "exitToolStripMenuItem");
+            }
+            Assert.True(File.Exists(Path.Combine(ConfigFolder, "Last.osc")));
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Assert.Equal("Oscilloscope - Last.osc configuration", form.Text);
+                Assert.Equal(TimebaseScale.To50msPerDiv, form.OscilloscopeControl.Timebase.Scale);
+                Assert.Equal("LAST", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name);
+            }
+        }
+
+        #region helpers
+
+        private static string folder;
+
+        /// <summary>Points the oscilloscope's preferences at empty folders of the test run.</summary>
+        private static void Start()
+        {
+            if (folder == null)
+            {
+                folder = Path.Combine(Path.GetTempPath(), "osc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+                Environment.SetEnvironmentVariable("TEMP", Path.Combine(folder, "temp"));
+            }
+            foreach (string sub in new[] { "Config", "Data", "temp" })
+            {
+                string path = Path.Combine(folder, sub);
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+                Directory.CreateDirectory(path);
+            }
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\RentaZa\TracerDAQ\Preferences\Oscilloscope"))
+            {
+                key.SetValue("ConfigPath", Path.Combine(folder, "Config"));
+                key.SetValue("DataPath", Path.Combine(folder, "Data"));
+                key.SetValue("LoadLastConfig", 1, RegistryValueKind.DWord);
+                key.SetValue("Precision", 4, RegistryValueKind.DWord);
+                key.SetValue("ShowToolTips", 1, RegistryValueKind.DWord);
+                key.SetValue("ShowMeasurements", 0, RegistryValueKind.DWord);
+            }
+        }
+
+        private static string ConfigFolder { get { return Path.Combine(folder, "Config"); } }
+
+        private static string DataFolder { get { return Path.Combine(folder, "Data"); } }
+
+        /// <summary>Opens the oscilloscope as the main window does.</summary>
+        private static OscilloscopeForm Open(Edition edition)
+        {
+            OscilloscopeForm form = new OscilloscopeForm(edition);
+            form.Show();
+            Ui.Pump(200);
+            return form;
+        }
+
+        /// <summary>Edit > DAQ Hardware Settings: AutoFill All (Shift+Insert in the list), OK.</summary>
+        private static void ConfigureDaq(OscilloscopeForm form)
+        {
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                Control list = dialog.Controls.Find("daqListView", true)[0];
+                Key(list, Keys.Insert | Keys.Shift);
+                ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+        }
+
+        private static ToolStripMenuItem Item(Form form, string name)
+        {
+            foreach (ToolStripMenuItem menu in form.MainMenuStrip.Items)
+                foreach (ToolStripItem item in menu.DropDownItems)
+                {
+                    if (item.Name == name)
+                        return (ToolStripMenuItem)item;
+                    ToolStripMenuItem sub = item as ToolStripMenuItem;
+                    if (sub != null && sub.DropDownItems.ContainsKey(name))
+                        return (ToolStripMenuItem)sub.DropDownItems[name];
+                }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>
+        /// Answers the next file dialog (Mono's own window): the file type, the file name, then
+        /// Save or Open.
+        /// </summary>
+        private static void FileDialog(string path, int filterIndex)
+        {
+            When(dialog => dialog.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm", dialog =>
+            {
+                System.Collections.Generic.List<ComboBox> boxes = new System.Collections.Generic.List<ComboBox>();
+                Button accept = null;
+                foreach (Control control in dialog.Controls)
+                {
+                    if (control.GetType() == typeof(ComboBox))
+                        boxes.Add((ComboBox)control);
+                    if (control is Button && (control.Text == "Save" || control.Text == "Open"))
+                        accept = (Button)control;
+                }
+                boxes[0].SelectedIndex = filterIndex - 1;
+                boxes[1].Text = path;
+                accept.PerformClick();
+            });
+        }
+
+        /// <summary>Runs the action on the first visible window that matches, when it opens.</summary>
+        private static void When(Func<Form, bool> match, Action<Form> action)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open.Visible && match(open))
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        action(open);
+                        return;
+                    }
+            };
+            timer.Start();
+        }
+
+        private static void Key(Control control, Keys keys)
+        {
+            Invoke(control, "OnKeyDown", new KeyEventArgs(keys));
+        }
+
+        private static void Invoke(object target, string method, params object[] args)
+        {
+            Type type = target.GetType();
+            MethodInfo info = null;
+            while (info == null)
+            {
+                info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, Array.ConvertAll(args, a => a.GetType()), null);
+                type = type.BaseType;
+            }
+            info.Invoke(target, args);
+        }
+
+        #endregion
+    }
+}
