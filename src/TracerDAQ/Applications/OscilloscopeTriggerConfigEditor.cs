@@ -818,7 +818,7 @@ namespace TracerDAQ.Applications
 		private void RestoreDecimalPlacesAndIncrements()
 		{
 			this.triggerLevelNumericUpDown.DecimalPlaces = m_TriggerLevelDecimals;
-			this.triggerLevelNumericUpDown.Increment = m_TriggerLevelDecimals;
+			this.triggerLevelNumericUpDown.Increment = m_TriggerLevelIncrement;
 		}
 
 		private void SetDecimalPlaces(System.Windows.Forms.KeyEventArgs e, System.Windows.Forms.NumericUpDown control)
