@@ -131,6 +131,216 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void PreferencesAreStoredAndHandedToTheInstrument()
+        {
+            string data = Path.Combine(folder, "Data2");
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                bool gated = false;
+                Ui.WhenShown<OscilloscopePreferences>(dialog =>
+                {
+                    gated = !Find<GroupBox>(dialog, "measurementsGroupBox").Enabled && !Find<CheckBox>(dialog, "showMeasurementsCheckBox").Enabled;
+                    Find<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
+                    Find<TextBox>(dialog, "dataFilePathTextBox").Text = data;
+                    Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "preferencesToolStripMenuItem");
+                Assert.True(gated, "measurement settings are Pro");
+                Assert.Equal(7, form.OscilloscopeControl.CsvDataPrecision);
+                Assert.Equal(data, form.OscilloscopeControl.ExportFolder);
+                Assert.Equal(data, form.OscilloscopeControl.HistoryFolder);
+                Assert.True(Directory.Exists(data));
+            }
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
+            {
+                Assert.Equal(7, key.GetValue("Precision"));
+                Assert.Equal(data, key.GetValue("DataPath"));
+            }
+            using (OscilloscopeForm form = Open(Edition.Standard))
+                Assert.Equal("Oscilloscope - Default configuration", form.Text);
+        }
+
+        [Fact]
+        public void ToolTipsTurnOffAndOnForTheDaqDialog()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                MccDaqEditor editor = ((MccDaqConfig)form.OscilloscopeControl.DaqSettings.Config).editor;
+                Assert.True(Item(form, "toolTipsToolStripMenuItem").Checked);
+                Assert.True(editor.showApplicationToolTips);
+                Ui.Click(form, "toolTipsToolStripMenuItem");
+                Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+                Assert.False(form.ShowToolTips);
+                Assert.False(editor.showApplicationToolTips);
+                Ui.Click(form, "toolTipsToolStripMenuItem");
+                Assert.True(editor.showApplicationToolTips);
+            }
+        }
+
+        [Fact]
+        public void HelpOpensTheOscilloscopePageAndAboutShowsTheProduct()
+        {
+            string viewer = Path.Combine(folder, "viewer.sh");
+            string asked = Path.Combine(folder, "viewer.txt");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$@\" > " + asked + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + viewer).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Ui.Click(form, "helpTopicsToolStripMenuItem");
+                Assert.True(Ui.Pump(() => File.Exists(asked), 5000), "no help viewer");
+                Assert.Contains("tracerdaqhelp.chm::/2-Oscilloscope/os_Intro.htm", File.ReadAllText(asked));
+
+                string shown = null;
+                Ui.WhenShown<AboutForm>(about =>
+                {
+                    shown = about.Text;
+                    Find<Button>(about, "okButton").PerformClick();
+                });
+                Ui.Click(form, "aboutToolStripMenuItem");
+                Assert.Equal("About TracerDAQ", shown);
+            }
+        }
+
+        [Fact]
+        public void NewGoesBackToTheDefaultSetupAndAsksForTheDaqSettings()
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                key.SetValue("LoadLastConfig", 0, RegistryValueKind.DWord);
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                osc.ColorScheme = ColorScheme.Midnight;
+                osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
+                osc.ChannelGroup.GetChannel(0).Scale = ChannelScale.To1VPerDiv;
+                bool asked = false;
+                Ui.WhenShown<MccDaqEditor>(dialog =>
+                {
+                    asked = true;
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Ui.Click(form, "newToolStripMenuItem");
+                Assert.True(asked, "DAQ settings not offered");
+                Assert.Equal(ColorScheme.DeepSea, osc.ColorScheme);
+                Assert.Equal(TimebaseScale.To1msPerDiv, osc.Timebase.Scale);
+                Assert.Equal(ChannelScale.To5VPerDiv, osc.ChannelGroup.GetChannel(0).Scale);
+                Assert.Equal(DataSource.Internal, osc.DataSource);
+                Assert.Equal("", ((MccDaqConfig)osc.DaqSettings.Config).ConfigClusters[0].Beta);
+            }
+        }
+
+        [Fact]
+        public void ClearDropsTheCaptureAndKeepsTheTimebaseResetRestoresIt()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                Capture(form);
+                osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
+                osc.ChannelGroup.GetChannel(0).Scale = ChannelScale.To1VPerDiv;
+                Assert.True(osc.IsDataAvailable);
+                Answer("Yes");
+                Ui.Click(form, "clearToolStripMenuItem");
+                Assert.False(osc.IsDataAvailable);
+                Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
+                Assert.Equal(ChannelScale.To5VPerDiv, osc.ChannelGroup.GetChannel(0).Scale);
+
+                Ui.Click(form, "resetToolStripMenuItem");
+                Assert.Equal(TimebaseScale.To1msPerDiv, osc.Timebase.Scale);
+            }
+        }
+
+        [Fact]
+        public void ChannelSettingsApplyOnOkAndCancelPutsThemBack()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                bool gated = false;
+                Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
+                {
+                    Select(Find<ListBox>(dialog, "channelListBox"), 1);
+                    Find<TextBox>(dialog, "channelNameTextBox").Text = "PROBE";
+                    Find<ComboBox>(dialog, "scaleComboBox").SelectedItem = ChannelScale.To2VPerDiv;
+                    Find<ComboBox>(dialog, "probeComboBox").SelectedItem = Probe.X10;
+                    Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
+                    gated = !Find<GroupBox>(dialog, "mathChannelSettingsGroupBox").Enabled
+                        && Find<LinkLabel>(dialog, "proLinkLabel").Text == "Available in TracerDAQ Pro";
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
+                Assert.True(gated, "the Math tab is Pro");
+                Channel channel = osc.ChannelGroup.GetChannel(1);
+                Assert.Equal("PROBE", channel.Name);
+                Assert.Equal(ChannelScale.To2VPerDiv, channel.Scale);
+                Ui.SetVoltage(1, -1.25);
+                Capture(form);
+                Assert.All(channel.GetWaveform(), v => Assert.Equal(-12.5, v, 1));
+
+                Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
+                {
+                    Select(Find<ListBox>(dialog, "channelListBox"), 1);
+                    Find<TextBox>(dialog, "channelNameTextBox").Text = "DROPPED";
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
+                Assert.Equal("PROBE", osc.ChannelGroup.GetChannel(1).Name);
+            }
+        }
+
+        [Fact]
+        public void TriggerSettingsGoToTheSourceChannelAndExternalIsPro()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                decimal increment = 0;
+                Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
+                {
+                    Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedIndex = 1;
+                    Find<ComboBox>(dialog, "triggerModeComboBox").SelectedItem = "Normal";
+                    Find<ComboBox>(dialog, "triggerSlopeComboBox").SelectedItem = "Falling";
+                    Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Value = 0.5m;
+                    increment = Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                Channel channel = osc.ChannelGroup.GetChannel(1);
+                Assert.Equal(TriggerSource.Channel1, osc.TriggerSource);
+                Assert.Equal(TriggerMode.Normal, channel.TriggerMode);
+                Assert.Equal(Slope.Falling, channel.TriggerSlope);
+                Assert.Equal(0.5, channel.TriggerLevel, 3);
+                Assert.Equal("Trigger Source:  Channel1", StatusText(form, "triggerToolStripStatusLabel"));
+
+                bool gated = false;
+                Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
+                {
+                    ComboBox source = Find<ComboBox>(dialog, "triggerSourceComboBox");
+                    source.SelectedItem = "External";
+                    gated = !Find<Button>(dialog, "okButton").Enabled && Find<LinkLabel>(dialog, "proLinkLabel").Visible;
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                Assert.True(gated, "External is Pro");
+                Assert.Equal(TriggerSource.Channel1, osc.TriggerSource);
+
+                decimal reopened = -1;
+                Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
+                {
+                    reopened = Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                Assert.Equal(increment, reopened);
+            }
+        }
+
         #region helpers
 
         private static string folder;
@@ -150,7 +360,7 @@ namespace TracerDAQ.Tests
                     Directory.Delete(path, true);
                 Directory.CreateDirectory(path);
             }
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\RentaZa\TracerDAQ\Preferences\Oscilloscope"))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
             {
                 key.SetValue("ConfigPath", Path.Combine(folder, "Config"));
                 key.SetValue("DataPath", Path.Combine(folder, "Data"));
@@ -160,6 +370,8 @@ namespace TracerDAQ.Tests
                 key.SetValue("ShowMeasurements", 0, RegistryValueKind.DWord);
             }
         }
+
+        private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\Oscilloscope";
 
         private static string ConfigFolder { get { return Path.Combine(folder, "Config"); } }
 
@@ -240,6 +452,47 @@ namespace TracerDAQ.Tests
                     }
             };
             timer.Start();
+        }
+
+        /// <summary>Starts, waits for a frame on both channels, stops.</summary>
+        private static void Capture(OscilloscopeForm form)
+        {
+            Oscilloscope osc = form.OscilloscopeControl;
+            Ui.Click(form, "startToolStripMenuItem");
+            Assert.True(Ui.Pump(() => osc.ChannelGroup.GetChannel(1).GetWaveform() != null, 5000), "no frame");
+            Ui.Click(form, "stopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
+        }
+
+        /// <summary>Answers the next message box with the button of this text.</summary>
+        private static void Answer(string button)
+        {
+            When(box => box.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm", box =>
+            {
+                foreach (Control control in box.Controls)
+                    if (control is Button && control.Text == button)
+                        ((Button)control).PerformClick();
+            });
+        }
+
+        /// <summary>A click on one item of a multi-select list: that item alone is selected.</summary>
+        private static void Select(ListBox list, int index)
+        {
+            list.ClearSelected();
+            list.SelectedIndex = index;
+        }
+
+        private static string StatusText(Form form, string label)
+        {
+            foreach (Control control in form.Controls)
+                if (control is StatusStrip)
+                    return ((StatusStrip)control).Items[label].Text;
+            throw new ArgumentException(label);
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
         }
 
         private static void Key(Control control, Keys keys)
