@@ -1120,7 +1120,7 @@ namespace TracerDAQ.Applications
                 {
                     if ((TimebaseScale)timebaseComboBox.SelectedItem != TimebaseScale.ToAutoScale)
                     {
-                        int index = timebaseComboBox.SelectedIndex;
+                        int index = (int)(TimebaseScale)timebaseComboBox.SelectedItem;
                         float timePerDivision = m_graph.Timebase.TimebaseValues[index];
                         float scanRate = osc.ScanRate * timePerDivision * 10f;
                         if (scanRate < 10f)
