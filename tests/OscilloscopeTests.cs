@@ -341,6 +341,49 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void DisplaySettingsOfferTheScopeTimebasesAndApplyOnOk()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                string title = null;
+                object first = null, last = null;
+                string warnings = null;
+                Ui.WhenShown<StripChartDisplayConfigEditor>(dialog =>
+                {
+                    title = dialog.Text;
+                    ComboBox timebase = Find<ComboBox>(dialog, "timebaseComboBox");
+                    first = timebase.Items[0];
+                    last = timebase.Items[timebase.Items.Count - 1];
+                    timebase.SelectedItem = TimebaseScale.To500µsPerDiv;
+                    warnings = StatusText(dialog, "toolStripStatusLabel1");
+                    timebase.SelectedItem = TimebaseScale.To1msPerDiv;
+                    warnings += "|" + StatusText(dialog, "toolStripStatusLabel1");
+                    timebase.SelectedItem = TimebaseScale.To2msPerDiv;
+                    Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Midnight;
+                    Find<CheckBox>(dialog, "markerEnabledCheckBox").Checked = false;
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "displayConfigurationToolStripMenuItem");
+                Assert.Equal("Oscilloscope Display Settings", title);
+                Assert.Equal(TimebaseScale.To1µsPerDiv, first);
+                Assert.Equal(TimebaseScale.To10sPerDiv, last);
+                Assert.Equal("Fewer than 10 samples will be acquired|", warnings);
+                Assert.Equal(TimebaseScale.To2msPerDiv, osc.Timebase.Scale);
+                Assert.Equal(ColorScheme.Midnight, osc.ColorScheme);
+                Assert.False(osc.MarkerGroup.GetMarker(0).Enabled);
+
+                Ui.WhenShown<StripChartDisplayConfigEditor>(dialog =>
+                {
+                    Find<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To1sPerDiv;
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Ui.Click(form, "displayConfigurationToolStripMenuItem");
+                Assert.Equal(TimebaseScale.To2msPerDiv, osc.Timebase.Scale);
+            }
+        }
+
         #region helpers
 
         private static string folder;
