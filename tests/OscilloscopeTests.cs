@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -12,14 +13,13 @@ using Xunit.Abstractions;
 
 namespace TracerDAQ.Tests
 {
-    public class OscilloscopeTests : IDisposable
+    public class OscilloscopeTests : IDisposable, IClassFixture<OscilloscopeTests.Run>
     {
         private readonly ITestOutputHelper output;
 
-        public OscilloscopeTests(ITestOutputHelper output)
+        public OscilloscopeTests(Run run, ITestOutputHelper output)
         {
             this.output = output;
-            Driver.Install();
             Start();
         }
 
@@ -384,18 +384,111 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void SaveAsWritesTheCaptureToOshCsvAndTxt()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                ConfigureDaq(form);
+                Ui.SetVoltage(0, 2.5);
+                Ui.SetVoltage(1, -1.25);
+                Capture(form);
+                OpenMenu(form, "fileToolStripMenuItem");
+                Assert.True(Item(form, "saveAsToolStripMenuItem").Enabled);
+                string[] formats = { "osh", "csv", "txt" };
+                for (int i = 0; i < formats.Length; i++)
+                {
+                    FileDialog(Path.Combine(DataFolder, "run." + formats[i]), i + 1);
+                    Ui.Click(form, "saveAsToolStripMenuItem");
+                }
+                Assert.True(new FileInfo(Path.Combine(DataFolder, "run.osh")).Length > 2049 * 8);
+                foreach (string format in new[] { "csv", "txt" })
+                {
+                    string[] lines = File.ReadAllLines(Path.Combine(DataFolder, "run." + format));
+                    int header = Array.FindIndex(lines, l => l.Contains("CHANNEL0"));
+                    Assert.True(header > 0, format);
+                    Assert.Equal(lines.Length - header - 1, 2049);
+                    string[] cells = lines[lines.Length - 1].Split(',');
+                    Assert.Equal(2.5, double.Parse(cells[2], CultureInfo.InvariantCulture), 3);
+                    Assert.Equal(-1.25, double.Parse(cells[3], CultureInfo.InvariantCulture), 3);
+                    Assert.Matches(@"\.\d{4}$", cells[3]);
+                }
+            }
+        }
+
+        [Fact]
+        public void OpenShowsTheSavedCaptureAndCloseGoesBackToTheBoard()
+        {
+            string path = Path.Combine(DataFolder, "open.osh");
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                Ui.SetVoltage(0, 3.0);
+                Capture(form);
+                FileDialog(path, 1);
+                Ui.Click(form, "saveAsToolStripMenuItem");
+                Ui.SetVoltage(0, -4.0);
+                Capture(form);
+                Assert.Equal(-4.0, osc.ChannelGroup.GetChannel(0).GetWaveform()[0], 2);
+
+                FileDialog(path, 1);
+                Ui.Click(form, "openToolStripMenuItem");
+                Assert.Equal(DataSource.History, osc.DataSource);
+                Assert.Equal(path, osc.HistoryFile);
+                Assert.All(osc.ChannelGroup.GetChannel(0).GetWaveform(), v => Assert.Equal(3.0, v, 2));
+                Assert.True(Item(form, "closeToolStripMenuItem").Enabled);
+                Assert.False(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
+
+                Ui.Click(form, "closeToolStripMenuItem");
+                Assert.Equal(DataSource.Internal, osc.DataSource);
+                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Item(form, "closeToolStripMenuItem").Enabled);
+                Capture(form);
+                Assert.Equal(-4.0, osc.ChannelGroup.GetChannel(0).GetWaveform()[0], 2);
+            }
+        }
+
         #region helpers
+
+        /// <summary>
+        /// Once for the class: the driver, a folder of the run for the preferences' folders and
+        /// TEMP; at the end the user's oscilloscope preferences are put back.
+        /// </summary>
+        public class Run : IDisposable
+        {
+            private readonly System.Collections.Generic.Dictionary<string, object> saved = new System.Collections.Generic.Dictionary<string, object>();
+
+            public Run()
+            {
+                Driver.Install();
+                folder = Path.Combine(Path.GetTempPath(), "osc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+                Environment.SetEnvironmentVariable("TEMP", Path.Combine(folder, "temp"));
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                    foreach (string name in key.GetValueNames())
+                        saved[name] = key.GetValue(name);
+            }
+
+            public void Dispose()
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                {
+                    foreach (string name in key.GetValueNames())
+                        if (!saved.ContainsKey(name))
+                            key.DeleteValue(name);
+                    foreach (System.Collections.Generic.KeyValuePair<string, object> value in saved)
+                        key.SetValue(value.Key, value.Value);
+                }
+                Directory.Delete(folder, true);
+            }
+        }
 
         private static string folder;
 
-        /// <summary>Points the oscilloscope's preferences at empty folders of the test run.</summary>
+        /// <summary>Empty folders and known preferences for each test.</summary>
         private static void Start()
         {
-            if (folder == null)
-            {
-                folder = Path.Combine(Path.GetTempPath(), "osc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
-                Environment.SetEnvironmentVariable("TEMP", Path.Combine(folder, "temp"));
-            }
             foreach (string sub in new[] { "Config", "Data", "temp" })
             {
                 string path = Path.Combine(folder, sub);
@@ -439,6 +532,15 @@ namespace TracerDAQ.Tests
                 ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+        }
+
+        /// <summary>Opens and closes a menu of the menu bar, as a user looking into it.</summary>
+        private static void OpenMenu(Form form, string name)
+        {
+            ToolStripMenuItem menu = (ToolStripMenuItem)form.MainMenuStrip.Items[name];
+            menu.ShowDropDown();
+            Ui.Pump(50);
+            menu.HideDropDown();
         }
 
         private static ToolStripMenuItem Item(Form form, string name)
@@ -501,9 +603,13 @@ namespace TracerDAQ.Tests
         private static void Capture(OscilloscopeForm form)
         {
             Oscilloscope osc = form.OscilloscopeControl;
+            int frames = 0;
+            EventHandler counter = delegate { frames++; };
+            osc.FrameCompleted += counter;
             Ui.Click(form, "startToolStripMenuItem");
-            Assert.True(Ui.Pump(() => osc.ChannelGroup.GetChannel(1).GetWaveform() != null, 5000), "no frame");
+            Assert.True(Ui.Pump(() => frames > 0, 5000), "no frame");
             Ui.Click(form, "stopToolStripMenuItem");
+            osc.FrameCompleted -= counter;
             Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
         }
 
