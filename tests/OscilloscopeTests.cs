@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -450,6 +453,75 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void PrintPreviewPrintsTheScreenOnOnePage()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                PrintDocument document = null;
+                Bitmap page = new Bitmap(1100, 850);
+                Rectangle margins = new Rectangle(100, 100, 900, 650);
+                bool more = true;
+                Timer timer = new Timer();
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form open in Application.OpenForms)
+                    {
+                        // Mono's preview asks a printer for the page size; this machine has none.
+                        if (open.Visible && open.GetType().Name == "MessageBoxForm")
+                        {
+                            open.Close();
+                            return;
+                        }
+                        PrintPreviewDialog preview = open as PrintPreviewDialog;
+                        if (preview != null && preview.Visible)
+                        {
+                            timer.Stop();
+                            document = preview.Document;
+                            using (Graphics graphics = Graphics.FromImage(page))
+                            {
+                                graphics.Clear(Color.Magenta);
+                                graphics.CompositingMode = CompositingMode.SourceCopy;
+                                PrintPageEventArgs args = new PrintPageEventArgs(graphics, margins, new Rectangle(Point.Empty, page.Size), null);
+                                Invoke(document, "OnPrintPage", args);
+                                more = args.HasMorePages;
+                            }
+                            preview.Close();
+                            return;
+                        }
+                    }
+                };
+                timer.Start();
+                Ui.Click(form, "printPreviewToolStripMenuItem");
+                timer.Dispose();
+                Assert.NotNull(document);
+                Assert.Equal("Oscilloscpe", document.DocumentName);
+                Assert.False(more);
+                // The screen picture (the stand-in renderer's is blank: transparent) was drawn.
+                Assert.Equal(0, page.GetPixel(550, 425).A);
+            }
+        }
+
+        [Theory]
+        [InlineData(Edition.Standard)]
+        [InlineData(Edition.Professional)]
+        public void CopyToClipboardIsProAndCopiesTheScreenPicture(Edition edition)
+        {
+            using (OscilloscopeForm form = Open(edition))
+            {
+                Invoke(form.MainMenuStrip.Items["editToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
+                ToolStripMenuItem copy = Item(form, "copyToClipboardToolStripMenuItem");
+                Assert.Equal(edition == Edition.Professional, copy.Enabled);
+                if (!copy.Enabled)
+                    return;
+                Clipboard.SetText("before");
+                Ui.Click(form, "copyToClipboardToolStripMenuItem");
+                // Mono's clipboard tells that it holds a picture but does not hand it back.
+                Assert.True(Clipboard.ContainsImage());
+            }
+        }
+
         #region helpers
 
         /// <summary>
@@ -541,6 +613,15 @@ namespace TracerDAQ.Tests
             menu.ShowDropDown();
             Ui.Pump(50);
             menu.HideDropDown();
+        }
+
+        /// <summary>The instrument's display, which takes the mouse.</summary>
+        private static Control Panel(Oscilloscope osc)
+        {
+            foreach (Control control in osc.Controls)
+                if (control is InstrumentPanel)
+                    return control;
+            throw new InvalidOperationException("no display");
         }
 
         private static ToolStripMenuItem Item(Form form, string name)
