@@ -856,7 +856,7 @@ namespace TracerDAQ.Applications
 
                         if (type == MccDaq.ResourceType.AiChannel)
                         {
-                            oscilloscope1.ChannelGroup.channel[i].units = "V";
+                            oscilloscope1.ChannelGroup.channel[i].Units = "V";
                         }
 
                         if (resetTrigger)
