@@ -45,7 +45,7 @@ namespace TracerDAQ.Tests
                 Assert.Equal("Ai0", config.ConfigClusters[0].Beta);
                 Assert.Equal("Ai1", config.ConfigClusters[1].Beta);
                 Assert.Equal("-10 to +10 V", config.ConfigClusters[0].Gamma);
-                Assert.Equal("V", form.OscilloscopeControl.ChannelGroup.channel[0].units);
+                Assert.Equal("V", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Units);
             }
         }
 
@@ -522,6 +522,41 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void MeasurementsAreOffInStandard()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Invoke(form.MainMenuStrip.Items["viewToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
+                Assert.False(Item(form, "measurementsToolStripMenuItem").Enabled);
+            }
+        }
+
+        [Fact]
+        public void MeasurementsShowTheCapturedLevels()
+        {
+            using (OscilloscopeForm form = Open(Edition.Professional))
+            {
+                ConfigureDaq(form);
+                Invoke(form.MainMenuStrip.Items["viewToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
+                Ui.Click(form, "measurementsToolStripMenuItem");
+                OscilloscopeMeasurementWindow window = form.MeasurementWindow;
+                Assert.True(window != null && window.Visible, "no measurement window");
+                Ui.SetVoltage(0, 2.5);
+                Ui.SetVoltage(1, -1.25);
+                Capture(form);
+                Ui.Pump(100);
+                object[] channels = (object[])Field(window, "m_OscilloscopeMeasurementArray");
+                Assert.Equal("2.50V", Property(channels[0], "Mean"));
+                Assert.Equal("2.50V", Property(channels[0], "Maximum"));
+                Assert.Equal("-1.25V", Property(channels[1], "Minimum"));
+                Assert.Equal("1.25V", Property(channels[1], "RMS"));
+
+                Ui.Click(form, "measurementsToolStripMenuItem");
+                Assert.Null(form.MeasurementWindow);
+            }
+        }
+
         #region helpers
 
         /// <summary>
@@ -723,6 +758,16 @@ namespace TracerDAQ.Tests
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        private static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        private static object Property(object target, string name)
+        {
+            return target.GetType().GetProperty(name).GetValue(target, null);
         }
 
         private static void Key(Control control, Keys keys)
