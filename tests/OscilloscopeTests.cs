@@ -557,6 +557,72 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void TheControlsOnTheDisplayWork()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                Control panel = Panel(osc);
+                ConfigureDaq(form);
+                Channel ch0 = osc.ChannelGroup.channel[0], ch1 = osc.ChannelGroup.channel[1];
+                Timebase timebase = osc.Timebase;
+                Assert.Equal(TimebaseScale.To5msPerDiv, timebase.Scale);
+
+                ClickOn(panel, timebase.upArrowHotspotRect);
+                Assert.Equal(TimebaseScale.To10msPerDiv, timebase.Scale);
+                ClickOn(panel, timebase.downArrayHotspotRect);
+                ClickOn(panel, timebase.downArrayHotspotRect);
+                Assert.Equal(TimebaseScale.To2msPerDiv, timebase.Scale);
+                Wheel(panel, timebase.downArrayHotspotRect, 120);
+                Assert.Equal(TimebaseScale.To5msPerDiv, timebase.Scale);
+
+                ClickOn(panel, ch0.rangeUpArrowHotspotRect);
+                Assert.Equal(ChannelScale.To10VPerDiv, ch0.Scale);
+                ClickOn(panel, ch0.rangeDownArrowHotspotRect);
+                ClickOn(panel, ch0.rangeDownArrowHotspotRect);
+                Assert.Equal(ChannelScale.To2VPerDiv, ch0.Scale);
+
+                ClickOn(panel, ch1.triggerPolarityHotspotRect);
+                Assert.Equal(Slope.Falling, ch1.TriggerSlope);
+                ClickOn(panel, ch1.triggerHotspotRect);
+                Assert.Equal(TriggerMode.Normal, ch1.TriggerMode);
+                Assert.Equal(TriggerSource.Channel1, osc.TriggerSource);
+                ClickOn(panel, ch1.triggerHotspotRect);
+                ClickOn(panel, ch1.triggerHotspotRect);
+                Assert.Equal(TriggerMode.Auto, ch1.TriggerMode);
+
+                float position = ch1.position;
+                Rectangle handle = ch1.positionMarkerRect;
+                Point grab = new Point(handle.X + handle.Width / 2, handle.Y + handle.Height / 2);
+                Mouse(panel, "OnMouseMove", MouseButtons.None, 1, grab, 0);
+                Mouse(panel, "OnMouseDown", MouseButtons.Left, 1, grab, 0);
+                Mouse(panel, "OnMouseMove", MouseButtons.Left, 1, new Point(grab.X, grab.Y + 40), 0);
+                Mouse(panel, "OnMouseUp", MouseButtons.Left, 1, new Point(grab.X, grab.Y + 40), 0);
+                Assert.True(ch1.position < position - 0.05f, "the trace did not follow the drag");
+
+                Oscilloscope.DisplayRectangles buttons = (Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles");
+                Oscilloscope.MenuRectangles menu = (Oscilloscope.MenuRectangles)Field(osc, "menuRectangles");
+                ClickOn(panel, buttons.PropertySet);
+                Assert.Equal(MenuPage.Display, osc.menuPage);
+                ClickOn(panel, menu.Channels);
+                Assert.Equal(MenuPage.Channels, osc.menuPage);
+                ClickOn(panel, menu.ProbeUpArrow);
+                Assert.Equal(Probe.X10, ch0.Probe);
+                ClickOn(panel, menu.Exit);
+                Assert.Equal(MenuPage.None, osc.menuPage);
+
+                ClickOn(panel, ch0.enableHotspotRect);
+                Assert.False(ch0.Enabled);
+
+                ClickOn(panel, buttons.DaqRun);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Running, 5000), "Run");
+                Ui.Pump(100);
+                ClickOn(panel, buttons.DaqStop);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Stop");
+            }
+        }
+
         #region helpers
 
         /// <summary>
@@ -657,6 +723,30 @@ namespace TracerDAQ.Tests
                 if (control is InstrumentPanel)
                     return control;
             throw new InvalidOperationException("no display");
+        }
+
+        /// <summary>A user's click in the middle of a control drawn on the display.</summary>
+        private static void ClickOn(Control panel, Rectangle hotspot)
+        {
+            Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
+            Mouse(panel, "OnMouseMove", MouseButtons.None, 0, at, 0);
+            Mouse(panel, "OnMouseDown", MouseButtons.Left, 1, at, 0);
+            Mouse(panel, "OnMouseUp", MouseButtons.Left, 1, at, 0);
+            Ui.Pump(20);
+        }
+
+        /// <summary>The wheel turned over a control drawn on the display.</summary>
+        private static void Wheel(Control panel, Rectangle hotspot, int delta)
+        {
+            Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
+            Mouse(panel, "OnMouseMove", MouseButtons.None, 0, at, delta);
+            Mouse(panel, "OnMouseWheel", MouseButtons.None, 0, at, delta);
+            Ui.Pump(20);
+        }
+
+        private static void Mouse(Control panel, string what, MouseButtons button, int clicks, Point at, int delta)
+        {
+            Invoke(panel, what, new MouseEventArgs(button, clicks, at.X, at.Y, delta));
         }
 
         private static ToolStripMenuItem Item(Form form, string name)
