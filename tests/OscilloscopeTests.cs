@@ -623,6 +623,92 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Fact]
+        public void AReferenceTraceIsStoredShownAndKeptInTheConfiguration()
+        {
+            int length;
+            using (OscilloscopeForm form = Open(Edition.Professional))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                Control panel = Panel(osc);
+                ConfigureDaq(form);
+                Channel ch0 = osc.ChannelGroup.channel[0];
+                Ui.SetVoltage(0, 1.5);
+                Capture(form);
+                Rectangle hotspot = ch0.referenceHotspotRect;
+                Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
+                Mouse(panel, "OnMouseDown", MouseButtons.Right, 1, at, 0);
+                Mouse(panel, "OnMouseUp", MouseButtons.Right, 1, at, 0);
+                length = ch0.refLength;
+                Assert.True(length > 0, "no reference stored");
+                Assert.True(ch0.recall);
+                Assert.All(ch0.refDataOut, v => Assert.Equal(1.5, v, 2));
+
+                ClickOn(panel, ch0.referenceHotspotRect);
+                Assert.False(ch0.recall);
+                ClickOn(panel, ch0.referenceHotspotRect);
+                Assert.True(ch0.recall);
+                Ui.Click(form, "user0ToolStripMenuItem_Save");
+            }
+            using (OscilloscopeForm form = Open(Edition.Professional))
+            {
+                Ui.Click(form, "user0ToolStripMenuItem_Load");
+                Channel ch0 = form.OscilloscopeControl.ChannelGroup.channel[0];
+                Assert.Equal(length, ch0.refLength);
+                Assert.True(ch0.recall);
+            }
+        }
+
+        [Fact]
+        public void ReferenceAndMathStayOffInStandard()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                Capture(form);
+                Rectangle hotspot = osc.ChannelGroup.channel[0].referenceHotspotRect;
+                Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
+                Mouse(Panel(osc), "OnMouseDown", MouseButtons.Right, 1, at, 0);
+                Mouse(Panel(osc), "OnMouseUp", MouseButtons.Right, 1, at, 0);
+                Assert.Equal(0, osc.ChannelGroup.channel[0].refLength);
+                ClickOn(Panel(osc), ((Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles")).MathMode);
+                Assert.False(osc.MathChannel.Enabled);
+            }
+        }
+
+        [Fact]
+        public void TheMathChannelCombinesTheInputs()
+        {
+            using (OscilloscopeForm form = Open(Edition.Professional))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                ClickOn(Panel(osc), ((Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles")).MathMode);
+                Assert.True(osc.MathChannel.Enabled);
+                Ui.SetVoltage(0, 2.5);
+                Ui.SetVoltage(1, -1.25);
+                Capture(form);
+                float perVolt = osc.ChannelGroup.channel[0].scaleFactor;
+                Assert.Equal(perVolt, osc.ChannelGroup.channel[1].scaleFactor);
+                Assert.All(osc.MathChannel.GetWaveform(), v => Assert.Equal(1.25 * perVolt, v, 2));
+
+                bool open = false;
+                Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
+                {
+                    Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
+                    open = Find<GroupBox>(dialog, "mathFunctionsGroupBox").Enabled;
+                    Find<ListBox>(dialog, "mathChannelFunctionListBox").SelectedItem = "CH0 - CH1";
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
+                Assert.True(open, "the Math tab is open in Pro");
+                Assert.Equal("CH0 - CH1", osc.MathChannel.Function);
+                Capture(form);
+                Assert.All(osc.MathChannel.GetWaveform(), v => Assert.Equal(3.75 * perVolt, v, 2));
+            }
+        }
+
         #region helpers
 
         /// <summary>
