@@ -709,6 +709,44 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Theory]
+        [InlineData(Slope.Rising, 0.0, 2.0, true)]
+        [InlineData(Slope.Falling, 2.0, 0.0, true)]
+        [InlineData(Slope.Falling, 0.0, 2.0, false)]
+        [InlineData(Slope.Rising, 2.0, 0.0, false)]
+        public void ANormalTriggerFiresOnlyOnAnEdgeOfItsSlopeThroughTheLevel(Slope slope, double from, double to, bool fires)
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                Channel ch0 = osc.ChannelGroup.GetChannel(0);
+                ch0.TriggerMode = TriggerMode.Normal;
+                ch0.TriggerSlope = slope;
+                ch0.TriggerLevel = 1.0f;
+                Ui.SetVoltage(0, from);
+                int frames = 0;
+                osc.FrameCompleted += delegate { frames++; };
+                Ui.Click(form, "startToolStripMenuItem");
+                // Before anything is on the screen, the first block is shown as it comes.
+                Assert.True(Ui.Pump(() => frames > 0, 5000), "no first frame");
+                Ui.Pump(400);
+                frames = 0;
+                Ui.Pump(400);
+                Assert.Equal(0, frames);
+                Ui.SetVoltage(0, to);
+                Assert.Equal(fires, Ui.Pump(() => frames > 0, fires ? 5000 : 1000));
+                Ui.Click(form, "stopToolStripMenuItem");
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
+                if (!fires)
+                    return;
+                // The trigger point sits in the middle of the screen.
+                float[] wave = ch0.GetWaveform();
+                Assert.Equal(from, wave[wave.Length / 2 - 50], 2);
+                Assert.Equal(to, wave[wave.Length / 2 + 50], 2);
+            }
+        }
+
         #region helpers
 
         /// <summary>
@@ -938,7 +976,12 @@ namespace TracerDAQ.Tests
 
         private static object Field(object target, string name)
         {
-            return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+            for (Type type = target.GetType(); ; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+                if (field != null)
+                    return field.GetValue(target);
+            }
         }
 
         private static object Property(object target, string name)
