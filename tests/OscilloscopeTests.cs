@@ -28,6 +28,9 @@ namespace TracerDAQ.Tests
 
         public void Dispose()
         {
+            foreach (Timer timer in timers)
+                timer.Dispose();
+            timers.Clear();
             foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
                 if (open is OscilloscopeForm)
                     ((Form)open).Close();
@@ -747,6 +750,107 @@ namespace TracerDAQ.Tests
             }
         }
 
+        [Theory]
+        [InlineData(TimebaseScale.To5sPerDiv, true, TimebaseScale.To10sPerDiv)]
+        [InlineData(TimebaseScale.To10sPerDiv, true, TimebaseScale.To10sPerDiv)]
+        [InlineData(TimebaseScale.To2µsPerDiv, false, TimebaseScale.To1µsPerDiv)]
+        [InlineData(TimebaseScale.To1µsPerDiv, false, TimebaseScale.To1µsPerDiv)]
+        [InlineData(TimebaseScale.ToAutoScale, true, TimebaseScale.ToAutoScale)]
+        public void TheTimebaseArrowsStopAtTheScopeLimits(TimebaseScale from, bool up, TimebaseScale to)
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Timebase timebase = form.OscilloscopeControl.Timebase;
+                timebase.Scale = from;
+                Ui.Pump(50);
+                ClickOn(Panel(form.OscilloscopeControl), up ? timebase.upArrowHotspotRect : timebase.downArrayHotspotRect);
+                Assert.Equal(to, timebase.Scale);
+            }
+        }
+
+        [Theory]
+        [InlineData(ChannelScale.To1000VPerDiv, true, ChannelScale.To1000VPerDiv)]
+        [InlineData(ChannelScale.To1mVPerDiv, false, ChannelScale.To1mVPerDiv)]
+        [InlineData(ChannelScale.To2mVPerDiv, false, ChannelScale.To1mVPerDiv)]
+        public void TheRangeArrowsStopAtTheChannelLimits(ChannelScale from, bool up, ChannelScale to)
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Channel channel = form.OscilloscopeControl.ChannelGroup.channel[0];
+                channel.Scale = from;
+                Ui.Pump(50);
+                ClickOn(Panel(form.OscilloscopeControl), up ? channel.rangeUpArrowHotspotRect : channel.rangeDownArrowHotspotRect);
+                Assert.Equal(to, channel.Scale);
+            }
+        }
+
+        [Fact]
+        public void StartWithoutDaqSettingsAsksForThem()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                string message = null;
+                When(box => box.GetType().Name == "MessageBoxForm", box =>
+                {
+                    message = Text(box);
+                    Answer(box, "OK");
+                    Ui.WhenShown<MccDaqEditor>(dialog =>
+                    {
+                        Key(Find<Control>(dialog, "daqListView"), Keys.Insert | Keys.Shift);
+                        Find<Button>(dialog, "okButton").PerformClick();
+                    });
+                });
+                Ui.Click(form, "startToolStripMenuItem");
+                Assert.True(Ui.Pump(() => ((MccDaqConfig)osc.DaqSettings.Config).ConfigClusters[0].Beta == "Ai0", 10000), "not asked");
+                Assert.StartsWith("The DAQ configuration settings contain invalid entries.", message);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
+                Capture(form);
+                Assert.NotNull(osc.ChannelGroup.GetChannel(0).GetWaveform());
+            }
+        }
+
+        [Theory]
+        [InlineData("strip chart", "The log file has an invalid format for this device.")]
+        [InlineData("truncated", "The log file is corrupted.")]
+        [InlineData("text", "Config Recall Error.")]
+        public void AHistoryFileThatCannotBeReadLeavesTheLiveSetup(string content, string error)
+        {
+            string path = Path.Combine(DataFolder, "bad.osh");
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                ConfigureDaq(form);
+                if (content == "truncated")
+                {
+                    Capture(form);
+                    FileDialog(path, 1);
+                    Ui.Click(form, "saveAsToolStripMenuItem");
+                    byte[] bytes = File.ReadAllBytes(path);
+                    Array.Resize(ref bytes, bytes.Length - 100);
+                    File.WriteAllBytes(path, bytes);
+                }
+                else if (content == "strip chart")
+                    using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+                        writer.Write("VISCH");
+                else
+                    File.WriteAllText(path, "a text file, not a capture");
+                string shown = null;
+                When(box => box.GetType().Name == "MessageBoxForm", box =>
+                {
+                    shown = Text(box);
+                    Answer(box, "OK");
+                });
+                FileDialog(path, 1);
+                Ui.Click(form, "openToolStripMenuItem");
+                Assert.Equal(DataSource.Internal, osc.DataSource);
+                Assert.StartsWith(error, StatusText(form, "statusToolStripStatusLabel"));
+                Assert.Equal(content == "text", shown != null && shown.StartsWith(error));
+                Assert.False(Item(form, "closeToolStripMenuItem").Enabled);
+                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+            }
+        }
+
         #region helpers
 
         /// <summary>
@@ -782,6 +886,9 @@ namespace TracerDAQ.Tests
         }
 
         private static string folder;
+
+        /// <summary>The watches for windows of this test; those that saw nothing end with it.</summary>
+        private static readonly System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
 
         /// <summary>Empty folders and known preferences for each test.</summary>
         private static void Start()
@@ -914,6 +1021,7 @@ namespace TracerDAQ.Tests
         private static void When(Func<Form, bool> match, Action<Form> action)
         {
             Timer timer = new Timer();
+            timers.Add(timer);
             timer.Interval = 50;
             timer.Tick += delegate
             {
@@ -946,12 +1054,20 @@ namespace TracerDAQ.Tests
         /// <summary>Answers the next message box with the button of this text.</summary>
         private static void Answer(string button)
         {
-            When(box => box.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm", box =>
-            {
-                foreach (Control control in box.Controls)
-                    if (control is Button && control.Text == button)
-                        ((Button)control).PerformClick();
-            });
+            When(box => box.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm", box => Answer(box, button));
+        }
+
+        private static void Answer(Form box, string button)
+        {
+            foreach (Control control in box.Controls)
+                if (control is Button && control.Text == button)
+                    ((Button)control).PerformClick();
+        }
+
+        /// <summary>The text a message box shows (Mono draws it, so it is read from the box).</summary>
+        private static string Text(Form box)
+        {
+            return (string)Field(box, "msgbox_text");
         }
 
         /// <summary>A click on one item of a multi-select list: that item alone is selected.</summary>
