@@ -43,7 +43,15 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
-                ConfigureDaq(form);
+                bool gated = false;
+                Ui.WhenShown<MccDaqEditor>(dialog =>
+                {
+                    gated = !Find<ListView>(dialog, "trigListView").Enabled;
+                    Key(Find<Control>(dialog, "daqListView"), Keys.Insert | Keys.Shift);
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+                Assert.True(gated, "the hardware trigger is Pro");
                 MccDaqConfig config = (MccDaqConfig)form.OscilloscopeControl.DaqSettings.Config;
                 Assert.Equal("Ai0", config.ConfigClusters[0].Beta);
                 Assert.Equal("Ai1", config.ConfigClusters[1].Beta);
@@ -211,6 +219,39 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void TheProLinkOpensTheProPageOfTheWebsite()
+        {
+            // The website of the driver's install, here a folder whose "TracerDAQPro" notes that
+            // it was opened.
+            string site = Path.Combine(folder, "site");
+            string opened = Path.Combine(site, "opened");
+            Directory.CreateDirectory(site);
+            File.WriteAllText(Path.Combine(site, "TracerDAQPro"), "#!/bin/sh\ntouch " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(site, "TracerDAQPro")).WaitForExit();
+            string website = ULPropsInfo.website;
+            ULPropsInfo.website = site;
+            try
+            {
+                using (OscilloscopeForm form = Open(Edition.Standard))
+                {
+                    Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
+                    {
+                        Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
+                        LinkLabel link = Find<LinkLabel>(dialog, "proLinkLabel");
+                        Invoke(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+                        Find<Button>(dialog, "cancelButton").PerformClick();
+                    });
+                    Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                    Assert.True(Ui.Pump(() => File.Exists(opened), 5000), "the Pro page was not opened");
+                }
+            }
+            finally
+            {
+                ULPropsInfo.website = website;
+            }
+        }
+
+        [Fact]
         public void NewGoesBackToTheDefaultSetupAndAsksForTheDaqSettings()
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
@@ -344,6 +385,33 @@ namespace TracerDAQ.Tests
                 });
                 Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                 Assert.Equal(increment, reopened);
+            }
+        }
+
+        [Fact]
+        public void AnExternalTriggerIsTakenInProAndItsButtonOpensTheHardwareSettings()
+        {
+            using (OscilloscopeForm form = Open(Edition.Professional))
+            {
+                ConfigureDaq(form);
+                bool offered = false, asked = false;
+                Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
+                {
+                    Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
+                    offered = Find<Button>(dialog, "okButton").Enabled && !Find<LinkLabel>(dialog, "proLinkLabel").Visible;
+                    Ui.WhenShown<MccDaqEditor>(daq =>
+                    {
+                        asked = Find<ListView>(daq, "trigListView").Enabled;
+                        Find<Button>(daq, "cancelButton").PerformClick();
+                    });
+                    Find<Button>(dialog, "setupHwTriggerButton").PerformClick();
+                    Find<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                Assert.True(offered, "External is offered in Pro");
+                Assert.True(asked, "the hardware trigger settings did not open");
+                Assert.Equal(TriggerSource.External, form.OscilloscopeControl.TriggerSource);
+                Assert.Equal("Trigger Source:  External", StatusText(form, "triggerToolStripStatusLabel"));
             }
         }
 
