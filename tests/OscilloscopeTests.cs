@@ -95,8 +95,10 @@ namespace TracerDAQ.Tests
 
                 osc.Timebase.Scale = TimebaseScale.To1msPerDiv;
                 osc.ChannelGroup.GetChannel(1).Name = "OTHER";
+                // Opening the Load submenu loads nothing.
                 Ui.Click(form, "loadConfigurationToolStripMenuItem");
                 Assert.Equal("OTHER", osc.ChannelGroup.GetChannel(1).Name);
+                Assert.Equal("Oscilloscope - User3 configuration", form.Text);
                 Invoke(Item(form, "loadConfigurationToolStripMenuItem"), "OnMouseHover", EventArgs.Empty);
                 Assert.True(Item(form, "user3ToolStripMenuItem_Load").Enabled);
                 Assert.False(Item(form, "user2ToolStripMenuItem_Load").Enabled);
@@ -141,6 +143,12 @@ namespace TracerDAQ.Tests
             {
                 Assert.Equal("Oscilloscope - Last.osc configuration", form.Text);
                 Assert.Equal(TimebaseScale.To50msPerDiv, form.OscilloscopeControl.Timebase.Scale);
+                Assert.Equal("LAST", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name);
+
+                // New goes back to Last.osc too.
+                form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name = "CHANGED";
+                Ui.WhenShown<MccDaqEditor>(dialog => Find<Button>(dialog, "cancelButton").PerformClick());
+                Ui.Click(form, "newToolStripMenuItem");
                 Assert.Equal("LAST", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name);
             }
         }
@@ -491,17 +499,20 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void OpenShowsTheSavedCaptureAndCloseGoesBackToTheBoard()
+        public void SaveThenOpenShowsTheSavedCaptureAndCloseGoesBackToTheBoard()
         {
             string path = Path.Combine(DataFolder, "open.osh");
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 ConfigureDaq(form);
-                Ui.SetVoltage(0, 3.0);
+                Ui.SetVoltage(0, 1.0);
                 Capture(form);
                 FileDialog(path, 1);
                 Ui.Click(form, "saveAsToolStripMenuItem");
+                Ui.SetVoltage(0, 3.0);
+                Capture(form);
+                Ui.Click(form, "saveToolStripMenuItem");
                 Ui.SetVoltage(0, -4.0);
                 Capture(form);
                 Assert.Equal(-4.0, osc.ChannelGroup.GetChannel(0).GetWaveform()[0], 2);
