@@ -39,6 +39,23 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void TheMainWindowOpensTheOscilloscopeInStandard()
+        {
+            using (mainForm main = new mainForm())
+            {
+                main.Show();
+                ((Button)main.Controls["oscilloscopeButton"]).PerformClick();
+                OscilloscopeForm form = (OscilloscopeForm)Application.OpenForms["OscilloscopeForm"];
+                Assert.Equal(Edition.Standard, Instrument.m_edition);
+                Assert.Equal(2, form.OscilloscopeControl.MaxChannels);
+                Invoke(form.MainMenuStrip.Items["editToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
+                Assert.False(Item(form, "copyToClipboardToolStripMenuItem").Enabled);
+                main.Close();
+                Assert.True(form.IsDisposed);
+            }
+        }
+
+        [Fact]
         public void DaqHardwareSettingsFillTheChannelsFromTheBoard()
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
@@ -78,6 +95,24 @@ namespace TracerDAQ.Tests
                 Assert.True(Item(form, "startToolStripMenuItem").Enabled);
                 Assert.All(osc.ChannelGroup.GetChannel(0).GetWaveform(), v => Assert.Equal(2.5, v, 2));
                 Assert.All(osc.ChannelGroup.GetChannel(1).GetWaveform(), v => Assert.Equal(-1.25, v, 2));
+            }
+        }
+
+        [Fact]
+        public void F5RunsAndShiftF5Stops()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                Control panel = Panel(osc);
+                ConfigureDaq(form);
+                KeyMessage(panel, 0x100, Keys.F5);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Running, 5000), "F5");
+                Ui.Pump(100);
+                KeyMessage(panel, 0x100, Keys.ShiftKey);
+                KeyMessage(panel, 0x100, Keys.F5);
+                KeyMessage(panel, 0x101, Keys.ShiftKey);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Shift+F5");
             }
         }
 
@@ -1182,6 +1217,14 @@ namespace TracerDAQ.Tests
         private static object Property(object target, string name)
         {
             return target.GetType().GetProperty(name).GetValue(target, null);
+        }
+
+        /// <summary>A key message (WM_KEYDOWN 0x100, WM_KEYUP 0x101) as the display receives it.</summary>
+        private static void KeyMessage(Control panel, int message, Keys key)
+        {
+            Message m = Message.Create(panel.Handle, message, (IntPtr)(int)key, IntPtr.Zero);
+            MethodInfo process = typeof(InstrumentPanel).GetMethod("ProcessKeyMessage", BindingFlags.Instance | BindingFlags.NonPublic);
+            process.Invoke(panel, new object[] { m });
         }
 
         private static void Key(Control control, Keys keys)
