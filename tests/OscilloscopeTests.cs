@@ -6,23 +6,18 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
-using Action = System.Action;
 using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
 using TracerDAQ.Applications;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TracerDAQ.Tests
 {
     public class OscilloscopeTests : IDisposable, IClassFixture<OscilloscopeTests.Run>
     {
-        private readonly ITestOutputHelper output;
-
-        public OscilloscopeTests(Run run, ITestOutputHelper output)
+        public OscilloscopeTests(Run run)
         {
-            this.output = output;
             Start();
         }
 
@@ -36,6 +31,8 @@ namespace TracerDAQ.Tests
                     ((Form)open).Close();
             Ui.SetVoltage(0, 0);
             Ui.SetVoltage(1, 0);
+            // The forms set the edition when they are built; none of this class's leaks out.
+            Instrument.m_edition = Edition.Standard;
         }
 
         [Fact]
@@ -592,9 +589,8 @@ namespace TracerDAQ.Tests
                             return;
                         }
                         PrintPreviewDialog preview = open as PrintPreviewDialog;
-                        if (preview != null && preview.Visible)
+                        if (preview != null && preview.Visible && document == null)
                         {
-                            timer.Stop();
                             document = preview.Document;
                             using (Graphics graphics = Graphics.FromImage(page))
                             {
@@ -609,9 +605,9 @@ namespace TracerDAQ.Tests
                         }
                     }
                 };
+                timers.Add(timer);
                 timer.Start();
                 Ui.Click(form, "printPreviewToolStripMenuItem");
-                timer.Dispose();
                 Assert.NotNull(document);
                 Assert.Equal("Oscilloscpe", document.DocumentName);
                 Assert.False(more);
