@@ -121,12 +121,14 @@ namespace TracerDAQ.Tests
                 Oscilloscope osc = form.OscilloscopeControl;
                 osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
                 osc.ChannelGroup.GetChannel(1).Name = "SLOT3";
+                form.Size = new Size(700, 500);
                 Ui.Click(form, "user3ToolStripMenuItem_Save");
                 Assert.True(File.Exists(Path.Combine(ConfigFolder, "User3.osc")));
                 Assert.Equal("Oscilloscope - User3 configuration", form.Text);
 
                 osc.Timebase.Scale = TimebaseScale.To1msPerDiv;
                 osc.ChannelGroup.GetChannel(1).Name = "OTHER";
+                form.Size = new Size(800, 600);
                 // Opening the Load submenu loads nothing.
                 Ui.Click(form, "loadConfigurationToolStripMenuItem");
                 Assert.Equal("OTHER", osc.ChannelGroup.GetChannel(1).Name);
@@ -137,6 +139,7 @@ namespace TracerDAQ.Tests
                 Ui.Click(form, "user3ToolStripMenuItem_Load");
                 Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
                 Assert.Equal("SLOT3", osc.ChannelGroup.GetChannel(1).Name);
+                Assert.Equal(new Size(700, 500), form.Size);
                 Assert.Equal("Oscilloscope - User3 configuration", form.Text);
             }
         }
