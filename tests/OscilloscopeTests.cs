@@ -247,6 +247,7 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Ui.Click(form, "helpTopicsToolStripMenuItem");
+                Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
                 Assert.True(Ui.Pump(() => File.Exists(asked), 5000), "no help viewer");
                 Assert.Contains("tracerdaqhelp.chm::/2-Oscilloscope/os_Intro.htm", File.ReadAllText(asked));
 
@@ -973,27 +974,33 @@ namespace TracerDAQ.Tests
         public class Run : IDisposable
         {
             private readonly System.Collections.Generic.Dictionary<string, object> saved = new System.Collections.Generic.Dictionary<string, object>();
+            private readonly string temp = Environment.GetEnvironmentVariable("TEMP");
 
             public Run()
             {
                 Driver.Install();
                 folder = Path.Combine(Path.GetTempPath(), "osc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
                 Environment.SetEnvironmentVariable("TEMP", Path.Combine(folder, "temp"));
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-                    foreach (string name in key.GetValueNames())
-                        saved[name] = key.GetValue(name);
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
+                    if (key != null)
+                        foreach (string name in key.GetValueNames())
+                            saved[name] = key.GetValue(name);
             }
 
             public void Dispose()
             {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-                {
-                    foreach (string name in key.GetValueNames())
-                        if (!saved.ContainsKey(name))
-                            key.DeleteValue(name);
-                    foreach (System.Collections.Generic.KeyValuePair<string, object> value in saved)
-                        key.SetValue(value.Key, value.Value);
-                }
+                if (saved.Count == 0)
+                    Registry.CurrentUser.DeleteSubKey(PreferencesKey, false);
+                else
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                    {
+                        foreach (string name in key.GetValueNames())
+                            if (!saved.ContainsKey(name))
+                                key.DeleteValue(name);
+                        foreach (System.Collections.Generic.KeyValuePair<string, object> value in saved)
+                            key.SetValue(value.Key, value.Value);
+                    }
+                Environment.SetEnvironmentVariable("TEMP", temp);
                 Directory.Delete(folder, true);
             }
         }
