@@ -33,10 +33,23 @@ namespace TracerDAQ.Tests
         /// <summary>Clicks the menu item of this name, wherever it is in the form's menus.</summary>
         public static void Click(Form form, string itemName)
         {
-            ToolStripItem[] found = form.MainMenuStrip.Items.Find(itemName, true);
-            if (found.Length == 0)
+            ToolStripItem found = Find(form.MainMenuStrip.Items, itemName);
+            if (found == null)
                 throw new ArgumentException("no menu item " + itemName);
-            found[0].PerformClick();
+            found.PerformClick();
+        }
+
+        // Mono's ToolStripItemCollection.Find does not look inside drop-down menus.
+        private static ToolStripItem Find(ToolStripItemCollection items, string itemName)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                ToolStripItem found = item.Name == itemName ? item
+                    : item is ToolStripMenuItem ? Find(((ToolStripMenuItem)item).DropDownItems, itemName) : null;
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>

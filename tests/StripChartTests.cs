@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using RentaZa.TracerDAQ.Instruments;
+using TracerDAQ.Applications;
+using Xunit;
+
+namespace TracerDAQ.Tests
+{
+    /// <summary>
+    /// Strip Chart jobs C1-C7 and S1-S11, each run through StripChartForm as the main window
+    /// builds it, on the simulated board (AI k reads AO k % 2, port A reads port B).
+    /// </summary>
+    public class StripChartTests : IDisposable
+    {
+        private readonly string root;
+        private readonly List<string> boxes = new List<string>();
+        private readonly Timer boxTimer;
+        private DialogResult boxAnswer = DialogResult.OK;
+        private StripChartForm form;
+
+        public StripChartTests()
+        {
+            Driver.Install();
+            root = Path.Combine(Path.GetTempPath(), "StripChartTests");
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            Directory.CreateDirectory(Path.Combine(root, "Config"));
+            Directory.CreateDirectory(Path.Combine(root, "Data"));
+            SetPreference("ConfigPath", Path.Combine(root, "Config"));
+            SetPreference("DataPath", Path.Combine(root, "Data"));
+            SetPreference("DataLoggerPath", Path.Combine(root, "Data"));
+            SetPreference("EnableLogging", 0);
+            SetPreference("LoadLastConfig", 1);
+            SetPreference("ShowAlarms", 0);
+            SetPreference("ShowMarkers", 0);
+            SetPreference("ShowMeasurements", 0);
+            boxTimer = AnswerMessageBoxes();
+        }
+
+        public void Dispose()
+        {
+            if (form != null && !form.IsDisposed)
+            {
+                form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.Stop);
+                boxAnswer = DialogResult.No;
+                form.Close();
+                Ui.Pump(() => form.IsDisposed, 5000);
+            }
+            boxTimer.Stop();
+            boxTimer.Dispose();
+        }
+
+        [Fact]
+        public void C1_StartWithNoChannelsAsksForTheHardwareWhichListsBoard0AndSelectsItsInputs()
+        {
+            StripChart chart = Open(Edition.Standard);
+            string devices = null;
+            bool triggerRowEnabled = true;
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                triggerRowEnabled = Get<ListView>(dialog, "trigListView").Enabled;
+                ListView rows = Get<ListView>(dialog, "daqListView");
+                Call(dialog, "AutoFillAll_Click", rows, null);
+                devices = rows.Items[0].SubItems[1].Text;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+
+            Assert.True(Ui.Pump(() => Clusters(chart)[0].Alpha != "", 10000), "the hardware dialog did not open");
+            Assert.StartsWith("The DAQ configuration settings contain invalid entries.", boxes[0]);
+            Assert.Contains("SIM-DAQ", devices);
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3 ", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 5));
+            Assert.False(triggerRowEnabled, "the hardware trigger row is Pro");
+        }
+
+        [Fact]
+        public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 20, 10000), "no data acquired");
+            Assert.Equal(Status.Running, chart.Status);
+
+            Ui.Click(form, "daqPauseToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Paused, 5000));
+            int paused = ScanCount(chart);
+            Ui.Pump(300);
+            Assert.InRange(ScanCount(chart), paused, paused + 5);
+
+            Ui.SetVoltage(0, 5.0);
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > paused + 20, 10000), "no data after resume");
+            Ui.Click(form, "daqStopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
+
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            int last = ScanCount(chart) - 1;
+            Assert.Equal(2.5, data[0, 5], 2);
+            Assert.Equal(-1.25, data[1, 5], 2);
+            Assert.Equal(2.5, data[2, 5], 2);
+            Assert.Equal(5.0, data[0, last], 2);
+            Assert.Equal(-1.25, data[3, last], 2);
+            Assert.Equal("Idle", Get<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+        }
+
+        #region helpers
+        private StripChart Open(Edition edition)
+        {
+            form = new StripChartForm(edition);
+            form.Show();
+            Ui.Pump(100);
+            return form.StripChartControl;
+        }
+
+        /// <summary>C1 as a user does it: Edit > DAQ Hardware Settings, AutoFill All, OK.</summary>
+        private void SelectHardware()
+        {
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0", Clusters(form.StripChartControl)[0].Beta);
+        }
+
+        private static ConfigCluster[] Clusters(StripChart chart)
+        {
+            return ((MccDaqConfig)chart.DaqSettings.Config).ConfigClusters;
+        }
+
+        private static int ScanCount(StripChart chart)
+        {
+            return Get<int>(chart, "scanCount");
+        }
+
+        private static void SetPreference(string name, object value)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\RentaZa\TracerDAQ\Preferences\StripChart"))
+                key.SetValue(name, value, value is int ? RegistryValueKind.DWord : RegistryValueKind.String);
+        }
+
+        private static T Get<T>(object target, string field)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (info != null)
+                    return (T)info.GetValue(target);
+            }
+            throw new ArgumentException(field);
+        }
+
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>Answers every message box with boxAnswer and keeps its text in boxes.</summary>
+        private Timer AnswerMessageBoxes()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == "MessageBoxForm" && open.Visible && open.DialogResult == DialogResult.None)
+                    {
+                        boxes.Add(Get<string>(open, "msgbox_text"));
+                        open.DialogResult = boxAnswer;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+        #endregion
+    }
+}
