@@ -112,6 +112,53 @@ namespace TracerDAQ.Tests
             Assert.Equal("Idle", Get<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
         }
 
+        [Fact]
+        public void C2_C3_SavesAndLoadsAUserSlotAndANamedConfiguration()
+        {
+            StripChart chart = Open(Edition.Standard);
+            StripChartTriggerTypeNone rate = form.TriggerConfigEditor.TriggerTypeNone;
+            rate.ScanRate = 50;
+            chart.ChannelGroup.channel[0].Name = "TANK";
+            Ui.Click(form, "user3ToolStripMenuItem_Save");
+            Assert.True(File.Exists(Path.Combine(root, "Config", "User3.scc")));
+            Assert.Equal("Strip Chart - User3 configuration", form.Text);
+            rate.ScanRate = 20;
+            chart.ChannelGroup.channel[0].Name = "PUMP";
+            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem");
+            Assert.True(File.Exists(Path.Combine(root, "Config", "rig.scc")));
+
+            rate.ScanRate = 10;
+            chart.ChannelGroup.channel[0].Name = "";
+            Call(form, "loadConfigurationToolStripMenuItem_MouseHover", null, EventArgs.Empty);
+            Assert.False(Get<ToolStripMenuItem>(form, "user2ToolStripMenuItem_Load").Enabled);
+            Assert.True(Get<ToolStripMenuItem>(form, "user3ToolStripMenuItem_Load").Enabled, "the saved slot is not offered");
+            Ui.Click(form, "user3ToolStripMenuItem_Load");
+            Assert.Equal(50, chart.ScanRate);
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+
+            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem1");
+            Assert.Equal(20, chart.ScanRate);
+            Assert.Equal("PUMP", chart.ChannelGroup.channel[0].Name);
+            Assert.EndsWith("rig.scc configuration", form.Text);
+        }
+
+        [Fact]
+        public void C4_LastConfigurationIsSavedOnCloseAndRestoredOnOpen()
+        {
+            StripChart chart = Open(Edition.Standard);
+            form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 40;
+            chart.ChannelGroup.channel[1].Name = "FLOW";
+            form.Close();
+            Assert.True(File.Exists(Path.Combine(root, "Config", "Last.scc")));
+
+            chart = Open(Edition.Standard);
+            Assert.Equal(40, chart.ScanRate);
+            Assert.Equal("FLOW", chart.ChannelGroup.channel[1].Name);
+            Assert.Equal("Strip Chart - Last.scc configuration", form.Text);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
@@ -163,6 +210,30 @@ namespace TracerDAQ.Tests
         private static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>Types the path into the next file dialog, picks the filter and presses Open/Save.</summary>
+        private static void AnswerFileDialog(string path, int filterIndex)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == "DialogForm" && open.Visible)
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        FileDialog dialog = Get<FileDialog>(open, "owner");
+                        Get<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = filterIndex - 1;
+                        Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                        Get<Button>(dialog, "openSaveButton").PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
         }
 
         /// <summary>Answers every message box with boxAnswer and keeps its text in boxes.</summary>

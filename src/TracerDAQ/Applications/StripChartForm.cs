@@ -612,8 +612,8 @@ namespace TracerDAQ.Applications
         {
             StripChartControl.ConfigId = configId;
             // ConfigId must be set first: the file name and the SaveConfig action both use it. The
-            // enum name gives e.g. "User3.scc". Windows paths ignore case, so this matches the
-            // "user<i>.scc" files checked when the load menu is hovered.
+            // enum name gives e.g. "User3.scc", the "User<i>.scc" files checked when the load menu
+            // is hovered.
             string filename = StripChartControl.ConfigFolder + @"\" + configId + ".scc";
 
             if (IsOkToWrite(filename))
@@ -773,7 +773,7 @@ namespace TracerDAQ.Applications
 		{
 			for (int i = 0; i < m_NumberOfConfigurations; i++)
 			{
-                String curFileName = m_Preferences.ConfigurationFilePath + "\\user" + i.ToString() + ".scc";
+                String curFileName = m_Preferences.ConfigurationFilePath + "\\User" + i.ToString() + ".scc";
                 bool enable;
 				if (File.Exists(curFileName) && new FileInfo(curFileName).Length > 0)
                 {
