@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -38,6 +39,8 @@ namespace TracerDAQ.Tests
             SetPreference("ShowAlarms", 0);
             SetPreference("ShowMarkers", 0);
             SetPreference("ShowMeasurements", 0);
+            SetPreference("ShowToolTips", 1);
+            SetPreference("Precision", 4);
             boxTimer = AnswerMessageBoxes();
         }
 
@@ -159,6 +162,89 @@ namespace TracerDAQ.Tests
             Assert.Equal("Strip Chart - Last.scc configuration", form.Text);
         }
 
+        [Fact]
+        public void C5_PreferencesAreStoredAndHandedToTheChart()
+        {
+            StripChart chart = Open(Edition.Standard);
+            string data = Path.Combine(root, "Data2");
+            bool alarmsOffered = true;
+            Ui.WhenShown<StripChartPreferences>(dialog =>
+            {
+                alarmsOffered = Get<CheckBox>(dialog, "alarmsCheckBox").Enabled;
+                Get<TextBox>(dialog, "dataFilePathTextBox").Text = data;
+                Get<CheckBox>(dialog, "enableLoggingCheckBox").Checked = true;
+                Get<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "preferencesToolStripMenuItem");
+
+            Assert.True(Directory.Exists(data));
+            Assert.True(chart.LoggerEnabled);
+            Assert.Equal(data, chart.ExportFolder);
+            Assert.Equal(7, chart.CsvDataPrecision);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
+            {
+                Assert.Equal(data, key.GetValue("DataPath"));
+                Assert.Equal(7, key.GetValue("Precision"));
+            }
+            Assert.False(alarmsOffered, "the alarms view is Pro");
+        }
+
+        [Fact]
+        public void C6_ToolTipsAreTurnedOffAndOnForTheHardwareDialog()
+        {
+            StripChart chart = Open(Edition.Standard);
+            MccDaqEditor editor = ((MccDaqConfig)chart.DaqSettings.Config).editor;
+            Assert.True(editor.showApplicationToolTips);
+            Ui.Click(form, "toolTipsToolStripMenuItem");
+            Assert.False(Get<ToolStripMenuItem>(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(editor.showApplicationToolTips);
+            Ui.Click(form, "toolTipsToolStripMenuItem");
+            Assert.True(editor.showApplicationToolTips);
+        }
+
+        [Fact]
+        public void C7_HelpAboutAndTheProLinkOpenWhatTheyName()
+        {
+            Open(Edition.Standard);
+            string opened = Path.Combine(root, "opened.txt");
+            string probe = Path.Combine(root, "probe");
+            Directory.CreateDirectory(probe);
+            File.WriteAllText(Path.Combine(probe, "TracerDAQPro"), "#!/bin/sh\necho \"$0 $*\" >> " + opened + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(probe, "TracerDAQPro")).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(probe, "TracerDAQPro"));
+            Ui.Click(form, "helpTopicsToolStripMenuItem");
+            Assert.True(Ui.Pump(() => File.Exists(opened), 5000), "no help viewer");
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
+            Assert.EndsWith("tracerdaqhelp.chm::/1-Strip_Chart/SC_Intro.htm", File.ReadAllText(opened).Trim());
+
+            string shown = null;
+            Ui.WhenShown<AboutForm>(about => { shown = about.Text; about.Close(); });
+            Ui.Click(form, "aboutToolStripMenuItem");
+            Assert.Equal("About TracerDAQ", shown);
+
+            string website = ULPropsInfo.website;
+            ULPropsInfo.website = probe;
+            bool scalingEnabled = true;
+            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            {
+                LinkLabel link = Get<LinkLabel>(dialog, "proLinkLabel");
+                scalingEnabled = Get<CheckBox>(dialog, "enableScalingCheckBox").Enabled || !link.Enabled;
+                Call(link, "OnClick", EventArgs.Empty);
+                dialog.Close();
+            });
+            try
+            {
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            }
+            finally
+            {
+                ULPropsInfo.website = website;
+            }
+            Assert.False(scalingEnabled, "scaling is Pro");
+            Assert.True(Ui.Pump(() => File.ReadAllText(opened).Contains(probe + "/TracerDAQPro"), 5000), "the Pro page was not opened");
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
@@ -190,9 +276,11 @@ namespace TracerDAQ.Tests
             return Get<int>(chart, "scanCount");
         }
 
+        private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\StripChart";
+
         private static void SetPreference(string name, object value)
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\RentaZa\TracerDAQ\Preferences\StripChart"))
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
                 key.SetValue(name, value, value is int ? RegistryValueKind.DWord : RegistryValueKind.String);
         }
 
