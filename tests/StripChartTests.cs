@@ -31,6 +31,9 @@ namespace TracerDAQ.Tests
                 Directory.Delete(root, true);
             Directory.CreateDirectory(Path.Combine(root, "Config"));
             Directory.CreateDirectory(Path.Combine(root, "Data"));
+            // The program keeps its Cancel snapshots in %TEMP%, a variable Windows always sets.
+            Directory.CreateDirectory(Path.Combine(root, "Temp"));
+            Environment.SetEnvironmentVariable("TEMP", Path.Combine(root, "Temp"));
             SetPreference("ConfigPath", Path.Combine(root, "Config"));
             SetPreference("DataPath", Path.Combine(root, "Data"));
             SetPreference("DataLoggerPath", Path.Combine(root, "Data"));
@@ -245,6 +248,65 @@ namespace TracerDAQ.Tests
             Assert.True(Ui.Pump(() => File.ReadAllText(opened).Contains(probe + "/TracerDAQPro"), 5000), "the Pro page was not opened");
         }
 
+        [Fact]
+        public void S2_NewClearsTheChannelLabelsAndAsksForTheHardware()
+        {
+            StripChart chart = Open(Edition.Standard);
+            chart.ChannelGroup.channel[0].Name = "Tank";
+            chart.ChannelGroup.channel[0].Units = "psi";
+            form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 25;
+            bool asked = false;
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                asked = true;
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+
+            Ui.Click(form, "newToolStripMenuItem");
+
+            Assert.True(asked);
+            Assert.Equal("CHANNEL0", chart.ChannelGroup.channel[0].Name);
+            Assert.Equal("V", chart.ChannelGroup.channel[0].Units);
+            Assert.Equal(25, chart.ScanRate);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+        }
+
+        [Fact]
+        public void S3_ChannelSettingsNameAndScaleTheAcquiredChannelAndCancelRestores()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            {
+                Get<ListBox>(dialog, "channelListBox").SelectedIndex = 0;
+                Get<TextBox>(dialog, "nameTextBox").Text = "Tank";
+                Get<TextBox>(dialog, "unitsTextBox").Text = "psi";
+                Get<CheckBox>(dialog, "enableScalingCheckBox").Checked = true;
+                Get<NumericUpDown>(dialog, "multiplierNumericUpDown").Value = 2;
+                Get<NumericUpDown>(dialog, "offsetNumericUpDown").Value = 1;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+            Assert.Equal("psi", chart.ChannelGroup.channel[0].Units);
+
+            Acquire(chart, 20);
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            Assert.Equal(6.0, data[0, 5], 2);
+            Assert.Equal(-1.25, data[1, 5], 2);
+
+            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            {
+                Get<TextBox>(dialog, "nameTextBox").Text = "Pump";
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
@@ -264,6 +326,15 @@ namespace TracerDAQ.Tests
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");
             Assert.Equal("Ai0", Clusters(form.StripChartControl)[0].Beta);
+        }
+
+        /// <summary>Action > Start until the chart holds this many scans, then Action > Stop.</summary>
+        private void Acquire(StripChart chart, int scans)
+        {
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) >= scans, 10000), "no data acquired");
+            Ui.Click(form, "daqStopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
         }
 
         private static ConfigCluster[] Clusters(StripChart chart)
