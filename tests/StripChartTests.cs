@@ -307,6 +307,58 @@ namespace TracerDAQ.Tests
             Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
         }
 
+        [Fact]
+        public void S4_RateAndSpanAreSetOnTheNonePageAndTheTriggerPagesAreProInStandard()
+        {
+            StripChart chart = Open(Edition.Standard);
+            bool internalOffered = true;
+            bool linkShown = false;
+            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[1];
+                linkShown = Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                internalOffered = Get<GroupBox>(dialog.TriggerTypeInternal, "triggerSetupGroupBox").Enabled;
+                tree.SelectedNode = tree.Nodes[0];
+                StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "50";
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 12;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+
+            Assert.Equal(50, chart.ScanRate);
+            Assert.Equal(12, chart.ScanTimeSpan);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+            Assert.Equal("Trigger Mode:  None", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+            Assert.True(linkShown);
+            Assert.False(internalOffered, "the Internal trigger is Pro");
+        }
+
+        [Theory]
+        [InlineData(Slope.Rising, 0.0, 2.5)]
+        [InlineData(Slope.Falling, 2.5, -2.0)]
+        public void S4_InternalTriggerWaitsForItsEdgeThenAcquiresAndStopsAfterItsCount(Slope slope, double before, double after)
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.SetVoltage(0, before);
+            SetInternalTrigger(slope, level: 1, seconds: 1, count: 1);
+            Assert.Equal(TriggerSource.Channel0, chart.TriggerSource);
+            Assert.Equal("Trigger Mode:  Internal", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Ui.Pump(500);
+            Assert.Equal(Status.Running, chart.Status);
+            Assert.Equal(0, ScanCount(chart));
+            Ui.SetVoltage(0, after);
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 10000), "the count did not stop the scan");
+
+            Assert.Equal(100, ScanCount(chart));
+            Assert.Equal(after, Get<float[,]>(chart, "dataBuffer")[0, 50], 2);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
@@ -335,6 +387,27 @@ namespace TracerDAQ.Tests
             Assert.True(Ui.Pump(() => ScanCount(chart) >= scans, 10000), "no data acquired");
             Ui.Click(form, "daqStopToolStripMenuItem");
             Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
+        }
+
+        /// <summary>Edit > Scan Rate/Trigger Settings, Internal page: channel 0 at 100 S/s.</summary>
+        private void SetInternalTrigger(Slope slope, float level, int seconds, int count)
+        {
+            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[1];
+                StripChartTriggerTypeInternal page = dialog.TriggerTypeInternal;
+                Get<ComboBox>(page, "channelComboBox").SelectedIndex = 0;
+                Get<ComboBox>(page, "triggerSlopeComboBox").SelectedItem = slope;
+                Get<TracerDAQ.NumericTextBox>(page, "triggerLevelTextBox").Text = level.ToString();
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = seconds;
+                Get<RadioButton>(page, "numberOfTriggersRadioButton").Checked = true;
+                Get<NumericUpDown>(page, "triggerCountNumericUpDown").Value = count;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
         }
 
         private static ConfigCluster[] Clusters(StripChart chart)
