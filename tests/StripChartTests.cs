@@ -359,6 +359,36 @@ namespace TracerDAQ.Tests
             Assert.Equal(after, Get<float[,]>(chart, "dataBuffer")[0, 50], 2);
         }
 
+        [Fact]
+        public void S4_TimeIntervalTriggerAcquiresOncePerIntervalUntilItsTimespan()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[3];
+                StripChartTriggerTypeTimeInterval page = dialog.TriggerTypeTimeInterval;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                foreach (string box in new[] { "acquire", "interval", "timespan" })
+                    foreach (string unit in new[] { "Days", "Hours", "Minutes" })
+                        Get<NumericUpDown>(page, box + unit + "NumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 0.5m;
+                Get<NumericUpDown>(page, "intervalSecondsNumericUpDown").Value = 1;
+                Get<NumericUpDown>(page, "timespanSecondsNumericUpDown").Value = 1;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Equal(TriggerSource.Custom, chart.TriggerSource);
+            Assert.Equal(2, chart.TriggerCount);
+
+            DateTime start = DateTime.Now;
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 10000), "the timespan did not stop the scan");
+            Assert.Equal(100, ScanCount(chart));
+            Assert.True(DateTime.Now - start > TimeSpan.FromSeconds(1.2), "the second interval did not wait");
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
