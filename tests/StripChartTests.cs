@@ -389,6 +389,24 @@ namespace TracerDAQ.Tests
             Assert.True(DateTime.Now - start > TimeSpan.FromSeconds(1.2), "the second interval did not wait");
         }
 
+        [Fact]
+        public void S4_ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
+        {
+            // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[2];
+                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.WhenShown<StripChartTriggerConfigEditor>(again => Get<Button>(again, "cancelButton").PerformClick());
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Contains("The hardware trigger source has not been selected.", boxes);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
