@@ -22,6 +22,7 @@ namespace TracerDAQ.Tests
         private readonly Timer boxTimer;
         private DialogResult boxAnswer = DialogResult.OK;
         private StripChartForm form;
+        private Exception dialogError;
 
         public StripChartTests()
         {
@@ -58,6 +59,8 @@ namespace TracerDAQ.Tests
             }
             boxTimer.Stop();
             boxTimer.Dispose();
+            if (dialogError != null)
+                throw new Exception("in a dialog", dialogError);
         }
 
         [Fact]
@@ -66,7 +69,7 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             string devices = null;
             bool triggerRowEnabled = true;
-            Ui.WhenShown<MccDaqEditor>(dialog =>
+            OnDialog<MccDaqEditor>(dialog =>
             {
                 triggerRowEnabled = Get<ListView>(dialog, "trigListView").Enabled;
                 ListView rows = Get<ListView>(dialog, "daqListView");
@@ -171,7 +174,7 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             string data = Path.Combine(root, "Data2");
             bool alarmsOffered = true;
-            Ui.WhenShown<StripChartPreferences>(dialog =>
+            OnDialog<StripChartPreferences>(dialog =>
             {
                 alarmsOffered = Get<CheckBox>(dialog, "alarmsCheckBox").Enabled;
                 Get<TextBox>(dialog, "dataFilePathTextBox").Text = data;
@@ -222,14 +225,14 @@ namespace TracerDAQ.Tests
             Assert.EndsWith("tracerdaqhelp.chm::/1-Strip_Chart/SC_Intro.htm", File.ReadAllText(opened).Trim());
 
             string shown = null;
-            Ui.WhenShown<AboutForm>(about => { shown = about.Text; about.Close(); });
+            OnDialog<AboutForm>(about => { shown = about.Text; about.Close(); });
             Ui.Click(form, "aboutToolStripMenuItem");
             Assert.Equal("About TracerDAQ", shown);
 
             string website = ULPropsInfo.website;
             ULPropsInfo.website = probe;
             bool scalingEnabled = true;
-            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
                 LinkLabel link = Get<LinkLabel>(dialog, "proLinkLabel");
                 scalingEnabled = Get<CheckBox>(dialog, "enableScalingCheckBox").Enabled || !link.Enabled;
@@ -256,7 +259,7 @@ namespace TracerDAQ.Tests
             chart.ChannelGroup.channel[0].Units = "psi";
             form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 25;
             bool asked = false;
-            Ui.WhenShown<MccDaqEditor>(dialog =>
+            OnDialog<MccDaqEditor>(dialog =>
             {
                 asked = true;
                 Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
@@ -279,7 +282,7 @@ namespace TracerDAQ.Tests
             SelectHardware();
             Ui.SetVoltage(0, 2.5);
             Ui.SetVoltage(1, -1.25);
-            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
                 Get<ListBox>(dialog, "channelListBox").SelectedIndex = 0;
                 Get<TextBox>(dialog, "nameTextBox").Text = "Tank";
@@ -298,7 +301,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(6.0, data[0, 5], 2);
             Assert.Equal(-1.25, data[1, 5], 2);
 
-            Ui.WhenShown<StripChartChannelConfigEditor>(dialog =>
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
                 Get<TextBox>(dialog, "nameTextBox").Text = "Pump";
                 Get<Button>(dialog, "cancelButton").PerformClick();
@@ -313,7 +316,7 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             bool internalOffered = true;
             bool linkShown = false;
-            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
                 TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[1];
@@ -364,7 +367,7 @@ namespace TracerDAQ.Tests
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
-            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
                 TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[3];
@@ -395,16 +398,68 @@ namespace TracerDAQ.Tests
             // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
-            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
                 TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[2];
                 Get<Button>(dialog, "okButton").PerformClick();
-                Ui.WhenShown<StripChartTriggerConfigEditor>(again => Get<Button>(again, "cancelButton").PerformClick());
+                OnDialog<StripChartTriggerConfigEditor>(again => Get<Button>(again, "cancelButton").PerformClick());
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
             Assert.Contains("The hardware trigger source has not been selected.", boxes);
             Assert.Equal(TriggerSource.None, chart.TriggerSource);
+        }
+
+        [Fact]
+        public void S5_AnAlarmOnAChannelDrivesItsDigitalOutputAndTheAlarmsWindow()
+        {
+            SetPreference("ShowAlarms", 1);
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            SetAlarm(" > ", 1.0f);
+            Ui.SetVoltage(0, 0);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 20, 10000));
+            Assert.Equal(0, PortA() & 1);
+            Ui.SetVoltage(0, 2.5);
+            Assert.True(Ui.Pump(() => (PortA() & 1) == 1, 5000), "the alarm output was not set");
+            ListView shown = Get<ListView>(Application.OpenForms["StripChartAlarmsWindow"], "alarmListView");
+            Assert.True(Ui.Pump(() => shown.Items.Count == 1 && shown.Items[0].SubItems[2].Text == "Alarm", 5000));
+            Ui.SetVoltage(0, 0);
+            Assert.True(Ui.Pump(() => (PortA() & 1) == 0, 5000), "the alarm output was not cleared");
+        }
+
+        [Theory]
+        [InlineData(" > ", 1)]
+        [InlineData(" >= ", 1)]
+        [InlineData(" <= ", 0)]
+        [InlineData(" < ", 0)]
+        public void S5_AlarmConditionsCompareTheChannelWithTheLevel(string condition, int output)
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            SetAlarm(condition, 1.0f);
+            Ui.SetVoltage(0, 2.5);
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 50, 10000));
+            Ui.Pump(200);
+            Assert.Equal(output, PortA() & 1);
+        }
+
+        [Fact]
+        public void S5_AlarmSettingsAreProInStandard()
+        {
+            Open(Edition.Standard);
+            SelectHardware();
+            bool settingsEnabled = true;
+            OnDialog<StripChartAlarmSettings>(dialog =>
+            {
+                settingsEnabled = Get<TabControl>(dialog, "m_alarmSettingsTabControl").Enabled || !Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                dialog.Close();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            Assert.False(settingsEnabled);
         }
 
         #region helpers
@@ -419,7 +474,7 @@ namespace TracerDAQ.Tests
         /// <summary>C1 as a user does it: Edit > DAQ Hardware Settings, AutoFill All, OK.</summary>
         private void SelectHardware()
         {
-            Ui.WhenShown<MccDaqEditor>(dialog =>
+            OnDialog<MccDaqEditor>(dialog =>
             {
                 Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
                 Get<Button>(dialog, "okButton").PerformClick();
@@ -440,7 +495,7 @@ namespace TracerDAQ.Tests
         /// <summary>Edit > Scan Rate/Trigger Settings, Internal page: channel 0 at 100 S/s.</summary>
         private void SetInternalTrigger(Slope slope, float level, int seconds, int count)
         {
-            Ui.WhenShown<StripChartTriggerConfigEditor>(dialog =>
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
                 TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[1];
@@ -456,6 +511,48 @@ namespace TracerDAQ.Tests
                 Get<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+        }
+
+        /// <summary>
+        /// Edit > Alarm Settings: one alarm on channel 0. Its hardware output goes to FirstPortB/Do0
+        /// (read back on port A bit 0): the dialog's Output Settings tab is empty in the source, so
+        /// the notification is set on the alarm and the output chosen in the chart's auxiliary
+        /// hardware dialog, as a saved configuration carries them.
+        /// </summary>
+        private void SetAlarm(string condition, float level)
+        {
+            OnDialog<StripChartAlarmSettings>(dialog =>
+            {
+                Get<NumericUpDown>(dialog, "m_numberOfAlarmsNumericUpDown").Value = 1;
+                DataGridView grid = Get<DataGridView>(dialog, "m_alarmInputGridView");
+                grid.Rows[0].Cells["SourceColumn"].Value = "CHANNEL0";
+                grid.Rows[0].Cells["ConditionColumn"].Value = condition;
+                grid.Rows[0].Cells["AlarmLevelColumn"].Value = level;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            StripChart chart = form.StripChartControl;
+            Assert.Equal(1, chart.AlarmGroup.NumberOfAlarms);
+            Assert.Equal(level, chart.AlarmGroup.alarm[0].Level);
+
+            chart.AlarmGroup.alarm[0].Notification = Notification.VisualAndHardware;
+            chart.AlarmGroup.alarm[0].AlarmOutput = 1;
+            chart.AlarmGroup.alarm[0].DefaultOutput = 0;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                Get<ListView>(dialog, "selectListView").Items[0].SubItems[1].Text = "Digital Out Only";
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            chart.AuxSettings.ShowConfigDialog(form);
+            Assert.Equal("FirstPortB/Do0", ((MccDaqConfig)chart.AuxSettings.Config).ConfigClusters[0].Beta);
+        }
+
+        private static int PortA()
+        {
+            ushort value = 0;
+            MccDaq.DIn(0, 10, ref value);
+            return value;
         }
 
         private static ConfigCluster[] Clusters(StripChart chart)
@@ -474,6 +571,23 @@ namespace TracerDAQ.Tests
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
                 key.SetValue(name, value, value is int ? RegistryValueKind.DWord : RegistryValueKind.String);
+        }
+
+        /// <summary>Ui.WhenShown that keeps a failure inside the dialog and closes the dialog.</summary>
+        private void OnDialog<T>(Action<T> action) where T : Form
+        {
+            Ui.WhenShown<T>(dialog =>
+            {
+                try
+                {
+                    action(dialog);
+                }
+                catch (Exception e)
+                {
+                    dialogError = e;
+                    dialog.Close();
+                }
+            });
         }
 
         private static T Get<T>(object target, string field)

@@ -299,6 +299,7 @@ namespace TracerDAQ.Applications
             m_ShowMeasurements = m_Preferences.ShowMeasurements;
 			m_ShowAlarms = m_Preferences.ShowAlarms;
             m_ShowMarkers = m_Preferences.ShowMarkers;
+            UpdateAlarmsWindow();
 
             m_Maximum = m_Preferences.Maximum;
             m_Minimum = m_Preferences.Minimum;
@@ -824,6 +825,7 @@ namespace TracerDAQ.Applications
 				m_ShowMeasurements = m_Preferences.ShowMeasurements;
 				m_ShowAlarms = m_Preferences.ShowAlarms;
 				m_ShowMarkers = m_Preferences.ShowMarkers;
+				UpdateAlarmsWindow();
 
 				measurementsToolStripMenuItem.Checked = m_ShowMeasurements;
 				markersToolStripMenuItem.Checked = m_ShowMarkers;
@@ -1651,6 +1653,25 @@ namespace TracerDAQ.Applications
 					m_MeasurementWindow.Close();
 					m_MeasurementWindow = null;
 				}
+			}
+		}
+
+		/// <summary>
+		/// The alarms window has no menu item: it follows the Alarms preference, opened and closed
+		/// as the measurement and marker windows are.
+		/// </summary>
+		private void UpdateAlarmsWindow()
+		{
+			if (m_AlarmsWindow != null)
+			{
+				m_AlarmsWindow.Close();
+				m_AlarmsWindow = null;
+			}
+			if (m_ShowAlarms)
+			{
+				m_AlarmsWindow = new StripChartAlarmsWindow(StripChartControl, this);
+				m_AlarmsWindow.Show(this);
+				Focus();
 			}
 		}
 
