@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -460,6 +461,91 @@ namespace TracerDAQ.Tests
             });
             Ui.Click(form, "alarmConfigurationToolStripMenuItem");
             Assert.False(settingsEnabled);
+        }
+
+        [Fact]
+        public void S9_S8_SavesTheAcquiredDataAsHistoryAndOpensAndClosesIt()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            chart.ChannelGroup.channel[0].Name = "Tank";
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            Assert.True(chart.UnsavedData);
+            string run = Path.Combine(root, "Data", "run");
+            AnswerFileDialog(run, 1);
+            Ui.Click(form, "saveToolStripMenuItem");
+            Assert.True(File.Exists(run + ".sch"));
+
+            chart.ChannelGroup.channel[0].Name = "Live";
+            Ui.SetVoltage(0, 0);
+            Acquire(chart, 20);
+            AnswerFileDialog(run + ".sch", 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.Equal(DataSource.History, chart.DataSource);
+            Assert.True(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+            Assert.False(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+            Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the history was not read");
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            Assert.Equal(2.5, data[0, scans - 1], 2);
+            Assert.Equal(-1.25, data[1, 0], 2);
+
+            Ui.Click(form, "closeToolStripMenuItem");
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+            Assert.Equal("LIVE", chart.ChannelGroup.channel[0].Name);
+            Assert.True(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+        }
+
+        [Theory]
+        [InlineData("VIOSC", "The log file has an invalid format for this device.")]
+        [InlineData(null, "Config Recall Error.")]
+        public void S8_AFileThatIsNotAStripChartHistoryFileIsRefused(string header, string message)
+        {
+            StripChart chart = Open(Edition.Standard);
+            string bad = Path.Combine(root, "Data", "other.sch");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(bad)))
+            {
+                if (header != null)
+                    writer.Write(header);
+                else
+                    writer.Write(System.Text.Encoding.ASCII.GetBytes("plain text, not a history file"));
+            }
+            AnswerFileDialog(bad, 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.True(Ui.Pump(() => boxes.Count > 0, 5000));
+            Assert.StartsWith(message, boxes[0]);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+            Assert.False(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+        }
+
+        [Theory]
+        [InlineData(2, "csv")]
+        [InlineData(3, "txt")]
+        public void S10_ExportsTheAcquiredDataAsText(int filter, string extension)
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            string export = Path.Combine(root, "Data", "run");
+            AnswerFileDialog(export, filter);
+            Ui.Click(form, "saveAsToolStripMenuItem");
+
+            string[] lines = File.ReadAllLines(export + "." + extension);
+            int header = int.Parse(lines[0].Split(':')[1]);
+            Assert.Equal("Sample Count:  " + scans, lines[4]);
+            Assert.Equal(header + scans, lines.Length);
+            string[] first = lines[header].Split(',');
+            Assert.Equal("1", first[0].Trim());
+            Assert.Equal(2.5, double.Parse(first[2], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(-1.25, double.Parse(first[3], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal("DAQ Start", first[6].Trim());
+            Assert.Equal(scans.ToString(), lines[lines.Length - 1].Split(',')[0].Trim());
         }
 
         #region helpers
