@@ -548,6 +548,28 @@ namespace TracerDAQ.Tests
             Assert.Equal(scans.ToString(), lines[lines.Length - 1].Split(',')[0].Trim());
         }
 
+        [Fact]
+        public void S11_LoggingWritesAHistoryFileWhileAcquiring()
+        {
+            SetPreference("EnableLogging", 1);
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            Assert.False(chart.UnsavedData);
+            string[] logged = Directory.GetFiles(Path.Combine(root, "Data"), "*.sch");
+            Assert.Single(logged);
+            Assert.Equal(Path.GetFileName(chart.HistoryPath.Replace('\\', '/')), Path.GetFileName(logged[0]));
+
+            AnswerFileDialog(logged[0], 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.Equal(DataSource.History, chart.DataSource);
+            Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the log does not hold every scan");
+            Assert.Equal(-1.25, Get<float[,]>(chart, "dataBuffer")[1, scans - 1], 2);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
