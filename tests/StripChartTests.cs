@@ -570,6 +570,44 @@ namespace TracerDAQ.Tests
             Assert.Equal(-1.25, Get<float[,]>(chart, "dataBuffer")[1, scans - 1], 2);
         }
 
+        [Fact]
+        public void S6_DisplaySettingsChangeTheChartLiveAndCancelRestores()
+        {
+            StripChart chart = Open(Edition.Standard);
+            decimal maxLanes = 0;
+            OnDialog<StripChartDisplayConfigEditor>(dialog =>
+            {
+                Get<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To10sPerDiv;
+                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
+                NumericUpDown lanes = Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown");
+                maxLanes = lanes.Maximum;
+                lanes.Value = 2;
+                Get<ListBox>(dialog, "lanesListBox").SelectedIndex = 1;
+                Get<TextBox>(dialog, "laneLabelTextBox").Text = "Flow";
+                Get<NumericUpDown>(dialog, "upperLimitNumericUpDown").Value = 5;
+                Get<NumericUpDown>(dialog, "lowerLimitNumericUpDown").Value = -5;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(TimebaseScale.To10sPerDiv, chart.Timebase.Scale);
+            Assert.Equal(ColorScheme.NavyBlue, chart.ColorScheme);
+            Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
+            Assert.Equal("Flow", chart.LaneGroup.lane[1].Label);
+            Assert.Equal(5, chart.LaneGroup.lane[1].Range.UpperLimit);
+            Assert.Equal(-5, chart.LaneGroup.lane[1].Range.LowerLimit);
+            Assert.Equal(2, maxLanes);
+
+            OnDialog<StripChartDisplayConfigEditor>(dialog =>
+            {
+                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown").Value = 1;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(ColorScheme.NavyBlue, chart.ColorScheme);
+            Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
