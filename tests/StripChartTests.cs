@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -608,6 +609,41 @@ namespace TracerDAQ.Tests
             Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
         }
 
+        [Fact]
+        public void S7_TheControlsDrawnOnTheChartRunTheChartAndSetItsProperties()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.Pump(200);
+            Assert.True(Get<bool>(chart, "graphicsReady"));
+            HotClick(chart, Display(chart, "DaqRun"));
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 10, 5000), "Run did not acquire");
+            HotClick(chart, Display(chart, "DaqStop"));
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000), "Stop did not stop");
+
+            TimebaseScale scale = chart.Timebase.Scale;
+            HotClick(chart, Get<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
+            Assert.Equal(scale + 1, chart.Timebase.Scale);
+            RangeStyle style = chart.LaneGroup.lane[0].Range.RangeStyle;
+            HotClick(chart, Get<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
+            Assert.NotEqual(style, chart.LaneGroup.lane[0].Range.RangeStyle);
+
+            HotClick(chart, Display(chart, "PropertySet"));
+            Ui.Pump(200);
+            HotClick(chart, Menu(chart, "Channels"));
+            Ui.Pump(200);
+            Assert.Equal("Channels", Get<object>(chart, "menuPage").ToString());
+            HotClick(chart, Menu(chart, "ChannelVisibleDownArrow"));
+            Assert.False(chart.ChannelGroup.channel[0].Visible);
+            HotClick(chart, Menu(chart, "Display"));
+            Ui.Pump(200);
+            ColorScheme colors = chart.ColorScheme;
+            HotClick(chart, Menu(chart, "ColorSchemeUpArrow"));
+            Assert.NotEqual(colors, chart.ColorScheme);
+            HotClick(chart, Menu(chart, "Exit"));
+            Assert.Equal("None", Get<object>(chart, "menuPage").ToString());
+        }
+
         #region helpers
         private StripChart Open(Edition edition)
         {
@@ -692,6 +728,26 @@ namespace TracerDAQ.Tests
             });
             chart.AuxSettings.ShowConfigDialog(form);
             Assert.Equal("FirstPortB/Do0", ((MccDaqConfig)chart.AuxSettings.Config).ConfigClusters[0].Beta);
+        }
+
+        private static Rectangle Display(StripChart chart, string hotspot)
+        {
+            return Get<Rectangle>(Get<object>(chart, "displayRectangles"), hotspot);
+        }
+
+        private static Rectangle Menu(StripChart chart, string hotspot)
+        {
+            return Get<Rectangle>(Get<object>(chart, "menuRectangles"), hotspot);
+        }
+
+        /// <summary>Moves the mouse onto a hotspot of the chart and clicks it, through the chart's own handlers.</summary>
+        private static void HotClick(StripChart chart, Rectangle hotspot)
+        {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2, 0);
+            Call(chart, "OnDisplayMouseMove", chart, e);
+            Call(chart, "OnDisplayMouseDown", chart, e);
+            Call(chart, "OnDisplayMouseUp", chart, e);
+            Application.DoEvents();
         }
 
         private static int PortA()
