@@ -25,6 +25,8 @@ namespace TracerDAQ.Tests
         private DialogResult boxAnswer = DialogResult.OK;
         private StripChartForm form;
         private Exception dialogError;
+        private readonly Dictionary<string, object> savedPreferences = new Dictionary<string, object>();
+        private readonly string savedTemp = Environment.GetEnvironmentVariable("TEMP");
 
         public StripChartTests()
         {
@@ -37,6 +39,9 @@ namespace TracerDAQ.Tests
             // The program keeps its Cancel snapshots in %TEMP%, a variable Windows always sets.
             Directory.CreateDirectory(Path.Combine(root, "Temp"));
             Environment.SetEnvironmentVariable("TEMP", Path.Combine(root, "Temp"));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                foreach (string name in key.GetValueNames())
+                    savedPreferences[name] = key.GetValue(name);
             SetPreference("ConfigPath", Path.Combine(root, "Config"));
             SetPreference("DataPath", Path.Combine(root, "Data"));
             SetPreference("DataLoggerPath", Path.Combine(root, "Data"));
@@ -61,6 +66,15 @@ namespace TracerDAQ.Tests
             }
             boxTimer.Stop();
             boxTimer.Dispose();
+            Environment.SetEnvironmentVariable("TEMP", savedTemp);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+            {
+                foreach (string name in key.GetValueNames())
+                    if (!savedPreferences.ContainsKey(name))
+                        key.DeleteValue(name);
+                foreach (KeyValuePair<string, object> saved in savedPreferences)
+                    key.SetValue(saved.Key, saved.Value);
+            }
             if (dialogError != null)
                 throw new Exception("in a dialog", dialogError);
         }
@@ -642,6 +656,44 @@ namespace TracerDAQ.Tests
             Assert.NotEqual(colors, chart.ColorScheme);
             HotClick(chart, Menu(chart, "Exit"));
             Assert.Equal("None", Get<object>(chart, "menuPage").ToString());
+        }
+
+        [Fact]
+        public void C1_AlarmSettingsWithNoInputChannelsAskForTheHardwareFirst()
+        {
+            Open(Edition.Professional);
+            bool hardwareAsked = false;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                hardwareAsked = true;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            Assert.True(hardwareAsked);
+            Assert.StartsWith("There are no input channels selected in the Hardware Settings.", boxes[0]);
+            Assert.Null(Get<StripChartAlarmSettings>(form, "m_AlarmConfigEditor"));
+        }
+
+        [Theory]
+        [InlineData(Edition.Standard, 10, false)]
+        [InlineData(Edition.Standard, 5, true)]
+        [InlineData(Edition.Professional, 10, true)]
+        public void S4_TheSpanIsHeldToTheEditionsSamplesPerChannel(Edition edition, int minutes, bool accepted)
+        {
+            StripChart chart = Open(edition);
+            bool okEnabled = !accepted;
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                foreach (string unit in new[] { "Days", "Hours", "Minutes", "Seconds" })
+                    Get<NumericUpDown>(page, "acquire" + unit + "NumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = minutes;
+                okEnabled = dialog.OKButton.Enabled;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Equal(accepted, okEnabled);
         }
 
         #region helpers
