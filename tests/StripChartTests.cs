@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -210,6 +209,23 @@ namespace TracerDAQ.Tests
                 Assert.Equal(7, key.GetValue("Precision"));
             }
             Assert.False(alarmsOffered, "the alarms view is Pro");
+        }
+
+        [Fact]
+        public void C5_TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
+        {
+            Open(Edition.Professional);
+            foreach (bool show in new[] { true, false })
+            {
+                OnDialog<StripChartPreferences>(dialog =>
+                {
+                    Get<CheckBox>(dialog, "alarmsCheckBox").Checked = show;
+                    Get<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "preferencesToolStripMenuItem");
+                Form window = Application.OpenForms["StripChartAlarmsWindow"];
+                Assert.Equal(show, window != null && window.Visible);
+            }
         }
 
         [Fact]
