@@ -1,0 +1,925 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using RentaZa.TracerDAQ.Instruments;
+using TracerDAQ.Applications;
+using Xunit;
+
+namespace TracerDAQ.Tests
+{
+    /// <summary>
+    /// Strip Chart jobs C1-C7 and S1-S11, each run through StripChartForm as the main window
+    /// builds it, on the simulated board (AI k reads AO k % 2, port A reads port B).
+    /// </summary>
+    public class StripChartTests : IDisposable
+    {
+        private readonly string root;
+        private readonly List<string> boxes = new List<string>();
+        private readonly Timer boxTimer;
+        private DialogResult boxAnswer = DialogResult.OK;
+        private StripChartForm form;
+        private Exception dialogError;
+        private readonly Dictionary<string, object> savedPreferences = new Dictionary<string, object>();
+        private readonly string savedTemp = Environment.GetEnvironmentVariable("TEMP");
+
+        public StripChartTests()
+        {
+            Driver.Install();
+            root = Path.Combine(Path.GetTempPath(), "StripChartTests");
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+            Directory.CreateDirectory(Path.Combine(root, "Config"));
+            Directory.CreateDirectory(Path.Combine(root, "Data"));
+            // The program keeps its Cancel snapshots in %TEMP%, a variable Windows always sets.
+            Directory.CreateDirectory(Path.Combine(root, "Temp"));
+            Environment.SetEnvironmentVariable("TEMP", Path.Combine(root, "Temp"));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                foreach (string name in key.GetValueNames())
+                    savedPreferences[name] = key.GetValue(name);
+            SetPreference("ConfigPath", Path.Combine(root, "Config"));
+            SetPreference("DataPath", Path.Combine(root, "Data"));
+            SetPreference("DataLoggerPath", Path.Combine(root, "Data"));
+            SetPreference("EnableLogging", 0);
+            SetPreference("LoadLastConfig", 1);
+            SetPreference("ShowAlarms", 0);
+            SetPreference("ShowMarkers", 0);
+            SetPreference("ShowMeasurements", 0);
+            SetPreference("ShowToolTips", 1);
+            SetPreference("Precision", 4);
+            boxTimer = AnswerMessageBoxes();
+        }
+
+        public void Dispose()
+        {
+            if (form != null && !form.IsDisposed)
+            {
+                form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.Stop);
+                boxAnswer = DialogResult.No;
+                form.Close();
+                Ui.Pump(() => form.IsDisposed, 5000);
+            }
+            boxTimer.Stop();
+            boxTimer.Dispose();
+            Environment.SetEnvironmentVariable("TEMP", savedTemp);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+            {
+                foreach (string name in key.GetValueNames())
+                    if (!savedPreferences.ContainsKey(name))
+                        key.DeleteValue(name);
+                foreach (KeyValuePair<string, object> saved in savedPreferences)
+                    key.SetValue(saved.Key, saved.Value);
+            }
+            if (dialogError != null)
+                throw new Exception("in a dialog", dialogError);
+        }
+
+        [Fact]
+        public void C1_StartWithNoChannelsAsksForTheHardwareWhichListsBoard0AndSelectsItsInputs()
+        {
+            StripChart chart = Open(Edition.Standard);
+            string devices = null;
+            bool triggerRowEnabled = true;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                triggerRowEnabled = Get<ListView>(dialog, "trigListView").Enabled;
+                ListView rows = Get<ListView>(dialog, "daqListView");
+                Call(dialog, "AutoFillAll_Click", rows, null);
+                devices = rows.Items[0].SubItems[1].Text;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+
+            Assert.True(Ui.Pump(() => Clusters(chart)[0].Alpha != "", 10000), "the hardware dialog did not open");
+            Assert.StartsWith("The DAQ configuration settings contain invalid entries.", boxes[0]);
+            Assert.Contains("SIM-DAQ", devices);
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3 ", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 5));
+            Assert.False(triggerRowEnabled, "the hardware trigger row is Pro");
+        }
+
+        [Fact]
+        public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 20, 10000), "no data acquired");
+            Assert.Equal(Status.Running, chart.Status);
+
+            Ui.Click(form, "daqPauseToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Paused, 5000));
+            int paused = ScanCount(chart);
+            Ui.Pump(300);
+            Assert.InRange(ScanCount(chart), paused, paused + 5);
+
+            Ui.SetVoltage(0, 5.0);
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > paused + 20, 10000), "no data after resume");
+            Ui.Click(form, "daqStopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
+
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            int last = ScanCount(chart) - 1;
+            Assert.Equal(2.5, data[0, 5], 2);
+            Assert.Equal(-1.25, data[1, 5], 2);
+            Assert.Equal(2.5, data[2, 5], 2);
+            Assert.Equal(5.0, data[0, last], 2);
+            Assert.Equal(-1.25, data[3, last], 2);
+            Assert.Equal("Idle", Get<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+        }
+
+        [Fact]
+        public void C2_C3_SavesAndLoadsAUserSlotAndANamedConfiguration()
+        {
+            StripChart chart = Open(Edition.Standard);
+            StripChartTriggerTypeNone rate = form.TriggerConfigEditor.TriggerTypeNone;
+            rate.ScanRate = 50;
+            chart.ChannelGroup.channel[0].Name = "TANK";
+            Ui.Click(form, "user3ToolStripMenuItem_Save");
+            Assert.True(File.Exists(Path.Combine(root, "Config", "User3.scc")));
+            Assert.Equal("Strip Chart - User3 configuration", form.Text);
+            rate.ScanRate = 20;
+            chart.ChannelGroup.channel[0].Name = "PUMP";
+            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem");
+            Assert.True(File.Exists(Path.Combine(root, "Config", "rig.scc")));
+
+            rate.ScanRate = 10;
+            chart.ChannelGroup.channel[0].Name = "";
+            Call(form, "loadConfigurationToolStripMenuItem_MouseHover", null, EventArgs.Empty);
+            Assert.False(Get<ToolStripMenuItem>(form, "user2ToolStripMenuItem_Load").Enabled);
+            Assert.True(Get<ToolStripMenuItem>(form, "user3ToolStripMenuItem_Load").Enabled, "the saved slot is not offered");
+            Ui.Click(form, "user3ToolStripMenuItem_Load");
+            Assert.Equal(50, chart.ScanRate);
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+
+            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem1");
+            Assert.Equal(20, chart.ScanRate);
+            Assert.Equal("PUMP", chart.ChannelGroup.channel[0].Name);
+            Assert.EndsWith("rig.scc configuration", form.Text);
+        }
+
+        [Fact]
+        public void C4_LastConfigurationIsSavedOnCloseAndRestoredOnOpen()
+        {
+            StripChart chart = Open(Edition.Standard);
+            form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 40;
+            chart.ChannelGroup.channel[1].Name = "FLOW";
+            form.Close();
+            Assert.True(File.Exists(Path.Combine(root, "Config", "Last.scc")));
+
+            chart = Open(Edition.Standard);
+            Assert.Equal(40, chart.ScanRate);
+            Assert.Equal("FLOW", chart.ChannelGroup.channel[1].Name);
+            Assert.Equal("Strip Chart - Last.scc configuration", form.Text);
+        }
+
+        [Fact]
+        public void C5_PreferencesAreStoredAndHandedToTheChart()
+        {
+            StripChart chart = Open(Edition.Standard);
+            string data = Path.Combine(root, "Data2");
+            bool alarmsOffered = true;
+            OnDialog<StripChartPreferences>(dialog =>
+            {
+                alarmsOffered = Get<CheckBox>(dialog, "alarmsCheckBox").Enabled;
+                Get<TextBox>(dialog, "dataFilePathTextBox").Text = data;
+                Get<CheckBox>(dialog, "enableLoggingCheckBox").Checked = true;
+                Get<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "preferencesToolStripMenuItem");
+
+            Assert.True(Directory.Exists(data));
+            Assert.True(chart.LoggerEnabled);
+            Assert.Equal(data, chart.ExportFolder);
+            Assert.Equal(7, chart.CsvDataPrecision);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
+            {
+                Assert.Equal(data, key.GetValue("DataPath"));
+                Assert.Equal(7, key.GetValue("Precision"));
+            }
+            Assert.False(alarmsOffered, "the alarms view is Pro");
+        }
+
+        [Fact]
+        public void C5_TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
+        {
+            Open(Edition.Professional);
+            foreach (bool show in new[] { true, false })
+            {
+                OnDialog<StripChartPreferences>(dialog =>
+                {
+                    Get<CheckBox>(dialog, "alarmsCheckBox").Checked = show;
+                    Get<Button>(dialog, "okButton").PerformClick();
+                });
+                Ui.Click(form, "preferencesToolStripMenuItem");
+                Form window = Application.OpenForms["StripChartAlarmsWindow"];
+                Assert.Equal(show, window != null && window.Visible);
+            }
+        }
+
+        [Fact]
+        public void C6_ToolTipsAreTurnedOffAndOnForTheHardwareDialog()
+        {
+            StripChart chart = Open(Edition.Standard);
+            MccDaqEditor editor = ((MccDaqConfig)chart.DaqSettings.Config).editor;
+            Assert.True(editor.showApplicationToolTips);
+            Ui.Click(form, "toolTipsToolStripMenuItem");
+            Assert.False(Get<ToolStripMenuItem>(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(editor.showApplicationToolTips);
+            Ui.Click(form, "toolTipsToolStripMenuItem");
+            Assert.True(editor.showApplicationToolTips);
+        }
+
+        [Fact]
+        public void C7_HelpAboutAndTheProLinkOpenWhatTheyName()
+        {
+            Open(Edition.Standard);
+            string opened = Path.Combine(root, "opened.txt");
+            string probe = Path.Combine(root, "probe");
+            Directory.CreateDirectory(probe);
+            File.WriteAllText(Path.Combine(probe, "TracerDAQPro"), "#!/bin/sh\necho \"$0 $*\" >> " + opened + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(probe, "TracerDAQPro")).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.Combine(probe, "TracerDAQPro"));
+            Ui.Click(form, "helpTopicsToolStripMenuItem");
+            Assert.True(Ui.Pump(() => File.Exists(opened), 5000), "no help viewer");
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
+            Assert.EndsWith("tracerdaqhelp.chm::/1-Strip_Chart/SC_Intro.htm", File.ReadAllText(opened).Trim());
+
+            string shown = null;
+            OnDialog<AboutForm>(about => { shown = about.Text; about.Close(); });
+            Ui.Click(form, "aboutToolStripMenuItem");
+            Assert.Equal("About TracerDAQ", shown);
+
+            string website = ULPropsInfo.website;
+            ULPropsInfo.website = probe;
+            bool scalingEnabled = true;
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
+            {
+                LinkLabel link = Get<LinkLabel>(dialog, "proLinkLabel");
+                scalingEnabled = Get<CheckBox>(dialog, "enableScalingCheckBox").Enabled || !link.Enabled;
+                Call(link, "OnClick", EventArgs.Empty);
+                dialog.Close();
+            });
+            try
+            {
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            }
+            finally
+            {
+                ULPropsInfo.website = website;
+            }
+            Assert.False(scalingEnabled, "scaling is Pro");
+            Assert.True(Ui.Pump(() => File.ReadAllText(opened).Contains(probe + "/TracerDAQPro"), 5000), "the Pro page was not opened");
+        }
+
+        [Fact]
+        public void S2_NewClearsTheChannelLabelsAndAsksForTheHardware()
+        {
+            StripChart chart = Open(Edition.Standard);
+            chart.ChannelGroup.channel[0].Name = "Tank";
+            chart.ChannelGroup.channel[0].Units = "psi";
+            form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 25;
+            bool asked = false;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                asked = true;
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+
+            Ui.Click(form, "newToolStripMenuItem");
+
+            Assert.True(asked);
+            Assert.Equal("CHANNEL0", chart.ChannelGroup.channel[0].Name);
+            Assert.Equal("V", chart.ChannelGroup.channel[0].Units);
+            Assert.Equal(25, chart.ScanRate);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+        }
+
+        [Fact]
+        public void S3_ChannelSettingsNameAndScaleTheAcquiredChannelAndCancelRestores()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
+            {
+                Get<ListBox>(dialog, "channelListBox").SelectedIndex = 0;
+                Get<TextBox>(dialog, "nameTextBox").Text = "Tank";
+                Get<TextBox>(dialog, "unitsTextBox").Text = "psi";
+                Get<CheckBox>(dialog, "enableScalingCheckBox").Checked = true;
+                Get<NumericUpDown>(dialog, "multiplierNumericUpDown").Value = 2;
+                Get<NumericUpDown>(dialog, "offsetNumericUpDown").Value = 1;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+            Assert.Equal("psi", chart.ChannelGroup.channel[0].Units);
+
+            Acquire(chart, 20);
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            Assert.Equal(6.0, data[0, 5], 2);
+            Assert.Equal(-1.25, data[1, 5], 2);
+
+            OnDialog<StripChartChannelConfigEditor>(dialog =>
+            {
+                Get<TextBox>(dialog, "nameTextBox").Text = "Pump";
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+        }
+
+        [Fact]
+        public void S4_RateAndSpanAreSetOnTheNonePageAndTheTriggerPagesAreProInStandard()
+        {
+            StripChart chart = Open(Edition.Standard);
+            bool internalOffered = true;
+            bool linkShown = false;
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[1];
+                linkShown = Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                internalOffered = Get<GroupBox>(dialog.TriggerTypeInternal, "triggerSetupGroupBox").Enabled;
+                tree.SelectedNode = tree.Nodes[0];
+                StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "50";
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 12;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+
+            Assert.Equal(50, chart.ScanRate);
+            Assert.Equal(12, chart.ScanTimeSpan);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+            Assert.Equal("Trigger Mode:  None", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+            Assert.True(linkShown);
+            Assert.False(internalOffered, "the Internal trigger is Pro");
+        }
+
+        [Theory]
+        [InlineData(Slope.Rising, 0.0, 2.5)]
+        [InlineData(Slope.Falling, 2.5, -2.0)]
+        public void S4_InternalTriggerWaitsForItsEdgeThenAcquiresAndStopsAfterItsCount(Slope slope, double before, double after)
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Ui.SetVoltage(0, before);
+            SetInternalTrigger(slope, level: 1, seconds: 1, count: 1);
+            Assert.Equal(TriggerSource.Channel0, chart.TriggerSource);
+            Assert.Equal("Trigger Mode:  Internal", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Ui.Pump(500);
+            Assert.Equal(Status.Running, chart.Status);
+            Assert.Equal(0, ScanCount(chart));
+            Ui.SetVoltage(0, after);
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 10000), "the count did not stop the scan");
+
+            Assert.Equal(100, ScanCount(chart));
+            Assert.Equal(after, Get<float[,]>(chart, "dataBuffer")[0, 50], 2);
+        }
+
+        [Fact]
+        public void S4_TimeIntervalTriggerAcquiresOncePerIntervalUntilItsTimespan()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[3];
+                StripChartTriggerTypeTimeInterval page = dialog.TriggerTypeTimeInterval;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                foreach (string box in new[] { "acquire", "interval", "timespan" })
+                    foreach (string unit in new[] { "Days", "Hours", "Minutes" })
+                        Get<NumericUpDown>(page, box + unit + "NumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 0.5m;
+                Get<NumericUpDown>(page, "intervalSecondsNumericUpDown").Value = 1;
+                Get<NumericUpDown>(page, "timespanSecondsNumericUpDown").Value = 1;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Equal(TriggerSource.Custom, chart.TriggerSource);
+            Assert.Equal(2, chart.TriggerCount);
+
+            DateTime start = DateTime.Now;
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 10000), "the timespan did not stop the scan");
+            Assert.Equal(100, ScanCount(chart));
+            Assert.True(DateTime.Now - start > TimeSpan.FromSeconds(1.2), "the second interval did not wait");
+        }
+
+        [Fact]
+        public void S4_ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
+        {
+            // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[2];
+                Get<Button>(dialog, "okButton").PerformClick();
+                OnDialog<StripChartTriggerConfigEditor>(again => Get<Button>(again, "cancelButton").PerformClick());
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Contains("The hardware trigger source has not been selected.", boxes);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+        }
+
+        [Fact]
+        public void S5_AnAlarmOnAChannelDrivesItsDigitalOutputAndTheAlarmsWindow()
+        {
+            SetPreference("ShowAlarms", 1);
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            SetAlarm(" > ", 1.0f);
+            Ui.SetVoltage(0, 0);
+
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 20, 10000));
+            Assert.Equal(0, PortA() & 1);
+            Ui.SetVoltage(0, 2.5);
+            Assert.True(Ui.Pump(() => (PortA() & 1) == 1, 5000), "the alarm output was not set");
+            ListView shown = Get<ListView>(Application.OpenForms["StripChartAlarmsWindow"], "alarmListView");
+            Assert.True(Ui.Pump(() => shown.Items.Count == 1 && shown.Items[0].SubItems[2].Text == "Alarm", 5000));
+            Ui.SetVoltage(0, 0);
+            Assert.True(Ui.Pump(() => (PortA() & 1) == 0, 5000), "the alarm output was not cleared");
+        }
+
+        [Theory]
+        [InlineData(" > ", 1)]
+        [InlineData(" >= ", 1)]
+        [InlineData(" <= ", 0)]
+        [InlineData(" < ", 0)]
+        public void S5_AlarmConditionsCompareTheChannelWithTheLevel(string condition, int output)
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            SetAlarm(condition, 1.0f);
+            Ui.SetVoltage(0, 2.5);
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 50, 10000));
+            Ui.Pump(200);
+            Assert.Equal(output, PortA() & 1);
+        }
+
+        [Fact]
+        public void S5_AlarmSettingsAreProInStandard()
+        {
+            Open(Edition.Standard);
+            SelectHardware();
+            bool settingsEnabled = true;
+            OnDialog<StripChartAlarmSettings>(dialog =>
+            {
+                settingsEnabled = Get<TabControl>(dialog, "m_alarmSettingsTabControl").Enabled || !Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                dialog.Close();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            Assert.False(settingsEnabled);
+        }
+
+        [Fact]
+        public void S9_S8_SavesTheAcquiredDataAsHistoryAndOpensAndClosesIt()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            chart.ChannelGroup.channel[0].Name = "Tank";
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            Assert.True(chart.UnsavedData);
+            string run = Path.Combine(root, "Data", "run");
+            AnswerFileDialog(run, 1);
+            Ui.Click(form, "saveToolStripMenuItem");
+            Assert.True(File.Exists(run + ".sch"));
+
+            chart.ChannelGroup.channel[0].Name = "Live";
+            Ui.SetVoltage(0, 0);
+            Acquire(chart, 20);
+            AnswerFileDialog(run + ".sch", 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.Equal(DataSource.History, chart.DataSource);
+            Assert.True(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+            Assert.False(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
+            Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the history was not read");
+            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            Assert.Equal(2.5, data[0, scans - 1], 2);
+            Assert.Equal(-1.25, data[1, 0], 2);
+
+            Ui.Click(form, "closeToolStripMenuItem");
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+            Assert.Equal("LIVE", chart.ChannelGroup.channel[0].Name);
+            Assert.True(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+        }
+
+        [Theory]
+        [InlineData("VIOSC", "The log file has an invalid format for this device.")]
+        [InlineData(null, "Config Recall Error.")]
+        public void S8_AFileThatIsNotAStripChartHistoryFileIsRefused(string header, string message)
+        {
+            StripChart chart = Open(Edition.Standard);
+            string bad = Path.Combine(root, "Data", "other.sch");
+            using (BinaryWriter writer = new BinaryWriter(File.Create(bad)))
+            {
+                if (header != null)
+                    writer.Write(header);
+                else
+                    writer.Write(System.Text.Encoding.ASCII.GetBytes("plain text, not a history file"));
+            }
+            AnswerFileDialog(bad, 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.True(Ui.Pump(() => boxes.Count > 0, 5000));
+            Assert.StartsWith(message, boxes[0]);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+            Assert.False(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+        }
+
+        [Theory]
+        [InlineData(2, "csv")]
+        [InlineData(3, "txt")]
+        public void S10_ExportsTheAcquiredDataAsText(int filter, string extension)
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            string export = Path.Combine(root, "Data", "run");
+            AnswerFileDialog(export, filter);
+            Ui.Click(form, "saveAsToolStripMenuItem");
+
+            string[] lines = File.ReadAllLines(export + "." + extension);
+            int header = int.Parse(lines[0].Split(':')[1]);
+            Assert.Equal("Sample Count:  " + scans, lines[4]);
+            Assert.Equal(header + scans, lines.Length);
+            string[] first = lines[header].Split(',');
+            Assert.Equal("1", first[0].Trim());
+            Assert.Equal(2.5, double.Parse(first[2], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal(-1.25, double.Parse(first[3], System.Globalization.CultureInfo.InvariantCulture), 3);
+            Assert.Equal("DAQ Start", first[6].Trim());
+            Assert.Equal(scans.ToString(), lines[lines.Length - 1].Split(',')[0].Trim());
+        }
+
+        [Fact]
+        public void S11_LoggingWritesAHistoryFileWhileAcquiring()
+        {
+            SetPreference("EnableLogging", 1);
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(chart, 50);
+            int scans = ScanCount(chart);
+            Assert.False(chart.UnsavedData);
+            string[] logged = Directory.GetFiles(Path.Combine(root, "Data"), "*.sch");
+            Assert.Single(logged);
+            Assert.Equal(Path.GetFileName(chart.HistoryPath.Replace('\\', '/')), Path.GetFileName(logged[0]));
+
+            AnswerFileDialog(logged[0], 1);
+            Ui.Click(form, "openToolStripMenuItem");
+            Assert.Equal(DataSource.History, chart.DataSource);
+            Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the log does not hold every scan");
+            Assert.Equal(-1.25, Get<float[,]>(chart, "dataBuffer")[1, scans - 1], 2);
+        }
+
+        [Fact]
+        public void S6_DisplaySettingsChangeTheChartLiveAndCancelRestores()
+        {
+            StripChart chart = Open(Edition.Standard);
+            decimal maxLanes = 0;
+            OnDialog<StripChartDisplayConfigEditor>(dialog =>
+            {
+                Get<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To10sPerDiv;
+                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
+                NumericUpDown lanes = Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown");
+                maxLanes = lanes.Maximum;
+                lanes.Value = 2;
+                Get<ListBox>(dialog, "lanesListBox").SelectedIndex = 1;
+                Get<TextBox>(dialog, "laneLabelTextBox").Text = "Flow";
+                Get<NumericUpDown>(dialog, "upperLimitNumericUpDown").Value = 5;
+                Get<NumericUpDown>(dialog, "lowerLimitNumericUpDown").Value = -5;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(TimebaseScale.To10sPerDiv, chart.Timebase.Scale);
+            Assert.Equal(ColorScheme.NavyBlue, chart.ColorScheme);
+            Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
+            Assert.Equal("Flow", chart.LaneGroup.lane[1].Label);
+            Assert.Equal(5, chart.LaneGroup.lane[1].Range.UpperLimit);
+            Assert.Equal(-5, chart.LaneGroup.lane[1].Range.LowerLimit);
+            Assert.Equal(2, maxLanes);
+
+            OnDialog<StripChartDisplayConfigEditor>(dialog =>
+            {
+                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown").Value = 1;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(ColorScheme.NavyBlue, chart.ColorScheme);
+            Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
+        }
+
+        [Fact]
+        public void S7_TheControlsDrawnOnTheChartRunTheChartAndSetItsProperties()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.Pump(200);
+            Assert.True(Get<bool>(chart, "graphicsReady"));
+            HotClick(chart, Display(chart, "DaqRun"));
+            Assert.True(Ui.Pump(() => ScanCount(chart) > 10, 5000), "Run did not acquire");
+            HotClick(chart, Display(chart, "DaqStop"));
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000), "Stop did not stop");
+
+            TimebaseScale scale = chart.Timebase.Scale;
+            HotClick(chart, Get<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
+            Assert.Equal(scale + 1, chart.Timebase.Scale);
+            RangeStyle style = chart.LaneGroup.lane[0].Range.RangeStyle;
+            HotClick(chart, Get<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
+            Assert.NotEqual(style, chart.LaneGroup.lane[0].Range.RangeStyle);
+
+            HotClick(chart, Display(chart, "PropertySet"));
+            Ui.Pump(200);
+            HotClick(chart, Menu(chart, "Channels"));
+            Ui.Pump(200);
+            Assert.Equal("Channels", Get<object>(chart, "menuPage").ToString());
+            HotClick(chart, Menu(chart, "ChannelVisibleDownArrow"));
+            Assert.False(chart.ChannelGroup.channel[0].Visible);
+            HotClick(chart, Menu(chart, "Display"));
+            Ui.Pump(200);
+            ColorScheme colors = chart.ColorScheme;
+            HotClick(chart, Menu(chart, "ColorSchemeUpArrow"));
+            Assert.NotEqual(colors, chart.ColorScheme);
+            HotClick(chart, Menu(chart, "Exit"));
+            Assert.Equal("None", Get<object>(chart, "menuPage").ToString());
+        }
+
+        [Fact]
+        public void C1_AlarmSettingsWithNoInputChannelsAskForTheHardwareFirst()
+        {
+            Open(Edition.Professional);
+            bool hardwareAsked = false;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                hardwareAsked = true;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            Assert.True(hardwareAsked);
+            Assert.StartsWith("There are no input channels selected in the Hardware Settings.", boxes[0]);
+            Assert.Null(Get<StripChartAlarmSettings>(form, "m_AlarmConfigEditor"));
+        }
+
+        [Theory]
+        [InlineData(Edition.Standard, 10, false)]
+        [InlineData(Edition.Standard, 5, true)]
+        [InlineData(Edition.Professional, 10, true)]
+        public void S4_TheSpanIsHeldToTheEditionsSamplesPerChannel(Edition edition, int minutes, bool accepted)
+        {
+            StripChart chart = Open(edition);
+            bool okEnabled = !accepted;
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                foreach (string unit in new[] { "Days", "Hours", "Minutes", "Seconds" })
+                    Get<NumericUpDown>(page, "acquire" + unit + "NumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = minutes;
+                okEnabled = dialog.OKButton.Enabled;
+                Get<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            Assert.Equal(accepted, okEnabled);
+        }
+
+        #region helpers
+        private StripChart Open(Edition edition)
+        {
+            form = new StripChartForm(edition);
+            form.Show();
+            Ui.Pump(100);
+            return form.StripChartControl;
+        }
+
+        /// <summary>C1 as a user does it: Edit > DAQ Hardware Settings, AutoFill All, OK.</summary>
+        private void SelectHardware()
+        {
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0", Clusters(form.StripChartControl)[0].Beta);
+        }
+
+        /// <summary>Action > Start until the chart holds this many scans, then Action > Stop.</summary>
+        private void Acquire(StripChart chart, int scans)
+        {
+            Ui.Click(form, "daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => ScanCount(chart) >= scans, 10000), "no data acquired");
+            Ui.Click(form, "daqStopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
+        }
+
+        /// <summary>Edit > Scan Rate/Trigger Settings, Internal page: channel 0 at 100 S/s.</summary>
+        private void SetInternalTrigger(Slope slope, float level, int seconds, int count)
+        {
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[1];
+                StripChartTriggerTypeInternal page = dialog.TriggerTypeInternal;
+                Get<ComboBox>(page, "channelComboBox").SelectedIndex = 0;
+                Get<ComboBox>(page, "triggerSlopeComboBox").SelectedItem = slope;
+                Get<TracerDAQ.NumericTextBox>(page, "triggerLevelTextBox").Text = level.ToString();
+                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = seconds;
+                Get<RadioButton>(page, "numberOfTriggersRadioButton").Checked = true;
+                Get<NumericUpDown>(page, "triggerCountNumericUpDown").Value = count;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+        }
+
+        /// <summary>
+        /// Edit > Alarm Settings: one alarm on channel 0. Its hardware output goes to FirstPortB/Do0
+        /// (read back on port A bit 0): the dialog's Output Settings tab is empty in the source, so
+        /// the notification is set on the alarm and the output chosen in the chart's auxiliary
+        /// hardware dialog, as a saved configuration carries them.
+        /// </summary>
+        private void SetAlarm(string condition, float level)
+        {
+            OnDialog<StripChartAlarmSettings>(dialog =>
+            {
+                Get<NumericUpDown>(dialog, "m_numberOfAlarmsNumericUpDown").Value = 1;
+                DataGridView grid = Get<DataGridView>(dialog, "m_alarmInputGridView");
+                grid.Rows[0].Cells["SourceColumn"].Value = "CHANNEL0";
+                grid.Rows[0].Cells["ConditionColumn"].Value = condition;
+                grid.Rows[0].Cells["AlarmLevelColumn"].Value = level;
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "alarmConfigurationToolStripMenuItem");
+            StripChart chart = form.StripChartControl;
+            Assert.Equal(1, chart.AlarmGroup.NumberOfAlarms);
+            Assert.Equal(level, chart.AlarmGroup.alarm[0].Level);
+
+            chart.AlarmGroup.alarm[0].Notification = Notification.VisualAndHardware;
+            chart.AlarmGroup.alarm[0].AlarmOutput = 1;
+            chart.AlarmGroup.alarm[0].DefaultOutput = 0;
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                Get<ListView>(dialog, "selectListView").Items[0].SubItems[1].Text = "Digital Out Only";
+                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
+                Get<Button>(dialog, "okButton").PerformClick();
+            });
+            chart.AuxSettings.ShowConfigDialog(form);
+            Assert.Equal("FirstPortB/Do0", ((MccDaqConfig)chart.AuxSettings.Config).ConfigClusters[0].Beta);
+        }
+
+        private static Rectangle Display(StripChart chart, string hotspot)
+        {
+            return Get<Rectangle>(Get<object>(chart, "displayRectangles"), hotspot);
+        }
+
+        private static Rectangle Menu(StripChart chart, string hotspot)
+        {
+            return Get<Rectangle>(Get<object>(chart, "menuRectangles"), hotspot);
+        }
+
+        /// <summary>Moves the mouse onto a hotspot of the chart and clicks it, through the chart's own handlers.</summary>
+        private static void HotClick(StripChart chart, Rectangle hotspot)
+        {
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2, 0);
+            Call(chart, "OnDisplayMouseMove", chart, e);
+            Call(chart, "OnDisplayMouseDown", chart, e);
+            Call(chart, "OnDisplayMouseUp", chart, e);
+            Application.DoEvents();
+        }
+
+        private static int PortA()
+        {
+            ushort value = 0;
+            MccDaq.DIn(0, 10, ref value);
+            return value;
+        }
+
+        private static ConfigCluster[] Clusters(StripChart chart)
+        {
+            return ((MccDaqConfig)chart.DaqSettings.Config).ConfigClusters;
+        }
+
+        private static int ScanCount(StripChart chart)
+        {
+            return Get<int>(chart, "scanCount");
+        }
+
+        private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\StripChart";
+
+        private static void SetPreference(string name, object value)
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                key.SetValue(name, value, value is int ? RegistryValueKind.DWord : RegistryValueKind.String);
+        }
+
+        /// <summary>Ui.WhenShown that keeps a failure inside the dialog and closes the dialog.</summary>
+        private void OnDialog<T>(Action<T> action) where T : Form
+        {
+            Ui.WhenShown<T>(dialog =>
+            {
+                try
+                {
+                    action(dialog);
+                }
+                catch (Exception e)
+                {
+                    dialogError = e;
+                    dialog.Close();
+                }
+            });
+        }
+
+        private static T Get<T>(object target, string field)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (info != null)
+                    return (T)info.GetValue(target);
+            }
+            throw new ArgumentException(field);
+        }
+
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>Types the path into the next file dialog, picks the filter and presses Open/Save.</summary>
+        private static void AnswerFileDialog(string path, int filterIndex)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == "DialogForm" && open.Visible)
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        FileDialog dialog = Get<FileDialog>(open, "owner");
+                        Get<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = filterIndex - 1;
+                        Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                        Get<Button>(dialog, "openSaveButton").PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers every message box with boxAnswer and keeps its text in boxes.</summary>
+        private Timer AnswerMessageBoxes()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (open.GetType().Name == "MessageBoxForm" && open.Visible && open.DialogResult == DialogResult.None)
+                    {
+                        boxes.Add(Get<string>(open, "msgbox_text"));
+                        open.DialogResult = boxAnswer;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+        #endregion
+    }
+}
