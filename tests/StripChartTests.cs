@@ -509,6 +509,7 @@ namespace TracerDAQ.Tests
             AnswerFileDialog(run, 1);
             Ui.Click(form, "saveToolStripMenuItem");
             Assert.True(File.Exists(run + ".sch"));
+            Assert.False(chart.UnsavedData);
 
             chart.ChannelGroup.channel[0].Name = "Live";
             Ui.SetVoltage(0, 0);

@@ -1005,8 +1005,12 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 path = path + historyExtension;
             }
-            // A manual save always writes the whole buffer from scratch, without appending.
-            return SaveData(path, startDaqTime, 0,scanCountOut, false, 0);
+            // A manual save always writes the whole buffer from scratch, without appending. Once
+            // written, the data counts as saved, as after an export.
+            if (!SaveData(path, startDaqTime, 0,scanCountOut, false, 0))
+                return false;
+            unsavedData = false;
+            return true;
         }
 
         [Obfuscation(Exclude=false, StripAfterObfuscation=false)]
