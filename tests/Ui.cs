@@ -33,10 +33,23 @@ namespace TracerDAQ.Tests
         /// <summary>Clicks the menu item of this name, wherever it is in the form's menus.</summary>
         public static void Click(Form form, string itemName)
         {
-            ToolStripItem[] found = form.MainMenuStrip.Items.Find(itemName, true);
-            if (found.Length == 0)
+            ToolStripItem found = Find(form.MainMenuStrip.Items, itemName);
+            if (found == null)
                 throw new ArgumentException("no menu item " + itemName);
-            found[0].PerformClick();
+            found.PerformClick();
+        }
+
+        // Mono's Items.Find(name, true) does not look into drop-down menus, so the search walks them.
+        private static ToolStripItem Find(ToolStripItemCollection items, string itemName)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                ToolStripMenuItem menu = item as ToolStripMenuItem;
+                ToolStripItem found = item.Name == itemName ? item : menu == null ? null : Find(menu.DropDownItems, itemName);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         /// <summary>
