@@ -806,15 +806,15 @@ namespace TracerDAQ.Applications {
 
         /// <summary>
         /// The User0 to User7 load items start disabled in the designer and are re-evaluated on
-        /// every hover. A slot is enabled only when user&lt;i&gt;.rgc exists in the preferences
+        /// every hover. A slot is enabled only when User&lt;i&gt;.rgc exists in the preferences
         /// folder and is longer than 0 bytes. A missing or empty file disables it. The loop bound
         /// m_NumberOfConfigurations must stay in step with the eight cases 0 to 7.
         /// </summary>
         private void loadConfigurationToolStripMenuItem_MouseHover(object sender, EventArgs e) {
             
             for (int i = 0; i < m_NumberOfConfigurations; i++) {
-                if (File.Exists(m_Preferences.ConfigurationFilePath + "\\user" + i + ".rgc") == true) {
-                    FileInfo info = new FileInfo(m_Preferences.ConfigurationFilePath + "\\user" + i + ".rgc");
+                if (File.Exists(m_Preferences.ConfigurationFilePath + "\\User" + i + ".rgc") == true) {
+                    FileInfo info = new FileInfo(m_Preferences.ConfigurationFilePath + "\\User" + i + ".rgc");
                     long length = info.Length;
                     if (length > 0) {
                         switch (i) {
