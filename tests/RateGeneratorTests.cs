@@ -155,7 +155,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void RunAndStopDrawnOnTheDisplayOrF5AndShiftF5StartAndStopTheOutput(bool keys)
+        public void RunAndStopDrawnOnTheDisplayOrF5AndBreakStartAndStopTheOutput(bool keys)
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
@@ -168,11 +168,7 @@ namespace TracerDAQ.Tests
                 Assert.InRange(Rate(0), 95, 105);
 
                 if (keys)
-                {
-                    Key(form, 0x100, Keys.ShiftKey);
-                    Key(form, 0x100, Keys.F5);
-                    Key(form, 0x101, Keys.ShiftKey);
-                }
+                    Key(form, 0x100, Keys.Pause);
                 else
                     ClickDisplay(form, DisplayRectangle(form, "daqStop"));
                 Assert.Equal("Idle", StatusText(form));

@@ -2611,8 +2611,8 @@ namespace RentaZa.TracerDAQ.Instruments
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
       protected bool ProcessBreakKeyDown()
       {
-         // Pause stops only when the status is Scanning.
-         if (this.isShiftKeyPressed == false && this.activeStatus == ActiveStatus.Scanning)
+         // Break stops only while the output runs (Started).
+         if (this.isShiftKeyPressed == false && this.activeStatus == ActiveStatus.Started)
          {
             MouseEventArgs eStop = new MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, this.displayRectangles.daqStop.X, this.displayRectangles.daqStop.Y, 0);
             this.ProcessDaqStopChange(eStop);
