@@ -310,7 +310,6 @@ namespace TracerDAQ.Applications
             // 
             // okButton
             // 
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Enabled = false;
             this.okButton.Location = new System.Drawing.Point(267, 429);
             this.okButton.Name = "okButton";
@@ -1275,6 +1274,11 @@ namespace TracerDAQ.Applications
                 }
                 m_DataLoggerFilePath = sourceTextBox.Text;
             }
+            // OK is given only now: Mono raises the closing events as soon as DialogResult is
+            // set, and OnClosing needs what this handler prepares. A branch above may have chosen
+            // Cancel.
+            if (DialogResult == DialogResult.None)
+                DialogResult = DialogResult.OK;
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -1284,7 +1288,9 @@ namespace TracerDAQ.Applications
             {
                 // Text data is parsed on close. If parsing failed, m_SelectedChannelData is null
                 // and the close is cancelled, so the user can change the selection or start line.
-                if (m_checkCancelEvent)
+                // Mono closes a Cancel before cancelButton_Click clears the flag, hence the result
+                // test.
+                if (m_checkCancelEvent && DialogResult == DialogResult.OK)
                 {
                     Cursor cursor = this.Cursor;
                     this.Cursor = Cursors.WaitCursor;
@@ -1830,7 +1836,7 @@ namespace TracerDAQ.Applications
                         {
                             firstTime = DateTime.Parse(timeTemp.ToString());
                         }
-                        if (sampleNumber == end - 1)
+                        if (sampleNumber == end + start - 1)
                         {
                             lastTime = DateTime.Parse(timeTemp.ToString());
                             TimeSpan elapsed = lastTime - firstTime;
@@ -1858,7 +1864,7 @@ namespace TracerDAQ.Applications
                         // On a conversion failure, the offending line is shown and the partial
                         // data is dropped. The method returns with m_SelectedChannelData null,
                         // which OnClosing uses to keep the dialog open. The line number shown is
-                        // the 0-based index.
+                        // 1-based, as in the preview.
                         string[] showData = m_ArbitraryData[sampleNumber].Split(delimiter);
                         string dataLineText = "'";
                         for(int data = 0; data < showData.Length; ++data)
@@ -1874,10 +1880,10 @@ namespace TracerDAQ.Applications
                         {
                             dataLineText = "Empty";
                         }
-                        string errorText = string.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sampleNumber);
+                        string errorText = string.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sampleNumber + 1);
                         errorText += Environment.NewLine;
                         errorText += Environment.NewLine;
-                        errorText += string.Format("Line {0} = {1}", sampleNumber, dataLineText);
+                        errorText += string.Format("Line {0} = {1}", sampleNumber + 1, dataLineText);
                         errorText += Environment.NewLine;
                         errorText += Environment.NewLine;
                         errorText += "Make sure you've selected the right delimiter.";
