@@ -1,0 +1,603 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using RentaZa.TracerDAQ.Instruments;
+using TracerDAQ.Applications;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace TracerDAQ.Tests
+{
+    /// <summary>
+    /// Strip Chart jobs S12-S21, each run through StripChartForm as the main window builds it, on
+    /// the simulated board (AI k reads AO k % 2).
+    /// </summary>
+    public class StripChartReviewTests : IDisposable
+    {
+        private readonly ITestOutputHelper output;
+        private readonly List<string> unexpected = new List<string>();
+        private readonly System.Windows.Forms.Timer watchdog;
+        private StripChartForm form;
+
+        public StripChartReviewTests(ITestOutputHelper output)
+        {
+            this.output = output;
+            Driver.Install();
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+            foreach (string folder in new[] { "Config", "Data", "Logger", "Temp" })
+                Directory.CreateDirectory(Path.Combine(Root, folder));
+            // The form keeps its temporary configurations in %TEMP%, which Linux does not set.
+            Environment.SetEnvironmentVariable("TEMP", Path.Combine(Root, "Temp"));
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\RentaZa\TracerDAQ\Preferences\StripChart"))
+            {
+                key.SetValue("ConfigPath", Path.Combine(Root, "Config"));
+                key.SetValue("DataPath", Path.Combine(Root, "Data"));
+                key.SetValue("DataLoggerPath", Path.Combine(Root, "Logger"));
+                foreach (string off in new[] { "EnableLogging", "LoadLastConfig", "ShowAlarms", "ShowMarkers", "ShowMeasurements" })
+                    key.SetValue(off, 0, RegistryValueKind.DWord);
+                foreach (string on in new[] { "DisplayAnnotations", "ShowToolTips", "Maximum", "Minimum", "Mean", "CurrentValue" })
+                    key.SetValue(on, 1, RegistryValueKind.DWord);
+            }
+            watchdog = Watchdog();
+            Application.ThreadException += OnThreadException;
+        }
+
+        /// <summary>
+        /// Closes the form (answering No to its unsaved-data question) and fails the test if a
+        /// window was left open or the message loop caught an exception.
+        /// </summary>
+        public void Dispose()
+        {
+            if (form != null && !form.IsDisposed)
+            {
+                form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.Stop);
+                form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.PlaybackStop);
+                System.Windows.Forms.Timer no = AnswerMessageBox(text => { }, DialogResult.No);
+                form.Close();
+                Ui.Pump(() => form.IsDisposed, 5000);
+                no.Dispose();
+            }
+            foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                if (!(open is mainForm))
+                    open.Close();
+            watchdog.Dispose();
+            Application.ThreadException -= OnThreadException;
+            Assert.Empty(unexpected);
+        }
+
+        [Fact]
+        public void S12_DataLoggerImportPutsTheChosenChannelsOnTheirLanesInTheChosenUnits()
+        {
+            string file = Path.Combine(Root, "log.bin");
+            // 1 s interval, 5 samples: AI channel 3 unscaled, AI channel 5 in degrees C, one CJC, one DIO
+            WriteLoggerFile(file, 1, new DateTime(2024, 3, 1, 14, 30, 0), new[] { 3, 5 }, new[] { 1, 0 }, 1, 1,
+                i => new float[] { i, 10 * i, 20 }, i => new[] { i % 2 });
+
+            StripChart chart = Open(Edition.Standard);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                Press(dialog, "browseButton");
+                Find<RadioButton>(dialog, "fahrenheitRadioButton").Checked = true;
+                Add(dialog, "Channel 3 (unscaled)", "Channel 5 (temperature)", "CJC 0 (temperature)");
+                Find<ComboBox>(dialog, "laneComboBox").SelectedIndex = 1;
+                Add(dialog, "DIO 0");
+                Press(dialog, "okButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+
+            Assert.Equal(DataSource.External, chart.DataSource);
+            Assert.Equal(1, chart.ScanRate);
+            Assert.Equal(new[] { 0f, 1, 2, 3, 4 }, Waveform(chart, 0));
+            Assert.Equal(new[] { 32f, 50, 68, 86, 104 }, Waveform(chart, 1));
+            Assert.Equal(new[] { 68f, 68, 68, 68, 68 }, Waveform(chart, 2));
+            Assert.Equal(new[] { 0f, 1, 0, 1, 0 }, Waveform(chart, 3));
+            Assert.Equal(2, chart.LaneGroup.NumberOfLanes);
+            Assert.Equal(Destination.Lane0, chart.ChannelGroup.GetChannel(2).Destination);
+            Assert.Equal(Destination.Lane1, chart.ChannelGroup.GetChannel(3).Destination);
+        }
+
+        [Theory]
+        [InlineData("1,2", "could not be read")]
+        [InlineData("Sample Number,Date/Time,CHANNEL0,Events", "The date and time could not be read")]
+        public void S12_AFileThatIsNotALoggerFileIsRefusedAndTheChartKept(string text, string told)
+        {
+            string file = Path.Combine(Root, "notlog.bin");
+            File.WriteAllText(file, text);
+            StripChart chart = Open(Edition.Standard);
+            string shown = null;
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                AnswerMessageBox(message => shown = message);
+                Press(dialog, "browseButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+
+            Assert.Contains(told, shown);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+        }
+
+        [Fact]
+        public void S12_ATimeRangeImportsOnlyTheSamplesBetweenItsEnds()
+        {
+            string file = Path.Combine(Root, "range.bin");
+            DateTime start = new DateTime(2024, 3, 1, 9, 0, 0);
+            WriteLoggerFile(file, 2, start, new[] { 0 }, new[] { 1 }, 0, 0, i => new float[] { i }, i => new int[0], 10);
+            StripChart chart = Open(Edition.Standard);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                Press(dialog, "browseButton");
+                Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
+                Find<DateTimePicker>(dialog, "startTimeDateTimePicker").Value = start.AddSeconds(4);
+                Find<DateTimePicker>(dialog, "endTimeDateTimePicker").Value = start.AddSeconds(12);
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+
+            Assert.Equal(0.5f, chart.ScanRate);
+            Assert.Equal(new[] { 2f, 3, 4, 5 }, Waveform(chart, 0));
+        }
+
+        [Fact]
+        public void S13_TextImportReadsBackAFileTheChartExported()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 2.5);
+            Ui.SetVoltage(1, -1.25);
+            Acquire(20);
+            string csv = Path.Combine(Root, "run.csv");
+            File.Delete(csv);
+            AnswerFileDialog(csv, 2);
+            Menu("saveAsToolStripMenuItem");
+            Assert.True(File.Exists(csv), "not exported");
+            Ui.SetVoltage(0, 0);
+            Ui.SetVoltage(1, 0);
+            Acquire(20);
+            chart.ScanRate = 10;
+
+            string[] offered = null;
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(csv);
+                // The exported header takes lines 1 to 8; the data start on line 9.
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 9));
+                Press(dialog, "browseButton");
+                offered = Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("TextFileMenuItem");
+
+            Assert.Equal(new[] { "channel0", "channel1", "channel2", "channel3" }, offered);
+            Assert.Equal(DataSource.External, chart.DataSource);
+            Assert.Equal(Status.Idle, chart.Status);
+            Assert.Equal(100, chart.ScanRate);
+            Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
+            Assert.Equal(20, Waveform(chart, 0).Length);
+            Assert.All(Waveform(chart, 0), v => Assert.Equal(2.5, v, 2));
+            Assert.All(Waveform(chart, 3), v => Assert.Equal(-1.25, v, 2));
+        }
+
+        [Fact]
+        public void S13_TextWithoutHeaderTakesItsColumnsAndItsRateFromTheTimeColumn()
+        {
+            string file = Path.Combine(Root, "plain.txt");
+            File.WriteAllLines(file, new[] { "time;flow;level", "00:00:00.0;1.5;-2", "00:00:00.5;1.75;-2.5", "00:00:01.0;2;-3" });
+            StripChart chart = Open(Edition.Standard);
+            string[] offered = null;
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file, 2);
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Semicolon, 2));
+                Press(dialog, "browseButton");
+                offered = Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                Add(dialog, "Column2");
+                Press(dialog, "okButton");
+            });
+            Menu("TextFileMenuItem");
+
+            Assert.Equal(new[] { "Column1", "Column2" }, offered);
+            Assert.Equal(2, chart.ScanRate);
+            Assert.Equal(1, chart.ChannelGroup.NumberOfChannels);
+            Assert.Equal(new[] { -2f, -2.5f, -3f }, Waveform(chart, 0));
+        }
+
+        [Fact]
+        public void S13_ALineThatIsNotANumberIsNamedAndTheImportCanBeCancelled()
+        {
+            string file = Path.Combine(Root, "bad.csv");
+            File.WriteAllLines(file, new[] { "1,2", "3,x", "5,6" });
+            StripChart chart = Open(Edition.Standard);
+            string told = null;
+            bool stayedOpen = false;
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 1));
+                Press(dialog, "browseButton");
+                Press(dialog, "addAllButton");
+                AnswerMessageBox(text => told = text);
+                Press(dialog, "okButton");
+                stayedOpen = dialog.Visible;
+                Press(dialog, "cancelButton");
+            });
+            Menu("TextFileMenuItem");
+
+            Assert.StartsWith("Encountered a data value at line 2 that cannot be converted", told);
+            Assert.True(stayedOpen, "the dialog closed on a bad line");
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+        }
+
+        [Fact]
+        public void S14_PlaybackStartsPausesStepsChangesRateResumesAndStops()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(100);
+            Assert.True(chart.PlaybackMode, "stopping with data did not switch to playback");
+
+            Assert.True(Menu("playbackStartToolStripMenuItem"));
+            Assert.True(Ui.Pump(() => Cursor(chart) > 0 && Cursor(chart) < 100, 5000), "playback did not run");
+            Assert.True(Menu("playbackPauseToolStripMenuItem"));
+            int paused = Cursor(chart);
+            Ui.Pump(300);
+            Assert.Equal(paused, Cursor(chart));
+            Assert.Equal("&Resume", Item("playbackStartToolStripMenuItem").Text);
+
+            Key(chart, Keys.Right);
+            Assert.Equal(paused + 1, Cursor(chart));
+            Key(chart, Keys.ShiftKey, Keys.Right);
+            Assert.Equal(paused + 11, Cursor(chart));
+            Key(chart, Keys.Left);
+            Assert.Equal(paused + 10, Cursor(chart));
+
+            Click(chart, Field<Rectangle>(Field<object>(chart, "displayRectangles"), "PlayerRateDecrement"));
+            Assert.Equal(PlaybackRate.X0Pt1, chart.PlaybackRate);
+            Assert.True(Menu("playbackStartToolStripMenuItem"));
+            Assert.True(Ui.Pump(() => Cursor(chart) > paused + 10, 5000), "playback did not resume");
+            Assert.True(Menu("playbackStopToolStripMenuItem"));
+            Assert.True(Cursor(chart) < 100, "the slow rate ran to the end");
+            Assert.Equal("Stopped", Field<object>(chart, "playbackStatus").ToString());
+            Assert.Equal("&Start", Item("playbackStartToolStripMenuItem").Text);
+            Assert.Equal("Idle", Find<StatusStrip>(form, "statusStrip1").Items["statusToolStripStatusLabel"].Text);
+        }
+
+        [Fact]
+        public void S15_LassoZoomsCtrlDragPansAndTheContextMenuZoomsOutAndBackToNormal()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(100);
+            Range range = chart.LaneGroup.GetLane(0).Range;
+            Rectangle lane = chart.LaneGroup.GetLane(0).laneRect;
+            // The 1 s of data fill the right tenth of the 10 s screen.
+            Point upper = new Point(lane.X + lane.Width * 90 / 100, lane.Y + lane.Height * 3 / 10);
+            Point lower = new Point(lane.X + lane.Width * 98 / 100, lane.Y + lane.Height * 6 / 10);
+
+            Drag(chart, upper, lower);
+            Assert.Single(chart.zoomStack);
+            Assert.InRange(range.LowerLimit, -2.5, -1.5);
+            Assert.InRange(range.UpperLimit, 3.5, 4.5);
+            Assert.True(chart.Timebase.Scale < TimebaseScale.To1sPerDiv, "the time axis did not zoom");
+
+            float width = range.UpperLimit - range.LowerLimit;
+            int cursor = Cursor(chart);
+            KeyDown(chart, Keys.ControlKey);
+            Drag(chart, lower, upper);
+            KeyUp(chart, Keys.ControlKey);
+            Assert.NotEqual(cursor, Cursor(chart));
+            Assert.True(range.LowerLimit < -2.5, "the drag did not pan up");
+            Assert.Equal(width, range.UpperLimit - range.LowerLimit, 3);
+
+            Drag(chart, upper, lower);
+            Assert.Equal(2, chart.zoomStack.Count);
+            ContextMenuStrip menu = Field<ContextMenuStrip>(chart, "stripChartContextMenu");
+            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            menu.Items["zoomOutToolStripMenuItem"].PerformClick();
+            Assert.Single(chart.zoomStack);
+            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            menu.Items["zoomNormalToolStripMenuItem"].PerformClick();
+            Assert.Empty(chart.zoomStack);
+            Assert.Equal(-10, range.LowerLimit);
+            Assert.Equal(10, range.UpperLimit);
+            Assert.Equal(TimebaseScale.To1sPerDiv, chart.Timebase.Scale);
+            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            Assert.False(menu.Visible, "the zoom menu opened on an unzoomed chart");
+        }
+
+        #region helpers
+
+        private static string Root
+        {
+            get { return Path.Combine(Path.GetTempPath(), "StripChartReviewTests"); }
+        }
+
+        /// <summary>Opens the Strip Chart as the main window does.</summary>
+        private StripChart Open(Edition edition)
+        {
+            form = new StripChartForm(edition);
+            form.Show();
+            Ui.Pump(200);
+            return form.StripChartControl;
+        }
+
+        /// <summary>
+        /// Closes any modal window left open for five seconds (a message box no test expected)
+        /// and records it, so a test fails instead of hanging.
+        /// </summary>
+        private System.Windows.Forms.Timer Watchdog()
+        {
+            Dictionary<Form, int> seen = new Dictionary<Form, int>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 1000;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!open.Visible || !open.Modal)
+                        continue;
+                    int ticks;
+                    seen.TryGetValue(open, out ticks);
+                    seen[open] = ++ticks;
+                    if (ticks < 5)
+                        continue;
+                    string text = open.GetType().Name == "MessageBoxForm" ? Field<string>(open, "msgbox_text") : open.Text;
+                    unexpected.Add(open.GetType().Name + " left open: " + text);
+                    open.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private void OnThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            unexpected.Add(e.Exception.ToString());
+        }
+
+        /// <summary>
+        /// Clicks a menu item as a user does: its menus open first (their DropDownOpening handlers
+        /// run), then the item is clicked. Returns false when the item is disabled.
+        /// </summary>
+        private bool Menu(string name)
+        {
+            ToolStripMenuItem item = Item(name);
+            var path = new System.Collections.Generic.List<ToolStripMenuItem>();
+            for (ToolStripItem owner = item.OwnerItem; owner != null; owner = owner.OwnerItem)
+                path.Insert(0, (ToolStripMenuItem)owner);
+            foreach (ToolStripMenuItem menu in path)
+                menu.ShowDropDown();
+            bool enabled = item.Enabled;
+            foreach (ToolStripMenuItem menu in Enumerable.Reverse(path))
+                menu.HideDropDown();
+            if (enabled)
+                item.PerformClick();
+            Application.DoEvents();
+            return enabled;
+        }
+
+        private ToolStripMenuItem Item(string name)
+        {
+            Func<ToolStripItemCollection, ToolStripMenuItem> search = null;
+            search = items =>
+            {
+                foreach (ToolStripItem i in items)
+                {
+                    ToolStripMenuItem m = i as ToolStripMenuItem;
+                    if (m == null) continue;
+                    if (m.Name == name) return m;
+                    ToolStripMenuItem found = search(m.DropDownItems);
+                    if (found != null) return found;
+                }
+                return null;
+            };
+            return search(form.MainMenuStrip.Items);
+        }
+
+        /// <summary>Clicks a button as the mouse does, which first moves the focus to it.</summary>
+        private static void Press(Control parent, string name)
+        {
+            Button button = Find<Button>(parent, name);
+            button.Focus();
+            button.PerformClick();
+        }
+
+        /// <summary>Picks the delimiter and the first line in the file preview and presses OK.</summary>
+        private static void Preview(FilePreviewForm preview, Delimiter delimiter, int startLine)
+        {
+            Find<ComboBox>(preview, "delimiterComboBox").SelectedItem = delimiter;
+            Find<NumericUpDown>(preview, "startLineNumericUpDown").Value = startLine;
+            Press(preview, "okButton");
+        }
+
+        /// <summary>Hands the text of the next message box to the action and answers it.</summary>
+        private static System.Windows.Forms.Timer AnswerMessageBox(Action<string> read, DialogResult answer = DialogResult.OK)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (open.Visible && open.GetType().Name == "MessageBoxForm")
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        read(Field<string>(open, "msgbox_text"));
+                        open.DialogResult = answer;
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static int Cursor(StripChart chart)
+        {
+            return Field<int>(chart, "playerCursorCount");
+        }
+
+        /// <summary>Presses these keys on the chart, in order, and releases them, as its panel hands them on.</summary>
+        private static void Key(StripChart chart, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+                KeyDown(chart, key);
+            foreach (Keys key in keys.Reverse())
+                KeyUp(chart, key);
+        }
+
+        private static void KeyDown(StripChart chart, Keys key)
+        {
+            Message down = Message.Create(IntPtr.Zero, Instrument.WM_KEYDOWN, (IntPtr)(int)key, IntPtr.Zero);
+            chart.ProcessKeyMessage(ref down);
+        }
+
+        private static void KeyUp(StripChart chart, Keys key)
+        {
+            Message up = Message.Create(IntPtr.Zero, Instrument.WM_KEYUP, (IntPtr)(int)key, IntPtr.Zero);
+            chart.ProcessKeyMessage(ref up);
+        }
+
+        /// <summary>Moves the mouse over the chart's display to the point and clicks there.</summary>
+        private static void Click(StripChart chart, Rectangle target, int clicks = 1)
+        {
+            Point at = new Point(target.X + target.Width / 2, target.Y + target.Height / 2);
+            Mouse(chart, "OnDisplayMouseMove", MouseButtons.None, at, 0);
+            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, at, clicks);
+            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, at, clicks);
+        }
+
+        /// <summary>Presses the left button over the chart at one point, drags to the other and releases.</summary>
+        private static void Drag(StripChart chart, Point from, Point to)
+        {
+            Mouse(chart, "OnDisplayMouseMove", MouseButtons.None, from, 0);
+            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, from, 1);
+            Mouse(chart, "OnDisplayMouseMove", MouseButtons.Left, from, 0);
+            Mouse(chart, "OnDisplayMouseMove", MouseButtons.Left, to, 0);
+            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, to, 1);
+        }
+
+        private static void Mouse(StripChart chart, string handler, MouseButtons button, Point at, int clicks)
+        {
+            Control panel = Field<Control>(chart, "displayPanel");
+            typeof(StripChart).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(MouseEventArgs) }, null)
+                .Invoke(chart, new object[] { panel, new MouseEventArgs(button, clicks, at.X, at.Y, 0) });
+        }
+
+        private static float[] Waveform(StripChart chart, int channel)
+        {
+            return chart.ChannelGroup.GetChannel(channel).GetWaveform();
+        }
+
+        /// <summary>Moves these channels of the downloader's available list to its selected list.</summary>
+        private static void Add(StripChartDownloader dialog, params string[] names)
+        {
+            ListView available = Find<ListView>(dialog, "availableListView");
+            foreach (ListViewItem item in available.Items)
+                item.Selected = names.Contains(item.Text);
+            Press(dialog, "addButton");
+        }
+
+        /// <summary>Edit > DAQ Hardware Settings: every input the board offers, in order (Ai0, Ai1, ...).</summary>
+        private void SelectHardware()
+        {
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                ListView rows = Find<ListView>(dialog, "daqListView");
+                typeof(MccDaqEditor).GetMethod("AutoFillAll_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { rows, null });
+                Press(dialog, "okButton");
+            });
+            Menu("dAQConfigurationToolStripMenuItem");
+        }
+
+        /// <summary>Action > Start until the chart holds this many scans, then Action > Stop.</summary>
+        private void Acquire(int scans)
+        {
+            Menu("daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => Field<int>(form.StripChartControl, "scanCount") >= scans, 10000), "no data acquired");
+            Menu("daqStopToolStripMenuItem");
+            Assert.True(Ui.Pump(() => form.StripChartControl.Status == Status.Idle, 5000), "not stopped");
+        }
+
+        private static T Field<T>(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (field != null)
+                    return (T)field.GetValue(target);
+            }
+            throw new ArgumentException(name);
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>Types the path into the next Open or Save As dialog and presses its button.</summary>
+        private static void AnswerFileDialog(string path, int filterIndex = 1)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (open.Visible && (open.Text == "Open" || open.Text == "Save As"))
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        ComboBox[] boxes = open.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
+                        boxes.First(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = filterIndex - 1;
+                        boxes.First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                        open.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>Writes a data-logger file in the layout of stubs/DataLogger/DataLogger.cs.</summary>
+        private static void WriteLoggerFile(string path, int interval, DateTime start, int[] channels, int[] units,
+            int cjc, int dio, Func<int, float[]> analog, Func<int, int[]> digital, int samples = 5)
+        {
+            using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(interval);
+                w.Write(samples);
+                w.Write(start.Year << 16 | start.Month << 8 | start.Day);
+                w.Write(start.Hour << 16 | start.Minute << 8 | start.Second);
+                w.Write(channels.Length);
+                for (int i = 0; i < channels.Length; i++)
+                {
+                    w.Write(channels[i]);
+                    w.Write(units[i]);
+                }
+                w.Write(cjc);
+                w.Write(dio);
+                for (int i = 0; i < samples; i++)
+                {
+                    foreach (float v in analog(i))
+                        w.Write(v);
+                    foreach (int v in digital(i))
+                        w.Write(v);
+                }
+            }
+        }
+
+        #endregion
+    }
+}
