@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
 using TracerDAQ.Applications;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TracerDAQ.Tests
 {
@@ -19,14 +18,13 @@ namespace TracerDAQ.Tests
     /// </summary>
     public class StripChartReviewTests : IDisposable
     {
-        private readonly ITestOutputHelper output;
         private readonly List<string> unexpected = new List<string>();
         private readonly System.Windows.Forms.Timer watchdog;
+        private readonly List<System.Windows.Forms.Timer> timers = new List<System.Windows.Forms.Timer>();
         private StripChartForm form;
 
-        public StripChartReviewTests(ITestOutputHelper output)
+        public StripChartReviewTests()
         {
-            this.output = output;
             Driver.Install();
             if (Directory.Exists(Root))
                 Directory.Delete(Root, true);
@@ -54,18 +52,19 @@ namespace TracerDAQ.Tests
         /// </summary>
         public void Dispose()
         {
+            timers.ForEach(timer => timer.Dispose());
             if (form != null && !form.IsDisposed)
             {
                 form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.Stop);
                 form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.PlaybackStop);
-                System.Windows.Forms.Timer no = AnswerMessageBox(text => { }, DialogResult.No);
+                AnswerMessageBox(text => { }, DialogResult.No);
                 form.Close();
                 Ui.Pump(() => form.IsDisposed, 5000);
-                no.Dispose();
             }
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 if (!(open is mainForm))
                     open.Close();
+            timers.ForEach(timer => timer.Dispose());
             watchdog.Dispose();
             Application.ThreadException -= OnThreadException;
             Assert.Empty(unexpected);
@@ -315,6 +314,205 @@ namespace TracerDAQ.Tests
             Assert.False(menu.Visible, "the zoom menu opened on an unzoomed chart");
         }
 
+        [Fact]
+        public void S16_MarkerValuesShowBothMarkersAndTheirDifferencePerChannel()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Ui.SetVoltage(0, 1);
+            Ui.SetVoltage(1, -2);
+            Menu("daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => Field<int>(chart, "scanCount") >= 50, 10000), "no data acquired");
+            Ui.SetVoltage(0, 3);
+            Acquire(100);
+
+            Assert.True(Menu("markersToolStripMenuItem"));
+            Assert.True(form.MarkersWindow.Visible);
+            // The 1 s of data fill the right tenth of the plot: 1 V, then 3 V on channel 0.
+            DragMarker(chart, 0, 0.85f);
+            DragMarker(chart, 1, 0.97f);
+            ListViewItem[] rows = Find<ListView>(form.MarkersWindow, "markerListView").Items.Cast<ListViewItem>().ToArray();
+            Assert.Equal(new[] { "CHANNEL0", "1.00", "3.00", "2.00" }, Cells(rows[0]));
+            Assert.Equal(new[] { "CHANNEL1", "-2.00", "-2.00", "0.00" }, Cells(rows[1]));
+
+            Assert.True(Menu("markersToolStripMenuItem"));
+            Assert.Null(form.MarkersWindow);
+        }
+
+        [Fact]
+        public void S17_MeasurementsShowEachChannelsRunningStatistics()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Assert.True(Menu("measurementsToolStripMenuItem"));
+            Assert.True(form.MeasurementWindow.Visible);
+            Ui.SetVoltage(0, 1);
+            Ui.SetVoltage(1, -0.5);
+            Menu("daqStartToolStripMenuItem");
+            Assert.True(Ui.Pump(() => Field<int>(chart, "scanCount") >= 30, 10000), "no data acquired");
+            Ui.SetVoltage(0, 3);
+            Acquire(60);
+
+            object shown = Find<PropertyGrid>(form.MeasurementWindow, "measurementPropertyGrid").SelectedObject;
+            string[] channel0 = Statistics(shown, 0);
+            Assert.Equal("3.00", channel0[0]);
+            Assert.Equal("1.00", channel0[1]);
+            Assert.InRange(double.Parse(channel0[2], System.Globalization.CultureInfo.InvariantCulture), 1.1, 2.9);
+            Assert.Equal("3.00", channel0[3]);
+            Assert.Equal(new[] { "-500m", "-500m", "-500m", "-500m" }, Statistics(shown, 1));
+        }
+
+        [Fact]
+        public void S17_MeasurementsAreProfessionalOnly()
+        {
+            Open(Edition.Standard);
+            Assert.False(Menu("measurementsToolStripMenuItem"), "Standard offers the measurements");
+            Assert.Null(form.MeasurementWindow);
+        }
+
+        [Fact]
+        public void S18_ShiftClickAddsAnAnnotationThatViewAnnotationsHidesAndShows()
+        {
+            StripChart chart = Open(Edition.Professional);
+            SelectHardware();
+            Acquire(100);
+
+            ShiftClick(chart, 0.9f);
+            Assert.Equal("MemosEdit", Field<object>(chart, "menuPage").ToString());
+            Field<TextBox>(chart, "memoLabelEdit").Text = "Valve";
+            Field<TextBox>(chart, "memoCommentEdit").Text = "opened";
+            Click(chart, Field<Rectangle>(Field<object>(chart, "annotationRectangles"), "Ok"));
+            Memo memo = chart.Memos.Single(m => m.memoType == MemoType.User);
+            Assert.Equal("Valve", memo.label);
+            Assert.Equal("opened", memo.comment);
+            // 0.9 on the plot is 0.5 s before the last of the 100 scans at 100 S/s.
+            Assert.InRange(memo.scanCount, 45, 55);
+            Assert.Equal("None", Field<object>(chart, "menuPage").ToString());
+
+            Assert.True(chart.DisplayAnnotations);
+            Assert.True(Menu("annotationsToolStripMenuItem"));
+            Assert.False(chart.DisplayAnnotations);
+            Assert.True(Menu("annotationsToolStripMenuItem"));
+            Assert.True(chart.DisplayAnnotations);
+        }
+
+        [Fact]
+        public void S18_StandardOnlyListsTheAnnotations()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(100);
+
+            ShiftClick(chart, 0.9f);
+            Assert.Equal("MemosView", Field<object>(chart, "menuPage").ToString());
+            Assert.False(Field<TextBox>(chart, "memoLabelEdit").Visible, "Standard edits annotations");
+            ListView list = Field<ListView>(chart, "memoListView");
+            Assert.True(list.Visible);
+            Assert.Contains("DAQ Start", list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+        }
+
+        [Fact]
+        public void S19_PrintPreviewPutsTheChartsSnapshotOnThePageWithinItsMargins()
+        {
+            StripChart chart = Open(Edition.Standard);
+            Bitmap page = new Bitmap(1100, 850);
+            Rectangle margins = new Rectangle(100, 100, 900, 650);
+            string document = null;
+            Size snapshot = Size.Empty;
+            Ui.WhenShown<PrintPreviewDialog>(dialog =>
+            {
+                // Mono prints only to an installed printer, so the preview's document is rendered
+                // here into a page bitmap. The blank snapshot is painted red to be seen on it.
+                document = dialog.Document.DocumentName;
+                Image image = Field<Image>(form, "m_TheImage");
+                snapshot = image.Size;
+                using (Graphics g = Graphics.FromImage(image))
+                    g.Clear(Color.Red);
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    typeof(System.Drawing.Printing.PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(dialog.Document, new object[] { new System.Drawing.Printing.PrintPageEventArgs(g, margins, new Rectangle(Point.Empty, page.Size), null) });
+                }
+                dialog.Close();
+            });
+            Menu("printPreviewToolStripMenuItem");
+
+            Assert.Equal("Strip Chart", document);
+            Assert.Equal(Field<Control>(chart, "displayPanel").Size, snapshot);
+            Assert.Equal(Color.Red.ToArgb(), page.GetPixel(margins.Left + 1, margins.Top + 1).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), page.GetPixel(margins.Right - 2, margins.Bottom - 2).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), page.GetPixel(margins.Left - 2, margins.Top - 2).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), page.GetPixel(margins.Right + 2, margins.Bottom + 2).ToArgb());
+        }
+
+        [Fact]
+        public void S19_PrintWithoutAPrinterSaysToConnectOne()
+        {
+            Open(Edition.Standard);
+            string told = null;
+            AnswerMessageBox(text => told = text);
+            WhenShown("Print", dialog => Labelled<Button>(dialog, "OK").PerformClick());
+            Menu("printToolStripMenuItem");
+            Assert.True(Ui.Pump(() => told != null, 5000), "no message");
+            Assert.Contains("Make sure you have a printer connected.", told);
+        }
+
+        [Fact]
+        public void S20_CopyPutsTheChartsImageOnTheClipboard()
+        {
+            Open(Edition.Professional);
+            Clipboard.SetText("before");
+            Assert.True(Menu("copyToClipboardToolStripMenuItem"));
+            // Mono cannot hand the image back without a clipboard manager; what it holds is seen.
+            Assert.True(Clipboard.ContainsImage());
+            Assert.False(Clipboard.ContainsText());
+        }
+
+        [Fact]
+        public void S20_StandardGreysTheCopyItemButCtrlCOnTheChartCopies()
+        {
+            StripChart chart = Open(Edition.Standard);
+            Clipboard.SetText("before");
+            Assert.False(Menu("copyToClipboardToolStripMenuItem"), "Standard offers Copy To Clipboard");
+            Assert.False(Clipboard.ContainsImage());
+            Key(chart, Keys.ControlKey, Keys.C);
+            Assert.True(Clipboard.ContainsImage());
+        }
+
+        [Fact]
+        public void S21_ClearDisplayAsksThenDropsTheImportAndRestoresTheSetup()
+        {
+            StripChart chart = Open(Edition.Standard);
+            string file = Path.Combine(Root, "Logger", "clear.bin");
+            WriteLoggerFile(file, 1, new DateTime(2024, 3, 1, 8, 0, 0), new[] { 0, 1 }, new[] { 1, 1 }, 0, 0, i => new float[] { i, -i }, i => new int[0]);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                Press(dialog, "browseButton");
+                Add(dialog, "Channel 1 (unscaled)");
+                Press(dialog, "okButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+            Assert.Equal(DataSource.External, chart.DataSource);
+            Assert.Equal(1, chart.ChannelGroup.NumberOfChannels);
+
+            string asked = null;
+            AnswerMessageBox(text => asked = text, DialogResult.No);
+            Menu("clearToolStripMenuItem");
+            Assert.Equal("Are you sure you want to clear the display", asked);
+            Assert.True(chart.IsDataAvailable, "No cleared the display");
+
+            AnswerMessageBox(text => { }, DialogResult.Yes);
+            Menu("clearToolStripMenuItem");
+            Assert.False(chart.IsDataAvailable);
+            Assert.Equal(DataSource.Internal, chart.DataSource);
+            Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
+            Assert.Equal(100, chart.ScanRate);
+            Assert.True(Item("dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.False(Item("closeToolStripMenuItem").Enabled);
+        }
+
         #region helpers
 
         private static string Root
@@ -366,17 +564,21 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>
-        /// Clicks a menu item as a user does: its menus open first (their DropDownOpening handlers
-        /// run), then the item is clicked. Returns false when the item is disabled.
+        /// Clicks a menu item as a user does with the mouse: its menus are hovered and opened first
+        /// (their MouseHover and DropDownOpening handlers run), then the item is clicked. Returns
+        /// false when the item is disabled.
         /// </summary>
         private bool Menu(string name)
         {
             ToolStripMenuItem item = Item(name);
-            var path = new System.Collections.Generic.List<ToolStripMenuItem>();
+            List<ToolStripMenuItem> path = new List<ToolStripMenuItem>();
             for (ToolStripItem owner = item.OwnerItem; owner != null; owner = owner.OwnerItem)
                 path.Insert(0, (ToolStripMenuItem)owner);
             foreach (ToolStripMenuItem menu in path)
+            {
+                typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
                 menu.ShowDropDown();
+            }
             bool enabled = item.Enabled;
             foreach (ToolStripMenuItem menu in Enumerable.Reverse(path))
                 menu.HideDropDown();
@@ -421,9 +623,10 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>Hands the text of the next message box to the action and answers it.</summary>
-        private static System.Windows.Forms.Timer AnswerMessageBox(Action<string> read, DialogResult answer = DialogResult.OK)
+        private void AnswerMessageBox(Action<string> read, DialogResult answer = DialogResult.OK)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timers.Add(timer);
             timer.Interval = 50;
             timer.Tick += delegate
             {
@@ -440,7 +643,6 @@ namespace TracerDAQ.Tests
                 }
             };
             timer.Start();
-            return timer;
         }
 
         private static int Cursor(StripChart chart)
@@ -470,12 +672,47 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>Moves the mouse over the chart's display to the point and clicks there.</summary>
-        private static void Click(StripChart chart, Rectangle target, int clicks = 1)
+        private static void Click(StripChart chart, Rectangle target)
         {
             Point at = new Point(target.X + target.Width / 2, target.Y + target.Height / 2);
             Mouse(chart, "OnDisplayMouseMove", MouseButtons.None, at, 0);
-            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, at, clicks);
-            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, at, clicks);
+            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, at, 1);
+            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, at, 1);
+        }
+
+        private static string[] Cells(ListViewItem row)
+        {
+            return row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text).ToArray();
+        }
+
+        /// <summary>Maximum, minimum, mean and current value as the measurement window shows them.</summary>
+        private static string[] Statistics(object shown, int channel)
+        {
+            object row = shown.GetType().GetProperty("Channel" + channel).GetValue(shown, null);
+            return new[] { "Maximum", "Minimum", "Mean", "CurrentValue" }.Select(name => (string)row.GetType().GetProperty(name).GetValue(row, null)).ToArray();
+        }
+
+        /// <summary>Holds Shift and clicks the middle of the plot's height at this position.</summary>
+        private static void ShiftClick(StripChart chart, float position)
+        {
+            Rectangle lane = chart.LaneGroup.GetLane(0).laneRect;
+            KeyDown(chart, Keys.ShiftKey);
+            Click(chart, new Rectangle(X(chart, position), lane.Y + lane.Height / 2, 1, 1));
+            KeyUp(chart, Keys.ShiftKey);
+        }
+
+        /// <summary>The display's x pixel of a plot position (-1 to 1).</summary>
+        private static int X(StripChart chart, float position)
+        {
+            return (int)typeof(StripChart).GetMethod("TransformedX", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chart, new object[] { position });
+        }
+
+        /// <summary>Drags the marker's line, where the chart draws it, to this position (-1 to 1) on the plot.</summary>
+        private static void DragMarker(StripChart chart, int marker, float position)
+        {
+            Rectangle line = chart.MarkerGroup.marker[marker].Rectangle;
+            int x = X(chart, position);
+            Drag(chart, new Point(line.X + line.Width / 2, line.Y + line.Height / 2), new Point(x, line.Y + line.Height / 2));
         }
 
         /// <summary>Presses the left button over the chart at one point, drags to the other and releases.</summary>
@@ -541,15 +778,48 @@ namespace TracerDAQ.Tests
             throw new ArgumentException(name);
         }
 
+        /// <summary>Runs the action on the first window with this title that opens while the code runs.</summary>
+        private void WhenShown(string title, Action<Form> action)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timers.Add(timer);
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == title);
+                if (open == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                action(open);
+            };
+            timer.Start();
+        }
+
+        /// <summary>The control of this type with this text, for the dialogs whose controls have no names.</summary>
+        private static T Labelled<T>(Control parent, string text) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T && child.Text == text)
+                    return (T)child;
+                T found = child.HasChildren ? Labelled<T>(child, text) : null;
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
 
         /// <summary>Types the path into the next Open or Save As dialog and presses its button.</summary>
-        private static void AnswerFileDialog(string path, int filterIndex = 1)
+        private void AnswerFileDialog(string path, int filterIndex = 1)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timers.Add(timer);
             timer.Interval = 50;
             timer.Tick += delegate
             {
