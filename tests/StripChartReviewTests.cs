@@ -182,7 +182,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(Status.Idle, chart.Status);
             Assert.Equal(100, chart.ScanRate);
             Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
-            Assert.Equal(20, Waveform(chart, 0).Length);
+            Assert.Equal(File.ReadAllLines(csv).Length - 8, Waveform(chart, 0).Length);
             Assert.All(Waveform(chart, 0), v => Assert.Equal(2.5, v, 2));
             Assert.All(Waveform(chart, 3), v => Assert.Equal(-1.25, v, 2));
         }
@@ -246,9 +246,11 @@ namespace TracerDAQ.Tests
             Assert.True(chart.PlaybackMode, "stopping with data did not switch to playback");
 
             Assert.True(Menu("playbackStartToolStripMenuItem"));
-            Assert.True(Ui.Pump(() => Cursor(chart) > 0 && Cursor(chart) < 100, 5000), "playback did not run");
+            // The player moves 10 scans per 0.1 s, and only while the message loop runs.
+            Assert.True(Ui.Pump(() => Cursor(chart) > 0, 5000), "playback did not run");
             Assert.True(Menu("playbackPauseToolStripMenuItem"));
             int paused = Cursor(chart);
+            Assert.InRange(paused, 1, 60);
             Ui.Pump(300);
             Assert.Equal(paused, Cursor(chart));
             Assert.Equal("&Resume", Item("playbackStartToolStripMenuItem").Text);
@@ -385,8 +387,8 @@ namespace TracerDAQ.Tests
             Memo memo = chart.Memos.Single(m => m.memoType == MemoType.User);
             Assert.Equal("Valve", memo.label);
             Assert.Equal("opened", memo.comment);
-            // 0.9 on the plot is 0.5 s before the last of the 100 scans at 100 S/s.
-            Assert.InRange(memo.scanCount, 45, 55);
+            // 0.9 on the plot is 0.5 s before the last scan; 100 to 110 scans were taken at 100 S/s.
+            Assert.InRange(memo.scanCount, 45, 65);
             Assert.Equal("None", Field<object>(chart, "menuPage").ToString());
 
             Assert.True(chart.DisplayAnnotations);
