@@ -212,6 +212,36 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void S13_ALineRangeImportsThoseLinesAndResetRangeTakesTheRestOfTheFileAgain()
+        {
+            string file = Path.Combine(Root, "lines.csv");
+            File.WriteAllLines(file, new[] { "10", "20", "30", "40", "50" });
+            StripChart chart = Open(Edition.Standard);
+            decimal reset = 0;
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                AnswerFileDialog(file);
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 1));
+                Press(dialog, "browseButton");
+                Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
+                NumericUpDown first = Find<NumericUpDown>(dialog, "startingLineNumericUpDown");
+                NumericUpDown count = Find<NumericUpDown>(dialog, "numberOfLinesNumericUpDown");
+                first.Value = 3;
+                count.Value = 2;
+                Press(dialog, "resetRangeButton");
+                reset = count.Value;
+                first.Value = 2;
+                count.Value = 3;
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("TextFileMenuItem");
+
+            Assert.Equal(5, reset);
+            Assert.Equal(new[] { 20f, 30, 40 }, Waveform(chart, 0));
+        }
+
+        [Fact]
         public void S13_ALineThatIsNotANumberIsNamedAndTheImportCanBeCancelled()
         {
             string file = Path.Combine(Root, "bad.csv");

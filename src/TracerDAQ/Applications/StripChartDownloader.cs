@@ -2566,7 +2566,7 @@ namespace TracerDAQ.Applications
             else
             {
                 startingLineNumericUpDown.Value = m_startLine = m_filePreviewForm.StartLine;
-                numberOfLinesNumericUpDown.Value = m_textFileLineCount - m_startLine;
+                numberOfLinesNumericUpDown.Value = m_textFileLineCount - m_startLine + 1;
             }
         }
 
