@@ -328,14 +328,15 @@ namespace TracerDAQ.Applications {
 
         /// <summary>
         /// Builds m_ChannelMapArray, one file column index per selected channel in list order.
-        /// Setting m_checkCancelEvent makes OnClosing parse the data when the button's DialogResult
-        /// closes the dialog. In the Professional edition the handler returns before either step,
-        /// so closing parses nothing.
+        /// Setting m_checkCancelEvent makes OnClosing parse the data when the DialogResult set last
+        /// here closes the dialog. Outside the Professional edition the handler returns before
+        /// either step, so closing parses nothing.
         /// </summary>
         private void okButton_Click(object sender, EventArgs e) {
 
-            // if the edition is professional, then don't run the rest of the function
-            if (Instrument.m_edition == Edition.Professional)  {
+            // if the edition is not professional, then don't run the rest of the function
+            if (Instrument.m_edition != Edition.Professional)  {
+                this.DialogResult = DialogResult.OK;
                 return;
             }
 
@@ -378,6 +379,9 @@ namespace TracerDAQ.Applications {
 
             //store the returned path
             m_DataLoggerFilePath = sourceTextBox.Text;
+            // Set here rather than on the button: Mono raises the closing events as soon as the
+            // button sets DialogResult, before this handler has built the map.
+            this.DialogResult = DialogResult.OK;
         }
 
         private void cancelButton_Click(object sender, EventArgs e) {
@@ -933,7 +937,6 @@ namespace TracerDAQ.Applications {
             // okButton
             // 
             this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            this.okButton.DialogResult = DialogResult.OK;
             this.okButton.Enabled = false;
             this.okButton.Location = new Point(137, 299);
             this.okButton.Name = "okButton";
