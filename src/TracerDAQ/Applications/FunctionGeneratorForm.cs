@@ -1197,11 +1197,10 @@ namespace TracerDAQ.Applications
             // default case is never reached.
             for (int i = 0; i < m_NumberOfConfigurations; i++)
             {
-                // The lower-case "user" here and the "User" that the save path gets from ConfigId
-                // name the same file on Windows' case-insensitive file systems. This check reads
+                // "User" as the save path gets it from ConfigId. This check reads
                 // ConfigurationFilePath while saving uses ConfigFolder; OnLoad and the Preferences
                 // handler keep the two equal.
-                file = m_Preferences.ConfigurationFilePath + "\\user" + i.ToString() + ".fgc";
+                file = m_Preferences.ConfigurationFilePath + "\\User" + i.ToString() + ".fgc";
 
                 if (File.Exists(file) && new FileInfo(file).Length > 0)
                 {
