@@ -1,0 +1,630 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
+using Microsoft.Win32;
+using RentaZa.TracerDAQ.Instruments;
+using TracerDAQ.Applications;
+using Xunit;
+
+namespace TracerDAQ.Tests
+{
+    /// <summary>
+    /// The Function Generator's jobs, each run from its form as the main window builds it, on the
+    /// simulated board (analog input k reads analog output k % 2).
+    /// </summary>
+    public class FunctionGeneratorTests : IDisposable
+    {
+        public FunctionGeneratorTests()
+        {
+            Driver.Install();
+            UsePreferences();
+        }
+
+        public void Dispose()
+        {
+            foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                if (!(open is mainForm))
+                    open.Close();
+            RestorePreferences();
+        }
+
+        [Fact]
+        public void DaqHardwareSettingsListTheBoardsAnalogOutputs()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            List<string> channels = null;
+            List<string> rows = ConfigureDaq(form, dialog => channels = Items(dialog, "betaSelectionList"));
+
+            Assert.Equal(new[] { "Ao0", "Ao1" }, channels);
+            Assert.Single(rows);
+            Assert.Matches("SIM-DAQ\\|Ao0\\|-10 to \\+10 V", rows[0]);
+            ConfigCluster cluster = ((MccDaqConfig)Generator(form).DaqSettings.Config).ConfigClusters[0];
+            Assert.Equal("Ao0", cluster.Beta);
+            Assert.Equal("V", Generator(form).ChannelGroup.GetChannel(0).Units);
+        }
+
+        [Fact]
+        public void StartOutputsTheSineThatWasSetAndStopReturnsToZero()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            fg.Timebase = new Timebase(5, new Sweep(SweepMode.Off, 1, 10, 1));
+            fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 2;
+            fg.ChannelGroup.GetChannel(0).Pattern.DCLevel = 1;
+
+            Click(form, "startToolStripMenuItem");
+            Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
+            Assert.False(Item(form, "startToolStripMenuItem").Enabled);
+            double[] volts = ReadAi(0, 1000, 1000);
+            Click(form, "stopToolStripMenuItem");
+
+            Assert.InRange(volts.Max(), 2.9, 3.1);
+            Assert.InRange(volts.Min(), -1.1, -0.9);
+            Assert.InRange(volts.Average(), 0.9, 1.1);
+            Assert.InRange(Crossings(volts, 1.0), 9, 11);
+            Assert.True(Ui.Pump(() => Math.Abs(Ai(0)) < 0.01, 3000), "0 V after Stop");
+            Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+        }
+
+
+        [Fact]
+        public void UserSlotsSaveAndLoadTheirOwnConfiguration()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            Pattern pattern = Generator(form).ChannelGroup.GetChannel(0).Pattern;
+            HoverLoadMenu(form);
+            Assert.False(Item(form, "user3ToolStripMenuItem_Load").Enabled);
+            for (int i = 0; i < 8; i++)
+            {
+                pattern.Amplitude = i + 1;
+                Click(form, "user" + i + "ToolStripMenuItem_Save");
+                Assert.Equal("Function Generator - User" + i + " configuration", form.Text);
+            }
+            string question = null;
+            AnswerMessageBox(DialogResult.No, text => question = text);
+            pattern.Amplitude = 9;
+            Click(form, "user0ToolStripMenuItem_Save");
+            Assert.Contains("already exists", question);
+
+            HoverLoadMenu(form);
+            for (int i = 7; i >= 0; i--)
+            {
+                Assert.True(Item(form, "user" + i + "ToolStripMenuItem_Load").Enabled);
+                Click(form, "user" + i + "ToolStripMenuItem_Load");
+                Assert.Equal(i + 1, Generator(form).ChannelGroup.GetChannel(0).Pattern.Amplitude);
+                Assert.Equal("Function Generator - User" + i + " configuration", form.Text);
+            }
+        }
+
+        [Fact]
+        public void NamedConfigurationSavesAndLoadsThroughTheFileDialogs()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            string file = Path.Combine(Scratch, "bench.fgc");
+            fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 2.5f;
+            fg.Timebase = new Timebase(7, new Sweep(SweepMode.Off, 1, 10, 1));
+            AnswerFileDialog(file);
+            Click(form, "namedConfigurationToolStripMenuItem");
+            Assert.True(File.Exists(file));
+            Assert.EndsWith("bench.fgc configuration", form.Text);
+
+            fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 1;
+            fg.Timebase = new Timebase(3, new Sweep(SweepMode.Off, 1, 10, 1));
+            AnswerFileDialog(file);
+            Click(form, "namedConfigurationToolStripMenuItem1");
+            Assert.Equal(2.5f, fg.ChannelGroup.GetChannel(0).Pattern.Amplitude);
+            Assert.Equal(7f, fg.Timebase.Frequency);
+        }
+
+        [Fact]
+        public void ClosingWritesLastFgcAndTheNextOpeningRecallsIt()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            Generator(form).ChannelGroup.GetChannel(0).Pattern.Amplitude = 3.5f;
+            form.Close();
+            Assert.True(File.Exists(Path.Combine(Scratch, "Config", "Last.fgc")));
+
+            form = Open(Edition.Standard);
+            Assert.Equal(3.5f, Generator(form).ChannelGroup.GetChannel(0).Pattern.Amplitude);
+            Assert.Equal("Function Generator - Last.fgc configuration", form.Text);
+        }
+
+        [Fact]
+        public void PreferencesMoveTheConfigurationFolderAndTurnToolTipsOff()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            string other = Path.Combine(Scratch, "Other");
+            Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
+            {
+                Find<TextBox>(dialog, "configurationFilePathTextBox").Text = other;
+                Find<CheckBox>(dialog, "showToolTipsCheckBox").Checked = false;
+                Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
+                Find<Button>(dialog, "okButton").PerformClick();
+            });
+            Click(form, "preferencesToolStripMenuItem");
+
+            Assert.True(Directory.Exists(other));
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
+            {
+                Assert.Equal(other, key.GetValue("ConfigPath"));
+                Assert.Equal(0, Convert.ToInt32(key.GetValue("LoadLastConfig")));
+                Assert.Equal(0, Convert.ToInt32(key.GetValue("ShowToolTips")));
+            }
+            Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(((MccDaqConfig)Generator(form).DaqSettings.Config).editor.showApplicationToolTips);
+            Click(form, "user2ToolStripMenuItem_Save");
+            Assert.True(File.Exists(Path.Combine(other, "User2.fgc")));
+        }
+
+        [Fact]
+        public void ToolTipsMenuTurnsTheDaqSettingsToolTipsOffAndOn()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            MccDaqEditor editor = ((MccDaqConfig)Generator(form).DaqSettings.Config).editor;
+            Assert.True(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.True(editor.showApplicationToolTips);
+            Click(form, "toolTipsToolStripMenuItem");
+            Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(editor.showApplicationToolTips);
+            Click(form, "toolTipsToolStripMenuItem");
+            Assert.True(editor.showApplicationToolTips);
+        }
+
+        [Fact]
+        public void HelpAboutAndTheProLinkOpenWhatTheyName()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            // Mono's help runs MONO_HELP_VIEWER on <file>::<page>; here a script that notes it.
+            string helpShown = Path.Combine(Scratch, "help-shown");
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Script("viewer", "echo \"$@\" > '" + helpShown + "'"));
+            Click(form, "helpTopicsToolStripMenuItem");
+            Assert.True(Ui.Pump(() => File.Exists(helpShown), 5000), "help shown");
+            Assert.Contains("tracerdaqhelp.chm::/3-Function_Generator/FG_Intro.htm", File.ReadAllText(helpShown));
+
+            string about = null;
+            Ui.WhenShown<AboutForm>(dialog =>
+            {
+                about = string.Join("\n", dialog.Controls.OfType<Label>().Select(l => l.Text));
+                dialog.Close();
+            });
+            Click(form, "aboutToolStripMenuItem");
+            Assert.Contains("RentaZa Corporation", about);
+
+            // The link opens <website>/TracerDAQPro: here a script that notes it.
+            string proShown = Path.Combine(Scratch, "pro-shown");
+            string website = ULPropsInfo.website;
+            ULPropsInfo.website = Path.GetDirectoryName(Script("TracerDAQPro", "touch '" + proShown + "'"));
+            try
+            {
+                Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
+                {
+                    LinkLabel link = ShowTabOf(Find<LinkLabel>(dialog, "proLinkLabel"));
+                    Assert.True(link.Visible);
+                    Raise(link, "OnClick", EventArgs.Empty);
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+                });
+                Click(form, "channelConfigurationToolStripMenuItem");
+                Assert.True(Ui.Pump(() => File.Exists(proShown), 5000), "Pro page shown");
+            }
+            finally
+            {
+                ULPropsInfo.website = website;
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void NewRecallsLastFgcOrTheDefaultColoursAndOffersTheDaqSettings(bool loadLast)
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            Generator(form).ChannelGroup.GetChannel(0).Pattern.Amplitude = 4;
+            Generator(form).ColorScheme = ColorScheme.Rainbow;
+            form.Close();
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                key.SetValue("LoadLastConfig", loadLast ? 1 : 0, RegistryValueKind.DWord);
+            form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 1;
+            fg.ColorScheme = ColorScheme.NavyBlue;
+
+            bool offered = false;
+            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; Find<Button>(dialog, "cancelButton").PerformClick(); });
+            Click(form, "NewToolStripMenuItem");
+
+            Assert.True(offered, "DAQ settings offered");
+            Assert.Equal(loadLast ? 4 : 1, fg.ChannelGroup.GetChannel(0).Pattern.Amplitude);
+            Assert.Equal(loadLast ? ColorScheme.Rainbow : ColorScheme.DeepSea, fg.ColorScheme);
+        }
+
+        [Fact]
+        public void ChannelSettingsSetTheWaveformThatIsOutput()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
+            {
+                Find<ComboBox>(dialog, "patternTypeComboBox").SelectedItem = PatternType.Square;
+                Find<NumericUpDown>(dialog, "amplitudeNumericUpDown").Value = 2;
+                Find<NumericUpDown>(dialog, "dcLevelNumericUpDown").Value = 0.5m;
+                Find<NumericUpDown>(dialog, "dutyCycleNumericUpDown").Value = 25;
+                Find<NumericUpDown>(dialog, "frequencyNumericUpDown").Value = 20;
+                Find<Button>(dialog, "okButton").PerformClick();
+            });
+            Click(form, "channelConfigurationToolStripMenuItem");
+
+            double[] volts = Output(form, 0, 1000, 2000);
+            Assert.InRange(volts.Max(), 2.4, 2.6);
+            Assert.InRange(volts.Min(), -1.6, -1.4);
+            Assert.InRange(volts.Count(v => v > 0.5) / (double)volts.Length, 0.22, 0.28);
+            Assert.InRange(Crossings(volts, 0.5), 19, 21);
+        }
+
+        [Fact]
+        public void StandardChannelSettingsOfferSineOnlyAndShowTheProLink()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
+            {
+                ComboBox pattern = Find<ComboBox>(dialog, "patternTypeComboBox");
+                Assert.Equal(PatternType.Sine, pattern.SelectedItem);
+                foreach (string name in new[] { "patternTypeComboBox", "phaseNumericUpDown", "dutyCycleNumericUpDown",
+                    "rateMultiplierComboBox", "gateRatioNumericUpDown", "enableSweepCheckBox" })
+                    Assert.False(Find<Control>(dialog, name).Enabled, name);
+                Assert.True(Find<Control>(dialog, "amplitudeNumericUpDown").Enabled);
+                Assert.True(ShowTabOf(Find<LinkLabel>(dialog, "proLinkLabel")).Visible);
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "channelConfigurationToolStripMenuItem");
+        }
+
+        [Fact]
+        public void OpenLoadsAnArbitraryWaveformPerChannelFromACsvFile()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            string csv = Path.Combine(Scratch, "Data", "wave.csv");
+            File.WriteAllLines(csv, new[] { "1,2", "1,2", "1,2", "1,2", "-1,2", "-1,2", "-1,2", "-1,2" });
+            string question = null;
+            Ui.WhenShown<ArbitraryWave>(dialog => LoadColumns(dialog, csv));
+            AnswerMessageBox(DialogResult.Yes, text => question = text);
+            Ui.WhenShown<MccDaqEditor>(dialog => AutoFill(dialog));
+            Click(form, "openToolStripMenuItem");
+
+            Assert.Contains("exceeds the number of channels", question);
+            Assert.Equal(2, fg.ChannelGroup.NumberOfChannels);
+            Assert.Equal(PatternType.Arbitrary, fg.ChannelGroup.GetChannel(1).Pattern.PatternType);
+            Click(form, "startToolStripMenuItem");
+            Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
+            double[] ch0 = ReadAi(0, 500, 1000), ch1 = ReadAi(1, 100, 1000);
+            Click(form, "stopToolStripMenuItem");
+            Assert.InRange(ch0.Max(), 0.95, 1.05);
+            Assert.InRange(ch0.Min(), -1.05, -0.95);
+            Assert.InRange(ch1.Min(), 0.95, 1.05);
+            Assert.InRange(ch1.Max(), 0.95, 1.05);
+        }
+
+        [Fact]
+        public void StandardOpenShowsTheArbitraryWaveformDialogLocked()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            Ui.WhenShown<ArbitraryWave>(dialog =>
+            {
+                foreach (string name in new[] { "sourceTextBox", "browseButton", "availableListView", "addAllButton", "selectedListView" })
+                    Assert.False(Find<Control>(dialog, name).Enabled, name);
+                Assert.True(Find<LinkLabel>(dialog, "proLinkLabel").Visible);
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "openToolStripMenuItem");
+            Assert.Equal(PatternType.Sine, Generator(form).ChannelGroup.GetChannel(0).Pattern.PatternType);
+        }
+
+        [Fact]
+        public void DisplaySettingsChangeTheDisplayAndCancelPutsItBack()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            Ui.WhenShown<FunctionGeneratorDisplayConfigEditor>(dialog =>
+            {
+                Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = false;
+                Find<Button>(dialog, "okButton").PerformClick();
+            });
+            Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(ColorScheme.Rainbow, fg.ColorScheme);
+            Assert.False(fg.HotspotEnabled);
+
+            Ui.WhenShown<FunctionGeneratorDisplayConfigEditor>(dialog =>
+            {
+                Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
+                Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = true;
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "displayConfigurationToolStripMenuItem");
+            Assert.Equal(ColorScheme.Rainbow, fg.ColorScheme);
+            Assert.False(fg.HotspotEnabled);
+        }
+
+        #region helpers
+
+        private static readonly string Scratch = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fg-scratch");
+        private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\FunctionGenerator";
+        private static readonly string[] PreferenceNames = { "ConfigPath", "ArbitraryWaveformPath", "LoadLastConfig", "ShowToolTips" };
+        private readonly Dictionary<string, object> savedPreferences = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Points the Function Generator's preferences at an empty folder of this test run, so the
+        /// tests neither read nor overwrite the user's configurations; the dialogs' snapshots go
+        /// there too (TEMP).
+        /// </summary>
+        private void UsePreferences()
+        {
+            string configPath = Path.Combine(Scratch, "Config");
+            if (Directory.Exists(Scratch))
+                Directory.Delete(Scratch, true);
+            Directory.CreateDirectory(Path.Combine(Scratch, "Data"));
+            Directory.CreateDirectory(configPath);
+            Environment.SetEnvironmentVariable("TEMP", Scratch);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+            {
+                foreach (string name in PreferenceNames)
+                    savedPreferences[name] = key.GetValue(name);
+                key.SetValue("ConfigPath", configPath);
+                key.SetValue("ArbitraryWaveformPath", Path.Combine(Scratch, "Data"));
+                key.SetValue("LoadLastConfig", 1, RegistryValueKind.DWord);
+                key.SetValue("ShowToolTips", 1, RegistryValueKind.DWord);
+            }
+        }
+
+        private void RestorePreferences()
+        {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
+                foreach (KeyValuePair<string, object> saved in savedPreferences)
+                {
+                    if (saved.Value == null)
+                        key.DeleteValue(saved.Key, false);
+                    else
+                        key.SetValue(saved.Key, saved.Value);
+                }
+        }
+
+        /// <summary>Opens the form as the main window does.</summary>
+        private static FunctionGeneratorForm Open(Edition edition)
+        {
+            FunctionGeneratorForm form = new FunctionGeneratorForm(edition);
+            form.Show();
+            Ui.Pump(100);
+            return form;
+        }
+
+        private static FunctionGenerator Generator(Form form)
+        {
+            return form.Controls.OfType<FunctionGenerator>().First();
+        }
+
+        /// <summary>
+        /// Clicks a menu item by name. The form does not set MainMenuStrip, so Ui.Click cannot
+        /// find its menu.
+        /// </summary>
+        private static void Click(Form form, string itemName)
+        {
+            Item(form, itemName).PerformClick();
+        }
+
+        private static ToolStripMenuItem Item(Form form, string itemName)
+        {
+            return Item(form.Controls.OfType<MenuStrip>().First().Items, itemName);
+        }
+
+        private static ToolStripMenuItem Item(ToolStripItemCollection items, string name)
+        {
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
+            {
+                if (item.Name == name)
+                    return item;
+                ToolStripMenuItem found = Item(item.DropDownItems, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>Writes an executable shell script into the scratch folder.</summary>
+        private static string Script(string name, string body)
+        {
+            string dir = Path.Combine(Scratch, "bin");
+            Directory.CreateDirectory(dir);
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, "#!/bin/sh\n" + body + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + path).WaitForExit();
+            return path;
+        }
+
+        /// <summary>Brings the tab page that holds the control to the front, as a click on its tab does.</summary>
+        private static T ShowTabOf<T>(T control) where T : Control
+        {
+            Control page = control;
+            while (!(page is TabPage))
+                page = page.Parent;
+            ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+            return control;
+        }
+
+        private static List<string> Items(Control parent, string comboName)
+        {
+            return Find<ComboBox>(parent, comboName).Items.Cast<object>().Select(o => o.ToString()).ToList();
+        }
+
+        /// <summary>Calls a protected On... method of a control, as Windows does for input.</summary>
+        private static void Raise(Control control, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        /// <summary>
+        /// Edit > DAQ Hardware Settings: AutoFill All (Shift+Insert on the list), then OK. Returns
+        /// the rows as device|channel|range.
+        /// </summary>
+        private static List<string> ConfigureDaq(FunctionGeneratorForm form, Action<MccDaqEditor> inspect = null)
+        {
+            List<string> rows = new List<string>();
+            Ui.WhenShown<MccDaqEditor>(dialog => rows = AutoFill(dialog, inspect));
+            Click(form, "dAQConfigurationToolStripMenuItem");
+            return rows;
+        }
+
+        private static List<string> AutoFill(MccDaqEditor dialog, Action<MccDaqEditor> inspect = null)
+        {
+            ListView list = Find<ListView>(dialog, "daqListView");
+            Raise(list, "OnKeyDown", new KeyEventArgs(Keys.Shift | Keys.Insert));
+            if (inspect != null)
+                inspect(dialog);
+            List<string> rows = list.Items.Cast<ListViewItem>()
+                .Select(row => row.SubItems[1].Text + "|" + row.SubItems[3].Text + "|" + row.SubItems[5].Text).ToList();
+            Find<Button>(dialog, "okButton").PerformClick();
+            return rows;
+        }
+
+
+        /// <summary>Starts the output from the Action menu, samples an analog input, stops.</summary>
+        private static double[] Output(FunctionGeneratorForm form, int channel, int count, int rate)
+        {
+            FunctionGenerator fg = Generator(form);
+            Click(form, "startToolStripMenuItem");
+            Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
+            try
+            {
+                return ReadAi(channel, count, rate);
+            }
+            finally
+            {
+                Click(form, "stopToolStripMenuItem");
+                Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "idle");
+            }
+        }
+
+        /// <summary>The Load Configuration submenu checks its slots when the mouse rests on it.</summary>
+        private static void HoverLoadMenu(FunctionGeneratorForm form)
+        {
+            typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Item(form, "loadConfigurationToolStripMenuItem"), new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>In the arbitrary waveform dialog: Browse to the file, accept the preview, Add All, OK.</summary>
+        private static void LoadColumns(ArbitraryWave dialog, string file)
+        {
+            AnswerFileDialog(file);
+            Ui.WhenShown<FilePreviewForm>(preview => Find<Button>(preview, "okButton").PerformClick());
+            Find<Button>(dialog, "browseButton").PerformClick();
+            Find<Button>(dialog, "addAllButton").PerformClick();
+            Find<Button>(dialog, "okButton").PerformClick();
+        }
+
+        private static object Field(object owner, string name)
+        {
+            for (Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (field != null)
+                    return field.GetValue(owner);
+            }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>Runs the action on the first visible window that matches, once it opens.</summary>
+        private static void WhenShown(Func<Form, bool> match, Action<Form> action)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                    if (open.Visible && match(open))
+                    {
+                        timer.Stop();
+                        timer.Dispose();
+                        action(open);
+                        return;
+                    }
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers the next message box (Mono's MessageBoxForm) and hands on its text.</summary>
+        private static void AnswerMessageBox(DialogResult answer, Action<string> text = null)
+        {
+            WhenShown(f => f.GetType().Name == "MessageBoxForm", box =>
+            {
+                if (text != null)
+                    text((string)Field(box, "msgbox_text"));
+                box.DialogResult = answer;
+            });
+        }
+
+        /// <summary>Types the path into the next file dialog (Mono's own) and presses Open or Save.</summary>
+        private static void AnswerFileDialog(string path)
+        {
+            WhenShown(f => f.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm", form =>
+            {
+                object dialog = Field(form, "owner");
+                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = path;
+                ((Button)Field(dialog, "openSaveButton")).PerformClick();
+            });
+        }
+
+        /// <summary>Samples an analog input of the board in the background, in volts (±10 V).</summary>
+        private static double[] ReadAi(int channel, int count, int rate)
+        {
+            int handle = MccDaq.WinBufAlloc(count);
+            try
+            {
+                Assert.Equal(0, MccDaq.AiScan(0, channel, channel, count, ref rate, 1, handle, MccDaq.Options.Background));
+                MccDaq.Status status = MccDaq.Status.Running;
+                int done = 0, index = 0;
+                Assert.True(Ui.Pump(() =>
+                {
+                    MccDaq.GetStatus(0, ref status, ref done, ref index, MccDaq.FunctionType.Ai);
+                    return status == MccDaq.Status.Idle;
+                }, 5000 + count * 1000 / rate), "AI scan");
+                short[] data = new short[count];
+                System.Runtime.InteropServices.Marshal.Copy((IntPtr)handle, data, 0, count);
+                return data.Select(c => (ushort)c * 20.0 / 65535.0 - 10.0).ToArray();
+            }
+            finally
+            {
+                MccDaq.WinBufFree(handle);
+            }
+        }
+
+        private static double Ai(int channel)
+        {
+            ushort counts;
+            Assert.Equal(0, MccDaq.Ain(0, channel, 1, out counts));
+            return counts * 20.0 / 65535.0 - 10.0;
+        }
+
+        private static int Crossings(double[] volts, double level)
+        {
+            int n = 0;
+            for (int i = 1; i < volts.Length; i++)
+                if ((volts[i - 1] < level) != (volts[i] < level))
+                    n++;
+            return n;
+        }
+
+        #endregion
+    }
+}
