@@ -744,12 +744,10 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else // lite version does not support sweep frequency function
             {
-                // In the basic edition the sweep mode arrow rectangles are still set, so the input
-                // handling has current positions. The row itself is always drawn faded as "Off".
+                // In the basic edition the sweep mode arrows get no hotspot rectangles, like the
+                // other Pro rows, so they cannot turn a sweep on. The row itself is always drawn
+                // faded as "Off".
                 UpdateRectangle(TransformedX(-1f), TransformedY(-0.85f), TransDeltaX(2 - defaultFontGlyphWidth / 2), TransDeltaY(m_DyTFont));
-                x = rectangle.X + (int)((23.0f / 24.0f) * rectangle.Width);
-                timebase.sweep.sweepModeUpArrowHotspotRect = new Rectangle(x, rectangle.Y, rectangle.Width / 48, rectangle.Height);
-                timebase.sweep.sweepModeDownArrowHotspotRect = new Rectangle(timebase.sweep.sweepModeUpArrowHotspotRect.Right + 1, rectangle.Y, rectangle.Width / 48, rectangle.Height);
                 drawString = "SWEEP MODE:     Off ▲▼";
                 defaultFont.DrawText(null, drawString, rectangle, DrawTextFormat.Left, basicFadeColor);
             }
