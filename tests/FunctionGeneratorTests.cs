@@ -353,6 +353,80 @@ namespace TracerDAQ.Tests
             Assert.False(fg.HotspotEnabled);
         }
 
+        [Fact]
+        public void DisplayControlsTakeATypedValueStepAValueAndRunTheOutput()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            fg.Timebase = new Timebase(10, new Sweep(SweepMode.Off, 1, 10, 1));
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+            TextBox editor = Find<TextBox>(fg, "valueEditor");
+
+            ClickAt(fg, pattern.AmplitudeEditRect);
+            Assert.True(editor.Visible, "value editor shown");
+            editor.Text = "3";
+            Raise(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
+            Assert.Equal(3f, pattern.Amplitude);
+            Assert.False(editor.Visible);
+
+            ClickAt(fg, pattern.dcLevelUpArrowHotspotRect);
+            float dcLevel = pattern.DCLevel;
+            Assert.InRange(dcLevel, 0.001f, 1f);
+
+            Controller.DisplayRectangles buttons = (Controller.DisplayRectangles)Field(fg, "displayRectangles");
+            ClickAt(fg, buttons.daqRun);
+            Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
+            double[] volts = ReadAi(0, 400, 2000);
+            ClickAt(fg, buttons.daqStop);
+            Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "idle");
+            Assert.InRange(volts.Max(), dcLevel + 2.9, dcLevel + 3.1);
+            Assert.InRange(volts.Min(), dcLevel - 3.1, dcLevel - 2.9);
+        }
+
+        [Fact]
+        public void ProDisplayControlsStepThePatternAndSweepAndTakeATypedDutyCycle()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+
+            ClickAt(fg, pattern.patternUpArrowHotspotRect);
+            Assert.Equal(PatternType.Triangle, pattern.PatternType);
+            ClickAt(fg, pattern.dutyCycleEditRect);
+            TextBox editor = Find<TextBox>(fg, "valueEditor");
+            editor.Text = "30";
+            Raise(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
+            Assert.Equal(30f, pattern.DutyCycle);
+            ClickAt(fg, fg.Timebase.Sweep.sweepModeUpArrowHotspotRect);
+            Assert.Equal(SweepMode.Linear, fg.Timebase.Sweep.SweepMode);
+        }
+
+        [Fact]
+        public void StandardDisplayIgnoresClicksWhereTheProRowsAre()
+        {
+            FunctionGeneratorForm pro = Open(Edition.Professional);
+            Pattern proPattern = Generator(pro).ChannelGroup.GetChannel(0).Pattern;
+            Rectangle[] proRows = { proPattern.patternUpArrowHotspotRect, proPattern.phaseUpArrowHotspotRect,
+                proPattern.dutyCycleUpArrowHotspotRect, proPattern.multiplierUpArrowHotspotRect,
+                proPattern.gateRatioUpArrowHotspotRect, Generator(pro).Timebase.Sweep.sweepModeUpArrowHotspotRect,
+                Generator(pro).Timebase.Sweep.baseFrequencyUpArrowHotspotRect };
+            pro.Close();
+
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            foreach (Rectangle row in proRows)
+                ClickAt(fg, row);
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+            Assert.Equal(PatternType.Sine, pattern.PatternType);
+            Assert.Equal(0f, pattern.Phase);
+            Assert.Equal(50f, pattern.DutyCycle);
+            Assert.Equal(Multiplier.X1, pattern.RateMultiplier);
+            Assert.Equal(100f, pattern.GateRatio);
+            Assert.Equal(SweepMode.Off, fg.Timebase.Sweep.SweepMode);
+            Assert.Equal(1f, fg.Timebase.Frequency);
+        }
+
         #region helpers
 
         private static readonly string Scratch = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fg-scratch");
@@ -440,6 +514,17 @@ namespace TracerDAQ.Tests
         private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>Moves the mouse onto the middle of a rectangle of the display, presses and releases.</summary>
+        private static void ClickAt(FunctionGenerator fg, Rectangle where)
+        {
+            Assert.False(where.IsEmpty, "control drawn");
+            Control panel = fg.Controls.OfType<InstrumentPanel>().First();
+            int x = where.X + where.Width / 2, y = where.Y + where.Height / 2;
+            Raise(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+            Raise(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Raise(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
         /// <summary>Writes an executable shell script into the scratch folder.</summary>
