@@ -1365,7 +1365,7 @@ namespace TracerDAQ.Applications
                     + Environment.NewLine + Environment.NewLine +
                     "You will need to configure the hardware settings" +
                     Environment.NewLine +
-                    "before running the Rate Generator.";
+                    "before running the Function Generator.";
             }
 
             // The text announces the rate reduction, but this handler does not change the rate.
