@@ -51,11 +51,14 @@ namespace TracerDAQ.Applications
     /// <summary>
     /// Codes that the applications compare with InstrumentException.ErrorCode: invalid DAQ input
     /// settings, and the driver's code for output data that could not keep up with the pacer.
+    /// PacerOverrunError is the output underrun that the function generator detects by the
+    /// driver's text "The FIFO went empty", slows down and restarts on (code 78,
+    /// FunctionGenerator.4.cs). The simulated board never reports it.
     /// </summary>
     internal static class ErrorCode
     {
         public const int DaqConfiguration = (int)RentaZa.TracerDAQ.Instruments.DaqConfigErrorCodes.DaqSettingsPrimaryConfigInvalid;
-        public const int PacerOverrunError = 29;
+        public const int PacerOverrunError = 78;
     }
 #endregion
    #region delegates
