@@ -427,6 +427,141 @@ namespace TracerDAQ.Tests
             Assert.Equal(1f, fg.Timebase.Frequency);
         }
 
+        [Fact]
+        public void StartWithInvalidDaqSettingsSaysSoAndOpensThem()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            FunctionGenerator fg = Generator(form);
+            string message = null, status = null;
+            bool offered = false;
+            AnswerMessageBox(DialogResult.OK, text =>
+            {
+                message = text;
+                status = form.Controls.OfType<StatusStrip>().First().Items[0].Text;
+            });
+            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; AutoFill(dialog); });
+            Click(form, "startToolStripMenuItem");
+            Assert.True(Ui.Pump(() => offered, 5000), "DAQ settings offered");
+            Assert.Contains("invalid entries", message);
+            Assert.Contains("before running the Function Generator", message);
+            Assert.Equal("DAQ settings are invalid", status);
+
+            double[] volts = Output(form, 0, 1000, 1000);
+            Assert.InRange(volts.Max() - volts.Min(), 1.9, 2.1);
+        }
+
+        [Fact]
+        public void ArbitraryFileWithoutNumbersIsRefusedAndTheDialogStaysOpen()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            string csv = Path.Combine(Scratch, "Data", "words.csv");
+            File.WriteAllLines(csv, new[] { "time,volts", "start,high", "end,low" });
+            string warning = null;
+            bool stayedOpen = false;
+            Ui.WhenShown<ArbitraryWave>(dialog =>
+            {
+                LoadColumns(dialog, csv, false);
+                AnswerMessageBox(DialogResult.OK, text => warning = text);
+                Find<Button>(dialog, "okButton").PerformClick();
+                stayedOpen = dialog.Visible;
+                // Mono closes before Cancel's handler clears the parse flag: the first Cancel
+                // parses again, warns and is refused; the second closes.
+                AnswerMessageBox(DialogResult.OK);
+                for (int i = 0; i < 2 && dialog.Visible; i++)
+                    Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "openToolStripMenuItem");
+
+            Assert.Contains("cannot be converted to a numeric value", warning);
+            Assert.True(stayedOpen, "dialog stayed open");
+            Assert.Equal(PatternType.Sine, Generator(form).ChannelGroup.GetChannel(0).Pattern.PatternType);
+        }
+
+        [Fact]
+        public void AmplitudeLevelAndFrequencyAreHeldToWhatTheBoardCanOutput()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+            pattern.Amplitude = 15;
+            pattern.DCLevel = -15;
+            Assert.Equal(10f, pattern.Amplitude);
+            Assert.Equal(-10f, pattern.DCLevel);
+
+            // 10 kS/s on the board's outputs: a sine needs 100 samples a cycle, a 50 % square 4.
+            fg.Timebase = new Timebase(5000, new Sweep(SweepMode.Off, 1, 10, 1));
+            Assert.Equal(100f, fg.Timebase.Frequency);
+            pattern.PatternType = PatternType.Square;
+            fg.Timebase = new Timebase(5000, new Sweep(SweepMode.Off, 1, 10, 1));
+            Assert.Equal(2500f, fg.Timebase.Frequency);
+            pattern.DutyCycle = 25;
+            Assert.Equal(100f, fg.Timebase.Frequency);
+        }
+
+        /// <summary>
+        /// Each pattern, 2 V amplitude on 0.5 V at 10 Hz, read back for half a second: its extremes,
+        /// the share of samples above 1.5 V, and the number of jumps of more than 1.8 V.
+        /// </summary>
+        [Theory]
+        [InlineData(PatternType.Flat, 0.5, 0.5, 0.0, 0)]
+        [InlineData(PatternType.Square, 2.5, -1.5, 0.5, 10)]
+        [InlineData(PatternType.Pulse, 2.5, 0.5, 0.5, 10)]
+        [InlineData(PatternType.Sine, 2.5, -1.5, 0.333, 0)]
+        [InlineData(PatternType.Triangle, 2.5, -1.5, 0.25, 0)]
+        [InlineData(PatternType.Ramp, 2.5, -1.5, 0.25, 5)]
+        public void EachPatternTypeIsOutputWithItsShape(PatternType type, double max, double min, double high, int jumps)
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            fg.Timebase = new Timebase(10, new Sweep(SweepMode.Off, 1, 10, 1));
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+            pattern.PatternType = type;
+            pattern.Amplitude = 2;
+            pattern.DCLevel = 0.5f;
+
+            double[] volts = Output(form, 0, 500, 1000);
+            Assert.InRange(volts.Max(), max - 0.1, max + 0.1);
+            Assert.InRange(volts.Min(), min - 0.1, min + 0.1);
+            Assert.InRange(volts.Count(v => v > 1.5) / (double)volts.Length, high - 0.05, high + 0.05);
+            Assert.InRange(Jumps(volts, 1.8), jumps - 1, jumps + 1);
+        }
+
+        [Fact]
+        public void RandomPatternStaysWithinItsAmplitudeWithoutAPeriod()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
+            pattern.PatternType = PatternType.Random;
+            pattern.Amplitude = 2;
+            pattern.DCLevel = 0.5f;
+
+            double[] volts = Output(form, 0, 500, 1000);
+            Assert.InRange(volts.Max(), 2.0, 2.55);
+            Assert.InRange(volts.Min(), -1.55, -1.0);
+            Assert.InRange(volts.Average(), 0.3, 0.7);
+            Assert.InRange(Jumps(volts, 1.8), 100, 250);
+        }
+
+        [Fact]
+        public void LinearSweepRaisesTheFrequencyOverTheSweepTime()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            FunctionGenerator fg = Generator(form);
+            ConfigureDaq(form);
+            fg.Timebase = new Timebase(10, new Sweep(SweepMode.Linear, 5, 40, 1));
+
+            double[] volts = Output(form, 0, 4000, 2000);
+            List<double> hertz = new List<double>();
+            for (int window = 0; window + 200 <= volts.Length; window += 200)
+                hertz.Add(Crossings(volts.Skip(window).Take(200).ToArray(), 0) / 2 / 0.1);
+            Assert.InRange(hertz.Min(), 0, 10);
+            Assert.InRange(hertz.Max(), 25, 45);
+        }
+
         #region helpers
 
         private static readonly string Scratch = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fg-scratch");
@@ -609,13 +744,14 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>In the arbitrary waveform dialog: Browse to the file, accept the preview, Add All, OK.</summary>
-        private static void LoadColumns(ArbitraryWave dialog, string file)
+        private static void LoadColumns(ArbitraryWave dialog, string file, bool ok = true)
         {
             AnswerFileDialog(file);
             Ui.WhenShown<FilePreviewForm>(preview => Find<Button>(preview, "okButton").PerformClick());
             Find<Button>(dialog, "browseButton").PerformClick();
             Find<Button>(dialog, "addAllButton").PerformClick();
-            Find<Button>(dialog, "okButton").PerformClick();
+            if (ok)
+                Find<Button>(dialog, "okButton").PerformClick();
         }
 
         private static object Field(object owner, string name)
@@ -634,8 +770,15 @@ namespace TracerDAQ.Tests
         {
             Timer timer = new Timer();
             timer.Interval = 50;
+            DateTime end = DateTime.Now.AddSeconds(20);
             timer.Tick += delegate
             {
+                if (DateTime.Now > end)
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                    return;
+                }
                 foreach (Form open in Application.OpenForms)
                     if (open.Visible && match(open))
                     {
@@ -699,6 +842,15 @@ namespace TracerDAQ.Tests
             ushort counts;
             Assert.Equal(0, MccDaq.Ain(0, channel, 1, out counts));
             return counts * 20.0 / 65535.0 - 10.0;
+        }
+
+        private static int Jumps(double[] volts, double size)
+        {
+            int n = 0;
+            for (int i = 1; i < volts.Length; i++)
+                if (Math.Abs(volts[i] - volts[i - 1]) > size)
+                    n++;
+            return n;
         }
 
         private static int Crossings(double[] volts, double level)
