@@ -167,14 +167,14 @@ namespace TracerDAQ.Tests
         public void ToolTipsMenuTurnsTheDaqSettingsToolTipsOffAndOn()
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
-            MccDaqEditor editor = ((MccDaqConfig)Generator(form).DaqSettings.Config).editor;
+            ConfigureDaq(form);
             Assert.True(Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.True(editor.showApplicationToolTips);
+            Assert.True(DaqSettingsToolTips(form));
             Click(form, "toolTipsToolStripMenuItem");
             Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.False(editor.showApplicationToolTips);
+            Assert.False(DaqSettingsToolTips(form));
             Click(form, "toolTipsToolStripMenuItem");
-            Assert.True(editor.showApplicationToolTips);
+            Assert.True(DaqSettingsToolTips(form));
         }
 
         [Fact]
@@ -718,6 +718,19 @@ namespace TracerDAQ.Tests
             return rows;
         }
 
+
+        /// <summary>Whether the DAQ Hardware Settings dialog, as it opens, shows its tool tips.</summary>
+        private static bool DaqSettingsToolTips(FunctionGeneratorForm form)
+        {
+            bool shown = false;
+            Ui.WhenShown<MccDaqEditor>(dialog =>
+            {
+                shown = dialog.showApplicationToolTips;
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "dAQConfigurationToolStripMenuItem");
+            return shown;
+        }
 
         /// <summary>Starts the output from the Action menu, samples an analog input, stops.</summary>
         private static double[] Output(FunctionGeneratorForm form, int channel, int count, int rate)
