@@ -72,7 +72,6 @@ namespace TracerDAQ.Tests
             Assert.True(Item(form, "startToolStripMenuItem").Enabled);
         }
 
-
         [Fact]
         public void UserSlotsSaveAndLoadTheirOwnConfiguration()
         {
@@ -184,7 +183,14 @@ namespace TracerDAQ.Tests
             // Mono's help runs MONO_HELP_VIEWER on <file>::<page>; here a script that notes it.
             string helpShown = Path.Combine(Scratch, "help-shown");
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Script("viewer", "echo \"$@\" > '" + helpShown + "'"));
-            Click(form, "helpTopicsToolStripMenuItem");
+            try
+            {
+                Click(form, "helpTopicsToolStripMenuItem");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", null);
+            }
             Assert.True(Ui.Pump(() => File.Exists(helpShown), 5000), "help shown");
             Assert.Contains("tracerdaqhelp.chm::/3-Function_Generator/FG_Intro.htm", File.ReadAllText(helpShown));
 
@@ -301,7 +307,9 @@ namespace TracerDAQ.Tests
 
             Assert.Contains("exceeds the number of channels", question);
             Assert.Equal(2, fg.ChannelGroup.NumberOfChannels);
+            Assert.Equal(PatternType.Arbitrary, fg.ChannelGroup.GetChannel(0).Pattern.PatternType);
             Assert.Equal(PatternType.Arbitrary, fg.ChannelGroup.GetChannel(1).Pattern.PatternType);
+            fg.Timebase = new Timebase(5, new Sweep(SweepMode.Off, 1, 10, 1));
             Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             double[] ch0 = ReadAi(0, 500, 1000), ch1 = ReadAi(1, 100, 1000);
@@ -557,7 +565,7 @@ namespace TracerDAQ.Tests
             double[] volts = Output(form, 0, 4000, 2000);
             List<double> hertz = new List<double>();
             for (int window = 0; window + 200 <= volts.Length; window += 200)
-                hertz.Add(Crossings(volts.Skip(window).Take(200).ToArray(), 0) / 2 / 0.1);
+                hertz.Add(Crossings(volts.Skip(window).Take(200).ToArray(), 0) / 2.0 / 0.1);
             Assert.InRange(hertz.Min(), 0, 10);
             Assert.InRange(hertz.Max(), 25, 45);
         }
