@@ -472,15 +472,11 @@ namespace TracerDAQ.Tests
                 AnswerMessageBox(DialogResult.OK, text => warning = text);
                 Find<Button>(dialog, "okButton").PerformClick();
                 stayedOpen = dialog.Visible;
-                // Mono closes before Cancel's handler clears the parse flag: the first Cancel
-                // parses again, warns and is refused; the second closes.
-                AnswerMessageBox(DialogResult.OK);
-                for (int i = 0; i < 2 && dialog.Visible; i++)
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                Find<Button>(dialog, "cancelButton").PerformClick();
             });
             Click(form, "openToolStripMenuItem");
 
-            Assert.Contains("cannot be converted to a numeric value", warning);
+            Assert.Contains("at line 1 that cannot be converted to a numeric value", warning);
             Assert.True(stayedOpen, "dialog stayed open");
             Assert.Equal(PatternType.Sine, Generator(form).ChannelGroup.GetChannel(0).Pattern.PatternType);
         }

@@ -527,12 +527,11 @@ namespace TracerDAQ.Applications {
                         strData += "\'";
                         if (strData == "\'\'")
                             strData = "Empty";
-                        // sample is the zero-based index into the lines read, one less than the
-                        // line's position counted from 1.
-                        string message = String.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sample);
+                        // The line is named counted from 1, as in the preview.
+                        string message = String.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sample + 1);
                         message += Environment.NewLine;
                         message += Environment.NewLine;
-                        message += String.Format("Line {0} = {1}", sample, strData);
+                        message += String.Format("Line {0} = {1}", sample + 1, strData);
                         message += Environment.NewLine;
                         message += Environment.NewLine;
                         message += "Make sure you've selected the right delimiter.";
@@ -557,7 +556,9 @@ namespace TracerDAQ.Applications {
 
             base.OnClosing(e);
 
-            if (m_checkCancelEvent) {
+            // Mono closes a Cancel before cancelButton_Click clears the flag, hence the result
+            // test.
+            if (m_checkCancelEvent && DialogResult == DialogResult.OK) {
 
                 //change mouse cursor to hourglass
                 Cursor oldCursor = this.Cursor;
