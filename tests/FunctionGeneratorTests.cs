@@ -163,6 +163,30 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void PreferencesRefuseAFolderThatCannotBeCreated()
+        {
+            FunctionGeneratorForm form = Open(Edition.Standard);
+            string config = Generator(form).ConfigFolder;
+            File.WriteAllText(Path.Combine(Scratch, "file"), "");
+            string bad = Path.Combine(Scratch, "file", "Config");
+            string message = null;
+            bool stayedOpen = false;
+            Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
+            {
+                Find<TextBox>(dialog, "configurationFilePathTextBox").Text = bad;
+                AnswerMessageBox(DialogResult.OK, text => message = text);
+                Find<Button>(dialog, "okButton").PerformClick();
+                stayedOpen = dialog.Visible;
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "preferencesToolStripMenuItem");
+
+            Assert.Contains("could not be created", message);
+            Assert.True(stayedOpen, "dialog stayed open");
+            Assert.Equal(config, Generator(form).ConfigFolder);
+        }
+
+        [Fact]
         public void ToolTipsMenuTurnsTheDaqSettingsToolTipsOffAndOn()
         {
             FunctionGeneratorForm form = Open(Edition.Standard);

@@ -127,6 +127,9 @@ namespace TracerDAQ.Applications
          // This runs even when a path failed, so the previous value of that path is what gets
          // written back.
          StorePrefsInRegistry();
+         // OK is given only now: Mono raises the closing events as soon as DialogResult is set,
+         // and OnClosing needs the paths checked above.
+         DialogResult = DialogResult.OK;
      }
 
 
@@ -142,7 +145,8 @@ namespace TracerDAQ.Applications
         base.OnClosing(e);
 
         // Cancelling the close keeps the dialog open, with one message shown per path that failed.
-        if (m_validatePaths && m_invalidPaths.Count > 0)
+        // Mono closes a Cancel before CancelButton_Click clears the flag, hence the result test.
+        if (m_validatePaths && m_invalidPaths.Count > 0 && DialogResult == DialogResult.OK)
         {
            e.Cancel = true;
 
