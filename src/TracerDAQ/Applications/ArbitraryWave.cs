@@ -328,14 +328,15 @@ namespace TracerDAQ.Applications {
 
         /// <summary>
         /// Builds m_ChannelMapArray, one file column index per selected channel in list order.
-        /// Setting m_checkCancelEvent makes OnClosing parse the data when the button's DialogResult
-        /// closes the dialog. In the Professional edition the handler returns before either step,
-        /// so closing parses nothing.
+        /// Setting m_checkCancelEvent makes OnClosing parse the data when the DialogResult set last
+        /// here closes the dialog. Outside the Professional edition the handler returns before
+        /// either step, so closing parses nothing.
         /// </summary>
         private void okButton_Click(object sender, EventArgs e) {
 
-            // if the edition is professional, then don't run the rest of the function
-            if (Instrument.m_edition == Edition.Professional)  {
+            // if the edition is not professional, then don't run the rest of the function
+            if (Instrument.m_edition != Edition.Professional)  {
+                this.DialogResult = DialogResult.OK;
                 return;
             }
 
@@ -378,6 +379,9 @@ namespace TracerDAQ.Applications {
 
             //store the returned path
             m_DataLoggerFilePath = sourceTextBox.Text;
+            // Set here rather than on the button: Mono raises the closing events as soon as the
+            // button sets DialogResult, before this handler has built the map.
+            this.DialogResult = DialogResult.OK;
         }
 
         private void cancelButton_Click(object sender, EventArgs e) {
@@ -523,12 +527,11 @@ namespace TracerDAQ.Applications {
                         strData += "\'";
                         if (strData == "\'\'")
                             strData = "Empty";
-                        // sample is the zero-based index into the lines read, one less than the
-                        // line's position counted from 1.
-                        string message = String.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sample);
+                        // The line is named counted from 1, as in the preview.
+                        string message = String.Format("Encountered a data value at line {0} that cannot be converted to a numeric value.", sample + 1);
                         message += Environment.NewLine;
                         message += Environment.NewLine;
-                        message += String.Format("Line {0} = {1}", sample, strData);
+                        message += String.Format("Line {0} = {1}", sample + 1, strData);
                         message += Environment.NewLine;
                         message += Environment.NewLine;
                         message += "Make sure you've selected the right delimiter.";
@@ -553,7 +556,9 @@ namespace TracerDAQ.Applications {
 
             base.OnClosing(e);
 
-            if (m_checkCancelEvent) {
+            // Mono closes a Cancel before cancelButton_Click clears the flag, hence the result
+            // test.
+            if (m_checkCancelEvent && DialogResult == DialogResult.OK) {
 
                 //change mouse cursor to hourglass
                 Cursor oldCursor = this.Cursor;
@@ -933,7 +938,6 @@ namespace TracerDAQ.Applications {
             // okButton
             // 
             this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            this.okButton.DialogResult = DialogResult.OK;
             this.okButton.Enabled = false;
             this.okButton.Location = new Point(137, 299);
             this.okButton.Name = "okButton";
