@@ -410,8 +410,10 @@ namespace TracerDAQ.Tests
             ClickAt(fg, buttons.daqRun);
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             double[] volts = ReadAi(0, 400, 2000);
-            ClickAt(fg, buttons.daqStop);
-            Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "idle");
+            Control display = fg.Controls.OfType<InstrumentPanel>().First();
+            typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display,
+                new object[] { Message.Create(display.Handle, 0x100, (IntPtr)(int)Keys.Pause, IntPtr.Zero) });
+            Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "Break stops the output");
             Assert.InRange(volts.Max(), dcLevel + 2.9, dcLevel + 3.1);
             Assert.InRange(volts.Min(), dcLevel - 3.1, dcLevel - 2.9);
         }

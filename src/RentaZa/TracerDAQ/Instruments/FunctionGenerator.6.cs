@@ -557,8 +557,8 @@ namespace RentaZa.TracerDAQ.Instruments
         [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
         protected bool ProcessBreakKeyDown()
         {
-            // Break stops acquisition only while Scanning and without Shift.
-            if (!isShiftKeyPressed && activeStatus == ActiveStatus.Scanning)
+            // Break stops the output only while it runs (Started) and without Shift.
+            if (!isShiftKeyPressed && activeStatus == ActiveStatus.Started)
             {
                 MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, displayRectangles.daqStop.X, displayRectangles.daqStop.Y, 0);
                 ProcessDaqStopChange(e);
