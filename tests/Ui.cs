@@ -39,15 +39,13 @@ namespace TracerDAQ.Tests
             found.PerformClick();
         }
 
-        // Mono's ToolStripItemCollection.Find does not look into the drop-down items.
+        // Mono's ToolStripItemCollection.Find does not look inside drop-down menus.
         private static ToolStripItem Find(ToolStripItemCollection items, string itemName)
         {
             foreach (ToolStripItem item in items)
             {
-                if (item.Name == itemName)
-                    return item;
-                ToolStripDropDownItem menu = item as ToolStripDropDownItem;
-                ToolStripItem found = menu == null ? null : Find(menu.DropDownItems, itemName);
+                ToolStripItem found = item.Name == itemName ? item
+                    : item is ToolStripMenuItem ? Find(((ToolStripMenuItem)item).DropDownItems, itemName) : null;
                 if (found != null)
                     return found;
             }

@@ -299,6 +299,7 @@ namespace TracerDAQ.Applications
             m_ShowMeasurements = m_Preferences.ShowMeasurements;
 			m_ShowAlarms = m_Preferences.ShowAlarms;
             m_ShowMarkers = m_Preferences.ShowMarkers;
+            UpdateAlarmsWindow();
 
             m_Maximum = m_Preferences.Maximum;
             m_Minimum = m_Preferences.Minimum;
@@ -612,8 +613,8 @@ namespace TracerDAQ.Applications
         {
             StripChartControl.ConfigId = configId;
             // ConfigId must be set first: the file name and the SaveConfig action both use it. The
-            // enum name gives e.g. "User3.scc". Windows paths ignore case, so this matches the
-            // "user<i>.scc" files checked when the load menu is hovered.
+            // enum name gives e.g. "User3.scc", the "User<i>.scc" files checked when the load menu
+            // is hovered.
             string filename = StripChartControl.ConfigFolder + @"\" + configId + ".scc";
 
             if (IsOkToWrite(filename))
@@ -773,7 +774,7 @@ namespace TracerDAQ.Applications
 		{
 			for (int i = 0; i < m_NumberOfConfigurations; i++)
 			{
-                String curFileName = m_Preferences.ConfigurationFilePath + "\\user" + i.ToString() + ".scc";
+                String curFileName = m_Preferences.ConfigurationFilePath + "\\User" + i.ToString() + ".scc";
                 bool enable;
 				if (File.Exists(curFileName) && new FileInfo(curFileName).Length > 0)
                 {
@@ -824,6 +825,7 @@ namespace TracerDAQ.Applications
 				m_ShowMeasurements = m_Preferences.ShowMeasurements;
 				m_ShowAlarms = m_Preferences.ShowAlarms;
 				m_ShowMarkers = m_Preferences.ShowMarkers;
+				UpdateAlarmsWindow();
 
 				measurementsToolStripMenuItem.Checked = m_ShowMeasurements;
 				markersToolStripMenuItem.Checked = m_ShowMarkers;
@@ -1651,6 +1653,25 @@ namespace TracerDAQ.Applications
 					m_MeasurementWindow.Close();
 					m_MeasurementWindow = null;
 				}
+			}
+		}
+
+		/// <summary>
+		/// The alarms window has no menu item: it follows the Alarms preference, opened and closed
+		/// as the measurement and marker windows are.
+		/// </summary>
+		private void UpdateAlarmsWindow()
+		{
+			if (m_AlarmsWindow != null)
+			{
+				m_AlarmsWindow.Close();
+				m_AlarmsWindow = null;
+			}
+			if (m_ShowAlarms)
+			{
+				m_AlarmsWindow = new StripChartAlarmsWindow(StripChartControl, this);
+				m_AlarmsWindow.Show(this);
+				Focus();
 			}
 		}
 
