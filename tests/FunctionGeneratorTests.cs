@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
 using TracerDAQ.Applications;
@@ -27,6 +25,7 @@ namespace TracerDAQ.Tests
 
         public void Dispose()
         {
+            Ui.Unwatch();
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 if (!(open is mainForm))
                     open.Close();
@@ -58,18 +57,18 @@ namespace TracerDAQ.Tests
             fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 2;
             fg.ChannelGroup.GetChannel(0).Pattern.DCLevel = 1;
 
-            Click(form, "startToolStripMenuItem");
+            Ui.Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
-            Assert.False(Item(form, "startToolStripMenuItem").Enabled);
+            Assert.False(Ui.Item(form, "startToolStripMenuItem").Enabled);
             double[] volts = ReadAi(0, 1000, 1000);
-            Click(form, "stopToolStripMenuItem");
+            Ui.Click(form, "stopToolStripMenuItem");
 
             Assert.InRange(volts.Max(), 2.9, 3.1);
             Assert.InRange(volts.Min(), -1.1, -0.9);
             Assert.InRange(volts.Average(), 0.9, 1.1);
             Assert.InRange(Crossings(volts, 1.0), 9, 11);
             Assert.True(Ui.Pump(() => Math.Abs(Ai(0)) < 0.01, 3000), "0 V after Stop");
-            Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+            Assert.True(Ui.Item(form, "startToolStripMenuItem").Enabled);
         }
 
         [Fact]
@@ -77,25 +76,25 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
             Pattern pattern = Generator(form).ChannelGroup.GetChannel(0).Pattern;
-            HoverLoadMenu(form);
-            Assert.False(Item(form, "user3ToolStripMenuItem_Load").Enabled);
+            Ui.Hover(form, "loadConfigurationToolStripMenuItem");
+            Assert.False(Ui.Item(form, "user3ToolStripMenuItem_Load").Enabled);
             for (int i = 0; i < 8; i++)
             {
                 pattern.Amplitude = i + 1;
-                Click(form, "user" + i + "ToolStripMenuItem_Save");
+                Ui.Click(form, "user" + i + "ToolStripMenuItem_Save");
                 Assert.Equal("Function Generator - User" + i + " configuration", form.Text);
             }
             string question = null;
-            AnswerMessageBox(DialogResult.No, text => question = text);
+            Ui.AnswerMessageBox("No", text => question = text);
             pattern.Amplitude = 9;
-            Click(form, "user0ToolStripMenuItem_Save");
+            Ui.Click(form, "user0ToolStripMenuItem_Save");
             Assert.Contains("already exists", question);
 
-            HoverLoadMenu(form);
+            Ui.Hover(form, "loadConfigurationToolStripMenuItem");
             for (int i = 7; i >= 0; i--)
             {
-                Assert.True(Item(form, "user" + i + "ToolStripMenuItem_Load").Enabled);
-                Click(form, "user" + i + "ToolStripMenuItem_Load");
+                Assert.True(Ui.Item(form, "user" + i + "ToolStripMenuItem_Load").Enabled);
+                Ui.Click(form, "user" + i + "ToolStripMenuItem_Load");
                 Assert.Equal(i + 1, Generator(form).ChannelGroup.GetChannel(0).Pattern.Amplitude);
                 Assert.Equal("Function Generator - User" + i + " configuration", form.Text);
             }
@@ -109,15 +108,15 @@ namespace TracerDAQ.Tests
             string file = Path.Combine(Scratch, "bench.fgc");
             fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 2.5f;
             fg.Timebase = new Timebase(7, new Sweep(SweepMode.Off, 1, 10, 1));
-            AnswerFileDialog(file);
-            Click(form, "namedConfigurationToolStripMenuItem");
+            Ui.AnswerFileDialog(file);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem");
             Assert.True(File.Exists(file));
             Assert.EndsWith("bench.fgc configuration", form.Text);
 
             fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 1;
             fg.Timebase = new Timebase(3, new Sweep(SweepMode.Off, 1, 10, 1));
-            AnswerFileDialog(file);
-            Click(form, "namedConfigurationToolStripMenuItem1");
+            Ui.AnswerFileDialog(file);
+            Ui.Click(form, "namedConfigurationToolStripMenuItem1");
             Assert.Equal(2.5f, fg.ChannelGroup.GetChannel(0).Pattern.Amplitude);
             Assert.Equal(7f, fg.Timebase.Frequency);
         }
@@ -142,12 +141,12 @@ namespace TracerDAQ.Tests
             string other = Path.Combine(Scratch, "Other");
             Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
             {
-                Find<TextBox>(dialog, "configurationFilePathTextBox").Text = other;
-                Find<CheckBox>(dialog, "showToolTipsCheckBox").Checked = false;
-                Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
-                Find<Button>(dialog, "okButton").PerformClick();
+                Ui.Find<TextBox>(dialog, "configurationFilePathTextBox").Text = other;
+                Ui.Find<CheckBox>(dialog, "showToolTipsCheckBox").Checked = false;
+                Ui.Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
             });
-            Click(form, "preferencesToolStripMenuItem");
+            Ui.Click(form, "preferencesToolStripMenuItem");
 
             Assert.True(Directory.Exists(other));
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
@@ -156,9 +155,9 @@ namespace TracerDAQ.Tests
                 Assert.Equal(0, Convert.ToInt32(key.GetValue("LoadLastConfig")));
                 Assert.Equal(0, Convert.ToInt32(key.GetValue("ShowToolTips")));
             }
-            Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
             Assert.False(((MccDaqConfig)Generator(form).DaqSettings.Config).editor.showApplicationToolTips);
-            Click(form, "user2ToolStripMenuItem_Save");
+            Ui.Click(form, "user2ToolStripMenuItem_Save");
             Assert.True(File.Exists(Path.Combine(other, "User2.fgc")));
         }
 
@@ -173,13 +172,13 @@ namespace TracerDAQ.Tests
             bool stayedOpen = false;
             Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
             {
-                Find<TextBox>(dialog, "configurationFilePathTextBox").Text = bad;
-                AnswerMessageBox(DialogResult.OK, text => message = text);
-                Find<Button>(dialog, "okButton").PerformClick();
+                Ui.Find<TextBox>(dialog, "configurationFilePathTextBox").Text = bad;
+                Ui.AnswerMessageBox("OK", text => message = text);
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
                 stayedOpen = dialog.Visible;
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "preferencesToolStripMenuItem");
+            Ui.Click(form, "preferencesToolStripMenuItem");
 
             Assert.Contains("could not be created", message);
             Assert.True(stayedOpen, "dialog stayed open");
@@ -191,12 +190,12 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
             ConfigureDaq(form);
-            Assert.True(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.True(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
             Assert.True(DaqSettingsToolTips(form));
-            Click(form, "toolTipsToolStripMenuItem");
-            Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+            Ui.Click(form, "toolTipsToolStripMenuItem");
+            Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
             Assert.False(DaqSettingsToolTips(form));
-            Click(form, "toolTipsToolStripMenuItem");
+            Ui.Click(form, "toolTipsToolStripMenuItem");
             Assert.True(DaqSettingsToolTips(form));
         }
 
@@ -209,7 +208,7 @@ namespace TracerDAQ.Tests
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Script("viewer", "echo \"$@\" > '" + helpShown + "'"));
             try
             {
-                Click(form, "helpTopicsToolStripMenuItem");
+                Ui.Click(form, "helpTopicsToolStripMenuItem");
             }
             finally
             {
@@ -224,7 +223,7 @@ namespace TracerDAQ.Tests
                 about = string.Join("\n", dialog.Controls.OfType<Label>().Select(l => l.Text));
                 dialog.Close();
             });
-            Click(form, "aboutToolStripMenuItem");
+            Ui.Click(form, "aboutToolStripMenuItem");
             Assert.Contains("RentaZa Corporation", about);
 
             // The link opens <website>/TracerDAQPro: here a script that notes it.
@@ -235,12 +234,12 @@ namespace TracerDAQ.Tests
             {
                 Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
                 {
-                    LinkLabel link = ShowTabOf(Find<LinkLabel>(dialog, "proLinkLabel"));
+                    LinkLabel link = ShowTabOf(Ui.Find<LinkLabel>(dialog, "proLinkLabel"));
                     Assert.True(link.Visible);
-                    Raise(link, "OnClick", EventArgs.Empty);
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    Ui.Call(link, "OnClick", EventArgs.Empty);
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
-                Click(form, "channelConfigurationToolStripMenuItem");
+                Ui.Click(form, "channelConfigurationToolStripMenuItem");
                 Assert.True(Ui.Pump(() => File.Exists(proShown), 5000), "Pro page shown");
             }
             finally
@@ -266,8 +265,8 @@ namespace TracerDAQ.Tests
             fg.ColorScheme = ColorScheme.NavyBlue;
 
             bool offered = false;
-            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; Find<Button>(dialog, "cancelButton").PerformClick(); });
-            Click(form, "NewToolStripMenuItem");
+            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; Ui.Find<Button>(dialog, "cancelButton").PerformClick(); });
+            Ui.Click(form, "NewToolStripMenuItem");
 
             Assert.True(offered, "DAQ settings offered");
             Assert.Equal(loadLast ? 4 : 1, fg.ChannelGroup.GetChannel(0).Pattern.Amplitude);
@@ -282,14 +281,14 @@ namespace TracerDAQ.Tests
             ConfigureDaq(form);
             Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
             {
-                Find<ComboBox>(dialog, "patternTypeComboBox").SelectedItem = PatternType.Square;
-                Find<NumericUpDown>(dialog, "amplitudeNumericUpDown").Value = 2;
-                Find<NumericUpDown>(dialog, "dcLevelNumericUpDown").Value = 0.5m;
-                Find<NumericUpDown>(dialog, "dutyCycleNumericUpDown").Value = 25;
-                Find<NumericUpDown>(dialog, "frequencyNumericUpDown").Value = 20;
-                Find<Button>(dialog, "okButton").PerformClick();
+                Ui.Find<ComboBox>(dialog, "patternTypeComboBox").SelectedItem = PatternType.Square;
+                Ui.Find<NumericUpDown>(dialog, "amplitudeNumericUpDown").Value = 2;
+                Ui.Find<NumericUpDown>(dialog, "dcLevelNumericUpDown").Value = 0.5m;
+                Ui.Find<NumericUpDown>(dialog, "dutyCycleNumericUpDown").Value = 25;
+                Ui.Find<NumericUpDown>(dialog, "frequencyNumericUpDown").Value = 20;
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
             });
-            Click(form, "channelConfigurationToolStripMenuItem");
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
 
             double[] volts = Output(form, 0, 1000, 2000);
             Assert.InRange(volts.Max(), 2.4, 2.6);
@@ -304,16 +303,16 @@ namespace TracerDAQ.Tests
             FunctionGeneratorForm form = Open(Edition.Standard);
             Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
             {
-                ComboBox pattern = Find<ComboBox>(dialog, "patternTypeComboBox");
+                ComboBox pattern = Ui.Find<ComboBox>(dialog, "patternTypeComboBox");
                 Assert.Equal(PatternType.Sine, pattern.SelectedItem);
                 foreach (string name in new[] { "patternTypeComboBox", "phaseNumericUpDown", "dutyCycleNumericUpDown",
                     "rateMultiplierComboBox", "gateRatioNumericUpDown", "enableSweepCheckBox" })
-                    Assert.False(Find<Control>(dialog, name).Enabled, name);
-                Assert.True(Find<Control>(dialog, "amplitudeNumericUpDown").Enabled);
-                Assert.True(ShowTabOf(Find<LinkLabel>(dialog, "proLinkLabel")).Visible);
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                    Assert.False(Ui.Find<Control>(dialog, name).Enabled, name);
+                Assert.True(Ui.Find<Control>(dialog, "amplitudeNumericUpDown").Enabled);
+                Assert.True(ShowTabOf(Ui.Find<LinkLabel>(dialog, "proLinkLabel")).Visible);
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "channelConfigurationToolStripMenuItem");
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
         }
 
         [Fact]
@@ -325,19 +324,19 @@ namespace TracerDAQ.Tests
             File.WriteAllLines(csv, new[] { "1,2", "1,2", "1,2", "1,2", "-1,2", "-1,2", "-1,2", "-1,2" });
             string question = null;
             Ui.WhenShown<ArbitraryWave>(dialog => LoadColumns(dialog, csv));
-            AnswerMessageBox(DialogResult.Yes, text => question = text);
+            Ui.AnswerMessageBox("Yes", text => question = text);
             Ui.WhenShown<MccDaqEditor>(dialog => AutoFill(dialog));
-            Click(form, "openToolStripMenuItem");
+            Ui.Click(form, "openToolStripMenuItem");
 
             Assert.Contains("exceeds the number of channels", question);
             Assert.Equal(2, fg.ChannelGroup.NumberOfChannels);
             Assert.Equal(PatternType.Arbitrary, fg.ChannelGroup.GetChannel(0).Pattern.PatternType);
             Assert.Equal(PatternType.Arbitrary, fg.ChannelGroup.GetChannel(1).Pattern.PatternType);
             fg.Timebase = new Timebase(5, new Sweep(SweepMode.Off, 1, 10, 1));
-            Click(form, "startToolStripMenuItem");
+            Ui.Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             double[] ch0 = ReadAi(0, 500, 1000), ch1 = ReadAi(1, 100, 1000);
-            Click(form, "stopToolStripMenuItem");
+            Ui.Click(form, "stopToolStripMenuItem");
             Assert.InRange(ch0.Max(), 0.95, 1.05);
             Assert.InRange(ch0.Min(), -1.05, -0.95);
             Assert.InRange(ch1.Min(), 0.95, 1.05);
@@ -351,11 +350,11 @@ namespace TracerDAQ.Tests
             Ui.WhenShown<ArbitraryWave>(dialog =>
             {
                 foreach (string name in new[] { "sourceTextBox", "browseButton", "availableListView", "addAllButton", "selectedListView" })
-                    Assert.False(Find<Control>(dialog, name).Enabled, name);
-                Assert.True(Find<LinkLabel>(dialog, "proLinkLabel").Visible);
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                    Assert.False(Ui.Find<Control>(dialog, name).Enabled, name);
+                Assert.True(Ui.Find<LinkLabel>(dialog, "proLinkLabel").Visible);
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "openToolStripMenuItem");
+            Ui.Click(form, "openToolStripMenuItem");
             Assert.Equal(PatternType.Sine, Generator(form).ChannelGroup.GetChannel(0).Pattern.PatternType);
         }
 
@@ -366,21 +365,21 @@ namespace TracerDAQ.Tests
             FunctionGenerator fg = Generator(form);
             Ui.WhenShown<FunctionGeneratorDisplayConfigEditor>(dialog =>
             {
-                Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
-                Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = false;
-                Find<Button>(dialog, "okButton").PerformClick();
+                Ui.Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                Ui.Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = false;
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
             });
-            Click(form, "displayConfigurationToolStripMenuItem");
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
             Assert.Equal(ColorScheme.Rainbow, fg.ColorScheme);
             Assert.False(fg.HotspotEnabled);
 
             Ui.WhenShown<FunctionGeneratorDisplayConfigEditor>(dialog =>
             {
-                Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
-                Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = true;
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
+                Ui.Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = true;
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "displayConfigurationToolStripMenuItem");
+            Ui.Click(form, "displayConfigurationToolStripMenuItem");
             Assert.Equal(ColorScheme.Rainbow, fg.ColorScheme);
             Assert.False(fg.HotspotEnabled);
         }
@@ -393,12 +392,12 @@ namespace TracerDAQ.Tests
             ConfigureDaq(form);
             fg.Timebase = new Timebase(10, new Sweep(SweepMode.Off, 1, 10, 1));
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
-            TextBox editor = Find<TextBox>(fg, "valueEditor");
+            TextBox editor = Ui.Find<TextBox>(fg, "valueEditor");
 
             ClickAt(fg, pattern.AmplitudeEditRect);
             Assert.True(editor.Visible, "value editor shown");
             editor.Text = "3";
-            Raise(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
+            Ui.Call(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal(3f, pattern.Amplitude);
             Assert.False(editor.Visible);
 
@@ -406,13 +405,12 @@ namespace TracerDAQ.Tests
             float dcLevel = pattern.DCLevel;
             Assert.InRange(dcLevel, 0.001f, 1f);
 
-            Controller.DisplayRectangles buttons = (Controller.DisplayRectangles)Field(fg, "displayRectangles");
+            Controller.DisplayRectangles buttons = Ui.Field<Controller.DisplayRectangles>(fg, "displayRectangles");
             ClickAt(fg, buttons.daqRun);
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             double[] volts = ReadAi(0, 400, 2000);
             Control display = fg.Controls.OfType<InstrumentPanel>().First();
-            typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display,
-                new object[] { Message.Create(display.Handle, 0x100, (IntPtr)(int)Keys.Pause, IntPtr.Zero) });
+            Ui.KeyMessage(display, 0x100, Keys.Pause);
             Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "Break stops the output");
             Assert.InRange(volts.Max(), dcLevel + 2.9, dcLevel + 3.1);
             Assert.InRange(volts.Min(), dcLevel - 3.1, dcLevel - 2.9);
@@ -428,9 +426,9 @@ namespace TracerDAQ.Tests
             ClickAt(fg, pattern.patternUpArrowHotspotRect);
             Assert.Equal(PatternType.Triangle, pattern.PatternType);
             ClickAt(fg, pattern.dutyCycleEditRect);
-            TextBox editor = Find<TextBox>(fg, "valueEditor");
+            TextBox editor = Ui.Find<TextBox>(fg, "valueEditor");
             editor.Text = "30";
-            Raise(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
+            Ui.Call(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal(30f, pattern.DutyCycle);
             ClickAt(fg, fg.Timebase.Sweep.sweepModeUpArrowHotspotRect);
             Assert.Equal(SweepMode.Linear, fg.Timebase.Sweep.SweepMode);
@@ -468,13 +466,13 @@ namespace TracerDAQ.Tests
             FunctionGenerator fg = Generator(form);
             string message = null, status = null;
             bool offered = false;
-            AnswerMessageBox(DialogResult.OK, text =>
+            Ui.AnswerMessageBox("OK", text =>
             {
                 message = text;
                 status = form.Controls.OfType<StatusStrip>().First().Items[0].Text;
             });
             Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; AutoFill(dialog); });
-            Click(form, "startToolStripMenuItem");
+            Ui.Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => offered, 5000), "DAQ settings offered");
             Assert.Contains("invalid entries", message);
             Assert.Contains("before running the Function Generator", message);
@@ -495,12 +493,12 @@ namespace TracerDAQ.Tests
             Ui.WhenShown<ArbitraryWave>(dialog =>
             {
                 LoadColumns(dialog, csv, false);
-                AnswerMessageBox(DialogResult.OK, text => warning = text);
-                Find<Button>(dialog, "okButton").PerformClick();
+                Ui.AnswerMessageBox("OK", text => warning = text);
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
                 stayedOpen = dialog.Visible;
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "openToolStripMenuItem");
+            Ui.Click(form, "openToolStripMenuItem");
 
             Assert.Contains("at line 1 that cannot be converted to a numeric value", warning);
             Assert.True(stayedOpen, "dialog stayed open");
@@ -649,47 +647,15 @@ namespace TracerDAQ.Tests
             return form.Controls.OfType<FunctionGenerator>().First();
         }
 
-        /// <summary>
-        /// Clicks a menu item by name. The form does not set MainMenuStrip, so Ui.Click cannot
-        /// find its menu.
-        /// </summary>
-        private static void Click(Form form, string itemName)
-        {
-            Item(form, itemName).PerformClick();
-        }
-
-        private static ToolStripMenuItem Item(Form form, string itemName)
-        {
-            return Item(form.Controls.OfType<MenuStrip>().First().Items, itemName);
-        }
-
-        private static ToolStripMenuItem Item(ToolStripItemCollection items, string name)
-        {
-            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
-            {
-                if (item.Name == name)
-                    return item;
-                ToolStripMenuItem found = Item(item.DropDownItems, name);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         /// <summary>Moves the mouse onto the middle of a rectangle of the display, presses and releases.</summary>
         private static void ClickAt(FunctionGenerator fg, Rectangle where)
         {
             Assert.False(where.IsEmpty, "control drawn");
             Control panel = fg.Controls.OfType<InstrumentPanel>().First();
             int x = where.X + where.Width / 2, y = where.Y + where.Height / 2;
-            Raise(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
-            Raise(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Raise(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Ui.Call(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+            Ui.Call(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            Ui.Call(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
         }
 
         /// <summary>Writes an executable shell script into the scratch folder.</summary>
@@ -715,13 +681,7 @@ namespace TracerDAQ.Tests
 
         private static List<string> Items(Control parent, string comboName)
         {
-            return Find<ComboBox>(parent, comboName).Items.Cast<object>().Select(o => o.ToString()).ToList();
-        }
-
-        /// <summary>Calls a protected On... method of a control, as Windows does for input.</summary>
-        private static void Raise(Control control, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+            return Ui.Find<ComboBox>(parent, comboName).Items.Cast<object>().Select(o => o.ToString()).ToList();
         }
 
         /// <summary>
@@ -732,19 +692,19 @@ namespace TracerDAQ.Tests
         {
             List<string> rows = new List<string>();
             Ui.WhenShown<MccDaqEditor>(dialog => rows = AutoFill(dialog, inspect));
-            Click(form, "dAQConfigurationToolStripMenuItem");
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
             return rows;
         }
 
         private static List<string> AutoFill(MccDaqEditor dialog, Action<MccDaqEditor> inspect = null)
         {
-            ListView list = Find<ListView>(dialog, "daqListView");
-            Raise(list, "OnKeyDown", new KeyEventArgs(Keys.Shift | Keys.Insert));
+            ListView list = Ui.Find<ListView>(dialog, "daqListView");
+            Ui.KeyDown(list, Keys.Shift | Keys.Insert);
             if (inspect != null)
                 inspect(dialog);
             List<string> rows = list.Items.Cast<ListViewItem>()
                 .Select(row => row.SubItems[1].Text + "|" + row.SubItems[3].Text + "|" + row.SubItems[5].Text).ToList();
-            Find<Button>(dialog, "okButton").PerformClick();
+            Ui.Find<Button>(dialog, "okButton").PerformClick();
             return rows;
         }
 
@@ -756,9 +716,9 @@ namespace TracerDAQ.Tests
             Ui.WhenShown<MccDaqEditor>(dialog =>
             {
                 shown = dialog.showApplicationToolTips;
-                Find<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
             });
-            Click(form, "dAQConfigurationToolStripMenuItem");
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
             return shown;
         }
 
@@ -766,7 +726,7 @@ namespace TracerDAQ.Tests
         private static double[] Output(FunctionGeneratorForm form, int channel, int count, int rate)
         {
             FunctionGenerator fg = Generator(form);
-            Click(form, "startToolStripMenuItem");
+            Ui.Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             try
             {
@@ -774,86 +734,20 @@ namespace TracerDAQ.Tests
             }
             finally
             {
-                Click(form, "stopToolStripMenuItem");
+                Ui.Click(form, "stopToolStripMenuItem");
                 Assert.True(Ui.Pump(() => fg.Status == Status.Idle, 5000), "idle");
             }
-        }
-
-        /// <summary>The Load Configuration submenu checks its slots when the mouse rests on it.</summary>
-        private static void HoverLoadMenu(FunctionGeneratorForm form)
-        {
-            typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Item(form, "loadConfigurationToolStripMenuItem"), new object[] { EventArgs.Empty });
         }
 
         /// <summary>In the arbitrary waveform dialog: Browse to the file, accept the preview, Add All, OK.</summary>
         private static void LoadColumns(ArbitraryWave dialog, string file, bool ok = true)
         {
-            AnswerFileDialog(file);
-            Ui.WhenShown<FilePreviewForm>(preview => Find<Button>(preview, "okButton").PerformClick());
-            Find<Button>(dialog, "browseButton").PerformClick();
-            Find<Button>(dialog, "addAllButton").PerformClick();
+            Ui.AnswerFileDialog(file);
+            Ui.WhenShown<FilePreviewForm>(preview => Ui.Find<Button>(preview, "okButton").PerformClick());
+            Ui.Find<Button>(dialog, "browseButton").PerformClick();
+            Ui.Find<Button>(dialog, "addAllButton").PerformClick();
             if (ok)
-                Find<Button>(dialog, "okButton").PerformClick();
-        }
-
-        private static object Field(object owner, string name)
-        {
-            for (Type type = owner.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (field != null)
-                    return field.GetValue(owner);
-            }
-            throw new ArgumentException(name);
-        }
-
-        /// <summary>Runs the action on the first visible window that matches, once it opens.</summary>
-        private static void WhenShown(Func<Form, bool> match, Action<Form> action)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            DateTime end = DateTime.Now.AddSeconds(20);
-            timer.Tick += delegate
-            {
-                if (DateTime.Now > end)
-                {
-                    timer.Stop();
-                    timer.Dispose();
-                    return;
-                }
-                foreach (Form open in Application.OpenForms)
-                    if (open.Visible && match(open))
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        action(open);
-                        return;
-                    }
-            };
-            timer.Start();
-        }
-
-        /// <summary>Answers the next message box (Mono's MessageBoxForm) and hands on its text.</summary>
-        private static void AnswerMessageBox(DialogResult answer, Action<string> text = null)
-        {
-            WhenShown(f => f.GetType().Name == "MessageBoxForm", box =>
-            {
-                if (text != null)
-                    text((string)Field(box, "msgbox_text"));
-                box.DialogResult = answer;
-            });
-        }
-
-        /// <summary>Types the path into the next file dialog (Mono's own) and presses Open or Save.</summary>
-        private static void AnswerFileDialog(string path)
-        {
-            WhenShown(f => f.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm", form =>
-            {
-                object dialog = Field(form, "owner");
-                ((ComboBox)Field(dialog, "fileNameComboBox")).Text = path;
-                ((Button)Field(dialog, "openSaveButton")).PerformClick();
-            });
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
         }
 
         /// <summary>Samples an analog input of the board in the background, in volts (±10 V).</summary>

@@ -4,9 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
-using Timer = System.Windows.Forms.Timer;
 using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
 using TracerDAQ.Applications;
@@ -23,9 +21,7 @@ namespace TracerDAQ.Tests
 
         public void Dispose()
         {
-            foreach (Timer timer in timers)
-                timer.Dispose();
-            timers.Clear();
+            Ui.Unwatch();
             foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
                 if (open is OscilloscopeForm)
                     ((Form)open).Close();
@@ -45,8 +41,8 @@ namespace TracerDAQ.Tests
                 OscilloscopeForm form = (OscilloscopeForm)Application.OpenForms["OscilloscopeForm"];
                 Assert.Equal(Edition.Standard, Instrument.m_edition);
                 Assert.Equal(2, form.OscilloscopeControl.MaxChannels);
-                Invoke(form.MainMenuStrip.Items["editToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
-                Assert.False(Item(form, "copyToClipboardToolStripMenuItem").Enabled);
+                Ui.Hover(form, "editToolStripMenuItem");
+                Assert.False(Ui.Item(form, "copyToClipboardToolStripMenuItem").Enabled);
                 main.Close();
                 Assert.True(form.IsDisposed);
             }
@@ -60,9 +56,8 @@ namespace TracerDAQ.Tests
                 bool gated = false;
                 Ui.WhenShown<MccDaqEditor>(dialog =>
                 {
-                    gated = !Find<ListView>(dialog, "trigListView").Enabled;
-                    Key(Find<Control>(dialog, "daqListView"), Keys.Insert | Keys.Shift);
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    gated = !Ui.Find<ListView>(dialog, "trigListView").Enabled;
+                    Ui.AutoFill(dialog);
                 });
                 Ui.Click(form, "dAQConfigurationToolStripMenuItem");
                 Assert.True(gated, "the hardware trigger is Pro");
@@ -80,16 +75,16 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Ui.SetVoltage(0, 2.5);
                 Ui.SetVoltage(1, -1.25);
                 Ui.Click(form, "startToolStripMenuItem");
                 Assert.True(Ui.Pump(() => osc.ChannelGroup.GetChannel(1).GetWaveform() != null, 5000), "no frame");
                 Assert.Equal(Status.Running, osc.Status);
-                Assert.False(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Ui.Item(form, "startToolStripMenuItem").Enabled);
                 Ui.Click(form, "stopToolStripMenuItem");
                 Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
-                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.True(Ui.Item(form, "startToolStripMenuItem").Enabled);
                 Assert.All(osc.ChannelGroup.GetChannel(0).GetWaveform(), v => Assert.Equal(2.5, v, 2));
                 Assert.All(osc.ChannelGroup.GetChannel(1).GetWaveform(), v => Assert.Equal(-1.25, v, 2));
             }
@@ -102,13 +97,13 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 Control panel = Panel(osc);
-                ConfigureDaq(form);
-                KeyMessage(panel, 0x100, Keys.F5);
+                Ui.ConfigureDaq(form);
+                Ui.KeyMessage(panel, 0x100, Keys.F5);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Running, 5000), "F5");
                 Ui.Pump(100);
-                KeyMessage(panel, 0x100, Keys.ShiftKey);
-                KeyMessage(panel, 0x100, Keys.F5);
-                KeyMessage(panel, 0x101, Keys.ShiftKey);
+                Ui.KeyMessage(panel, 0x100, Keys.ShiftKey);
+                Ui.KeyMessage(panel, 0x100, Keys.F5);
+                Ui.KeyMessage(panel, 0x101, Keys.ShiftKey);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Shift+F5");
             }
         }
@@ -133,9 +128,9 @@ namespace TracerDAQ.Tests
                 Ui.Click(form, "loadConfigurationToolStripMenuItem");
                 Assert.Equal("OTHER", osc.ChannelGroup.GetChannel(1).Name);
                 Assert.Equal("Oscilloscope - User3 configuration", form.Text);
-                Invoke(Item(form, "loadConfigurationToolStripMenuItem"), "OnMouseHover", EventArgs.Empty);
-                Assert.True(Item(form, "user3ToolStripMenuItem_Load").Enabled);
-                Assert.False(Item(form, "user2ToolStripMenuItem_Load").Enabled);
+                Ui.Hover(form, "loadConfigurationToolStripMenuItem");
+                Assert.True(Ui.Item(form, "user3ToolStripMenuItem_Load").Enabled);
+                Assert.False(Ui.Item(form, "user2ToolStripMenuItem_Load").Enabled);
                 Ui.Click(form, "user3ToolStripMenuItem_Load");
                 Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
                 Assert.Equal("SLOT3", osc.ChannelGroup.GetChannel(1).Name);
@@ -152,13 +147,13 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 osc.ChannelGroup.GetChannel(0).Name = "BENCH";
-                FileDialog(path, 1);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "namedConfigurationToolStripMenuItem");
                 Assert.True(File.Exists(path));
                 Assert.EndsWith("bench.osc configuration", form.Text);
 
                 osc.ChannelGroup.GetChannel(0).Name = "OTHER";
-                FileDialog(path, 1);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "namedConfigurationToolStripMenuItem1");
                 Assert.Equal("BENCH", osc.ChannelGroup.GetChannel(0).Name);
             }
@@ -182,7 +177,7 @@ namespace TracerDAQ.Tests
 
                 // New goes back to Last.osc too.
                 form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name = "CHANGED";
-                Ui.WhenShown<MccDaqEditor>(dialog => Find<Button>(dialog, "cancelButton").PerformClick());
+                Ui.WhenShown<MccDaqEditor>(dialog => Ui.Find<Button>(dialog, "cancelButton").PerformClick());
                 Ui.Click(form, "newToolStripMenuItem");
                 Assert.Equal("LAST", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name);
             }
@@ -197,11 +192,11 @@ namespace TracerDAQ.Tests
                 bool gated = false;
                 Ui.WhenShown<OscilloscopePreferences>(dialog =>
                 {
-                    gated = !Find<GroupBox>(dialog, "measurementsGroupBox").Enabled && !Find<CheckBox>(dialog, "showMeasurementsCheckBox").Enabled;
-                    Find<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
-                    Find<TextBox>(dialog, "dataFilePathTextBox").Text = data;
-                    Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    gated = !Ui.Find<GroupBox>(dialog, "measurementsGroupBox").Enabled && !Ui.Find<CheckBox>(dialog, "showMeasurementsCheckBox").Enabled;
+                    Ui.Find<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
+                    Ui.Find<TextBox>(dialog, "dataFilePathTextBox").Text = data;
+                    Ui.Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = false;
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "preferencesToolStripMenuItem");
                 Assert.True(gated, "measurement settings are Pro");
@@ -225,10 +220,10 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 MccDaqEditor editor = ((MccDaqConfig)form.OscilloscopeControl.DaqSettings.Config).editor;
-                Assert.True(Item(form, "toolTipsToolStripMenuItem").Checked);
+                Assert.True(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
                 Assert.True(editor.showApplicationToolTips);
                 Ui.Click(form, "toolTipsToolStripMenuItem");
-                Assert.False(Item(form, "toolTipsToolStripMenuItem").Checked);
+                Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
                 Assert.False(form.ShowToolTips);
                 Assert.False(editor.showApplicationToolTips);
                 Ui.Click(form, "toolTipsToolStripMenuItem");
@@ -255,7 +250,7 @@ namespace TracerDAQ.Tests
                 Ui.WhenShown<AboutForm>(about =>
                 {
                     shown = about.Text;
-                    Find<Button>(about, "okButton").PerformClick();
+                    Ui.Find<Button>(about, "okButton").PerformClick();
                 });
                 Ui.Click(form, "aboutToolStripMenuItem");
                 Assert.Equal("About TracerDAQ", shown);
@@ -280,10 +275,10 @@ namespace TracerDAQ.Tests
                 {
                     Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
                     {
-                        Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
-                        LinkLabel link = Find<LinkLabel>(dialog, "proLinkLabel");
-                        Invoke(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
-                        Find<Button>(dialog, "cancelButton").PerformClick();
+                        Ui.Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
+                        LinkLabel link = Ui.Find<LinkLabel>(dialog, "proLinkLabel");
+                        Ui.Call(link, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+                        Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                     });
                     Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                     Assert.True(Ui.Pump(() => File.Exists(opened), 5000), "the Pro page was not opened");
@@ -303,7 +298,7 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 osc.ColorScheme = ColorScheme.Midnight;
                 osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
                 osc.ChannelGroup.GetChannel(0).Scale = ChannelScale.To1VPerDiv;
@@ -311,7 +306,7 @@ namespace TracerDAQ.Tests
                 Ui.WhenShown<MccDaqEditor>(dialog =>
                 {
                     asked = true;
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "newToolStripMenuItem");
                 Assert.True(asked, "DAQ settings not offered");
@@ -329,12 +324,12 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Capture(form);
                 osc.Timebase.Scale = TimebaseScale.To20msPerDiv;
                 osc.ChannelGroup.GetChannel(0).Scale = ChannelScale.To1VPerDiv;
                 Assert.True(osc.IsDataAvailable);
-                Answer("Yes");
+                Ui.AnswerMessageBox("Yes");
                 Ui.Click(form, "clearToolStripMenuItem");
                 Assert.False(osc.IsDataAvailable);
                 Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
@@ -351,18 +346,18 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 bool gated = false;
                 Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
                 {
-                    Select(Find<ListBox>(dialog, "channelListBox"), 1);
-                    Find<TextBox>(dialog, "channelNameTextBox").Text = "PROBE";
-                    Find<ComboBox>(dialog, "scaleComboBox").SelectedItem = ChannelScale.To2VPerDiv;
-                    Find<ComboBox>(dialog, "probeComboBox").SelectedItem = Probe.X10;
-                    Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
-                    gated = !Find<GroupBox>(dialog, "mathChannelSettingsGroupBox").Enabled
-                        && Find<LinkLabel>(dialog, "proLinkLabel").Text == "Available in TracerDAQ Pro";
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    Select(Ui.Find<ListBox>(dialog, "channelListBox"), 1);
+                    Ui.Find<TextBox>(dialog, "channelNameTextBox").Text = "PROBE";
+                    Ui.Find<ComboBox>(dialog, "scaleComboBox").SelectedItem = ChannelScale.To2VPerDiv;
+                    Ui.Find<ComboBox>(dialog, "probeComboBox").SelectedItem = Probe.X10;
+                    Ui.Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
+                    gated = !Ui.Find<GroupBox>(dialog, "mathChannelSettingsGroupBox").Enabled
+                        && Ui.Find<LinkLabel>(dialog, "proLinkLabel").Text == "Available in TracerDAQ Pro";
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "channelConfigurationToolStripMenuItem");
                 Assert.True(gated, "the Math tab is Pro");
@@ -375,9 +370,9 @@ namespace TracerDAQ.Tests
 
                 Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
                 {
-                    Select(Find<ListBox>(dialog, "channelListBox"), 1);
-                    Find<TextBox>(dialog, "channelNameTextBox").Text = "DROPPED";
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    Select(Ui.Find<ListBox>(dialog, "channelListBox"), 1);
+                    Ui.Find<TextBox>(dialog, "channelNameTextBox").Text = "DROPPED";
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "channelConfigurationToolStripMenuItem");
                 Assert.Equal("PROBE", osc.ChannelGroup.GetChannel(1).Name);
@@ -390,16 +385,16 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 decimal increment = 0;
                 Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
                 {
-                    Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedIndex = 1;
-                    Find<ComboBox>(dialog, "triggerModeComboBox").SelectedItem = "Normal";
-                    Find<ComboBox>(dialog, "triggerSlopeComboBox").SelectedItem = "Falling";
-                    Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Value = 0.5m;
-                    increment = Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    Ui.Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedIndex = 1;
+                    Ui.Find<ComboBox>(dialog, "triggerModeComboBox").SelectedItem = "Normal";
+                    Ui.Find<ComboBox>(dialog, "triggerSlopeComboBox").SelectedItem = "Falling";
+                    Ui.Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Value = 0.5m;
+                    increment = Ui.Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                 Channel channel = osc.ChannelGroup.GetChannel(1);
@@ -412,10 +407,10 @@ namespace TracerDAQ.Tests
                 bool gated = false;
                 Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
                 {
-                    ComboBox source = Find<ComboBox>(dialog, "triggerSourceComboBox");
+                    ComboBox source = Ui.Find<ComboBox>(dialog, "triggerSourceComboBox");
                     source.SelectedItem = "External";
-                    gated = !Find<Button>(dialog, "okButton").Enabled && Find<LinkLabel>(dialog, "proLinkLabel").Visible;
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    gated = !Ui.Find<Button>(dialog, "okButton").Enabled && Ui.Find<LinkLabel>(dialog, "proLinkLabel").Visible;
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                 Assert.True(gated, "External is Pro");
@@ -424,8 +419,8 @@ namespace TracerDAQ.Tests
                 decimal reopened = -1;
                 Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
                 {
-                    reopened = Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    reopened = Ui.Find<NumericUpDown>(dialog, "triggerLevelNumericUpDown").Increment;
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                 Assert.Equal(increment, reopened);
@@ -437,19 +432,19 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Professional))
             {
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 bool offered = false, asked = false;
                 Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
                 {
-                    Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
-                    offered = Find<Button>(dialog, "okButton").Enabled && !Find<LinkLabel>(dialog, "proLinkLabel").Visible;
+                    Ui.Find<ComboBox>(dialog, "triggerSourceComboBox").SelectedItem = "External";
+                    offered = Ui.Find<Button>(dialog, "okButton").Enabled && !Ui.Find<LinkLabel>(dialog, "proLinkLabel").Visible;
                     Ui.WhenShown<MccDaqEditor>(daq =>
                     {
-                        asked = Find<ListView>(daq, "trigListView").Enabled;
-                        Find<Button>(daq, "cancelButton").PerformClick();
+                        asked = Ui.Find<ListView>(daq, "trigListView").Enabled;
+                        Ui.Find<Button>(daq, "cancelButton").PerformClick();
                     });
-                    Find<Button>(dialog, "setupHwTriggerButton").PerformClick();
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    Ui.Find<Button>(dialog, "setupHwTriggerButton").PerformClick();
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "triggerConfigurationToolStripMenuItem");
                 Assert.True(offered, "External is offered in Pro");
@@ -471,7 +466,7 @@ namespace TracerDAQ.Tests
                 Ui.WhenShown<StripChartDisplayConfigEditor>(dialog =>
                 {
                     title = dialog.Text;
-                    ComboBox timebase = Find<ComboBox>(dialog, "timebaseComboBox");
+                    ComboBox timebase = Ui.Find<ComboBox>(dialog, "timebaseComboBox");
                     first = timebase.Items[0];
                     last = timebase.Items[timebase.Items.Count - 1];
                     timebase.SelectedItem = TimebaseScale.To500µsPerDiv;
@@ -479,9 +474,9 @@ namespace TracerDAQ.Tests
                     timebase.SelectedItem = TimebaseScale.To1msPerDiv;
                     warnings += "|" + StatusText(dialog, "toolStripStatusLabel1");
                     timebase.SelectedItem = TimebaseScale.To2msPerDiv;
-                    Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Midnight;
-                    Find<CheckBox>(dialog, "markerEnabledCheckBox").Checked = false;
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    Ui.Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Midnight;
+                    Ui.Find<CheckBox>(dialog, "markerEnabledCheckBox").Checked = false;
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "displayConfigurationToolStripMenuItem");
                 Assert.Equal("Oscilloscope Display Settings", title);
@@ -494,8 +489,8 @@ namespace TracerDAQ.Tests
 
                 Ui.WhenShown<StripChartDisplayConfigEditor>(dialog =>
                 {
-                    Find<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To1sPerDiv;
-                    Find<Button>(dialog, "cancelButton").PerformClick();
+                    Ui.Find<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To1sPerDiv;
+                    Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "displayConfigurationToolStripMenuItem");
                 Assert.Equal(TimebaseScale.To2msPerDiv, osc.Timebase.Scale);
@@ -507,16 +502,16 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Ui.SetVoltage(0, 2.5);
                 Ui.SetVoltage(1, -1.25);
                 Capture(form);
                 OpenMenu(form, "fileToolStripMenuItem");
-                Assert.True(Item(form, "saveAsToolStripMenuItem").Enabled);
+                Assert.True(Ui.Item(form, "saveAsToolStripMenuItem").Enabled);
                 string[] formats = { "osh", "csv", "txt" };
                 for (int i = 0; i < formats.Length; i++)
                 {
-                    FileDialog(Path.Combine(DataFolder, "run." + formats[i]), i + 1);
+                    Ui.AnswerFileDialog(Path.Combine(DataFolder, "run." + formats[i]), i + 1);
                     Ui.Click(form, "saveAsToolStripMenuItem");
                 }
                 Assert.True(new FileInfo(Path.Combine(DataFolder, "run.osh")).Length > 2049 * 8);
@@ -541,10 +536,10 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Ui.SetVoltage(0, 1.0);
                 Capture(form);
-                FileDialog(path, 1);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "saveAsToolStripMenuItem");
                 Ui.SetVoltage(0, 3.0);
                 Capture(form);
@@ -553,19 +548,19 @@ namespace TracerDAQ.Tests
                 Capture(form);
                 Assert.Equal(-4.0, osc.ChannelGroup.GetChannel(0).GetWaveform()[0], 2);
 
-                FileDialog(path, 1);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "openToolStripMenuItem");
                 Assert.Equal(DataSource.History, osc.DataSource);
                 Assert.Equal(path, osc.HistoryFile);
                 Assert.All(osc.ChannelGroup.GetChannel(0).GetWaveform(), v => Assert.Equal(3.0, v, 2));
-                Assert.True(Item(form, "closeToolStripMenuItem").Enabled);
-                Assert.False(Item(form, "startToolStripMenuItem").Enabled);
-                Assert.False(Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
+                Assert.True(Ui.Item(form, "closeToolStripMenuItem").Enabled);
+                Assert.False(Ui.Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Ui.Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
 
                 Ui.Click(form, "closeToolStripMenuItem");
                 Assert.Equal(DataSource.Internal, osc.DataSource);
-                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
-                Assert.False(Item(form, "closeToolStripMenuItem").Enabled);
+                Assert.True(Ui.Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Ui.Item(form, "closeToolStripMenuItem").Enabled);
                 Capture(form);
                 Assert.Equal(-4.0, osc.ChannelGroup.GetChannel(0).GetWaveform()[0], 2);
             }
@@ -580,9 +575,7 @@ namespace TracerDAQ.Tests
                 Bitmap page = new Bitmap(1100, 850);
                 Rectangle margins = new Rectangle(100, 100, 900, 650);
                 bool more = true;
-                Timer timer = new Timer();
-                timer.Interval = 50;
-                timer.Tick += delegate
+                Ui.Watch(delegate
                 {
                     foreach (Form open in Application.OpenForms)
                     {
@@ -601,16 +594,14 @@ namespace TracerDAQ.Tests
                                 graphics.Clear(Color.Magenta);
                                 graphics.CompositingMode = CompositingMode.SourceCopy;
                                 PrintPageEventArgs args = new PrintPageEventArgs(graphics, margins, new Rectangle(Point.Empty, page.Size), null);
-                                Invoke(document, "OnPrintPage", args);
+                                Ui.Call(document, "OnPrintPage", args);
                                 more = args.HasMorePages;
                             }
                             preview.Close();
                             return;
                         }
                     }
-                };
-                timers.Add(timer);
-                timer.Start();
+                });
                 Ui.Click(form, "printPreviewToolStripMenuItem");
                 Assert.NotNull(document);
                 Assert.Equal("Oscilloscpe", document.DocumentName);
@@ -627,8 +618,8 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(edition))
             {
-                Invoke(form.MainMenuStrip.Items["editToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
-                ToolStripMenuItem copy = Item(form, "copyToClipboardToolStripMenuItem");
+                Ui.Hover(form, "editToolStripMenuItem");
+                ToolStripMenuItem copy = Ui.Item(form, "copyToClipboardToolStripMenuItem");
                 Assert.Equal(edition == Edition.Professional, copy.Enabled);
                 if (!copy.Enabled)
                     return;
@@ -644,8 +635,8 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
-                Invoke(form.MainMenuStrip.Items["viewToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
-                Assert.False(Item(form, "measurementsToolStripMenuItem").Enabled);
+                Ui.Hover(form, "viewToolStripMenuItem");
+                Assert.False(Ui.Item(form, "measurementsToolStripMenuItem").Enabled);
             }
         }
 
@@ -654,8 +645,8 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Professional))
             {
-                ConfigureDaq(form);
-                Invoke(form.MainMenuStrip.Items["viewToolStripMenuItem"], "OnMouseHover", EventArgs.Empty);
+                Ui.ConfigureDaq(form);
+                Ui.Hover(form, "viewToolStripMenuItem");
                 Ui.Click(form, "measurementsToolStripMenuItem");
                 OscilloscopeMeasurementWindow window = form.MeasurementWindow;
                 Assert.True(window != null && window.Visible, "no measurement window");
@@ -663,7 +654,7 @@ namespace TracerDAQ.Tests
                 Ui.SetVoltage(1, -1.25);
                 Capture(form);
                 Ui.Pump(100);
-                object[] channels = (object[])Field(window, "m_OscilloscopeMeasurementArray");
+                object[] channels = Ui.Field<object[]>(window, "m_OscilloscopeMeasurementArray");
                 Assert.Equal("2.50V", Property(channels[0], "Mean"));
                 Assert.Equal("2.50V", Property(channels[0], "Maximum"));
                 Assert.Equal("-1.25V", Property(channels[1], "Minimum"));
@@ -681,7 +672,7 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 Control panel = Panel(osc);
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Channel ch0 = osc.ChannelGroup.channel[0], ch1 = osc.ChannelGroup.channel[1];
                 Timebase timebase = osc.Timebase;
                 Assert.Equal(TimebaseScale.To5msPerDiv, timebase.Scale);
@@ -718,8 +709,8 @@ namespace TracerDAQ.Tests
                 Mouse(panel, "OnMouseUp", MouseButtons.Left, 1, new Point(grab.X, grab.Y + 40), 0);
                 Assert.True(ch1.position < position - 0.05f, "the trace did not follow the drag");
 
-                Oscilloscope.DisplayRectangles buttons = (Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles");
-                Oscilloscope.MenuRectangles menu = (Oscilloscope.MenuRectangles)Field(osc, "menuRectangles");
+                Oscilloscope.DisplayRectangles buttons = Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles");
+                Oscilloscope.MenuRectangles menu = Ui.Field<Oscilloscope.MenuRectangles>(osc, "menuRectangles");
                 ClickOn(panel, buttons.PropertySet);
                 Assert.Equal(MenuPage.Display, osc.menuPage);
                 ClickOn(panel, menu.Channels);
@@ -748,7 +739,7 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 Control panel = Panel(osc);
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Channel ch0 = osc.ChannelGroup.channel[0];
                 Ui.SetVoltage(0, 1.5);
                 Capture(form);
@@ -782,14 +773,14 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Capture(form);
                 Rectangle hotspot = osc.ChannelGroup.channel[0].referenceHotspotRect;
                 Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
                 Mouse(Panel(osc), "OnMouseDown", MouseButtons.Right, 1, at, 0);
                 Mouse(Panel(osc), "OnMouseUp", MouseButtons.Right, 1, at, 0);
                 Assert.Equal(0, osc.ChannelGroup.channel[0].refLength);
-                ClickOn(Panel(osc), ((Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles")).MathMode);
+                ClickOn(Panel(osc), Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
                 Assert.False(osc.MathChannel.Enabled);
             }
         }
@@ -800,8 +791,8 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Professional))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
-                ClickOn(Panel(osc), ((Oscilloscope.DisplayRectangles)Field(osc, "displayRectangles")).MathMode);
+                Ui.ConfigureDaq(form);
+                ClickOn(Panel(osc), Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
                 Assert.True(osc.MathChannel.Enabled);
                 Ui.SetVoltage(0, 2.5);
                 Ui.SetVoltage(1, -1.25);
@@ -813,10 +804,10 @@ namespace TracerDAQ.Tests
                 bool open = false;
                 Ui.WhenShown<OscilliscopeChannelConfigEditor>(dialog =>
                 {
-                    Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
-                    open = Find<GroupBox>(dialog, "mathFunctionsGroupBox").Enabled;
-                    Find<ListBox>(dialog, "mathChannelFunctionListBox").SelectedItem = "CH0 - CH1";
-                    Find<Button>(dialog, "okButton").PerformClick();
+                    Ui.Find<TabControl>(dialog, "settingsTabControl").SelectedIndex = 1;
+                    open = Ui.Find<GroupBox>(dialog, "mathFunctionsGroupBox").Enabled;
+                    Ui.Find<ListBox>(dialog, "mathChannelFunctionListBox").SelectedItem = "CH0 - CH1";
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "channelConfigurationToolStripMenuItem");
                 Assert.True(open, "the Math tab is open in Pro");
@@ -836,7 +827,7 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 Channel ch0 = osc.ChannelGroup.GetChannel(0);
                 ch0.TriggerMode = TriggerMode.Normal;
                 ch0.TriggerSlope = slope;
@@ -905,15 +896,10 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 string message = null;
-                When(box => box.GetType().Name == "MessageBoxForm", box =>
+                Ui.AnswerMessageBox("OK", text =>
                 {
-                    message = Text(box);
-                    Answer(box, "OK");
-                    Ui.WhenShown<MccDaqEditor>(dialog =>
-                    {
-                        Key(Find<Control>(dialog, "daqListView"), Keys.Insert | Keys.Shift);
-                        Find<Button>(dialog, "okButton").PerformClick();
-                    });
+                    message = text;
+                    Ui.WhenShown<MccDaqEditor>(Ui.AutoFill);
                 });
                 Ui.Click(form, "startToolStripMenuItem");
                 Assert.True(Ui.Pump(() => ((MccDaqConfig)osc.DaqSettings.Config).ConfigClusters[0].Beta == "Ai0", 10000), "not asked");
@@ -934,11 +920,11 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                ConfigureDaq(form);
+                Ui.ConfigureDaq(form);
                 if (content == "truncated")
                 {
                     Capture(form);
-                    FileDialog(path, 1);
+                    Ui.AnswerFileDialog(path);
                     Ui.Click(form, "saveAsToolStripMenuItem");
                     byte[] bytes = File.ReadAllBytes(path);
                     Array.Resize(ref bytes, bytes.Length - 100);
@@ -950,18 +936,14 @@ namespace TracerDAQ.Tests
                 else
                     File.WriteAllText(path, "a text file, not a capture");
                 string shown = null;
-                When(box => box.GetType().Name == "MessageBoxForm", box =>
-                {
-                    shown = Text(box);
-                    Answer(box, "OK");
-                });
-                FileDialog(path, 1);
+                Ui.AnswerMessageBox("OK", text => shown = text);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "openToolStripMenuItem");
                 Assert.Equal(DataSource.Internal, osc.DataSource);
                 Assert.StartsWith(error, StatusText(form, "statusToolStripStatusLabel"));
                 Assert.Equal(content == "text", shown != null && shown.StartsWith(error));
-                Assert.False(Item(form, "closeToolStripMenuItem").Enabled);
-                Assert.True(Item(form, "startToolStripMenuItem").Enabled);
+                Assert.False(Ui.Item(form, "closeToolStripMenuItem").Enabled);
+                Assert.True(Ui.Item(form, "startToolStripMenuItem").Enabled);
             }
         }
 
@@ -1007,9 +989,6 @@ namespace TracerDAQ.Tests
 
         private static string folder;
 
-        /// <summary>The watches for windows of this test; those that saw nothing end with it.</summary>
-        private static readonly System.Collections.Generic.List<Timer> timers = new System.Collections.Generic.List<Timer>();
-
         /// <summary>Empty folders and known preferences for each test.</summary>
         private static void Start()
         {
@@ -1044,18 +1023,6 @@ namespace TracerDAQ.Tests
             form.Show();
             Ui.Pump(200);
             return form;
-        }
-
-        /// <summary>Edit > DAQ Hardware Settings: AutoFill All (Shift+Insert in the list), OK.</summary>
-        private static void ConfigureDaq(OscilloscopeForm form)
-        {
-            Ui.WhenShown<MccDaqEditor>(dialog =>
-            {
-                Control list = dialog.Controls.Find("daqListView", true)[0];
-                Key(list, Keys.Insert | Keys.Shift);
-                ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
-            });
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
         }
 
         /// <summary>Opens and closes a menu of the menu bar, as a user looking into it.</summary>
@@ -1097,64 +1064,7 @@ namespace TracerDAQ.Tests
 
         private static void Mouse(Control panel, string what, MouseButtons button, int clicks, Point at, int delta)
         {
-            Invoke(panel, what, new MouseEventArgs(button, clicks, at.X, at.Y, delta));
-        }
-
-        private static ToolStripMenuItem Item(Form form, string name)
-        {
-            foreach (ToolStripMenuItem menu in form.MainMenuStrip.Items)
-                foreach (ToolStripItem item in menu.DropDownItems)
-                {
-                    if (item.Name == name)
-                        return (ToolStripMenuItem)item;
-                    ToolStripMenuItem sub = item as ToolStripMenuItem;
-                    if (sub != null && sub.DropDownItems.ContainsKey(name))
-                        return (ToolStripMenuItem)sub.DropDownItems[name];
-                }
-            throw new ArgumentException(name);
-        }
-
-        /// <summary>
-        /// Answers the next file dialog (Mono's own window): the file type, the file name, then
-        /// Save or Open.
-        /// </summary>
-        private static void FileDialog(string path, int filterIndex)
-        {
-            When(dialog => dialog.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm", dialog =>
-            {
-                System.Collections.Generic.List<ComboBox> boxes = new System.Collections.Generic.List<ComboBox>();
-                Button accept = null;
-                foreach (Control control in dialog.Controls)
-                {
-                    if (control.GetType() == typeof(ComboBox))
-                        boxes.Add((ComboBox)control);
-                    if (control is Button && (control.Text == "Save" || control.Text == "Open"))
-                        accept = (Button)control;
-                }
-                boxes[0].SelectedIndex = filterIndex - 1;
-                boxes[1].Text = path;
-                accept.PerformClick();
-            });
-        }
-
-        /// <summary>Runs the action on the first visible window that matches, when it opens.</summary>
-        private static void When(Func<Form, bool> match, Action<Form> action)
-        {
-            Timer timer = new Timer();
-            timers.Add(timer);
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                    if (open.Visible && match(open))
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        action(open);
-                        return;
-                    }
-            };
-            timer.Start();
+            Ui.Call(panel, what, new MouseEventArgs(button, clicks, at.X, at.Y, delta));
         }
 
         /// <summary>Starts, waits for a frame on both channels, stops.</summary>
@@ -1169,25 +1079,6 @@ namespace TracerDAQ.Tests
             Ui.Click(form, "stopToolStripMenuItem");
             osc.FrameCompleted -= counter;
             Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "still running");
-        }
-
-        /// <summary>Answers the next message box with the button of this text.</summary>
-        private static void Answer(string button)
-        {
-            When(box => box.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm", box => Answer(box, button));
-        }
-
-        private static void Answer(Form box, string button)
-        {
-            foreach (Control control in box.Controls)
-                if (control is Button && control.Text == button)
-                    ((Button)control).PerformClick();
-        }
-
-        /// <summary>The text a message box shows (Mono draws it, so it is read from the box).</summary>
-        private static string Text(Form box)
-        {
-            return (string)Field(box, "msgbox_text");
         }
 
         /// <summary>A click on one item of a multi-select list: that item alone is selected.</summary>
@@ -1205,49 +1096,9 @@ namespace TracerDAQ.Tests
             throw new ArgumentException(label);
         }
 
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
-        private static object Field(object target, string name)
-        {
-            for (Type type = target.GetType(); ; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-                if (field != null)
-                    return field.GetValue(target);
-            }
-        }
-
         private static object Property(object target, string name)
         {
             return target.GetType().GetProperty(name).GetValue(target, null);
-        }
-
-        /// <summary>A key message (WM_KEYDOWN 0x100, WM_KEYUP 0x101) as the display receives it.</summary>
-        private static void KeyMessage(Control panel, int message, Keys key)
-        {
-            Message m = Message.Create(panel.Handle, message, (IntPtr)(int)key, IntPtr.Zero);
-            MethodInfo process = typeof(InstrumentPanel).GetMethod("ProcessKeyMessage", BindingFlags.Instance | BindingFlags.NonPublic);
-            process.Invoke(panel, new object[] { m });
-        }
-
-        private static void Key(Control control, Keys keys)
-        {
-            Invoke(control, "OnKeyDown", new KeyEventArgs(keys));
-        }
-
-        private static void Invoke(object target, string method, params object[] args)
-        {
-            Type type = target.GetType();
-            MethodInfo info = null;
-            while (info == null)
-            {
-                info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, Array.ConvertAll(args, a => a.GetType()), null);
-                type = type.BaseType;
-            }
-            info.Invoke(target, args);
         }
 
         #endregion

@@ -25,12 +25,12 @@ namespace TracerDAQ.Tests
                 object[] channels = null;
                 Ui.WhenShown<MccDaqEditor>(dialog =>
                 {
-                    ListView rows = (ListView)dialog.Controls.Find("daqListView", true)[0];
-                    Press(rows, Keys.Shift | Keys.Insert); // AutoFill All
-                    ComboBox channelList = (ComboBox)dialog.Controls.Find("betaSelectionList", true)[0];
+                    ListView rows = Ui.Find<ListView>(dialog, "daqListView");
+                    Ui.KeyDown(rows, Keys.Shift | Keys.Insert); // AutoFill All
+                    ComboBox channelList = Ui.Find<ComboBox>(dialog, "betaSelectionList");
                     channels = new object[channelList.Items.Count];
                     channelList.Items.CopyTo(channels, 0);
-                    ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "dAQConfigurationToolStripMenuItem");
 
@@ -46,7 +46,7 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 Gen(form).ChannelGroup = new ChannelGroup(1, new Channel(true, new Pulse(1000f, 50f, PulseState.Low)));
 
                 Ui.Click(form, "startToolStripMenuItem");
@@ -89,13 +89,13 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 Ui.WhenShown<RateGeneratorChannelConfigEditor>(dialog =>
                 {
-                    ((NumericUpDown)dialog.Controls.Find("frequencyNumericUpDown", true)[0]).Value = 2000;
-                    ((NumericUpDown)dialog.Controls.Find("dutyCycleNumericUpDown", true)[0]).Value = 25;
-                    ((ComboBox)dialog.Controls.Find("initialStateComboBox", true)[0]).SelectedItem = PulseState.High;
-                    ((Button)dialog.Controls.Find(ok ? "okButton" : "cancelButton", true)[0]).PerformClick();
+                    Ui.Find<NumericUpDown>(dialog, "frequencyNumericUpDown").Value = 2000;
+                    Ui.Find<NumericUpDown>(dialog, "dutyCycleNumericUpDown").Value = 25;
+                    Ui.Find<ComboBox>(dialog, "initialStateComboBox").SelectedItem = PulseState.High;
+                    Ui.Find<Button>(dialog, ok ? "okButton" : "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "channelConfigurationToolStripMenuItem");
 
@@ -117,10 +117,10 @@ namespace TracerDAQ.Tests
                 decimal maximum = 0;
                 Ui.WhenShown<RateGeneratorChannelConfigEditor>(dialog =>
                 {
-                    NumericUpDown count = (NumericUpDown)dialog.Controls.Find("numberOfChannelsNumericUpDown", true)[0];
+                    NumericUpDown count = Ui.Find<NumericUpDown>(dialog, "numberOfChannelsNumericUpDown");
                     maximum = count.Maximum;
                     count.Value = maximum;
-                    ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "channelConfigurationToolStripMenuItem");
 
@@ -140,9 +140,9 @@ namespace TracerDAQ.Tests
                 Ui.WhenShown<RateGeneratorDisplayConfigEditor>(dialog =>
                 {
                     title = dialog.Text;
-                    ((CheckBox)dialog.Controls.Find("enableHotspotCheckBox", true)[0]).Checked = false;
-                    ((ComboBox)dialog.Controls.Find("colorSchemeComboBox", true)[0]).SelectedItem = ColorScheme.Rainbow;
-                    ((Button)dialog.Controls.Find(ok ? "okButton" : "cancelButton", true)[0]).PerformClick();
+                    Ui.Find<CheckBox>(dialog, "enableHotspotCheckBox").Checked = false;
+                    Ui.Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                    Ui.Find<Button>(dialog, ok ? "okButton" : "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "displayConfigurationToolStripMenuItem");
 
@@ -159,16 +159,22 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 if (keys)
-                    Key(form, 0x100, Keys.F5);
+                {
+                    Ui.KeyMessage(Display(form), 0x100, Keys.F5);
+                    Ui.Pump(50);
+                }
                 else
                     ClickDisplay(form, DisplayRectangle(form, "daqRun"));
                 Assert.Equal("Running", StatusText(form));
                 Assert.InRange(Rate(0), 95, 105);
 
                 if (keys)
-                    Key(form, 0x100, Keys.Pause);
+                {
+                    Ui.KeyMessage(Display(form), 0x100, Keys.Pause);
+                    Ui.Pump(50);
+                }
                 else
                     ClickDisplay(form, DisplayRectangle(form, "daqStop"));
                 Assert.Equal("Idle", StatusText(form));
@@ -189,10 +195,10 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 Pulse(form).Frequency = start;
-                ClickDisplay(form, (Rectangle)typeof(Pulse).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Pulse(form)));
-                TextBox editor = (TextBox)Gen(form).Controls.Find("valueEditor", true)[0];
+                ClickDisplay(form, Ui.Field<Rectangle>(Pulse(form), field));
+                TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
                 Assert.True(editor.Visible);
 
                 editor.Text = typed;
@@ -216,7 +222,7 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 Pulse(form).Frequency = 1000f;
                 FieldInfo pulseRectangle = typeof(Pulse).GetField(hotspot, BindingFlags.NonPublic | BindingFlags.Instance);
                 ClickDisplay(form, pulseRectangle != null ? (Rectangle)pulseRectangle.GetValue(Pulse(form)) : DisplayRectangle(form, hotspot), wheel);
@@ -233,11 +239,11 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Professional))
             {
-                ChooseCounterOutputs(form);
+                Ui.ConfigureDaq(form);
                 ClickDisplay(form, DisplayRectangle(form, "channelNumberUpArrow"));
                 Pulse second = Gen(form).ChannelGroup.GetChannel(1).Pulse;
                 ClickDisplay(form, second.frequencyEditRect);
-                TextBox editor = (TextBox)Gen(form).Controls.Find("valueEditor", true)[0];
+                TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
                 editor.Text = "2000";
                 TypeEnter(editor);
 
@@ -252,8 +258,8 @@ namespace TracerDAQ.Tests
         {
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                ToolStripItem load = MenuItem(form, "user3ToolStripMenuItem_Load");
-                Hover(form, "loadConfigurationToolStripMenuItem");
+                ToolStripItem load = Ui.Item(form, "user3ToolStripMenuItem_Load");
+                Ui.Hover(form, "loadConfigurationToolStripMenuItem");
                 Assert.False(load.Enabled);
 
                 Pulse(form).Frequency = 2000f;
@@ -262,7 +268,7 @@ namespace TracerDAQ.Tests
                 Assert.Equal("Rate Generator - User3 configuration", form.Text);
 
                 Pulse(form).Frequency = 5000f;
-                Hover(form, "loadConfigurationToolStripMenuItem");
+                Ui.Hover(form, "loadConfigurationToolStripMenuItem");
                 Assert.True(load.Enabled);
                 Ui.Click(form, "user3ToolStripMenuItem_Load");
                 Assert.Equal(2000f, Pulse(form).Frequency);
@@ -280,11 +286,11 @@ namespace TracerDAQ.Tests
                 Ui.Click(form, "user5ToolStripMenuItem_Save");
                 Pulse(form).Frequency = 3000f;
                 string question = null;
-                WhenMessageBox(text => { question = text; return answer; });
+                Ui.AnswerMessageBox(answer, text => question = text);
                 Ui.Click(form, "user5ToolStripMenuItem_Save");
 
                 Assert.Contains("User5.rgc already exists", question);
-                Hover(form, "loadConfigurationToolStripMenuItem");
+                Ui.Hover(form, "loadConfigurationToolStripMenuItem");
                 Ui.Click(form, "user5ToolStripMenuItem_Load");
                 Assert.Equal(frequency, Pulse(form).Frequency);
             }
@@ -297,12 +303,12 @@ namespace TracerDAQ.Tests
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
                 Pulse(form).Frequency = 2000f;
-                WhenFileDialog("Save", path);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "namedConfigurationToolStripMenuItem");
                 Assert.True(File.Exists(path));
 
                 Pulse(form).Frequency = 5000f;
-                WhenFileDialog("Open", path);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "namedConfigurationToolStripMenuItem1");
                 Assert.Equal(2000f, Pulse(form).Frequency);
                 Assert.EndsWith("bench.rgc configuration", form.Text);
@@ -324,8 +330,8 @@ namespace TracerDAQ.Tests
             {
                 Pulse(form).Frequency = 2000f;
                 string shown = null;
-                WhenMessageBox(text => { shown = text; return "OK"; });
-                WhenFileDialog("Open", path);
+                Ui.AnswerMessageBox("OK", text => shown = text);
+                Ui.AnswerFileDialog(path);
                 Ui.Click(form, "namedConfigurationToolStripMenuItem1");
 
                 Assert.Equal(message, shown);
@@ -360,16 +366,16 @@ namespace TracerDAQ.Tests
             {
                 Ui.WhenShown<RateGeneratorPreferences>(dialog =>
                 {
-                    dialog.Controls.Find("configurationFilePathTextBox", true)[0].Text = other;
-                    ((CheckBox)dialog.Controls.Find("loadLastConfigCheckBox", true)[0]).Checked = true;
-                    ((CheckBox)dialog.Controls.Find("showToolTipsCheckBox", true)[0]).Checked = false;
-                    ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
+                    Ui.Find<Control>(dialog, "configurationFilePathTextBox").Text = other;
+                    Ui.Find<CheckBox>(dialog, "loadLastConfigCheckBox").Checked = true;
+                    Ui.Find<CheckBox>(dialog, "showToolTipsCheckBox").Checked = false;
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "preferencesToolStripMenuItem");
 
                 Assert.True(Directory.Exists(other));
                 Assert.Equal(other, Gen(form).ConfigFolder);
-                Assert.False(((ToolStripMenuItem)MenuItem(form, "toolTipsToolStripMenuItem")).Checked);
+                Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
                 {
                     Assert.Equal(other, key.GetValue("ConfigPath"));
@@ -387,12 +393,12 @@ namespace TracerDAQ.Tests
             {
                 Ui.WhenShown<RateGeneratorPreferences>(dialog =>
                 {
-                    dialog.Controls.Find("configurationFilePathTextBox", true)[0].Text = Path.Combine(folder, "file.txt", "Config");
+                    Ui.Find<Control>(dialog, "configurationFilePathTextBox").Text = Path.Combine(folder, "file.txt", "Config");
                     // Mono closes the dialog before the OK handler runs; Windows keeps it open with a message.
-                    WhenMessageBox(text => "OK");
-                    ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
+                    Ui.AnswerMessageBox("OK");
+                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                     if (dialog.Visible)
-                        ((Button)dialog.Controls.Find("cancelButton", true)[0]).PerformClick();
+                        Ui.Find<Button>(dialog, "cancelButton").PerformClick();
                 });
                 Ui.Click(form, "preferencesToolStripMenuItem");
 
@@ -411,15 +417,15 @@ namespace TracerDAQ.Tests
             {
                 for (int i = 0; i < clicks; i++)
                     Ui.Click(form, "toolTipsToolStripMenuItem");
-                Assert.Equal(shown, ((ToolStripMenuItem)MenuItem(form, "toolTipsToolStripMenuItem")).Checked);
+                Assert.Equal(shown, Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
                 bool active = !shown;
                 Ui.WhenShown<MccDaqEditor>(dialog =>
                 {
-                    ListView rows = (ListView)dialog.Controls.Find("daqListView", true)[0];
-                    Press(rows, Keys.Shift | Keys.Insert); // a row without errors shows the descriptive tips
+                    ListView rows = Ui.Find<ListView>(dialog, "daqListView");
+                    Ui.KeyDown(rows, Keys.Shift | Keys.Insert); // a row without errors shows the descriptive tips
                     Rectangle device = rows.Items[0].SubItems[1].Bounds;
-                    Raise(rows, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, device.X + device.Width / 2, device.Y + device.Height / 2, 0));
-                    active = ((ToolTip)typeof(MccDaqEditor).GetField("daqDeviceToolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Active;
+                    Ui.Call(rows, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, device.X + device.Width / 2, device.Y + device.Height / 2, 0));
+                    active = Ui.Field<ToolTip>(dialog, "daqDeviceToolTip").Active;
                     dialog.Close();
                 });
                 Ui.Click(form, "dAQConfigurationToolStripMenuItem");
@@ -440,7 +446,7 @@ namespace TracerDAQ.Tests
 
                 // Mono hands the page to a CHM viewer, and says so in a message box when it has none.
                 string help = null;
-                WhenMessageBox(text => { help = text; return "OK"; });
+                Ui.AnswerMessageBox("OK", text => help = text);
                 Ui.Click(form, "helpTopicsToolStripMenuItem");
                 Ui.Pump(() => help != null, 5000);
                 Assert.Contains("tracerdaqhelp.chm::/4-Rate_Generator/RG_Intro.htm", help);
@@ -468,11 +474,10 @@ namespace TracerDAQ.Tests
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
                 string shown = null;
-                WhenMessageBox(text =>
+                Ui.AnswerMessageBox("OK", text =>
                 {
                     shown = text;
-                    ChooseCounterOutputsWhenAsked();
-                    return "OK";
+                    Ui.WhenShown<MccDaqEditor>(Ui.AutoFill);
                 });
                 Ui.Click(form, "startToolStripMenuItem");
                 Ui.Pump(() => Gen(form).Status == Status.Idle && shown != null, 5000);
@@ -507,9 +512,7 @@ namespace TracerDAQ.Tests
 
         public void Dispose()
         {
-            foreach (Timer timer in watching)
-                timer.Dispose();
-            watching.Clear();
+            Ui.Unwatch();
             foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
                 if (open is RateGeneratorForm)
                     open.Close();
@@ -548,22 +551,6 @@ namespace TracerDAQ.Tests
             return ((StatusStrip)form.Controls["statusStrip1"]).Items[0].Text;
         }
 
-        /// <summary>Edit > DAQ Hardware Settings: AutoFill All (Shift+Insert on the rows), OK.</summary>
-        private static void ChooseCounterOutputs(RateGeneratorForm form)
-        {
-            ChooseCounterOutputsWhenAsked();
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-        }
-
-        private static void ChooseCounterOutputsWhenAsked()
-        {
-            Ui.WhenShown<MccDaqEditor>(dialog =>
-            {
-                Press((ListView)dialog.Controls.Find("daqListView", true)[0], Keys.Shift | Keys.Insert);
-                ((Button)dialog.Controls.Find("okButton", true)[0]).PerformClick();
-            });
-        }
-
         /// <summary>Pulses per second that counter input k counts over half a second.</summary>
         private static double Rate(int counter)
         {
@@ -575,86 +562,6 @@ namespace TracerDAQ.Tests
             return count / watch.Elapsed.TotalSeconds;
         }
 
-        private static ToolStripItem MenuItem(Form form, string name)
-        {
-            return Find(form.MainMenuStrip.Items, name);
-        }
-
-        private static ToolStripItem Find(ToolStripItemCollection items, string name)
-        {
-            foreach (ToolStripItem item in items)
-            {
-                if (item.Name == name)
-                    return item;
-                ToolStripMenuItem menu = item as ToolStripMenuItem;
-                ToolStripItem found = menu == null ? null : Find(menu.DropDownItems, name);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        private static void Hover(Form form, string name)
-        {
-            typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(MenuItem(form, name), new object[] { EventArgs.Empty });
-        }
-
-        /// <summary>Answers the next message box (Mono's own form) with the button the function names for its text.</summary>
-        private static void WhenMessageBox(Func<string, string> answer)
-        {
-            WhenWindow("MessageBoxForm", box =>
-            {
-                string button = answer((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                ClickButton(box, button);
-            });
-        }
-
-        /// <summary>Types the path into the next file dialog (Mono's own form) and presses Save or Open.</summary>
-        private static void WhenFileDialog(string button, string path)
-        {
-            WhenWindow("DialogForm", dialog =>
-            {
-                foreach (Control control in dialog.Controls)
-                    if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown)
-                        control.Text = path;
-                ClickButton(dialog, button);
-            });
-        }
-
-        private static readonly System.Collections.Generic.List<Timer> watching = new System.Collections.Generic.List<Timer>();
-
-        private static void WhenWindow(string typeName, Action<Form> action)
-        {
-            Timer timer = new Timer();
-            watching.Add(timer);
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    if (open.GetType().Name == typeName && open.Visible)
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        action(open);
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-        }
-
-        private static void ClickButton(Form form, string text)
-        {
-            foreach (Control control in form.Controls)
-                if (control is Button && control.Text == text)
-                {
-                    ((Button)control).PerformClick();
-                    return;
-                }
-            throw new ArgumentException("no button " + text);
-        }
-
         private static Pulse Pulse(Form form)
         {
             return Gen(form).ChannelGroup.GetChannel(0).Pulse;
@@ -662,8 +569,7 @@ namespace TracerDAQ.Tests
 
         private static Rectangle DisplayRectangle(Form form, string name)
         {
-            object rectangles = typeof(RateGenerator).GetField("displayRectangles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Gen(form));
-            return (Rectangle)rectangles.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rectangles);
+            return Ui.Field<Rectangle>(Ui.Field<object>(Gen(form), "displayRectangles"), name);
         }
 
         private static InstrumentPanel Display(Form form)
@@ -678,40 +584,21 @@ namespace TracerDAQ.Tests
         private static void ClickDisplay(Form form, Rectangle hotspot, int wheel = 0)
         {
             int x = hotspot.X + hotspot.Width / 2, y = hotspot.Y + hotspot.Height / 2;
-            Raise(Display(form), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+            Ui.Call(Display(form), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
             if (wheel != 0)
-                Raise(Display(form), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, x, y, wheel));
+                Ui.Call(Display(form), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, x, y, wheel));
             else
             {
-                Raise(Display(form), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-                Raise(Display(form), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                Ui.Call(Display(form), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+                Ui.Call(Display(form), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
             }
-            Ui.Pump(50);
-        }
-
-        /// <summary>A key message (WM_KEYDOWN 0x100, WM_KEYUP 0x101) to the display, which hands it to the instrument.</summary>
-        private static void Key(Form form, int message, Keys key)
-        {
-            Message m = Message.Create(Display(form).Handle, message, (IntPtr)(int)key, IntPtr.Zero);
-            object[] args = new object[] { m };
-            typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Display(form), args);
             Ui.Pump(50);
         }
 
         private static void TypeEnter(Control control)
         {
-            Raise(control, "OnKeyPress", new KeyPressEventArgs('\r'));
+            Ui.Call(control, "OnKeyPress", new KeyPressEventArgs('\r'));
             Ui.Pump(100);
-        }
-
-        private static void Raise(Control control, string handler, EventArgs e)
-        {
-            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
-        }
-
-        private static void Press(Control control, Keys keys)
-        {
-            Raise(control, "OnKeyDown", new KeyEventArgs(keys));
         }
 
         #endregion

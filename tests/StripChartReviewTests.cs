@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
@@ -20,7 +19,6 @@ namespace TracerDAQ.Tests
     {
         private readonly List<string> unexpected = new List<string>();
         private readonly System.Windows.Forms.Timer watchdog;
-        private readonly List<System.Windows.Forms.Timer> timers = new List<System.Windows.Forms.Timer>();
         private StripChartForm form;
 
         public StripChartReviewTests()
@@ -52,19 +50,19 @@ namespace TracerDAQ.Tests
         /// </summary>
         public void Dispose()
         {
-            timers.ForEach(timer => timer.Dispose());
+            Ui.Unwatch();
             if (form != null && !form.IsDisposed)
             {
                 form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.Stop);
                 form.StripChartControl.ExecuteAction(RentaZa.TracerDAQ.Instruments.Action.PlaybackStop);
-                AnswerMessageBox(text => { }, DialogResult.No);
+                Ui.AnswerMessageBox("No");
                 form.Close();
                 Ui.Pump(() => form.IsDisposed, 5000);
             }
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 if (!(open is mainForm))
                     open.Close();
-            timers.ForEach(timer => timer.Dispose());
+            Ui.Unwatch();
             watchdog.Dispose();
             Application.ThreadException -= OnThreadException;
             Assert.Empty(unexpected);
@@ -81,11 +79,11 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
+                Ui.AnswerFileDialog(file);
                 Press(dialog, "browseButton");
-                Find<RadioButton>(dialog, "fahrenheitRadioButton").Checked = true;
+                Ui.Find<RadioButton>(dialog, "fahrenheitRadioButton").Checked = true;
                 Add(dialog, "Channel 3 (unscaled)", "Channel 5 (temperature)", "CJC 0 (temperature)");
-                Find<ComboBox>(dialog, "laneComboBox").SelectedIndex = 1;
+                Ui.Find<ComboBox>(dialog, "laneComboBox").SelectedIndex = 1;
                 Add(dialog, "DIO 0");
                 Press(dialog, "okButton");
             });
@@ -113,8 +111,8 @@ namespace TracerDAQ.Tests
             string shown = null;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
-                AnswerMessageBox(message => shown = message);
+                Ui.AnswerFileDialog(file);
+                Ui.AnswerMessageBox("OK", message => shown = message);
                 Press(dialog, "browseButton");
             });
             Menu("dataLoggerFileMenuItem");
@@ -132,11 +130,11 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
+                Ui.AnswerFileDialog(file);
                 Press(dialog, "browseButton");
-                Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
-                Find<DateTimePicker>(dialog, "startTimeDateTimePicker").Value = start.AddSeconds(4);
-                Find<DateTimePicker>(dialog, "endTimeDateTimePicker").Value = start.AddSeconds(12);
+                Ui.Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
+                Ui.Find<DateTimePicker>(dialog, "startTimeDateTimePicker").Value = start.AddSeconds(4);
+                Ui.Find<DateTimePicker>(dialog, "endTimeDateTimePicker").Value = start.AddSeconds(12);
                 Press(dialog, "addAllButton");
                 Press(dialog, "okButton");
             });
@@ -156,7 +154,7 @@ namespace TracerDAQ.Tests
             Acquire(20);
             string csv = Path.Combine(Root, "run.csv");
             File.Delete(csv);
-            AnswerFileDialog(csv, 2);
+            Ui.AnswerFileDialog(csv, 2);
             Menu("saveAsToolStripMenuItem");
             Assert.True(File.Exists(csv), "not exported");
             Ui.SetVoltage(0, 0);
@@ -167,11 +165,11 @@ namespace TracerDAQ.Tests
             string[] offered = null;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(csv);
+                Ui.AnswerFileDialog(csv);
                 // The exported header takes lines 1 to 8; the data start on line 9.
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 9));
                 Press(dialog, "browseButton");
-                offered = Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                offered = Ui.Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 Press(dialog, "addAllButton");
                 Press(dialog, "okButton");
             });
@@ -196,10 +194,10 @@ namespace TracerDAQ.Tests
             string[] offered = null;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file, 2);
+                Ui.AnswerFileDialog(file, 2);
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Semicolon, 2));
                 Press(dialog, "browseButton");
-                offered = Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                offered = Ui.Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 Add(dialog, "Column2");
                 Press(dialog, "okButton");
             });
@@ -220,12 +218,12 @@ namespace TracerDAQ.Tests
             decimal reset = 0;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
+                Ui.AnswerFileDialog(file);
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 1));
                 Press(dialog, "browseButton");
-                Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
-                NumericUpDown first = Find<NumericUpDown>(dialog, "startingLineNumericUpDown");
-                NumericUpDown count = Find<NumericUpDown>(dialog, "numberOfLinesNumericUpDown");
+                Ui.Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
+                NumericUpDown first = Ui.Find<NumericUpDown>(dialog, "startingLineNumericUpDown");
+                NumericUpDown count = Ui.Find<NumericUpDown>(dialog, "numberOfLinesNumericUpDown");
                 first.Value = 3;
                 count.Value = 2;
                 Press(dialog, "resetRangeButton");
@@ -251,11 +249,11 @@ namespace TracerDAQ.Tests
             bool stayedOpen = false;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
+                Ui.AnswerFileDialog(file);
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 1));
                 Press(dialog, "browseButton");
                 Press(dialog, "addAllButton");
-                AnswerMessageBox(text => told = text);
+                Ui.AnswerMessageBox("OK", text => told = text);
                 Press(dialog, "okButton");
                 stayedOpen = dialog.Visible;
                 Press(dialog, "cancelButton");
@@ -283,7 +281,7 @@ namespace TracerDAQ.Tests
             Assert.InRange(paused, 1, 60);
             Ui.Pump(300);
             Assert.Equal(paused, Cursor(chart));
-            Assert.Equal("&Resume", Item("playbackStartToolStripMenuItem").Text);
+            Assert.Equal("&Resume", Ui.Item(form, "playbackStartToolStripMenuItem").Text);
 
             Key(chart, Keys.Right);
             Assert.Equal(paused + 1, Cursor(chart));
@@ -292,15 +290,15 @@ namespace TracerDAQ.Tests
             Key(chart, Keys.Left);
             Assert.Equal(paused + 10, Cursor(chart));
 
-            Click(chart, Field<Rectangle>(Field<object>(chart, "displayRectangles"), "PlayerRateDecrement"));
+            Click(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "displayRectangles"), "PlayerRateDecrement"));
             Assert.Equal(PlaybackRate.X0Pt1, chart.PlaybackRate);
             Assert.True(Menu("playbackStartToolStripMenuItem"));
             Assert.True(Ui.Pump(() => Cursor(chart) > paused + 10, 5000), "playback did not resume");
             Assert.True(Menu("playbackStopToolStripMenuItem"));
             Assert.True(Cursor(chart) < 100, "the slow rate ran to the end");
-            Assert.Equal("Stopped", Field<object>(chart, "playbackStatus").ToString());
-            Assert.Equal("&Start", Item("playbackStartToolStripMenuItem").Text);
-            Assert.Equal("Idle", Find<StatusStrip>(form, "statusStrip1").Items["statusToolStripStatusLabel"].Text);
+            Assert.Equal("Stopped", Ui.Field<object>(chart, "playbackStatus").ToString());
+            Assert.Equal("&Start", Ui.Item(form, "playbackStartToolStripMenuItem").Text);
+            Assert.Equal("Idle", Ui.Find<StatusStrip>(form, "statusStrip1").Items["statusToolStripStatusLabel"].Text);
         }
 
         [Fact]
@@ -323,26 +321,26 @@ namespace TracerDAQ.Tests
 
             float width = range.UpperLimit - range.LowerLimit;
             int cursor = Cursor(chart);
-            KeyDown(chart, Keys.ControlKey);
+            Ui.KeyMessage(chart, Instrument.WM_KEYDOWN, Keys.ControlKey);
             Drag(chart, lower, upper);
-            KeyUp(chart, Keys.ControlKey);
+            Ui.KeyMessage(chart, Instrument.WM_KEYUP, Keys.ControlKey);
             Assert.NotEqual(cursor, Cursor(chart));
             Assert.True(range.LowerLimit < -2.5, "the drag did not pan up");
             Assert.Equal(width, range.UpperLimit - range.LowerLimit, 3);
 
             Drag(chart, upper, lower);
             Assert.Equal(2, chart.zoomStack.Count);
-            ContextMenuStrip menu = Field<ContextMenuStrip>(chart, "stripChartContextMenu");
-            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(chart, "stripChartContextMenu");
+            menu.Show(Ui.Field<Control>(chart, "displayPanel"), lower);
             menu.Items["zoomOutToolStripMenuItem"].PerformClick();
             Assert.Single(chart.zoomStack);
-            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            menu.Show(Ui.Field<Control>(chart, "displayPanel"), lower);
             menu.Items["zoomNormalToolStripMenuItem"].PerformClick();
             Assert.Empty(chart.zoomStack);
             Assert.Equal(-10, range.LowerLimit);
             Assert.Equal(10, range.UpperLimit);
             Assert.Equal(TimebaseScale.To1sPerDiv, chart.Timebase.Scale);
-            menu.Show(Field<Control>(chart, "displayPanel"), lower);
+            menu.Show(Ui.Field<Control>(chart, "displayPanel"), lower);
             Assert.False(menu.Visible, "the zoom menu opened on an unzoomed chart");
         }
 
@@ -354,7 +352,7 @@ namespace TracerDAQ.Tests
             Ui.SetVoltage(0, 1);
             Ui.SetVoltage(1, -2);
             Menu("daqStartToolStripMenuItem");
-            Assert.True(Ui.Pump(() => Field<int>(chart, "scanCount") >= 50, 10000), "no data acquired");
+            Assert.True(Ui.Pump(() => Ui.Field<int>(chart, "scanCount") >= 50, 10000), "no data acquired");
             Ui.SetVoltage(0, 3);
             Acquire(100);
 
@@ -363,7 +361,7 @@ namespace TracerDAQ.Tests
             // The 1 s of data fill the right tenth of the plot: 1 V, then 3 V on channel 0.
             DragMarker(chart, 0, 0.85f);
             DragMarker(chart, 1, 0.97f);
-            ListViewItem[] rows = Find<ListView>(form.MarkersWindow, "markerListView").Items.Cast<ListViewItem>().ToArray();
+            ListViewItem[] rows = Ui.Find<ListView>(form.MarkersWindow, "markerListView").Items.Cast<ListViewItem>().ToArray();
             Assert.Equal(new[] { "CHANNEL0", "1.00", "3.00", "2.00" }, Cells(rows[0]));
             Assert.Equal(new[] { "CHANNEL1", "-2.00", "-2.00", "0.00" }, Cells(rows[1]));
 
@@ -381,11 +379,11 @@ namespace TracerDAQ.Tests
             Ui.SetVoltage(0, 1);
             Ui.SetVoltage(1, -0.5);
             Menu("daqStartToolStripMenuItem");
-            Assert.True(Ui.Pump(() => Field<int>(chart, "scanCount") >= 30, 10000), "no data acquired");
+            Assert.True(Ui.Pump(() => Ui.Field<int>(chart, "scanCount") >= 30, 10000), "no data acquired");
             Ui.SetVoltage(0, 3);
             Acquire(60);
 
-            object shown = Find<PropertyGrid>(form.MeasurementWindow, "measurementPropertyGrid").SelectedObject;
+            object shown = Ui.Find<PropertyGrid>(form.MeasurementWindow, "measurementPropertyGrid").SelectedObject;
             string[] channel0 = Statistics(shown, 0);
             Assert.Equal("3.00", channel0[0]);
             Assert.Equal("1.00", channel0[1]);
@@ -410,16 +408,16 @@ namespace TracerDAQ.Tests
             Acquire(100);
 
             ShiftClick(chart, 0.9f);
-            Assert.Equal("MemosEdit", Field<object>(chart, "menuPage").ToString());
-            Field<TextBox>(chart, "memoLabelEdit").Text = "Valve";
-            Field<TextBox>(chart, "memoCommentEdit").Text = "opened";
-            Click(chart, Field<Rectangle>(Field<object>(chart, "annotationRectangles"), "Ok"));
+            Assert.Equal("MemosEdit", Ui.Field<object>(chart, "menuPage").ToString());
+            Ui.Field<TextBox>(chart, "memoLabelEdit").Text = "Valve";
+            Ui.Field<TextBox>(chart, "memoCommentEdit").Text = "opened";
+            Click(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "annotationRectangles"), "Ok"));
             Memo memo = chart.Memos.Single(m => m.memoType == MemoType.User);
             Assert.Equal("Valve", memo.label);
             Assert.Equal("opened", memo.comment);
             // 0.9 on the plot is 0.5 s before the last scan; 100 to 110 scans were taken at 100 S/s.
             Assert.InRange(memo.scanCount, 45, 65);
-            Assert.Equal("None", Field<object>(chart, "menuPage").ToString());
+            Assert.Equal("None", Ui.Field<object>(chart, "menuPage").ToString());
 
             Assert.True(chart.DisplayAnnotations);
             Assert.True(Menu("annotationsToolStripMenuItem"));
@@ -436,9 +434,9 @@ namespace TracerDAQ.Tests
             Acquire(100);
 
             ShiftClick(chart, 0.9f);
-            Assert.Equal("MemosView", Field<object>(chart, "menuPage").ToString());
-            Assert.False(Field<TextBox>(chart, "memoLabelEdit").Visible, "Standard edits annotations");
-            ListView list = Field<ListView>(chart, "memoListView");
+            Assert.Equal("MemosView", Ui.Field<object>(chart, "menuPage").ToString());
+            Assert.False(Ui.Field<TextBox>(chart, "memoLabelEdit").Visible, "Standard edits annotations");
+            ListView list = Ui.Field<ListView>(chart, "memoListView");
             Assert.True(list.Visible);
             Assert.Contains("DAQ Start", list.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
         }
@@ -456,22 +454,21 @@ namespace TracerDAQ.Tests
                 // Mono prints only to an installed printer, so the preview's document is rendered
                 // here into a page bitmap. The blank snapshot is painted red to be seen on it.
                 document = dialog.Document.DocumentName;
-                Image image = Field<Image>(form, "m_TheImage");
+                Image image = Ui.Field<Image>(form, "m_TheImage");
                 snapshot = image.Size;
                 using (Graphics g = Graphics.FromImage(image))
                     g.Clear(Color.Red);
                 using (Graphics g = Graphics.FromImage(page))
                 {
                     g.Clear(Color.White);
-                    typeof(System.Drawing.Printing.PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(dialog.Document, new object[] { new System.Drawing.Printing.PrintPageEventArgs(g, margins, new Rectangle(Point.Empty, page.Size), null) });
+                    Ui.Call(dialog.Document, "OnPrintPage", new System.Drawing.Printing.PrintPageEventArgs(g, margins, new Rectangle(Point.Empty, page.Size), null));
                 }
                 dialog.Close();
             });
             Menu("printPreviewToolStripMenuItem");
 
             Assert.Equal("Strip Chart", document);
-            Assert.Equal(Field<Control>(chart, "displayPanel").Size, snapshot);
+            Assert.Equal(Ui.Field<Control>(chart, "displayPanel").Size, snapshot);
             Assert.Equal(Color.Red.ToArgb(), page.GetPixel(margins.Left + 1, margins.Top + 1).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), page.GetPixel(margins.Right - 2, margins.Bottom - 2).ToArgb());
             Assert.Equal(Color.White.ToArgb(), page.GetPixel(margins.Left - 2, margins.Top - 2).ToArgb());
@@ -483,8 +480,8 @@ namespace TracerDAQ.Tests
         {
             Open(Edition.Standard);
             string told = null;
-            AnswerMessageBox(text => told = text);
-            WhenShown("Print", dialog => Labelled<Button>(dialog, "OK").PerformClick());
+            Ui.AnswerMessageBox("OK", text => told = text);
+            Ui.WhenShown(open => open.Text == "Print", dialog => Labelled<Button>(dialog, "OK").PerformClick());
             Menu("printToolStripMenuItem");
             Assert.True(Ui.Pump(() => told != null, 5000), "no message");
             Assert.Contains("Make sure you have a printer connected.", told);
@@ -520,7 +517,7 @@ namespace TracerDAQ.Tests
             WriteLoggerFile(file, 1, new DateTime(2024, 3, 1, 8, 0, 0), new[] { 0, 1 }, new[] { 1, 1 }, 0, 0, i => new float[] { i, -i }, i => new int[0]);
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                AnswerFileDialog(file);
+                Ui.AnswerFileDialog(file);
                 Press(dialog, "browseButton");
                 Add(dialog, "Channel 1 (unscaled)");
                 Press(dialog, "okButton");
@@ -530,19 +527,19 @@ namespace TracerDAQ.Tests
             Assert.Equal(1, chart.ChannelGroup.NumberOfChannels);
 
             string asked = null;
-            AnswerMessageBox(text => asked = text, DialogResult.No);
+            Ui.AnswerMessageBox("No", text => asked = text);
             Menu("clearToolStripMenuItem");
             Assert.Equal("Are you sure you want to clear the display", asked);
             Assert.True(chart.IsDataAvailable, "No cleared the display");
 
-            AnswerMessageBox(text => { }, DialogResult.Yes);
+            Ui.AnswerMessageBox("Yes");
             Menu("clearToolStripMenuItem");
             Assert.False(chart.IsDataAvailable);
             Assert.Equal(DataSource.Internal, chart.DataSource);
             Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
             Assert.Equal(100, chart.ScanRate);
-            Assert.True(Item("dAQConfigurationToolStripMenuItem").Enabled);
-            Assert.False(Item("closeToolStripMenuItem").Enabled);
+            Assert.True(Ui.Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.False(Ui.Item(form, "closeToolStripMenuItem").Enabled);
         }
 
         #region helpers
@@ -581,7 +578,7 @@ namespace TracerDAQ.Tests
                     seen[open] = ++ticks;
                     if (ticks < 5)
                         continue;
-                    string text = open.GetType().Name == "MessageBoxForm" ? Field<string>(open, "msgbox_text") : open.Text;
+                    string text = open.GetType().Name == "MessageBoxForm" ? Ui.Field<string>(open, "msgbox_text") : open.Text;
                     unexpected.Add(open.GetType().Name + " left open: " + text);
                     open.Close();
                 }
@@ -602,13 +599,13 @@ namespace TracerDAQ.Tests
         /// </summary>
         private bool Menu(string name)
         {
-            ToolStripMenuItem item = Item(name);
+            ToolStripMenuItem item = Ui.Item(form, name);
             List<ToolStripMenuItem> path = new List<ToolStripMenuItem>();
             for (ToolStripItem owner = item.OwnerItem; owner != null; owner = owner.OwnerItem)
                 path.Insert(0, (ToolStripMenuItem)owner);
             foreach (ToolStripMenuItem menu in path)
             {
-                typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(menu, new object[] { EventArgs.Empty });
+                Ui.Call(menu, "OnMouseHover", EventArgs.Empty);
                 menu.ShowDropDown();
             }
             bool enabled = item.Enabled;
@@ -620,28 +617,10 @@ namespace TracerDAQ.Tests
             return enabled;
         }
 
-        private ToolStripMenuItem Item(string name)
-        {
-            Func<ToolStripItemCollection, ToolStripMenuItem> search = null;
-            search = items =>
-            {
-                foreach (ToolStripItem i in items)
-                {
-                    ToolStripMenuItem m = i as ToolStripMenuItem;
-                    if (m == null) continue;
-                    if (m.Name == name) return m;
-                    ToolStripMenuItem found = search(m.DropDownItems);
-                    if (found != null) return found;
-                }
-                return null;
-            };
-            return search(form.MainMenuStrip.Items);
-        }
-
         /// <summary>Clicks a button as the mouse does, which first moves the focus to it.</summary>
         private static void Press(Control parent, string name)
         {
-            Button button = Find<Button>(parent, name);
+            Button button = Ui.Find<Button>(parent, name);
             button.Focus();
             button.PerformClick();
         }
@@ -649,58 +628,23 @@ namespace TracerDAQ.Tests
         /// <summary>Picks the delimiter and the first line in the file preview and presses OK.</summary>
         private static void Preview(FilePreviewForm preview, Delimiter delimiter, int startLine)
         {
-            Find<ComboBox>(preview, "delimiterComboBox").SelectedItem = delimiter;
-            Find<NumericUpDown>(preview, "startLineNumericUpDown").Value = startLine;
+            Ui.Find<ComboBox>(preview, "delimiterComboBox").SelectedItem = delimiter;
+            Ui.Find<NumericUpDown>(preview, "startLineNumericUpDown").Value = startLine;
             Press(preview, "okButton");
-        }
-
-        /// <summary>Hands the text of the next message box to the action and answers it.</summary>
-        private void AnswerMessageBox(Action<string> read, DialogResult answer = DialogResult.OK)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timers.Add(timer);
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (open.Visible && open.GetType().Name == "MessageBoxForm")
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        read(Field<string>(open, "msgbox_text"));
-                        open.DialogResult = answer;
-                        return;
-                    }
-                }
-            };
-            timer.Start();
         }
 
         private static int Cursor(StripChart chart)
         {
-            return Field<int>(chart, "playerCursorCount");
+            return Ui.Field<int>(chart, "playerCursorCount");
         }
 
         /// <summary>Presses these keys on the chart, in order, and releases them, as its panel hands them on.</summary>
         private static void Key(StripChart chart, params Keys[] keys)
         {
             foreach (Keys key in keys)
-                KeyDown(chart, key);
+                Ui.KeyMessage(chart, Instrument.WM_KEYDOWN, key);
             foreach (Keys key in keys.Reverse())
-                KeyUp(chart, key);
-        }
-
-        private static void KeyDown(StripChart chart, Keys key)
-        {
-            Message down = Message.Create(IntPtr.Zero, Instrument.WM_KEYDOWN, (IntPtr)(int)key, IntPtr.Zero);
-            chart.ProcessKeyMessage(ref down);
-        }
-
-        private static void KeyUp(StripChart chart, Keys key)
-        {
-            Message up = Message.Create(IntPtr.Zero, Instrument.WM_KEYUP, (IntPtr)(int)key, IntPtr.Zero);
-            chart.ProcessKeyMessage(ref up);
+                Ui.KeyMessage(chart, Instrument.WM_KEYUP, key);
         }
 
         /// <summary>Moves the mouse over the chart's display to the point and clicks there.</summary>
@@ -728,15 +672,15 @@ namespace TracerDAQ.Tests
         private static void ShiftClick(StripChart chart, float position)
         {
             Rectangle lane = chart.LaneGroup.GetLane(0).laneRect;
-            KeyDown(chart, Keys.ShiftKey);
+            Ui.KeyMessage(chart, Instrument.WM_KEYDOWN, Keys.ShiftKey);
             Click(chart, new Rectangle(X(chart, position), lane.Y + lane.Height / 2, 1, 1));
-            KeyUp(chart, Keys.ShiftKey);
+            Ui.KeyMessage(chart, Instrument.WM_KEYUP, Keys.ShiftKey);
         }
 
         /// <summary>The display's x pixel of a plot position (-1 to 1).</summary>
         private static int X(StripChart chart, float position)
         {
-            return (int)typeof(StripChart).GetMethod("TransformedX", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(chart, new object[] { position });
+            return (int)Ui.Call(chart, "TransformedX", position);
         }
 
         /// <summary>Drags the marker's line, where the chart draws it, to this position (-1 to 1) on the plot.</summary>
@@ -759,9 +703,7 @@ namespace TracerDAQ.Tests
 
         private static void Mouse(StripChart chart, string handler, MouseButtons button, Point at, int clicks)
         {
-            Control panel = Field<Control>(chart, "displayPanel");
-            typeof(StripChart).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(MouseEventArgs) }, null)
-                .Invoke(chart, new object[] { panel, new MouseEventArgs(button, clicks, at.X, at.Y, 0) });
+            Ui.Call(chart, handler, Ui.Field<Control>(chart, "displayPanel"), new MouseEventArgs(button, clicks, at.X, at.Y, 0));
         }
 
         private static float[] Waveform(StripChart chart, int channel)
@@ -772,7 +714,7 @@ namespace TracerDAQ.Tests
         /// <summary>Moves these channels of the downloader's available list to its selected list.</summary>
         private static void Add(StripChartDownloader dialog, params string[] names)
         {
-            ListView available = Find<ListView>(dialog, "availableListView");
+            ListView available = Ui.Find<ListView>(dialog, "availableListView");
             foreach (ListViewItem item in available.Items)
                 item.Selected = names.Contains(item.Text);
             Press(dialog, "addButton");
@@ -783,8 +725,8 @@ namespace TracerDAQ.Tests
         {
             Ui.WhenShown<MccDaqEditor>(dialog =>
             {
-                ListView rows = Find<ListView>(dialog, "daqListView");
-                typeof(MccDaqEditor).GetMethod("AutoFillAll_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { rows, null });
+                ListView rows = Ui.Find<ListView>(dialog, "daqListView");
+                Ui.Call(dialog, "AutoFillAll_Click", rows, null);
                 Press(dialog, "okButton");
             });
             Menu("dAQConfigurationToolStripMenuItem");
@@ -794,38 +736,9 @@ namespace TracerDAQ.Tests
         private void Acquire(int scans)
         {
             Menu("daqStartToolStripMenuItem");
-            Assert.True(Ui.Pump(() => Field<int>(form.StripChartControl, "scanCount") >= scans, 10000), "no data acquired");
+            Assert.True(Ui.Pump(() => Ui.Field<int>(form.StripChartControl, "scanCount") >= scans, 10000), "no data acquired");
             Menu("daqStopToolStripMenuItem");
             Assert.True(Ui.Pump(() => form.StripChartControl.Status == Status.Idle, 5000), "not stopped");
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (field != null)
-                    return (T)field.GetValue(target);
-            }
-            throw new ArgumentException(name);
-        }
-
-        /// <summary>Runs the action on the first window with this title that opens while the code runs.</summary>
-        private void WhenShown(string title, Action<Form> action)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timers.Add(timer);
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                Form open = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.Text == title);
-                if (open == null)
-                    return;
-                timer.Stop();
-                timer.Dispose();
-                action(open);
-            };
-            timer.Start();
         }
 
         /// <summary>The control of this type with this text, for the dialogs whose controls have no names.</summary>
@@ -840,36 +753,6 @@ namespace TracerDAQ.Tests
                     return found;
             }
             return null;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
-        /// <summary>Types the path into the next Open or Save As dialog and presses its button.</summary>
-        private void AnswerFileDialog(string path, int filterIndex = 1)
-        {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timers.Add(timer);
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (open.Visible && (open.Text == "Open" || open.Text == "Save As"))
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        ComboBox[] boxes = open.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
-                        boxes.First(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedIndex = filterIndex - 1;
-                        boxes.First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                        open.Controls.OfType<Button>().First(b => b.Text == "Open" || b.Text == "Save").PerformClick();
-                        return;
-                    }
-                }
-            };
-            timer.Start();
         }
 
         /// <summary>Writes a data-logger file in the layout of stubs/DataLogger/DataLogger.cs.</summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
@@ -86,11 +85,11 @@ namespace TracerDAQ.Tests
             bool triggerRowEnabled = true;
             OnDialog<MccDaqEditor>(dialog =>
             {
-                triggerRowEnabled = Get<ListView>(dialog, "trigListView").Enabled;
-                ListView rows = Get<ListView>(dialog, "daqListView");
-                Call(dialog, "AutoFillAll_Click", rows, null);
+                triggerRowEnabled = Ui.Field<ListView>(dialog, "trigListView").Enabled;
+                ListView rows = Ui.Field<ListView>(dialog, "daqListView");
+                Ui.Call(dialog, "AutoFillAll_Click", rows, null);
                 devices = rows.Items[0].SubItems[1].Text;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
 
             Ui.Click(form, "daqStartToolStripMenuItem");
@@ -126,14 +125,14 @@ namespace TracerDAQ.Tests
             Ui.Click(form, "daqStopToolStripMenuItem");
             Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000));
 
-            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            float[,] data = Ui.Field<float[,]>(chart, "dataBuffer");
             int last = ScanCount(chart) - 1;
             Assert.Equal(2.5, data[0, 5], 2);
             Assert.Equal(-1.25, data[1, 5], 2);
             Assert.Equal(2.5, data[2, 5], 2);
             Assert.Equal(5.0, data[0, last], 2);
             Assert.Equal(-1.25, data[3, last], 2);
-            Assert.Equal("Idle", Get<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+            Assert.Equal("Idle", Ui.Field<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
         }
 
         [Fact]
@@ -148,20 +147,20 @@ namespace TracerDAQ.Tests
             Assert.Equal("Strip Chart - User3 configuration", form.Text);
             rate.ScanRate = 20;
             chart.ChannelGroup.channel[0].Name = "PUMP";
-            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"));
             Ui.Click(form, "namedConfigurationToolStripMenuItem");
             Assert.True(File.Exists(Path.Combine(root, "Config", "rig.scc")));
 
             rate.ScanRate = 10;
             chart.ChannelGroup.channel[0].Name = "";
-            Call(form, "loadConfigurationToolStripMenuItem_MouseHover", null, EventArgs.Empty);
-            Assert.False(Get<ToolStripMenuItem>(form, "user2ToolStripMenuItem_Load").Enabled);
-            Assert.True(Get<ToolStripMenuItem>(form, "user3ToolStripMenuItem_Load").Enabled, "the saved slot is not offered");
+            Ui.Call(form, "loadConfigurationToolStripMenuItem_MouseHover", null, EventArgs.Empty);
+            Assert.False(Ui.Field<ToolStripMenuItem>(form, "user2ToolStripMenuItem_Load").Enabled);
+            Assert.True(Ui.Field<ToolStripMenuItem>(form, "user3ToolStripMenuItem_Load").Enabled, "the saved slot is not offered");
             Ui.Click(form, "user3ToolStripMenuItem_Load");
             Assert.Equal(50, chart.ScanRate);
             Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
 
-            AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"), 1);
+            Ui.AnswerFileDialog(Path.Combine(root, "Config", "rig.scc"));
             Ui.Click(form, "namedConfigurationToolStripMenuItem1");
             Assert.Equal(20, chart.ScanRate);
             Assert.Equal("PUMP", chart.ChannelGroup.channel[0].Name);
@@ -191,11 +190,11 @@ namespace TracerDAQ.Tests
             bool alarmsOffered = true;
             OnDialog<StripChartPreferences>(dialog =>
             {
-                alarmsOffered = Get<CheckBox>(dialog, "alarmsCheckBox").Enabled;
-                Get<TextBox>(dialog, "dataFilePathTextBox").Text = data;
-                Get<CheckBox>(dialog, "enableLoggingCheckBox").Checked = true;
-                Get<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
-                Get<Button>(dialog, "okButton").PerformClick();
+                alarmsOffered = Ui.Field<CheckBox>(dialog, "alarmsCheckBox").Enabled;
+                Ui.Field<TextBox>(dialog, "dataFilePathTextBox").Text = data;
+                Ui.Field<CheckBox>(dialog, "enableLoggingCheckBox").Checked = true;
+                Ui.Field<NumericUpDown>(dialog, "precisionNumericUpDown").Value = 7;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "preferencesToolStripMenuItem");
 
@@ -219,8 +218,8 @@ namespace TracerDAQ.Tests
             {
                 OnDialog<StripChartPreferences>(dialog =>
                 {
-                    Get<CheckBox>(dialog, "alarmsCheckBox").Checked = show;
-                    Get<Button>(dialog, "okButton").PerformClick();
+                    Ui.Field<CheckBox>(dialog, "alarmsCheckBox").Checked = show;
+                    Ui.Field<Button>(dialog, "okButton").PerformClick();
                 });
                 Ui.Click(form, "preferencesToolStripMenuItem");
                 Form window = Application.OpenForms["StripChartAlarmsWindow"];
@@ -235,7 +234,7 @@ namespace TracerDAQ.Tests
             MccDaqEditor editor = ((MccDaqConfig)chart.DaqSettings.Config).editor;
             Assert.True(editor.showApplicationToolTips);
             Ui.Click(form, "toolTipsToolStripMenuItem");
-            Assert.False(Get<ToolStripMenuItem>(form, "toolTipsToolStripMenuItem").Checked);
+            Assert.False(Ui.Field<ToolStripMenuItem>(form, "toolTipsToolStripMenuItem").Checked);
             Assert.False(editor.showApplicationToolTips);
             Ui.Click(form, "toolTipsToolStripMenuItem");
             Assert.True(editor.showApplicationToolTips);
@@ -266,9 +265,9 @@ namespace TracerDAQ.Tests
             bool scalingEnabled = true;
             OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
-                LinkLabel link = Get<LinkLabel>(dialog, "proLinkLabel");
-                scalingEnabled = Get<CheckBox>(dialog, "enableScalingCheckBox").Enabled || !link.Enabled;
-                Call(link, "OnClick", EventArgs.Empty);
+                LinkLabel link = Ui.Field<LinkLabel>(dialog, "proLinkLabel");
+                scalingEnabled = Ui.Field<CheckBox>(dialog, "enableScalingCheckBox").Enabled || !link.Enabled;
+                Ui.Call(link, "OnClick", EventArgs.Empty);
                 dialog.Close();
             });
             try
@@ -294,8 +293,8 @@ namespace TracerDAQ.Tests
             OnDialog<MccDaqEditor>(dialog =>
             {
                 asked = true;
-                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Call(dialog, "AutoFillAll_Click", Ui.Field<ListView>(dialog, "daqListView"), null);
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
 
             Ui.Click(form, "newToolStripMenuItem");
@@ -316,27 +315,27 @@ namespace TracerDAQ.Tests
             Ui.SetVoltage(1, -1.25);
             OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
-                Get<ListBox>(dialog, "channelListBox").SelectedIndex = 0;
-                Get<TextBox>(dialog, "nameTextBox").Text = "Tank";
-                Get<TextBox>(dialog, "unitsTextBox").Text = "psi";
-                Get<CheckBox>(dialog, "enableScalingCheckBox").Checked = true;
-                Get<NumericUpDown>(dialog, "multiplierNumericUpDown").Value = 2;
-                Get<NumericUpDown>(dialog, "offsetNumericUpDown").Value = 1;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<ListBox>(dialog, "channelListBox").SelectedIndex = 0;
+                Ui.Field<TextBox>(dialog, "nameTextBox").Text = "Tank";
+                Ui.Field<TextBox>(dialog, "unitsTextBox").Text = "psi";
+                Ui.Field<CheckBox>(dialog, "enableScalingCheckBox").Checked = true;
+                Ui.Field<NumericUpDown>(dialog, "multiplierNumericUpDown").Value = 2;
+                Ui.Field<NumericUpDown>(dialog, "offsetNumericUpDown").Value = 1;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "channelConfigurationToolStripMenuItem");
             Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
             Assert.Equal("psi", chart.ChannelGroup.channel[0].Units);
 
             Acquire(chart, 20);
-            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            float[,] data = Ui.Field<float[,]>(chart, "dataBuffer");
             Assert.Equal(6.0, data[0, 5], 2);
             Assert.Equal(-1.25, data[1, 5], 2);
 
             OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
-                Get<TextBox>(dialog, "nameTextBox").Text = "Pump";
-                Get<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Field<TextBox>(dialog, "nameTextBox").Text = "Pump";
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "channelConfigurationToolStripMenuItem");
             Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
@@ -350,23 +349,23 @@ namespace TracerDAQ.Tests
             bool linkShown = false;
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
-                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[1];
-                linkShown = Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
-                internalOffered = Get<GroupBox>(dialog.TriggerTypeInternal, "triggerSetupGroupBox").Enabled;
+                linkShown = Ui.Field<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                internalOffered = Ui.Field<GroupBox>(dialog.TriggerTypeInternal, "triggerSetupGroupBox").Enabled;
                 tree.SelectedNode = tree.Nodes[0];
                 StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
-                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "50";
-                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
-                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 12;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "50";
+                Ui.Field<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Ui.Field<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 12;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
 
             Assert.Equal(50, chart.ScanRate);
             Assert.Equal(12, chart.ScanTimeSpan);
             Assert.Equal(TriggerSource.None, chart.TriggerSource);
-            Assert.Equal("Trigger Mode:  None", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+            Assert.Equal("Trigger Mode:  None", Ui.Field<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
             Assert.True(linkShown);
             Assert.False(internalOffered, "the Internal trigger is Pro");
         }
@@ -381,7 +380,7 @@ namespace TracerDAQ.Tests
             Ui.SetVoltage(0, before);
             SetInternalTrigger(slope, level: 1, seconds: 1, count: 1);
             Assert.Equal(TriggerSource.Channel0, chart.TriggerSource);
-            Assert.Equal("Trigger Mode:  Internal", Get<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
+            Assert.Equal("Trigger Mode:  Internal", Ui.Field<ToolStripStatusLabel>(form, "triggerToolStripStatusLabel").Text);
 
             Ui.Click(form, "daqStartToolStripMenuItem");
             Ui.Pump(500);
@@ -391,7 +390,7 @@ namespace TracerDAQ.Tests
             Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 10000), "the count did not stop the scan");
 
             Assert.Equal(100, ScanCount(chart));
-            Assert.Equal(after, Get<float[,]>(chart, "dataBuffer")[0, 50], 2);
+            Assert.Equal(after, Ui.Field<float[,]>(chart, "dataBuffer")[0, 50], 2);
         }
 
         [Fact]
@@ -401,17 +400,17 @@ namespace TracerDAQ.Tests
             SelectHardware();
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
-                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[3];
                 StripChartTriggerTypeTimeInterval page = dialog.TriggerTypeTimeInterval;
-                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                Ui.Field<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
                 foreach (string box in new[] { "acquire", "interval", "timespan" })
                     foreach (string unit in new[] { "Days", "Hours", "Minutes" })
-                        Get<NumericUpDown>(page, box + unit + "NumericUpDown").Value = 0;
-                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 0.5m;
-                Get<NumericUpDown>(page, "intervalSecondsNumericUpDown").Value = 1;
-                Get<NumericUpDown>(page, "timespanSecondsNumericUpDown").Value = 1;
-                Get<Button>(dialog, "okButton").PerformClick();
+                        Ui.Field<NumericUpDown>(page, box + unit + "NumericUpDown").Value = 0;
+                Ui.Field<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = 0.5m;
+                Ui.Field<NumericUpDown>(page, "intervalSecondsNumericUpDown").Value = 1;
+                Ui.Field<NumericUpDown>(page, "timespanSecondsNumericUpDown").Value = 1;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
             Assert.Equal(TriggerSource.Custom, chart.TriggerSource);
@@ -432,10 +431,10 @@ namespace TracerDAQ.Tests
             SelectHardware();
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
-                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[2];
-                Get<Button>(dialog, "okButton").PerformClick();
-                OnDialog<StripChartTriggerConfigEditor>(again => Get<Button>(again, "cancelButton").PerformClick());
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+                OnDialog<StripChartTriggerConfigEditor>(again => Ui.Field<Button>(again, "cancelButton").PerformClick());
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
             Assert.Contains("The hardware trigger source has not been selected.", boxes);
@@ -456,7 +455,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(0, PortA() & 1);
             Ui.SetVoltage(0, 2.5);
             Assert.True(Ui.Pump(() => (PortA() & 1) == 1, 5000), "the alarm output was not set");
-            ListView shown = Get<ListView>(Application.OpenForms["StripChartAlarmsWindow"], "alarmListView");
+            ListView shown = Ui.Field<ListView>(Application.OpenForms["StripChartAlarmsWindow"], "alarmListView");
             Assert.True(Ui.Pump(() => shown.Items.Count == 1 && shown.Items[0].SubItems[2].Text == "Alarm", 5000));
             Ui.SetVoltage(0, 0);
             Assert.True(Ui.Pump(() => (PortA() & 1) == 0, 5000), "the alarm output was not cleared");
@@ -487,7 +486,7 @@ namespace TracerDAQ.Tests
             bool settingsEnabled = true;
             OnDialog<StripChartAlarmSettings>(dialog =>
             {
-                settingsEnabled = Get<TabControl>(dialog, "m_alarmSettingsTabControl").Enabled || !Get<LinkLabel>(dialog, "proLinkLabel").Enabled;
+                settingsEnabled = Ui.Field<TabControl>(dialog, "m_alarmSettingsTabControl").Enabled || !Ui.Field<LinkLabel>(dialog, "proLinkLabel").Enabled;
                 dialog.Close();
             });
             Ui.Click(form, "alarmConfigurationToolStripMenuItem");
@@ -506,7 +505,7 @@ namespace TracerDAQ.Tests
             int scans = ScanCount(chart);
             Assert.True(chart.UnsavedData);
             string run = Path.Combine(root, "Data", "run");
-            AnswerFileDialog(run, 1);
+            Ui.AnswerFileDialog(run);
             Ui.Click(form, "saveToolStripMenuItem");
             Assert.True(File.Exists(run + ".sch"));
             Assert.False(chart.UnsavedData);
@@ -514,21 +513,21 @@ namespace TracerDAQ.Tests
             chart.ChannelGroup.channel[0].Name = "Live";
             Ui.SetVoltage(0, 0);
             Acquire(chart, 20);
-            AnswerFileDialog(run + ".sch", 1);
+            Ui.AnswerFileDialog(run + ".sch");
             Ui.Click(form, "openToolStripMenuItem");
             Assert.Equal(DataSource.History, chart.DataSource);
-            Assert.True(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
-            Assert.False(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.True(Ui.Field<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+            Assert.False(Ui.Field<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
             Assert.Equal("TANK", chart.ChannelGroup.channel[0].Name);
             Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the history was not read");
-            float[,] data = Get<float[,]>(chart, "dataBuffer");
+            float[,] data = Ui.Field<float[,]>(chart, "dataBuffer");
             Assert.Equal(2.5, data[0, scans - 1], 2);
             Assert.Equal(-1.25, data[1, 0], 2);
 
             Ui.Click(form, "closeToolStripMenuItem");
             Assert.Equal(DataSource.Internal, chart.DataSource);
             Assert.Equal("LIVE", chart.ChannelGroup.channel[0].Name);
-            Assert.True(Get<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.True(Ui.Field<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
         }
 
         [Theory]
@@ -545,12 +544,12 @@ namespace TracerDAQ.Tests
                 else
                     writer.Write(System.Text.Encoding.ASCII.GetBytes("plain text, not a history file"));
             }
-            AnswerFileDialog(bad, 1);
+            Ui.AnswerFileDialog(bad);
             Ui.Click(form, "openToolStripMenuItem");
             Assert.True(Ui.Pump(() => boxes.Count > 0, 5000));
             Assert.StartsWith(message, boxes[0]);
             Assert.Equal(DataSource.Internal, chart.DataSource);
-            Assert.False(Get<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
+            Assert.False(Ui.Field<ToolStripMenuItem>(form, "closeToolStripMenuItem").Enabled);
         }
 
         [Theory]
@@ -565,7 +564,7 @@ namespace TracerDAQ.Tests
             Acquire(chart, 50);
             int scans = ScanCount(chart);
             string export = Path.Combine(root, "Data", "run");
-            AnswerFileDialog(export, filter);
+            Ui.AnswerFileDialog(export, filter);
             Ui.Click(form, "saveAsToolStripMenuItem");
 
             string[] lines = File.ReadAllLines(export + "." + extension);
@@ -595,11 +594,11 @@ namespace TracerDAQ.Tests
             Assert.Single(logged);
             Assert.Equal(Path.GetFileName(chart.HistoryPath.Replace('\\', '/')), Path.GetFileName(logged[0]));
 
-            AnswerFileDialog(logged[0], 1);
+            Ui.AnswerFileDialog(logged[0]);
             Ui.Click(form, "openToolStripMenuItem");
             Assert.Equal(DataSource.History, chart.DataSource);
             Assert.True(Ui.Pump(() => ScanCount(chart) == scans, 5000), "the log does not hold every scan");
-            Assert.Equal(-1.25, Get<float[,]>(chart, "dataBuffer")[1, scans - 1], 2);
+            Assert.Equal(-1.25, Ui.Field<float[,]>(chart, "dataBuffer")[1, scans - 1], 2);
         }
 
         [Fact]
@@ -609,16 +608,16 @@ namespace TracerDAQ.Tests
             decimal maxLanes = 0;
             OnDialog<StripChartDisplayConfigEditor>(dialog =>
             {
-                Get<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To10sPerDiv;
-                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
-                NumericUpDown lanes = Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown");
+                Ui.Field<ComboBox>(dialog, "timebaseComboBox").SelectedItem = TimebaseScale.To10sPerDiv;
+                Ui.Field<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.NavyBlue;
+                NumericUpDown lanes = Ui.Field<NumericUpDown>(dialog, "numberOfLanesNumericUpDown");
                 maxLanes = lanes.Maximum;
                 lanes.Value = 2;
-                Get<ListBox>(dialog, "lanesListBox").SelectedIndex = 1;
-                Get<TextBox>(dialog, "laneLabelTextBox").Text = "Flow";
-                Get<NumericUpDown>(dialog, "upperLimitNumericUpDown").Value = 5;
-                Get<NumericUpDown>(dialog, "lowerLimitNumericUpDown").Value = -5;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<ListBox>(dialog, "lanesListBox").SelectedIndex = 1;
+                Ui.Field<TextBox>(dialog, "laneLabelTextBox").Text = "Flow";
+                Ui.Field<NumericUpDown>(dialog, "upperLimitNumericUpDown").Value = 5;
+                Ui.Field<NumericUpDown>(dialog, "lowerLimitNumericUpDown").Value = -5;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "displayConfigurationToolStripMenuItem");
             Assert.Equal(TimebaseScale.To10sPerDiv, chart.Timebase.Scale);
@@ -631,9 +630,9 @@ namespace TracerDAQ.Tests
 
             OnDialog<StripChartDisplayConfigEditor>(dialog =>
             {
-                Get<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
-                Get<NumericUpDown>(dialog, "numberOfLanesNumericUpDown").Value = 1;
-                Get<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Field<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Rainbow;
+                Ui.Field<NumericUpDown>(dialog, "numberOfLanesNumericUpDown").Value = 1;
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "displayConfigurationToolStripMenuItem");
             Assert.Equal(ColorScheme.NavyBlue, chart.ColorScheme);
@@ -646,24 +645,24 @@ namespace TracerDAQ.Tests
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
             Ui.Pump(200);
-            Assert.True(Get<bool>(chart, "graphicsReady"));
+            Assert.True(Ui.Field<bool>(chart, "graphicsReady"));
             HotClick(chart, Display(chart, "DaqRun"));
             Assert.True(Ui.Pump(() => ScanCount(chart) > 10, 5000), "Run did not acquire");
             HotClick(chart, Display(chart, "DaqStop"));
             Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000), "Stop did not stop");
 
             TimebaseScale scale = chart.Timebase.Scale;
-            HotClick(chart, Get<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
+            HotClick(chart, Ui.Field<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
             Assert.Equal(scale + 1, chart.Timebase.Scale);
             RangeStyle style = chart.LaneGroup.lane[0].Range.RangeStyle;
-            HotClick(chart, Get<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
+            HotClick(chart, Ui.Field<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
             Assert.NotEqual(style, chart.LaneGroup.lane[0].Range.RangeStyle);
 
             HotClick(chart, Display(chart, "PropertySet"));
             Ui.Pump(200);
             HotClick(chart, Menu(chart, "Channels"));
             Ui.Pump(200);
-            Assert.Equal("Channels", Get<object>(chart, "menuPage").ToString());
+            Assert.Equal("Channels", Ui.Field<object>(chart, "menuPage").ToString());
             HotClick(chart, Menu(chart, "ChannelVisibleDownArrow"));
             Assert.False(chart.ChannelGroup.channel[0].Visible);
             HotClick(chart, Menu(chart, "Display"));
@@ -672,7 +671,7 @@ namespace TracerDAQ.Tests
             HotClick(chart, Menu(chart, "ColorSchemeUpArrow"));
             Assert.NotEqual(colors, chart.ColorScheme);
             HotClick(chart, Menu(chart, "Exit"));
-            Assert.Equal("None", Get<object>(chart, "menuPage").ToString());
+            Assert.Equal("None", Ui.Field<object>(chart, "menuPage").ToString());
         }
 
         [Fact]
@@ -683,12 +682,12 @@ namespace TracerDAQ.Tests
             OnDialog<MccDaqEditor>(dialog =>
             {
                 hardwareAsked = true;
-                Get<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "alarmConfigurationToolStripMenuItem");
             Assert.True(hardwareAsked);
             Assert.StartsWith("There are no input channels selected in the Hardware Settings.", boxes[0]);
-            Assert.Null(Get<StripChartAlarmSettings>(form, "m_AlarmConfigEditor"));
+            Assert.Null(Ui.Field<StripChartAlarmSettings>(form, "m_AlarmConfigEditor"));
         }
 
         [Theory]
@@ -702,12 +701,12 @@ namespace TracerDAQ.Tests
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
                 StripChartTriggerTypeNone page = dialog.TriggerTypeNone;
-                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                Ui.Field<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
                 foreach (string unit in new[] { "Days", "Hours", "Minutes", "Seconds" })
-                    Get<NumericUpDown>(page, "acquire" + unit + "NumericUpDown").Value = 0;
-                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = minutes;
+                    Ui.Field<NumericUpDown>(page, "acquire" + unit + "NumericUpDown").Value = 0;
+                Ui.Field<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = minutes;
                 okEnabled = dialog.OKButton.Enabled;
-                Get<Button>(dialog, "cancelButton").PerformClick();
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
             Assert.Equal(accepted, okEnabled);
@@ -727,8 +726,8 @@ namespace TracerDAQ.Tests
         {
             OnDialog<MccDaqEditor>(dialog =>
             {
-                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Call(dialog, "AutoFillAll_Click", Ui.Field<ListView>(dialog, "daqListView"), null);
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");
             Assert.Equal("Ai0", Clusters(form.StripChartControl)[0].Beta);
@@ -748,18 +747,18 @@ namespace TracerDAQ.Tests
         {
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
-                TreeView tree = Get<TreeView>(dialog, "triggerTypeTreeView");
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[1];
                 StripChartTriggerTypeInternal page = dialog.TriggerTypeInternal;
-                Get<ComboBox>(page, "channelComboBox").SelectedIndex = 0;
-                Get<ComboBox>(page, "triggerSlopeComboBox").SelectedItem = slope;
-                Get<TracerDAQ.NumericTextBox>(page, "triggerLevelTextBox").Text = level.ToString();
-                Get<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
-                Get<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
-                Get<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = seconds;
-                Get<RadioButton>(page, "numberOfTriggersRadioButton").Checked = true;
-                Get<NumericUpDown>(page, "triggerCountNumericUpDown").Value = count;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<ComboBox>(page, "channelComboBox").SelectedIndex = 0;
+                Ui.Field<ComboBox>(page, "triggerSlopeComboBox").SelectedItem = slope;
+                Ui.Field<TracerDAQ.NumericTextBox>(page, "triggerLevelTextBox").Text = level.ToString();
+                Ui.Field<TracerDAQ.NumericTextBox>(page, "scanRateNumericTextBox").Text = "100";
+                Ui.Field<NumericUpDown>(page, "acquireMinutesNumericUpDown").Value = 0;
+                Ui.Field<NumericUpDown>(page, "acquireSecondsNumericUpDown").Value = seconds;
+                Ui.Field<RadioButton>(page, "numberOfTriggersRadioButton").Checked = true;
+                Ui.Field<NumericUpDown>(page, "triggerCountNumericUpDown").Value = count;
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "triggerConfigurationToolStripMenuItem");
         }
@@ -774,12 +773,12 @@ namespace TracerDAQ.Tests
         {
             OnDialog<StripChartAlarmSettings>(dialog =>
             {
-                Get<NumericUpDown>(dialog, "m_numberOfAlarmsNumericUpDown").Value = 1;
-                DataGridView grid = Get<DataGridView>(dialog, "m_alarmInputGridView");
+                Ui.Field<NumericUpDown>(dialog, "m_numberOfAlarmsNumericUpDown").Value = 1;
+                DataGridView grid = Ui.Field<DataGridView>(dialog, "m_alarmInputGridView");
                 grid.Rows[0].Cells["SourceColumn"].Value = "CHANNEL0";
                 grid.Rows[0].Cells["ConditionColumn"].Value = condition;
                 grid.Rows[0].Cells["AlarmLevelColumn"].Value = level;
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "alarmConfigurationToolStripMenuItem");
             StripChart chart = form.StripChartControl;
@@ -791,9 +790,9 @@ namespace TracerDAQ.Tests
             chart.AlarmGroup.alarm[0].DefaultOutput = 0;
             OnDialog<MccDaqEditor>(dialog =>
             {
-                Get<ListView>(dialog, "selectListView").Items[0].SubItems[1].Text = "Digital Out Only";
-                Call(dialog, "AutoFillAll_Click", Get<ListView>(dialog, "daqListView"), null);
-                Get<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<ListView>(dialog, "selectListView").Items[0].SubItems[1].Text = "Digital Out Only";
+                Ui.Call(dialog, "AutoFillAll_Click", Ui.Field<ListView>(dialog, "daqListView"), null);
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             chart.AuxSettings.ShowConfigDialog(form);
             Assert.Equal("FirstPortB/Do0", ((MccDaqConfig)chart.AuxSettings.Config).ConfigClusters[0].Beta);
@@ -801,21 +800,21 @@ namespace TracerDAQ.Tests
 
         private static Rectangle Display(StripChart chart, string hotspot)
         {
-            return Get<Rectangle>(Get<object>(chart, "displayRectangles"), hotspot);
+            return Ui.Field<Rectangle>(Ui.Field<object>(chart, "displayRectangles"), hotspot);
         }
 
         private static Rectangle Menu(StripChart chart, string hotspot)
         {
-            return Get<Rectangle>(Get<object>(chart, "menuRectangles"), hotspot);
+            return Ui.Field<Rectangle>(Ui.Field<object>(chart, "menuRectangles"), hotspot);
         }
 
         /// <summary>Moves the mouse onto a hotspot of the chart and clicks it, through the chart's own handlers.</summary>
         private static void HotClick(StripChart chart, Rectangle hotspot)
         {
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2, 0);
-            Call(chart, "OnDisplayMouseMove", chart, e);
-            Call(chart, "OnDisplayMouseDown", chart, e);
-            Call(chart, "OnDisplayMouseUp", chart, e);
+            Ui.Call(chart, "OnDisplayMouseMove", chart, e);
+            Ui.Call(chart, "OnDisplayMouseDown", chart, e);
+            Ui.Call(chart, "OnDisplayMouseUp", chart, e);
             Application.DoEvents();
         }
 
@@ -833,7 +832,7 @@ namespace TracerDAQ.Tests
 
         private static int ScanCount(StripChart chart)
         {
-            return Get<int>(chart, "scanCount");
+            return Ui.Field<int>(chart, "scanCount");
         }
 
         private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\StripChart";
@@ -861,65 +860,21 @@ namespace TracerDAQ.Tests
             });
         }
 
-        private static T Get<T>(object target, string field)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-                if (info != null)
-                    return (T)info.GetValue(target);
-            }
-            throw new ArgumentException(field);
-        }
-
-        private static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
-        }
-
-        /// <summary>Types the path into the next file dialog, picks the filter and presses Open/Save.</summary>
-        private static void AnswerFileDialog(string path, int filterIndex)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form open in Application.OpenForms)
-                {
-                    if (open.GetType().Name == "DialogForm" && open.Visible)
-                    {
-                        timer.Stop();
-                        timer.Dispose();
-                        FileDialog dialog = Get<FileDialog>(open, "owner");
-                        Get<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = filterIndex - 1;
-                        Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
-                        Get<Button>(dialog, "openSaveButton").PerformClick();
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-        }
-
         /// <summary>Answers every message box with boxAnswer and keeps its text in boxes.</summary>
         private Timer AnswerMessageBoxes()
         {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
+            return Ui.Watch(delegate
             {
                 foreach (Form open in Application.OpenForms)
                 {
                     if (open.GetType().Name == "MessageBoxForm" && open.Visible && open.DialogResult == DialogResult.None)
                     {
-                        boxes.Add(Get<string>(open, "msgbox_text"));
+                        boxes.Add(Ui.Field<string>(open, "msgbox_text"));
                         open.DialogResult = boxAnswer;
                         return;
                     }
                 }
-            };
-            timer.Start();
-            return timer;
+            });
         }
         #endregion
     }

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using RentaZa.TracerDAQ.Instruments;
 
 namespace TracerDAQ.Tests
@@ -33,48 +37,172 @@ namespace TracerDAQ.Tests
         /// <summary>Clicks the menu item of this name, wherever it is in the form's menus.</summary>
         public static void Click(Form form, string itemName)
         {
-            ToolStripItem found = Find(form.MainMenuStrip.Items, itemName);
+            Item(form, itemName).PerformClick();
+        }
+
+        /// <summary>Rests the mouse on the menu item of this name, so its MouseHover handlers run.</summary>
+        public static void Hover(Form form, string itemName)
+        {
+            Call(Item(form, itemName), "OnMouseHover", EventArgs.Empty);
+        }
+
+        /// <summary>The menu item of this name in the form's main menu (or its first menu strip).</summary>
+        public static ToolStripMenuItem Item(Form form, string itemName)
+        {
+            ToolStripMenuItem found = Item((form.MainMenuStrip ?? form.Controls.OfType<MenuStrip>().First()).Items, itemName);
             if (found == null)
                 throw new ArgumentException("no menu item " + itemName);
-            found.PerformClick();
+            return found;
         }
 
         // Mono's ToolStripItemCollection.Find does not look inside drop-down menus.
-        private static ToolStripItem Find(ToolStripItemCollection items, string itemName)
+        private static ToolStripMenuItem Item(ToolStripItemCollection items, string itemName)
         {
-            foreach (ToolStripItem item in items)
+            foreach (ToolStripMenuItem item in items.OfType<ToolStripMenuItem>())
             {
-                ToolStripItem found = item.Name == itemName ? item
-                    : item is ToolStripMenuItem ? Find(((ToolStripMenuItem)item).DropDownItems, itemName) : null;
+                ToolStripMenuItem found = item.Name == itemName ? item : Item(item.DropDownItems, itemName);
                 if (found != null)
                     return found;
             }
             return null;
         }
 
-        /// <summary>
-        /// Runs the action on the first window of type T that opens while the code runs (a modal
-        /// dialog, a message box), from the dialog's own message loop.
-        /// </summary>
-        public static void WhenShown<T>(Action<T> action) where T : Form
+        /// <summary>The control of this name among the parent's, at any depth.</summary>
+        public static T Find<T>(Control parent, string name) where T : Control
         {
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        /// <summary>A field of the object, public or not, of its type or the nearest base type that has it.</summary>
+        public static T Field<T>(object target, string name)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, Declared);
+                if (field != null)
+                    return (T)field.GetValue(target);
+            }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>
+        /// Calls a method of the object, public or not, of its type or the nearest base type that
+        /// has it (as Windows calls the On... methods for input). Of overloads, the one that the
+        /// arguments fit; null fits any class.
+        /// </summary>
+        public static object Call(object target, string name, params object[] args)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+                foreach (MethodInfo method in type.GetMethods(Declared))
+                {
+                    ParameterInfo[] parameters = method.GetParameters();
+                    if (method.Name == name && parameters.Length == args.Length && parameters.All(p => args[p.Position] == null
+                        || (p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType).IsInstanceOfType(args[p.Position])))
+                        return method.Invoke(target, args);
+                }
+            throw new ArgumentException(name);
+        }
+
+        /// <summary>A key pressed on the control (its OnKeyDown).</summary>
+        public static void KeyDown(Control control, Keys keys)
+        {
+            Call(control, "OnKeyDown", new KeyEventArgs(keys));
+        }
+
+        /// <summary>A key message (WM_KEYDOWN 0x100, WM_KEYUP 0x101) as the control gets it from Windows.</summary>
+        public static void KeyMessage(Control control, int message, Keys key)
+        {
+            Call(control, "ProcessKeyMessage", Message.Create(control.Handle, message, (IntPtr)(int)key, IntPtr.Zero));
+        }
+
+        /// <summary>Edit > DAQ Hardware Settings: AutoFill All, OK.</summary>
+        public static void ConfigureDaq(Form form)
+        {
+            WhenShown<MccDaqEditor>(AutoFill);
+            Click(form, "dAQConfigurationToolStripMenuItem");
+        }
+
+        /// <summary>In the DAQ Hardware Settings: AutoFill All (Shift+Insert on the rows), then OK.</summary>
+        public static void AutoFill(MccDaqEditor dialog)
+        {
+            KeyDown(Find<ListView>(dialog, "daqListView"), Keys.Shift | Keys.Insert);
+            Find<Button>(dialog, "okButton").PerformClick();
+        }
+
+        private static readonly List<Timer> watches = new List<Timer>();
+
+        /// <summary>Runs tick from the message loop every 50 ms, until its timer is disposed or Unwatch.</summary>
+        public static Timer Watch(EventHandler tick)
+        {
+            Timer timer = new Timer();
             timer.Interval = 50;
-            timer.Tick += delegate
+            timer.Tick += tick;
+            watches.Add(timer);
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>Ends the watches of a test (in its Dispose), so that none outlives it.</summary>
+        public static void Unwatch()
+        {
+            watches.ForEach(timer => timer.Dispose());
+            watches.Clear();
+        }
+
+        /// <summary>
+        /// Runs the action on the first visible window that matches, once it opens while the code
+        /// runs (a modal dialog, a message box), from the dialog's own message loop.
+        /// </summary>
+        public static void WhenShown(Func<Form, bool> match, Action<Form> action)
+        {
+            Timer timer = null;
+            timer = Watch(delegate
             {
                 foreach (Form open in Application.OpenForms)
-                {
-                    T dialog = open as T;
-                    if (dialog != null && dialog.Visible)
+                    if (open.Visible && match(open))
                     {
-                        timer.Stop();
                         timer.Dispose();
-                        action(dialog);
+                        action(open);
                         return;
                     }
-                }
-            };
-            timer.Start();
+            });
+        }
+
+        /// <summary>Runs the action on the first window of type T that opens, as WhenShown above.</summary>
+        public static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            WhenShown(open => open is T, open => action((T)open));
+        }
+
+        /// <summary>
+        /// Answers the next message box (Mono's own form, which draws its text) with the button
+        /// of this text, after handing its text to read.
+        /// </summary>
+        public static void AnswerMessageBox(string button, Action<string> read = null)
+        {
+            WhenShown(open => open.GetType().FullName == "System.Windows.Forms.MessageBox+MessageBoxForm", box =>
+            {
+                if (read != null)
+                    read(Field<string>(box, "msgbox_text"));
+                box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Answers the next file dialog (Mono's own form): picks the file type (its FilterIndex,
+        /// from 1), types the path and presses Open or Save.
+        /// </summary>
+        public static void AnswerFileDialog(string path, int filterIndex = 1)
+        {
+            WhenShown(open => open.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm", form =>
+            {
+                FileDialog dialog = Field<FileDialog>(form, "owner");
+                Field<ComboBox>(dialog, "fileTypeComboBox").SelectedIndex = filterIndex - 1;
+                Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Field<Button>(dialog, "openSaveButton").PerformClick();
+            });
         }
 
         /// <summary>Sets a voltage on an analog output of the simulated board (range code 1, ±10 V).</summary>
