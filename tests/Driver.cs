@@ -1,13 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Microsoft.Win32;
 using RentaZa.TracerDAQ.Instruments;
 
 namespace TracerDAQ.Tests
 {
     /// <summary>
     /// Installs the simulated board's driver files (stubs/daq/install.sh) into a registry folder
-    /// of the test run, once, and reads the vendor file as the main window does.
+    /// of the test run, once, and reads the vendor file as the main window does. The user's own
+    /// settings of the program (HKCU\Software\RentaZa\TracerDAQ, which the tests and the forms
+    /// write) are put back as they were after each test class that changes them, and when the
+    /// test run ends.
     /// </summary>
     public static class Driver
     {
@@ -41,7 +46,42 @@ namespace TracerDAQ.Tests
                     throw new InvalidOperationException("install.sh failed");
             }
             ULPropsInfo.ReadULPropsFile();
+            Save(SettingsKey);
+            AppDomain.CurrentDomain.DomainUnload += delegate { Restore(); };
             installed = true;
+        }
+
+        private const string SettingsKey = @"Software\RentaZa\TracerDAQ";
+        private static readonly List<System.Action> restore = new List<System.Action>();
+
+        /// <summary>Puts the user's settings of the program back as they were before the first test.</summary>
+        public static void Restore()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree(SettingsKey, false);
+            restore.ForEach(action => action());
+        }
+
+        /// <summary>Adds the steps that write the key, its values and its subkeys back as they are now.</summary>
+        private static void Save(string path)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(path))
+            {
+                if (key == null)
+                    return;
+                restore.Add(() => Registry.CurrentUser.CreateSubKey(path).Close());
+                foreach (string name in key.GetValueNames())
+                {
+                    object value = key.GetValue(name);
+                    RegistryValueKind kind = key.GetValueKind(name);
+                    restore.Add(delegate
+                    {
+                        using (RegistryKey back = Registry.CurrentUser.CreateSubKey(path))
+                            back.SetValue(name, value, kind);
+                    });
+                }
+                foreach (string sub in key.GetSubKeyNames())
+                    Save(path + "\\" + sub);
+            }
         }
     }
 }

@@ -29,7 +29,7 @@ namespace TracerDAQ.Tests
             foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
                 if (!(open is mainForm))
                     open.Close();
-            RestorePreferences();
+            Driver.Restore();
         }
 
         [Fact]
@@ -594,8 +594,6 @@ namespace TracerDAQ.Tests
 
         private static readonly string Scratch = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fg-scratch");
         private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\FunctionGenerator";
-        private static readonly string[] PreferenceNames = { "ConfigPath", "ArbitraryWaveformPath", "LoadLastConfig", "ShowToolTips" };
-        private readonly Dictionary<string, object> savedPreferences = new Dictionary<string, object>();
 
         /// <summary>
         /// Points the Function Generator's preferences at an empty folder of this test run, so the
@@ -612,25 +610,11 @@ namespace TracerDAQ.Tests
             Environment.SetEnvironmentVariable("TEMP", Scratch);
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
             {
-                foreach (string name in PreferenceNames)
-                    savedPreferences[name] = key.GetValue(name);
                 key.SetValue("ConfigPath", configPath);
                 key.SetValue("ArbitraryWaveformPath", Path.Combine(Scratch, "Data"));
                 key.SetValue("LoadLastConfig", 1, RegistryValueKind.DWord);
                 key.SetValue("ShowToolTips", 1, RegistryValueKind.DWord);
             }
-        }
-
-        private void RestorePreferences()
-        {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-                foreach (KeyValuePair<string, object> saved in savedPreferences)
-                {
-                    if (saved.Value == null)
-                        key.DeleteValue(saved.Key, false);
-                    else
-                        key.SetValue(saved.Key, saved.Value);
-                }
         }
 
         /// <summary>Opens the form as the main window does.</summary>

@@ -955,7 +955,6 @@ namespace TracerDAQ.Tests
         /// </summary>
         public class Run : IDisposable
         {
-            private readonly System.Collections.Generic.Dictionary<string, object> saved = new System.Collections.Generic.Dictionary<string, object>();
             private readonly string temp = Environment.GetEnvironmentVariable("TEMP");
 
             public Run()
@@ -963,25 +962,11 @@ namespace TracerDAQ.Tests
                 Driver.Install();
                 folder = Path.Combine(Path.GetTempPath(), "osc-tests-" + System.Diagnostics.Process.GetCurrentProcess().Id);
                 Environment.SetEnvironmentVariable("TEMP", Path.Combine(folder, "temp"));
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
-                    if (key != null)
-                        foreach (string name in key.GetValueNames())
-                            saved[name] = key.GetValue(name);
             }
 
             public void Dispose()
             {
-                if (saved.Count == 0)
-                    Registry.CurrentUser.DeleteSubKey(PreferencesKey, false);
-                else
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-                    {
-                        foreach (string name in key.GetValueNames())
-                            if (!saved.ContainsKey(name))
-                                key.DeleteValue(name);
-                        foreach (System.Collections.Generic.KeyValuePair<string, object> value in saved)
-                            key.SetValue(value.Key, value.Value);
-                    }
+                Driver.Restore();
                 Environment.SetEnvironmentVariable("TEMP", temp);
                 Directory.Delete(folder, true);
             }

@@ -492,8 +492,6 @@ namespace TracerDAQ.Tests
 
         private const string PreferencesKey = @"Software\RentaZa\TracerDAQ\Preferences\RateGenerator";
         private readonly string folder = Path.Combine(Path.GetTempPath(), "rg-tests-" + Guid.NewGuid().ToString("N"));
-        private readonly object[] savedPreferences;
-
         public RateGeneratorTests()
         {
             Driver.Install();
@@ -502,11 +500,6 @@ namespace TracerDAQ.Tests
             if (Environment.GetEnvironmentVariable("TEMP") == null)
                 Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath().TrimEnd('/'));
             Directory.CreateDirectory(folder);
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
-            {
-                if (key != null)
-                    savedPreferences = new object[] { key.GetValue("ConfigPath"), key.GetValue("LoadLastConfig"), key.GetValue("ShowToolTips") };
-            }
             SetPreferences(folder, false, true);
         }
 
@@ -516,10 +509,7 @@ namespace TracerDAQ.Tests
             foreach (Form open in new System.Collections.ArrayList(Application.OpenForms))
                 if (open is RateGeneratorForm)
                     open.Close();
-            if (savedPreferences == null)
-                Registry.CurrentUser.DeleteSubKeyTree(PreferencesKey, false);
-            else
-                SetPreferences((string)savedPreferences[0], Convert.ToBoolean(savedPreferences[1]), Convert.ToBoolean(savedPreferences[2]));
+            Driver.Restore();
             Directory.Delete(folder, true);
         }
 

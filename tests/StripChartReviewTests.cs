@@ -65,6 +65,7 @@ namespace TracerDAQ.Tests
             Ui.Unwatch();
             watchdog.Dispose();
             Application.ThreadException -= OnThreadException;
+            Driver.Restore();
             Assert.Empty(unexpected);
         }
 

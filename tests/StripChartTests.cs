@@ -23,7 +23,6 @@ namespace TracerDAQ.Tests
         private DialogResult boxAnswer = DialogResult.OK;
         private StripChartForm form;
         private Exception dialogError;
-        private readonly Dictionary<string, object> savedPreferences = new Dictionary<string, object>();
         private readonly string savedTemp = Environment.GetEnvironmentVariable("TEMP");
 
         public StripChartTests()
@@ -37,9 +36,6 @@ namespace TracerDAQ.Tests
             // The program keeps its Cancel snapshots in %TEMP%, a variable Windows always sets.
             Directory.CreateDirectory(Path.Combine(root, "Temp"));
             Environment.SetEnvironmentVariable("TEMP", Path.Combine(root, "Temp"));
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-                foreach (string name in key.GetValueNames())
-                    savedPreferences[name] = key.GetValue(name);
             SetPreference("ConfigPath", Path.Combine(root, "Config"));
             SetPreference("DataPath", Path.Combine(root, "Data"));
             SetPreference("DataLoggerPath", Path.Combine(root, "Data"));
@@ -65,14 +61,7 @@ namespace TracerDAQ.Tests
             boxTimer.Stop();
             boxTimer.Dispose();
             Environment.SetEnvironmentVariable("TEMP", savedTemp);
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(PreferencesKey))
-            {
-                foreach (string name in key.GetValueNames())
-                    if (!savedPreferences.ContainsKey(name))
-                        key.DeleteValue(name);
-                foreach (KeyValuePair<string, object> saved in savedPreferences)
-                    key.SetValue(saved.Key, saved.Value);
-            }
+            Driver.Restore();
             if (dialogError != null)
                 throw new Exception("in a dialog", dialogError);
         }
