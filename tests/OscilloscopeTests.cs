@@ -109,6 +109,22 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void BreakStopsATriggeredCapture()
+        {
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                Oscilloscope osc = form.OscilloscopeControl;
+                Ui.ConfigureDaq(form);
+                int frames = 0;
+                osc.FrameCompleted += delegate { frames++; };
+                Ui.Click(form, "startToolStripMenuItem");
+                Assert.True(Ui.Pump(() => frames > 0, 5000), "no frame");
+                Ui.KeyMessage(Panel(osc), 0x100, Keys.Pause);
+                Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Break did not stop the capture");
+            }
+        }
+
+        [Fact]
         public void UserConfigurationsAreSavedAndLoadedBySlot()
         {
             using (OscilloscopeForm form = Open(Edition.Standard))

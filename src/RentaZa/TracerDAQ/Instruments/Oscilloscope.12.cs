@@ -884,8 +884,8 @@ namespace RentaZa.TracerDAQ.Instruments
       [Obfuscation(Exclude = false, Feature = "default", StripAfterObfuscation = false)]
       protected bool ProcessBreakKeyDown()
       {
-         // Pause works only while scanning without Shift, and it acts like clicking Stop.
-         if (!isShiftKeyPressed && activeStatus == ActiveStatus.Scanning)
+         // Pause works while a capture runs (not Stopped) without Shift; it acts like clicking Stop.
+         if (!isShiftKeyPressed && activeStatus != ActiveStatus.Stopped)
          {
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, displayRectangles.DaqStop.X, displayRectangles.DaqStop.Y, 0);
             ProcessDaqStopChange(e);
