@@ -335,7 +335,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void ClearDropsTheCaptureAndKeepsTheTimebaseResetRestoresIt()
+        public void ClearDropsTheCaptureAndKeepsTheTimebaseForTheNextStartResetRestoresIt()
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
@@ -350,6 +350,7 @@ namespace TracerDAQ.Tests
                 Assert.False(osc.IsDataAvailable);
                 Assert.Equal(TimebaseScale.To20msPerDiv, osc.Timebase.Scale);
                 Assert.Equal(ChannelScale.To5VPerDiv, osc.ChannelGroup.GetChannel(0).Scale);
+                Capture(form);
 
                 Ui.Click(form, "resetToolStripMenuItem");
                 Assert.Equal(TimebaseScale.To1msPerDiv, osc.Timebase.Scale);

@@ -331,6 +331,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 resetBuffer = true;
                 activeStatus = ActiveStatus.Stopped;
                 dataBufferClone = null;
+                triggerSourceClone = TriggerSource.None;
                 vertsDataLength = 0;
             }
             else if (restartRequired)
