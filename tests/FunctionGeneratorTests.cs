@@ -298,6 +298,26 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void ChannelSettingsKeepTheSecondChannelsPhaseAcrossTheTimebaseTab()
+        {
+            FunctionGeneratorForm form = Open(Edition.Professional);
+            ConfigureDaq(form);
+            Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
+            {
+                Ui.Find<NumericUpDown>(dialog, "numberOfChannelsNumericUpDown").Value = 2;
+                ListBox channels = Ui.Find<ListBox>(dialog, "channelListBox");
+                channels.ClearSelected();
+                channels.SelectedIndex = 1;
+                Ui.Find<NumericUpDown>(dialog, "phaseNumericUpDown").Value = 90;
+                Ui.Find<TabControl>(dialog, "tabControl1").SelectedIndex = 1;
+                Ui.Find<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "channelConfigurationToolStripMenuItem");
+
+            Assert.Equal(90, Generator(form).ChannelGroup.GetChannel(1).Pattern.Phase);
+        }
+
+        [Fact]
         public void StandardChannelSettingsOfferSineOnlyAndShowTheProLink()
         {
             FunctionGeneratorForm form = Open(Edition.Standard);

@@ -2852,13 +2852,13 @@ namespace TracerDAQ.Applications
 				// value, so the last pass decides what stays shown. With nothing selected the
 				// control is untouched.
 				for (int i=0;  i < channelListBox.SelectedIndices.Count; ++i)
-					phaseNumericUpDown.Value = Convert.ToDecimal(m_FunctionGenerator.ChannelGroup.channel[i].Pattern.sweepOffPhaseDegree);
+					phaseNumericUpDown.Value = Convert.ToDecimal(m_FunctionGenerator.ChannelGroup.channel[channelListBox.SelectedIndices[i]].Pattern.sweepOffPhaseDegree);
 			
 			}
 			else
 			{
 				for (int i=0;  i < channelListBox.SelectedIndices.Count; ++i)
-					phaseNumericUpDown.Value = Convert.ToDecimal(m_FunctionGenerator.ChannelGroup.channel[i].Pattern.sweepOnPhaseDegree);
+					phaseNumericUpDown.Value = Convert.ToDecimal(m_FunctionGenerator.ChannelGroup.channel[channelListBox.SelectedIndices[i]].Pattern.sweepOnPhaseDegree);
 			}
 		}
 		#endregion
