@@ -235,6 +235,26 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void AFrequencyTypedWhileRunningReprogramsTheOutputWithoutAnExtraPass()
+        {
+            using (RateGeneratorForm form = Open(Edition.Standard))
+            {
+                Ui.ConfigureDaq(form);
+                Ui.Click(form, "startToolStripMenuItem");
+                int passes = 0;
+                Gen(form).PulseChanged += delegate { passes++; };
+                ClickDisplay(form, Pulse(form).frequencyEditRect);
+                TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
+                editor.Text = "2000";
+                TypeEnter(editor);
+                Ui.Pump(() => passes > 2, 1000); // the output thread passes every 100 ms
+
+                Assert.Equal(2, passes); // the change's own, then the output thread's
+                Assert.InRange(Rate(0), 1900, 2100);
+            }
+        }
+
+        [Fact]
         public void ProfessionalDrivesBothCounterOutputsAndTheChannelArrowPicksTheOneShown()
         {
             using (RateGeneratorForm form = Open(Edition.Professional))

@@ -1902,7 +1902,7 @@ namespace RentaZa.TracerDAQ.Instruments
                   // pass.
                   for (int ch = 0; ch < this.channelGroup.numberOfChannels; ch++)
                   {
-                     if (this.scanData[ch, 2] != this.channelGroup.GetChannel(ch).pulse.frequency)
+                     if (this.scanData[ch, 1] != this.channelGroup.GetChannel(ch).pulse.frequency)
                      {
                         this.channelGroup.GetChannel(ch).pulse.frequency = this.scanData[ch, 1];
                         this.channelGroup.GetChannel(ch).pulse.dutyCyclePercent = 100f * this.scanData[ch, 2];
