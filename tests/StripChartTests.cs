@@ -530,6 +530,23 @@ namespace TracerDAQ.Tests
             Assert.True(Ui.Field<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
         }
 
+        [Fact]
+        public void S8_CloseGivesBackTheActionMenusStart()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(chart, 20);
+            string run = Path.Combine(root, "Data", "run");
+            Ui.AnswerFileDialog(run);
+            Ui.Click(form, "saveToolStripMenuItem");
+            Ui.AnswerFileDialog(run + ".sch");
+            Ui.Click(form, "openToolStripMenuItem");
+            Ui.Click(form, "closeToolStripMenuItem");
+
+            Assert.True(Ui.Item(form, "daqToolStripMenuItem").Enabled);
+            Acquire(chart, 20);
+        }
+
         [Theory]
         [InlineData("VIOSC", "The log file has an invalid format for this device.")]
         [InlineData(null, "Config Recall Error.")]

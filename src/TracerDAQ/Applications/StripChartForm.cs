@@ -532,6 +532,7 @@ namespace TracerDAQ.Applications
 			StripChartControl.DataSource = DataSource.Internal;
 			StripChartControl.ExecuteAction(Action.Reset);
 			EnableDaqSettingsMenuItems(true);
+			EnableActionMenuItems(StripChartControl.Status);
 			EnableViewMenuItems(true);
             
             m_CurrentDataFile = string.Empty; 
