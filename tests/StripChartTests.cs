@@ -424,6 +424,24 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void S4_TheCloseBoxLeavesTheTriggerAsCancelDoes()
+        {
+            StripChart chart = Open(Edition.Professional);
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[3];
+                dialog.Close(); // WM_CLOSE, as the title bar's close box sends
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+
+            SelectHardware();
+            Acquire(chart, 20);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+            Assert.Equal("Idle", Ui.Field<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+        }
+
+        [Fact]
         public void S4_ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
         {
             // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.

@@ -9,8 +9,8 @@ namespace TracerDAQ.Applications
 {
     /// <summary>
     /// A dialog that edits scan rate, timing and trigger mode for one StripChart. OK writes the
-    /// mounted page's settings to the chart. Cancel reloads the snapshot taken when the form
-    /// loaded.
+    /// mounted page's settings to the chart. Cancel, Esc and the close box reload the snapshot
+    /// taken when the form loaded.
     /// </summary>
     public class StripChartTriggerConfigEditor : System.Windows.Forms.Form
     {
@@ -87,7 +87,6 @@ namespace TracerDAQ.Applications
             this.cancelButton.TabIndex = 5;
             this.cancelButton.Text = "Cancel";
             this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
             // 
             // okButton
             // 
@@ -209,6 +208,7 @@ namespace TracerDAQ.Applications
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Scan Rate/Trigger Settings";
             this.Load += new System.EventHandler(this.TriggerConfigEditor_Load);
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.TriggerConfigEditor_Closing);
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
             this.groupBox1.ResumeLayout(false);
@@ -284,7 +284,7 @@ namespace TracerDAQ.Applications
 
         private void TriggerConfigEditor_Load(object sender, System.EventArgs e)
         {
-            // A snapshot is taken on every Load and is only read back by Cancel. OK leaves the
+            // A snapshot is taken on every Load and is read back by any close but OK. OK leaves the
             // file in place.
             m_StripChart.SaveTempConfig(m_TempDirectory + @"Config.tmp");
             // The first Load falls back to the "None" node. Later loads reselect the node stored
@@ -440,8 +440,12 @@ namespace TracerDAQ.Applications
             m_OwnerForm.UpdateTriggerMessage(stringMessage);
         }
 
-        private void cancelButton_Click(object sender, System.EventArgs e)
+        private void TriggerConfigEditor_Closing(object sender, CancelEventArgs e)
         {
+            // Every close but OK (the Cancel button, Esc, the close box) puts the snapshot back.
+            if (this.DialogResult == System.Windows.Forms.DialogResult.OK)
+                return;
+
             //Tell the current page to cancel
             m_CurrentPage.Cancel();
 
@@ -455,8 +459,6 @@ namespace TracerDAQ.Applications
 
             //Recall old configuration
             m_StripChart.RecallTempConfig(m_TempDirectory + @"Config.tmp");
-            Close();
-            return;
         }
 
         protected override void OnHelpButtonClicked(System.ComponentModel.CancelEventArgs e)
