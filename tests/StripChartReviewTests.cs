@@ -186,6 +186,42 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void S13_TheTextFilesAnnotationsAreTheChartsAndADataLoggerImportStartsWithout()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(20);
+            string csv = Path.Combine(Root, "run.csv");
+            Ui.AnswerFileDialog(csv, 2);
+            Menu("saveAsToolStripMenuItem");
+            string[] lines = File.ReadAllLines(csv);
+            lines[17] += ", Valve"; // the Events column of the 10th row, after the 8 header lines
+            File.WriteAllLines(csv, lines);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                Ui.AnswerFileDialog(csv);
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 9));
+                Press(dialog, "browseButton");
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("TextFileMenuItem");
+            Assert.Equal(new[] { "DAQ Start@1", "Valve@10" }, chart.Memos.Select(m => m.label + "@" + m.scanCount));
+
+            string log = Path.Combine(Root, "log.bin");
+            WriteLoggerFile(log, 1, DateTime.Now, new[] { 0 }, new[] { 1 }, 0, 0, i => new float[] { i }, i => new int[0]);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                Ui.AnswerFileDialog(log);
+                Press(dialog, "browseButton");
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+            Assert.DoesNotContain(chart.Memos, m => m.label == "Valve");
+        }
+
+        [Fact]
         public void S13_TextWithoutHeaderTakesItsColumnsAndItsRateFromTheTimeColumn()
         {
             string file = Path.Combine(Root, "plain.txt");

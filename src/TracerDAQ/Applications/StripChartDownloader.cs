@@ -1774,11 +1774,8 @@ namespace TracerDAQ.Applications
             downloadProgressBar.Minimum = 0;
             downloadProgressBar.Maximum = 100;
             downloadProgressBar.Value = 0;
-            if(m_hasEventsColumn)
-            {
-                // Existing memos are replaced only when the file carries events.
-                m_StripChart.Memos.Clear();
-            }
+            // The file's events, if any, replace the chart's memos.
+            m_StripChart.Memos.Clear();
             // index is a modulus on the line number; a progress step is taken when the line number
             // is a multiple of it. Math.Max keeps it at least 1 in the second branch.
             if (numberOfChannelsSelected > 10)

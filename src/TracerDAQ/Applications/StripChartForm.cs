@@ -937,6 +937,8 @@ namespace TracerDAQ.Applications
 
 				StripChartControl.TriggerSource = TriggerSource.None;
 			    StripChartControl.ExternalDataStartTime = m_Downloader.ExternalDataStartTime;
+				// A data-logger file has no events, so its data start with no memos.
+				StripChartControl.Memos.Clear();
                 StripChartControl.ExternalData = m_Downloader.SelectedChannelData;
 				m_loggerFileLoaded = true;
                 EnableDaqSettingsMenuItems(false);

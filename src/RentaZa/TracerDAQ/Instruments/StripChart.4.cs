@@ -1093,7 +1093,6 @@ namespace RentaZa.TracerDAQ.Instruments
                     return;
                 }
 
-                memoList.Clear();
                 errorMessage = Utility.ParseDataArray(externalData, channelGroup.numberOfChannelsClone, out freshData);
 
                 if (errorMessage == "No Errors")
