@@ -413,6 +413,24 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void S4_TheCloseBoxLeavesTheTriggerAsCancelDoes()
+        {
+            StripChart chart = Open(Edition.Professional);
+            OnDialog<StripChartTriggerConfigEditor>(dialog =>
+            {
+                TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
+                tree.SelectedNode = tree.Nodes[3];
+                dialog.Close(); // WM_CLOSE, as the title bar's close box sends
+            });
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+
+            SelectHardware();
+            Acquire(chart, 20);
+            Assert.Equal(TriggerSource.None, chart.TriggerSource);
+            Assert.Equal("Idle", Ui.Field<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+        }
+
+        [Fact]
         public void S4_ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
         {
             // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.
@@ -517,6 +535,23 @@ namespace TracerDAQ.Tests
             Assert.Equal(DataSource.Internal, chart.DataSource);
             Assert.Equal("LIVE", chart.ChannelGroup.channel[0].Name);
             Assert.True(Ui.Field<ToolStripMenuItem>(form, "dAQConfigurationToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
+        public void S8_CloseGivesBackTheActionMenusStart()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            Acquire(chart, 20);
+            string run = Path.Combine(root, "Data", "run");
+            Ui.AnswerFileDialog(run);
+            Ui.Click(form, "saveToolStripMenuItem");
+            Ui.AnswerFileDialog(run + ".sch");
+            Ui.Click(form, "openToolStripMenuItem");
+            Ui.Click(form, "closeToolStripMenuItem");
+
+            Assert.True(Ui.Item(form, "daqToolStripMenuItem").Enabled);
+            Acquire(chart, 20);
         }
 
         [Theory]

@@ -532,6 +532,7 @@ namespace TracerDAQ.Applications
 			StripChartControl.DataSource = DataSource.Internal;
 			StripChartControl.ExecuteAction(Action.Reset);
 			EnableDaqSettingsMenuItems(true);
+			EnableActionMenuItems(StripChartControl.Status);
 			EnableViewMenuItems(true);
             
             m_CurrentDataFile = string.Empty; 
@@ -936,6 +937,8 @@ namespace TracerDAQ.Applications
 
 				StripChartControl.TriggerSource = TriggerSource.None;
 			    StripChartControl.ExternalDataStartTime = m_Downloader.ExternalDataStartTime;
+				// A data-logger file has no events, so its data start with no memos.
+				StripChartControl.Memos.Clear();
                 StripChartControl.ExternalData = m_Downloader.SelectedChannelData;
 				m_loggerFileLoaded = true;
                 EnableDaqSettingsMenuItems(false);
