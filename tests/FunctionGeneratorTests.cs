@@ -37,7 +37,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
             List<string> channels = null;
-            List<string> rows = ConfigureDaq(form, dialog => channels = Items(dialog, "betaSelectionList"));
+            List<string> rows = Ui.ConfigureDaq(form, dialog => channels = Items(dialog, "betaSelectionList"));
 
             Assert.Equal(new[] { "Ao0", "Ao1" }, channels);
             Assert.Single(rows);
@@ -52,7 +52,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             fg.Timebase = new Timebase(5, new Sweep(SweepMode.Off, 1, 10, 1));
             fg.ChannelGroup.GetChannel(0).Pattern.Amplitude = 2;
             fg.ChannelGroup.GetChannel(0).Pattern.DCLevel = 1;
@@ -189,7 +189,7 @@ namespace TracerDAQ.Tests
         public void ToolTipsMenuTurnsTheDaqSettingsToolTipsOffAndOn()
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             Assert.True(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
             Assert.True(DaqSettingsToolTips(form));
             Ui.Click(form, "toolTipsToolStripMenuItem");
@@ -278,7 +278,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
             {
                 Ui.Find<ComboBox>(dialog, "patternTypeComboBox").SelectedItem = PatternType.Square;
@@ -301,7 +301,7 @@ namespace TracerDAQ.Tests
         public void ChannelSettingsKeepTheSecondChannelsPhaseAcrossTheTimebaseTab()
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             Ui.WhenShown<FunctionGeneratorChannelConfigEditor>(dialog =>
             {
                 Ui.Find<NumericUpDown>(dialog, "numberOfChannelsNumericUpDown").Value = 2;
@@ -345,7 +345,7 @@ namespace TracerDAQ.Tests
             string question = null;
             Ui.WhenShown<ArbitraryWave>(dialog => LoadColumns(dialog, csv));
             Ui.AnswerMessageBox("Yes", text => question = text);
-            Ui.WhenShown<MccDaqEditor>(dialog => AutoFill(dialog));
+            Ui.WhenShown<MccDaqEditor>(dialog => Ui.AutoFill(dialog));
             Ui.Click(form, "openToolStripMenuItem");
 
             Assert.Contains("exceeds the number of channels", question);
@@ -409,24 +409,24 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Standard);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             fg.Timebase = new Timebase(10, new Sweep(SweepMode.Off, 1, 10, 1));
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
             TextBox editor = Ui.Find<TextBox>(fg, "valueEditor");
 
-            ClickAt(fg, pattern.AmplitudeEditRect);
+            Ui.ClickAt(fg, pattern.AmplitudeEditRect);
             Assert.True(editor.Visible, "value editor shown");
             editor.Text = "3";
             Ui.Call(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal(3f, pattern.Amplitude);
             Assert.False(editor.Visible);
 
-            ClickAt(fg, pattern.dcLevelUpArrowHotspotRect);
+            Ui.ClickAt(fg, pattern.dcLevelUpArrowHotspotRect);
             float dcLevel = pattern.DCLevel;
             Assert.InRange(dcLevel, 0.001f, 1f);
 
             Controller.DisplayRectangles buttons = Ui.Field<Controller.DisplayRectangles>(fg, "displayRectangles");
-            ClickAt(fg, buttons.daqRun);
+            Ui.ClickAt(fg, buttons.daqRun);
             Assert.True(Ui.Pump(() => fg.Status == Status.Running, 5000), "running");
             double[] volts = ReadAi(0, 400, 2000);
             Control display = fg.Controls.OfType<InstrumentPanel>().First();
@@ -443,14 +443,14 @@ namespace TracerDAQ.Tests
             FunctionGenerator fg = Generator(form);
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
 
-            ClickAt(fg, pattern.patternUpArrowHotspotRect);
+            Ui.ClickAt(fg, pattern.patternUpArrowHotspotRect);
             Assert.Equal(PatternType.Triangle, pattern.PatternType);
-            ClickAt(fg, pattern.dutyCycleEditRect);
+            Ui.ClickAt(fg, pattern.dutyCycleEditRect);
             TextBox editor = Ui.Find<TextBox>(fg, "valueEditor");
             editor.Text = "30";
             Ui.Call(editor, "OnKeyPress", new KeyPressEventArgs('\r'));
             Assert.Equal(30f, pattern.DutyCycle);
-            ClickAt(fg, fg.Timebase.Sweep.sweepModeUpArrowHotspotRect);
+            Ui.ClickAt(fg, fg.Timebase.Sweep.sweepModeUpArrowHotspotRect);
             Assert.Equal(SweepMode.Linear, fg.Timebase.Sweep.SweepMode);
         }
 
@@ -468,7 +468,7 @@ namespace TracerDAQ.Tests
             FunctionGeneratorForm form = Open(Edition.Standard);
             FunctionGenerator fg = Generator(form);
             foreach (Rectangle row in proRows)
-                ClickAt(fg, row);
+                Ui.ClickAt(fg, row);
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
             Assert.Equal(PatternType.Sine, pattern.PatternType);
             Assert.Equal(0f, pattern.Phase);
@@ -491,7 +491,7 @@ namespace TracerDAQ.Tests
                 message = text;
                 status = form.Controls.OfType<StatusStrip>().First().Items[0].Text;
             });
-            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; AutoFill(dialog); });
+            Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; Ui.AutoFill(dialog); });
             Ui.Click(form, "startToolStripMenuItem");
             Assert.True(Ui.Pump(() => offered, 5000), "DAQ settings offered");
             Assert.Contains("invalid entries", message);
@@ -530,7 +530,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
             pattern.Amplitude = 15;
             pattern.DCLevel = -15;
@@ -562,7 +562,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             fg.Timebase = new Timebase(10, new Sweep(SweepMode.Off, 1, 10, 1));
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
             pattern.PatternType = type;
@@ -581,7 +581,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             Pattern pattern = fg.ChannelGroup.GetChannel(0).Pattern;
             pattern.PatternType = PatternType.Random;
             pattern.Amplitude = 2;
@@ -599,7 +599,7 @@ namespace TracerDAQ.Tests
         {
             FunctionGeneratorForm form = Open(Edition.Professional);
             FunctionGenerator fg = Generator(form);
-            ConfigureDaq(form);
+            Ui.ConfigureDaq(form);
             fg.Timebase = new Timebase(10, new Sweep(SweepMode.Linear, 5, 40, 1));
 
             double[] volts = Output(form, 0, 4000, 2000);
@@ -651,17 +651,6 @@ namespace TracerDAQ.Tests
             return form.Controls.OfType<FunctionGenerator>().First();
         }
 
-        /// <summary>Moves the mouse onto the middle of a rectangle of the display, presses and releases.</summary>
-        private static void ClickAt(FunctionGenerator fg, Rectangle where)
-        {
-            Assert.False(where.IsEmpty, "control drawn");
-            Control panel = fg.Controls.OfType<InstrumentPanel>().First();
-            int x = where.X + where.Width / 2, y = where.Y + where.Height / 2;
-            Ui.Call(panel, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
-            Ui.Call(panel, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            Ui.Call(panel, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-        }
-
         /// <summary>Writes an executable shell script into the scratch folder.</summary>
         private static string Script(string name, string body)
         {
@@ -687,31 +676,6 @@ namespace TracerDAQ.Tests
         {
             return Ui.Find<ComboBox>(parent, comboName).Items.Cast<object>().Select(o => o.ToString()).ToList();
         }
-
-        /// <summary>
-        /// Edit > DAQ Hardware Settings: AutoFill All (Shift+Insert on the list), then OK. Returns
-        /// the rows as device|channel|range.
-        /// </summary>
-        private static List<string> ConfigureDaq(FunctionGeneratorForm form, Action<MccDaqEditor> inspect = null)
-        {
-            List<string> rows = new List<string>();
-            Ui.WhenShown<MccDaqEditor>(dialog => rows = AutoFill(dialog, inspect));
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-            return rows;
-        }
-
-        private static List<string> AutoFill(MccDaqEditor dialog, Action<MccDaqEditor> inspect = null)
-        {
-            ListView list = Ui.Find<ListView>(dialog, "daqListView");
-            Ui.KeyDown(list, Keys.Shift | Keys.Insert);
-            if (inspect != null)
-                inspect(dialog);
-            List<string> rows = list.Items.Cast<ListViewItem>()
-                .Select(row => row.SubItems[1].Text + "|" + row.SubItems[3].Text + "|" + row.SubItems[5].Text).ToList();
-            Ui.Find<Button>(dialog, "okButton").PerformClick();
-            return rows;
-        }
-
 
         /// <summary>Whether the DAQ Hardware Settings dialog, as it opens, shows its tool tips.</summary>
         private static bool DaqSettingsToolTips(FunctionGeneratorForm form)

@@ -96,7 +96,7 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                Control panel = Panel(osc);
+                Control panel = Ui.Display(osc);
                 Ui.ConfigureDaq(form);
                 Ui.KeyMessage(panel, 0x100, Keys.F5);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Running, 5000), "F5");
@@ -119,7 +119,7 @@ namespace TracerDAQ.Tests
                 osc.FrameCompleted += delegate { frames++; };
                 Ui.Click(form, "startToolStripMenuItem");
                 Assert.True(Ui.Pump(() => frames > 0, 5000), "no frame");
-                Ui.KeyMessage(Panel(osc), 0x100, Keys.Pause);
+                Ui.KeyMessage(Ui.Display(osc), 0x100, Keys.Pause);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Break did not stop the capture");
             }
         }
@@ -419,7 +419,7 @@ namespace TracerDAQ.Tests
                 Assert.Equal(TriggerMode.Normal, channel.TriggerMode);
                 Assert.Equal(Slope.Falling, channel.TriggerSlope);
                 Assert.Equal(0.5, channel.TriggerLevel, 3);
-                Assert.Equal("Trigger Source:  Channel1", StatusText(form, "triggerToolStripStatusLabel"));
+                Assert.Equal("Trigger Source:  Channel1", Ui.StatusText(form, "triggerToolStripStatusLabel"));
 
                 bool gated = false;
                 Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog =>
@@ -467,7 +467,7 @@ namespace TracerDAQ.Tests
                 Assert.True(offered, "External is offered in Pro");
                 Assert.True(asked, "the hardware trigger settings did not open");
                 Assert.Equal(TriggerSource.External, form.OscilloscopeControl.TriggerSource);
-                Assert.Equal("Trigger Source:  External", StatusText(form, "triggerToolStripStatusLabel"));
+                Assert.Equal("Trigger Source:  External", Ui.StatusText(form, "triggerToolStripStatusLabel"));
             }
         }
 
@@ -487,9 +487,9 @@ namespace TracerDAQ.Tests
                     first = timebase.Items[0];
                     last = timebase.Items[timebase.Items.Count - 1];
                     timebase.SelectedItem = TimebaseScale.To500µsPerDiv;
-                    warnings = StatusText(dialog, "toolStripStatusLabel1");
+                    warnings = Ui.StatusText(dialog, "toolStripStatusLabel1");
                     timebase.SelectedItem = TimebaseScale.To1msPerDiv;
-                    warnings += "|" + StatusText(dialog, "toolStripStatusLabel1");
+                    warnings += "|" + Ui.StatusText(dialog, "toolStripStatusLabel1");
                     timebase.SelectedItem = TimebaseScale.To2msPerDiv;
                     Ui.Find<ComboBox>(dialog, "colorSchemeComboBox").SelectedItem = ColorScheme.Midnight;
                     Ui.Find<CheckBox>(dialog, "markerEnabledCheckBox").Checked = false;
@@ -688,62 +688,61 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                Control panel = Panel(osc);
                 Ui.ConfigureDaq(form);
                 Channel ch0 = osc.ChannelGroup.channel[0], ch1 = osc.ChannelGroup.channel[1];
                 Timebase timebase = osc.Timebase;
                 Assert.Equal(TimebaseScale.To5msPerDiv, timebase.Scale);
 
-                ClickOn(panel, timebase.upArrowHotspotRect);
+                Ui.ClickAt(osc, timebase.upArrowHotspotRect);
                 Assert.Equal(TimebaseScale.To10msPerDiv, timebase.Scale);
-                ClickOn(panel, timebase.downArrayHotspotRect);
-                ClickOn(panel, timebase.downArrayHotspotRect);
+                Ui.ClickAt(osc, timebase.downArrayHotspotRect);
+                Ui.ClickAt(osc, timebase.downArrayHotspotRect);
                 Assert.Equal(TimebaseScale.To2msPerDiv, timebase.Scale);
-                Wheel(panel, timebase.downArrayHotspotRect, 120);
+                Ui.ClickAt(osc, timebase.downArrayHotspotRect, 120);
                 Assert.Equal(TimebaseScale.To5msPerDiv, timebase.Scale);
 
-                ClickOn(panel, ch0.rangeUpArrowHotspotRect);
+                Ui.ClickAt(osc, ch0.rangeUpArrowHotspotRect);
                 Assert.Equal(ChannelScale.To10VPerDiv, ch0.Scale);
-                ClickOn(panel, ch0.rangeDownArrowHotspotRect);
-                ClickOn(panel, ch0.rangeDownArrowHotspotRect);
+                Ui.ClickAt(osc, ch0.rangeDownArrowHotspotRect);
+                Ui.ClickAt(osc, ch0.rangeDownArrowHotspotRect);
                 Assert.Equal(ChannelScale.To2VPerDiv, ch0.Scale);
 
-                ClickOn(panel, ch1.triggerPolarityHotspotRect);
+                Ui.ClickAt(osc, ch1.triggerPolarityHotspotRect);
                 Assert.Equal(Slope.Falling, ch1.TriggerSlope);
-                ClickOn(panel, ch1.triggerHotspotRect);
+                Ui.ClickAt(osc, ch1.triggerHotspotRect);
                 Assert.Equal(TriggerMode.Normal, ch1.TriggerMode);
                 Assert.Equal(TriggerSource.Channel1, osc.TriggerSource);
-                ClickOn(panel, ch1.triggerHotspotRect);
-                ClickOn(panel, ch1.triggerHotspotRect);
+                Ui.ClickAt(osc, ch1.triggerHotspotRect);
+                Ui.ClickAt(osc, ch1.triggerHotspotRect);
                 Assert.Equal(TriggerMode.Auto, ch1.TriggerMode);
 
                 float position = ch1.position;
                 Rectangle handle = ch1.positionMarkerRect;
                 Point grab = new Point(handle.X + handle.Width / 2, handle.Y + handle.Height / 2);
-                Mouse(panel, "OnMouseMove", MouseButtons.None, 1, grab, 0);
-                Mouse(panel, "OnMouseDown", MouseButtons.Left, 1, grab, 0);
-                Mouse(panel, "OnMouseMove", MouseButtons.Left, 1, new Point(grab.X, grab.Y + 40), 0);
-                Mouse(panel, "OnMouseUp", MouseButtons.Left, 1, new Point(grab.X, grab.Y + 40), 0);
+                Ui.Mouse(osc, "Move", MouseButtons.None, grab, 1);
+                Ui.Mouse(osc, "Down", MouseButtons.Left, grab, 1);
+                Ui.Mouse(osc, "Move", MouseButtons.Left, new Point(grab.X, grab.Y + 40), 1);
+                Ui.Mouse(osc, "Up", MouseButtons.Left, new Point(grab.X, grab.Y + 40), 1);
                 Assert.True(ch1.position < position - 0.05f, "the trace did not follow the drag");
 
                 Oscilloscope.DisplayRectangles buttons = Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles");
                 Oscilloscope.MenuRectangles menu = Ui.Field<Oscilloscope.MenuRectangles>(osc, "menuRectangles");
-                ClickOn(panel, buttons.PropertySet);
+                Ui.ClickAt(osc, buttons.PropertySet);
                 Assert.Equal(MenuPage.Display, osc.menuPage);
-                ClickOn(panel, menu.Channels);
+                Ui.ClickAt(osc, menu.Channels);
                 Assert.Equal(MenuPage.Channels, osc.menuPage);
-                ClickOn(panel, menu.ProbeUpArrow);
+                Ui.ClickAt(osc, menu.ProbeUpArrow);
                 Assert.Equal(Probe.X10, ch0.Probe);
-                ClickOn(panel, menu.Exit);
+                Ui.ClickAt(osc, menu.Exit);
                 Assert.Equal(MenuPage.None, osc.menuPage);
 
-                ClickOn(panel, ch0.enableHotspotRect);
+                Ui.ClickAt(osc, ch0.enableHotspotRect);
                 Assert.False(ch0.Enabled);
 
-                ClickOn(panel, buttons.DaqRun);
+                Ui.ClickAt(osc, buttons.DaqRun);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Running, 5000), "Run");
                 Ui.Pump(100);
-                ClickOn(panel, buttons.DaqStop);
+                Ui.ClickAt(osc, buttons.DaqStop);
                 Assert.True(Ui.Pump(() => osc.Status == Status.Idle, 5000), "Stop");
             }
         }
@@ -755,23 +754,22 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Professional))
             {
                 Oscilloscope osc = form.OscilloscopeControl;
-                Control panel = Panel(osc);
                 Ui.ConfigureDaq(form);
                 Channel ch0 = osc.ChannelGroup.channel[0];
                 Ui.SetVoltage(0, 1.5);
                 Capture(form);
                 Rectangle hotspot = ch0.referenceHotspotRect;
                 Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
-                Mouse(panel, "OnMouseDown", MouseButtons.Right, 1, at, 0);
-                Mouse(panel, "OnMouseUp", MouseButtons.Right, 1, at, 0);
+                Ui.Mouse(osc, "Down", MouseButtons.Right, at, 1);
+                Ui.Mouse(osc, "Up", MouseButtons.Right, at, 1);
                 length = ch0.refLength;
                 Assert.True(length > 0, "no reference stored");
                 Assert.True(ch0.recall);
                 Assert.All(ch0.refDataOut, v => Assert.Equal(1.5, v, 2));
 
-                ClickOn(panel, ch0.referenceHotspotRect);
+                Ui.ClickAt(osc, ch0.referenceHotspotRect);
                 Assert.False(ch0.recall);
-                ClickOn(panel, ch0.referenceHotspotRect);
+                Ui.ClickAt(osc, ch0.referenceHotspotRect);
                 Assert.True(ch0.recall);
                 Ui.Click(form, "user0ToolStripMenuItem_Save");
             }
@@ -794,10 +792,10 @@ namespace TracerDAQ.Tests
                 Capture(form);
                 Rectangle hotspot = osc.ChannelGroup.channel[0].referenceHotspotRect;
                 Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
-                Mouse(Panel(osc), "OnMouseDown", MouseButtons.Right, 1, at, 0);
-                Mouse(Panel(osc), "OnMouseUp", MouseButtons.Right, 1, at, 0);
+                Ui.Mouse(osc, "Down", MouseButtons.Right, at, 1);
+                Ui.Mouse(osc, "Up", MouseButtons.Right, at, 1);
                 Assert.Equal(0, osc.ChannelGroup.channel[0].refLength);
-                ClickOn(Panel(osc), Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
+                Ui.ClickAt(osc, Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
                 Assert.False(osc.MathChannel.Enabled);
             }
         }
@@ -809,7 +807,7 @@ namespace TracerDAQ.Tests
             {
                 Oscilloscope osc = form.OscilloscopeControl;
                 Ui.ConfigureDaq(form);
-                ClickOn(Panel(osc), Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
+                Ui.ClickAt(osc, Ui.Field<Oscilloscope.DisplayRectangles>(osc, "displayRectangles").MathMode);
                 Assert.True(osc.MathChannel.Enabled);
                 Ui.SetVoltage(0, 2.5);
                 Ui.SetVoltage(1, -1.25);
@@ -885,7 +883,7 @@ namespace TracerDAQ.Tests
                 Timebase timebase = form.OscilloscopeControl.Timebase;
                 timebase.Scale = from;
                 Ui.Pump(50);
-                ClickOn(Panel(form.OscilloscopeControl), up ? timebase.upArrowHotspotRect : timebase.downArrayHotspotRect);
+                Ui.ClickAt(form.OscilloscopeControl, up ? timebase.upArrowHotspotRect : timebase.downArrayHotspotRect);
                 Assert.Equal(to, timebase.Scale);
             }
         }
@@ -901,7 +899,7 @@ namespace TracerDAQ.Tests
                 Channel channel = form.OscilloscopeControl.ChannelGroup.channel[0];
                 channel.Scale = from;
                 Ui.Pump(50);
-                ClickOn(Panel(form.OscilloscopeControl), up ? channel.rangeUpArrowHotspotRect : channel.rangeDownArrowHotspotRect);
+                Ui.ClickAt(form.OscilloscopeControl, up ? channel.rangeUpArrowHotspotRect : channel.rangeDownArrowHotspotRect);
                 Assert.Equal(to, channel.Scale);
             }
         }
@@ -916,7 +914,7 @@ namespace TracerDAQ.Tests
                 Ui.AnswerMessageBox("OK", text =>
                 {
                     message = text;
-                    Ui.WhenShown<MccDaqEditor>(Ui.AutoFill);
+                    Ui.WhenShown<MccDaqEditor>(dialog => Ui.AutoFill(dialog));
                 });
                 Ui.Click(form, "startToolStripMenuItem");
                 Assert.True(Ui.Pump(() => ((MccDaqConfig)osc.DaqSettings.Config).ConfigClusters[0].Beta == "Ai0", 10000), "not asked");
@@ -957,7 +955,7 @@ namespace TracerDAQ.Tests
                 Ui.AnswerFileDialog(path);
                 Ui.Click(form, "openToolStripMenuItem");
                 Assert.Equal(DataSource.Internal, osc.DataSource);
-                Assert.StartsWith(error, StatusText(form, "statusToolStripStatusLabel"));
+                Assert.StartsWith(error, Ui.StatusText(form, "statusToolStripStatusLabel"));
                 Assert.Equal(content == "text", shown != null && shown.StartsWith(error));
                 Assert.False(Ui.Item(form, "closeToolStripMenuItem").Enabled);
                 Assert.True(Ui.Item(form, "startToolStripMenuItem").Enabled);
@@ -1036,39 +1034,6 @@ namespace TracerDAQ.Tests
             menu.HideDropDown();
         }
 
-        /// <summary>The instrument's display, which takes the mouse.</summary>
-        private static Control Panel(Oscilloscope osc)
-        {
-            foreach (Control control in osc.Controls)
-                if (control is InstrumentPanel)
-                    return control;
-            throw new InvalidOperationException("no display");
-        }
-
-        /// <summary>A user's click in the middle of a control drawn on the display.</summary>
-        private static void ClickOn(Control panel, Rectangle hotspot)
-        {
-            Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
-            Mouse(panel, "OnMouseMove", MouseButtons.None, 0, at, 0);
-            Mouse(panel, "OnMouseDown", MouseButtons.Left, 1, at, 0);
-            Mouse(panel, "OnMouseUp", MouseButtons.Left, 1, at, 0);
-            Ui.Pump(20);
-        }
-
-        /// <summary>The wheel turned over a control drawn on the display.</summary>
-        private static void Wheel(Control panel, Rectangle hotspot, int delta)
-        {
-            Point at = new Point(hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2);
-            Mouse(panel, "OnMouseMove", MouseButtons.None, 0, at, delta);
-            Mouse(panel, "OnMouseWheel", MouseButtons.None, 0, at, delta);
-            Ui.Pump(20);
-        }
-
-        private static void Mouse(Control panel, string what, MouseButtons button, int clicks, Point at, int delta)
-        {
-            Ui.Call(panel, what, new MouseEventArgs(button, clicks, at.X, at.Y, delta));
-        }
-
         /// <summary>Starts, waits for a frame on both channels, stops.</summary>
         private static void Capture(OscilloscopeForm form)
         {
@@ -1088,14 +1053,6 @@ namespace TracerDAQ.Tests
         {
             list.ClearSelected();
             list.SelectedIndex = index;
-        }
-
-        private static string StatusText(Form form, string label)
-        {
-            foreach (Control control in form.Controls)
-                if (control is StatusStrip)
-                    return ((StatusStrip)control).Items[label].Text;
-            throw new ArgumentException(label);
         }
 
         private static object Property(object target, string name)

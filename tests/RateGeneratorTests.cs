@@ -23,16 +23,12 @@ namespace TracerDAQ.Tests
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
                 object[] channels = null;
-                Ui.WhenShown<MccDaqEditor>(dialog =>
+                Ui.ConfigureDaq(form, dialog =>
                 {
-                    ListView rows = Ui.Find<ListView>(dialog, "daqListView");
-                    Ui.KeyDown(rows, Keys.Shift | Keys.Insert); // AutoFill All
                     ComboBox channelList = Ui.Find<ComboBox>(dialog, "betaSelectionList");
                     channels = new object[channelList.Items.Count];
                     channelList.Items.CopyTo(channels, 0);
-                    Ui.Find<Button>(dialog, "okButton").PerformClick();
                 });
-                Ui.Click(form, "dAQConfigurationToolStripMenuItem");
 
                 Assert.Equal(new object[] { "Co0", "Co1" }, channels);
                 ConfigCluster chosen = ((MccDaqConfig)Gen(form).DaqSettings.Config).GetConfigClusters()[0];
@@ -51,11 +47,11 @@ namespace TracerDAQ.Tests
 
                 Ui.Click(form, "startToolStripMenuItem");
                 Assert.Equal(Status.Running, Gen(form).Status);
-                Assert.Equal("Running", StatusText(form));
+                Assert.Equal("Running", Ui.StatusText(form));
                 Assert.InRange(Rate(0), 950, 1050);
 
                 Ui.Click(form, "stopToolStripMenuItem");
-                Assert.Equal("Idle", StatusText(form));
+                Assert.Equal("Idle", Ui.StatusText(form));
                 Ui.Pump(300); // the output thread stops the board within one 100 ms pass
                 Assert.Equal(0, Rate(0));
             }
@@ -162,22 +158,22 @@ namespace TracerDAQ.Tests
                 Ui.ConfigureDaq(form);
                 if (keys)
                 {
-                    Ui.KeyMessage(Display(form), 0x100, Keys.F5);
+                    Ui.KeyMessage(Ui.Display(Gen(form)), 0x100, Keys.F5);
                     Ui.Pump(50);
                 }
                 else
-                    ClickDisplay(form, DisplayRectangle(form, "daqRun"));
-                Assert.Equal("Running", StatusText(form));
+                    Ui.ClickAt(Gen(form), DisplayRectangle(form, "daqRun"));
+                Assert.Equal("Running", Ui.StatusText(form));
                 Assert.InRange(Rate(0), 95, 105);
 
                 if (keys)
                 {
-                    Ui.KeyMessage(Display(form), 0x100, Keys.Pause);
+                    Ui.KeyMessage(Ui.Display(Gen(form)), 0x100, Keys.Pause);
                     Ui.Pump(50);
                 }
                 else
-                    ClickDisplay(form, DisplayRectangle(form, "daqStop"));
-                Assert.Equal("Idle", StatusText(form));
+                    Ui.ClickAt(Gen(form), DisplayRectangle(form, "daqStop"));
+                Assert.Equal("Idle", Ui.StatusText(form));
                 Ui.Pump(300);
                 Assert.Equal(0, Rate(0));
             }
@@ -197,7 +193,7 @@ namespace TracerDAQ.Tests
             {
                 Ui.ConfigureDaq(form);
                 Pulse(form).Frequency = start;
-                ClickDisplay(form, Ui.Field<Rectangle>(Pulse(form), field));
+                Ui.ClickAt(Gen(form), Ui.Field<Rectangle>(Pulse(form), field));
                 TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
                 Assert.True(editor.Visible);
 
@@ -225,7 +221,7 @@ namespace TracerDAQ.Tests
                 Ui.ConfigureDaq(form);
                 Pulse(form).Frequency = 1000f;
                 FieldInfo pulseRectangle = typeof(Pulse).GetField(hotspot, BindingFlags.NonPublic | BindingFlags.Instance);
-                ClickDisplay(form, pulseRectangle != null ? (Rectangle)pulseRectangle.GetValue(Pulse(form)) : DisplayRectangle(form, hotspot), wheel);
+                Ui.ClickAt(Gen(form), pulseRectangle != null ? (Rectangle)pulseRectangle.GetValue(Pulse(form)) : DisplayRectangle(form, hotspot), wheel);
 
                 Assert.InRange(Pulse(form).Frequency, frequency * 0.9999f, frequency * 1.0001f);
                 Assert.Equal(duty, Pulse(form).DutyCycle);
@@ -243,7 +239,7 @@ namespace TracerDAQ.Tests
                 Ui.Click(form, "startToolStripMenuItem");
                 int passes = 0;
                 Gen(form).PulseChanged += delegate { passes++; };
-                ClickDisplay(form, Pulse(form).frequencyEditRect);
+                Ui.ClickAt(Gen(form), Pulse(form).frequencyEditRect);
                 TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
                 editor.Text = "2000";
                 TypeEnter(editor);
@@ -260,9 +256,9 @@ namespace TracerDAQ.Tests
             using (RateGeneratorForm form = Open(Edition.Professional))
             {
                 Ui.ConfigureDaq(form);
-                ClickDisplay(form, DisplayRectangle(form, "channelNumberUpArrow"));
+                Ui.ClickAt(Gen(form), DisplayRectangle(form, "channelNumberUpArrow"));
                 Pulse second = Gen(form).ChannelGroup.GetChannel(1).Pulse;
-                ClickDisplay(form, second.frequencyEditRect);
+                Ui.ClickAt(Gen(form), second.frequencyEditRect);
                 TextBox editor = Ui.Find<TextBox>(Gen(form), "valueEditor");
                 editor.Text = "2000";
                 TypeEnter(editor);
@@ -482,7 +478,7 @@ namespace TracerDAQ.Tests
             {
                 Gen(form).ChannelGroup = new ChannelGroup(1, new Channel(true, new Pulse(frequency, 25f, PulseState.Low)));
 
-                Assert.Equal("ChannelGroup.Channel0.Pulse.Frequency was set to an invalid value.", StatusText(form));
+                Assert.Equal("ChannelGroup.Channel0.Pulse.Frequency was set to an invalid value.", Ui.StatusText(form));
                 Assert.Equal(100f, Pulse(form).Frequency);
                 Assert.Equal(25f, Pulse(form).DutyCycle);
             }
@@ -497,7 +493,7 @@ namespace TracerDAQ.Tests
                 Ui.AnswerMessageBox("OK", text =>
                 {
                     shown = text;
-                    Ui.WhenShown<MccDaqEditor>(Ui.AutoFill);
+                    Ui.WhenShown<MccDaqEditor>(dialog => Ui.AutoFill(dialog));
                 });
                 Ui.Click(form, "startToolStripMenuItem");
                 Ui.Pump(() => Gen(form).Status == Status.Idle && shown != null, 5000);
@@ -556,11 +552,6 @@ namespace TracerDAQ.Tests
             return (RateGenerator)form.Controls["rateGenerator1"];
         }
 
-        private static string StatusText(Form form)
-        {
-            return ((StatusStrip)form.Controls["statusStrip1"]).Items[0].Text;
-        }
-
         /// <summary>Pulses per second that counter input k counts over half a second.</summary>
         private static double Rate(int counter)
         {
@@ -580,29 +571,6 @@ namespace TracerDAQ.Tests
         private static Rectangle DisplayRectangle(Form form, string name)
         {
             return Ui.Field<Rectangle>(Ui.Field<object>(Gen(form), "displayRectangles"), name);
-        }
-
-        private static InstrumentPanel Display(Form form)
-        {
-            foreach (Control control in Gen(form).Controls)
-                if (control is InstrumentPanel)
-                    return (InstrumentPanel)control;
-            return null;
-        }
-
-        /// <summary>Moves the pointer onto the display's hotspot, then clicks the left button there or turns the wheel.</summary>
-        private static void ClickDisplay(Form form, Rectangle hotspot, int wheel = 0)
-        {
-            int x = hotspot.X + hotspot.Width / 2, y = hotspot.Y + hotspot.Height / 2;
-            Ui.Call(Display(form), "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
-            if (wheel != 0)
-                Ui.Call(Display(form), "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, x, y, wheel));
-            else
-            {
-                Ui.Call(Display(form), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-                Ui.Call(Display(form), "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
-            }
-            Ui.Pump(50);
         }
 
         private static void TypeEnter(Control control)

@@ -327,7 +327,7 @@ namespace TracerDAQ.Tests
             Key(chart, Keys.Left);
             Assert.Equal(paused + 10, Cursor(chart));
 
-            Click(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "displayRectangles"), "PlayerRateDecrement"));
+            Ui.ClickAt(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "displayRectangles"), "PlayerRateDecrement"));
             Assert.Equal(PlaybackRate.X0Pt1, chart.PlaybackRate);
             Assert.True(Menu("playbackStartToolStripMenuItem"));
             Assert.True(Ui.Pump(() => Cursor(chart) > paused + 10, 5000), "playback did not resume");
@@ -448,7 +448,7 @@ namespace TracerDAQ.Tests
             Assert.Equal("MemosEdit", Ui.Field<object>(chart, "menuPage").ToString());
             Ui.Field<TextBox>(chart, "memoLabelEdit").Text = "Valve";
             Ui.Field<TextBox>(chart, "memoCommentEdit").Text = "opened";
-            Click(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "annotationRectangles"), "Ok"));
+            Ui.ClickAt(chart, Ui.Field<Rectangle>(Ui.Field<object>(chart, "annotationRectangles"), "Ok"));
             Memo memo = chart.Memos.Single(m => m.memoType == MemoType.User);
             Assert.Equal("Valve", memo.label);
             Assert.Equal("opened", memo.comment);
@@ -684,15 +684,6 @@ namespace TracerDAQ.Tests
                 Ui.KeyMessage(chart, Instrument.WM_KEYUP, key);
         }
 
-        /// <summary>Moves the mouse over the chart's display to the point and clicks there.</summary>
-        private static void Click(StripChart chart, Rectangle target)
-        {
-            Point at = new Point(target.X + target.Width / 2, target.Y + target.Height / 2);
-            Mouse(chart, "OnDisplayMouseMove", MouseButtons.None, at, 0);
-            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, at, 1);
-            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, at, 1);
-        }
-
         private static string[] Cells(ListViewItem row)
         {
             return row.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(cell => cell.Text).ToArray();
@@ -710,7 +701,7 @@ namespace TracerDAQ.Tests
         {
             Rectangle lane = chart.LaneGroup.GetLane(0).laneRect;
             Ui.KeyMessage(chart, Instrument.WM_KEYDOWN, Keys.ShiftKey);
-            Click(chart, new Rectangle(X(chart, position), lane.Y + lane.Height / 2, 1, 1));
+            Ui.ClickAt(chart, new Rectangle(X(chart, position), lane.Y + lane.Height / 2, 1, 1));
             Ui.KeyMessage(chart, Instrument.WM_KEYUP, Keys.ShiftKey);
         }
 
@@ -731,16 +722,11 @@ namespace TracerDAQ.Tests
         /// <summary>Presses the left button over the chart at one point, drags to the other and releases.</summary>
         private static void Drag(StripChart chart, Point from, Point to)
         {
-            Mouse(chart, "OnDisplayMouseMove", MouseButtons.None, from, 0);
-            Mouse(chart, "OnDisplayMouseDown", MouseButtons.Left, from, 1);
-            Mouse(chart, "OnDisplayMouseMove", MouseButtons.Left, from, 0);
-            Mouse(chart, "OnDisplayMouseMove", MouseButtons.Left, to, 0);
-            Mouse(chart, "OnDisplayMouseUp", MouseButtons.Left, to, 1);
-        }
-
-        private static void Mouse(StripChart chart, string handler, MouseButtons button, Point at, int clicks)
-        {
-            Ui.Call(chart, handler, Ui.Field<Control>(chart, "displayPanel"), new MouseEventArgs(button, clicks, at.X, at.Y, 0));
+            Ui.Mouse(chart, "Move", MouseButtons.None, from, 0);
+            Ui.Mouse(chart, "Down", MouseButtons.Left, from, 1);
+            Ui.Mouse(chart, "Move", MouseButtons.Left, from, 0);
+            Ui.Mouse(chart, "Move", MouseButtons.Left, to, 0);
+            Ui.Mouse(chart, "Up", MouseButtons.Left, to, 1);
         }
 
         private static float[] Waveform(StripChart chart, int channel)

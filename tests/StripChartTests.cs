@@ -670,31 +670,31 @@ namespace TracerDAQ.Tests
             SelectHardware();
             Ui.Pump(200);
             Assert.True(Ui.Field<bool>(chart, "graphicsReady"));
-            HotClick(chart, Display(chart, "DaqRun"));
+            Ui.ClickAt(chart, Display(chart, "DaqRun"));
             Assert.True(Ui.Pump(() => ScanCount(chart) > 10, 5000), "Run did not acquire");
-            HotClick(chart, Display(chart, "DaqStop"));
+            Ui.ClickAt(chart, Display(chart, "DaqStop"));
             Assert.True(Ui.Pump(() => chart.Status == Status.Idle, 5000), "Stop did not stop");
 
             TimebaseScale scale = chart.Timebase.Scale;
-            HotClick(chart, Ui.Field<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
+            Ui.ClickAt(chart, Ui.Field<Rectangle>(chart.Timebase, "upArrowHotspotRect"));
             Assert.Equal(scale + 1, chart.Timebase.Scale);
             RangeStyle style = chart.LaneGroup.lane[0].Range.RangeStyle;
-            HotClick(chart, Ui.Field<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
+            Ui.ClickAt(chart, Ui.Field<Rectangle>(chart.LaneGroup.lane[0], "autoHotspotRect"));
             Assert.NotEqual(style, chart.LaneGroup.lane[0].Range.RangeStyle);
 
-            HotClick(chart, Display(chart, "PropertySet"));
+            Ui.ClickAt(chart, Display(chart, "PropertySet"));
             Ui.Pump(200);
-            HotClick(chart, Menu(chart, "Channels"));
+            Ui.ClickAt(chart, Menu(chart, "Channels"));
             Ui.Pump(200);
             Assert.Equal("Channels", Ui.Field<object>(chart, "menuPage").ToString());
-            HotClick(chart, Menu(chart, "ChannelVisibleDownArrow"));
+            Ui.ClickAt(chart, Menu(chart, "ChannelVisibleDownArrow"));
             Assert.False(chart.ChannelGroup.channel[0].Visible);
-            HotClick(chart, Menu(chart, "Display"));
+            Ui.ClickAt(chart, Menu(chart, "Display"));
             Ui.Pump(200);
             ColorScheme colors = chart.ColorScheme;
-            HotClick(chart, Menu(chart, "ColorSchemeUpArrow"));
+            Ui.ClickAt(chart, Menu(chart, "ColorSchemeUpArrow"));
             Assert.NotEqual(colors, chart.ColorScheme);
-            HotClick(chart, Menu(chart, "Exit"));
+            Ui.ClickAt(chart, Menu(chart, "Exit"));
             Assert.Equal("None", Ui.Field<object>(chart, "menuPage").ToString());
         }
 
@@ -830,16 +830,6 @@ namespace TracerDAQ.Tests
         private static Rectangle Menu(StripChart chart, string hotspot)
         {
             return Ui.Field<Rectangle>(Ui.Field<object>(chart, "menuRectangles"), hotspot);
-        }
-
-        /// <summary>Moves the mouse onto a hotspot of the chart and clicks it, through the chart's own handlers.</summary>
-        private static void HotClick(StripChart chart, Rectangle hotspot)
-        {
-            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, hotspot.X + hotspot.Width / 2, hotspot.Y + hotspot.Height / 2, 0);
-            Ui.Call(chart, "OnDisplayMouseMove", chart, e);
-            Ui.Call(chart, "OnDisplayMouseDown", chart, e);
-            Ui.Call(chart, "OnDisplayMouseUp", chart, e);
-            Application.DoEvents();
         }
 
         private static int PortA()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -117,18 +118,72 @@ namespace TracerDAQ.Tests
             Call(control, "ProcessKeyMessage", Message.Create(control.Handle, message, (IntPtr)(int)key, IntPtr.Zero));
         }
 
-        /// <summary>Edit > DAQ Hardware Settings: AutoFill All, OK.</summary>
-        public static void ConfigureDaq(Form form)
+        /// <summary>
+        /// Edit > DAQ Hardware Settings: AutoFill All, OK. Returns the rows as device|channel|range.
+        /// </summary>
+        public static List<string> ConfigureDaq(Form form, Action<MccDaqEditor> inspect = null)
         {
-            WhenShown<MccDaqEditor>(AutoFill);
+            List<string> rows = new List<string>();
+            WhenShown<MccDaqEditor>(dialog => rows = AutoFill(dialog, inspect));
             Click(form, "dAQConfigurationToolStripMenuItem");
+            return rows;
         }
 
-        /// <summary>In the DAQ Hardware Settings: AutoFill All (Shift+Insert on the rows), then OK.</summary>
-        public static void AutoFill(MccDaqEditor dialog)
+        /// <summary>
+        /// In the DAQ Hardware Settings: AutoFill All (Shift+Insert on the rows), the inspection if
+        /// any, then OK. Returns the rows as device|channel|range.
+        /// </summary>
+        public static List<string> AutoFill(MccDaqEditor dialog, Action<MccDaqEditor> inspect = null)
         {
-            KeyDown(Find<ListView>(dialog, "daqListView"), Keys.Shift | Keys.Insert);
+            ListView list = Find<ListView>(dialog, "daqListView");
+            KeyDown(list, Keys.Shift | Keys.Insert);
+            if (inspect != null)
+                inspect(dialog);
+            List<string> rows = list.Items.Cast<ListViewItem>()
+                .Select(row => row.SubItems[1].Text + "|" + row.SubItems[3].Text + "|" + row.SubItems[5].Text).ToList();
             Find<Button>(dialog, "okButton").PerformClick();
+            return rows;
+        }
+
+        /// <summary>The text of the item of this name on the form's status strip.</summary>
+        public static string StatusText(Form form, string label = "statusToolStripStatusLabel")
+        {
+            return form.Controls.OfType<StatusStrip>().First().Items[label].Text;
+        }
+
+        /// <summary>The instrument's display, which takes the mouse and the keys.</summary>
+        public static Control Display(Instrument instrument)
+        {
+            return Field<Control>(instrument, "displayPanel");
+        }
+
+        /// <summary>
+        /// A mouse event on an instrument's display as the display hands it on: the instrument's
+        /// OnDisplayMouse + what (Move, Down, Up, Wheel), with the display as sender.
+        /// </summary>
+        public static void Mouse(Instrument instrument, string what, MouseButtons button, Point at, int clicks = 0, int delta = 0)
+        {
+            Call(instrument, "OnDisplayMouse" + what, Display(instrument), new MouseEventArgs(button, clicks, at.X, at.Y, delta));
+        }
+
+        /// <summary>
+        /// Moves the mouse onto the middle of a rectangle drawn on the instrument's display and
+        /// clicks the left button there, or turns the wheel by this much.
+        /// </summary>
+        public static void ClickAt(Instrument instrument, Rectangle where, int wheel = 0)
+        {
+            if (where.IsEmpty)
+                throw new ArgumentException("not drawn");
+            Point at = new Point(where.X + where.Width / 2, where.Y + where.Height / 2);
+            Mouse(instrument, "Move", MouseButtons.None, at);
+            if (wheel != 0)
+                Mouse(instrument, "Wheel", MouseButtons.None, at, 0, wheel);
+            else
+            {
+                Mouse(instrument, "Down", MouseButtons.Left, at, 1);
+                Mouse(instrument, "Up", MouseButtons.Left, at, 1);
+            }
+            Pump(50);
         }
 
         private static readonly List<Timer> watches = new List<Timer>();
