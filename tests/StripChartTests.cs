@@ -102,6 +102,31 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C1_TheRowsRightClickMenuClearsAndAutoFillsAsItsShortcutsDo()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            List<string> channels = new List<string>();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                ListView rows = Ui.Field<ListView>(dialog, "daqListView");
+                ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(dialog, "fillMenuStrip");
+                foreach (string item in new[] { "clearAllToolStripMenuItem", "autoFillAllToolStripMenuItem" })
+                {
+                    Rectangle name = rows.Items[0].SubItems[0].Bounds;
+                    Ui.Call(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, name.X + 2, name.Y + 2, 0));
+                    Assert.True(Ui.Pump(() => menu.Visible, 5000), "the menu did not open");
+                    menu.Items[item].PerformClick();
+                    channels.Add(rows.Items[3].SubItems[3].Text);
+                }
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal(new[] { "", "Ai3" }, channels);
+            Assert.Equal("Ai3", Clusters(chart)[3].Beta);
+        }
+
+        [Fact]
         public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);

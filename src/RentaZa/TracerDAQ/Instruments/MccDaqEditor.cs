@@ -2580,13 +2580,12 @@ namespace RentaZa.TracerDAQ.Instruments
             ListView listView = null;
             ListViewItem listViewItem = null;
 
-            // A non-null EventArgs means the call came from the context menu, and the list view is
-            // the menu's source control. Keyboard shortcuts pass the list view itself and null.
+            // A non-null EventArgs means the call came from the context menu, which is shown on
+            // currentListView (Mono leaves its SourceControl null). Keyboard shortcuts pass the list
+            // view itself and null.
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2635,9 +2634,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2693,9 +2690,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2837,9 +2832,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2965,9 +2958,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -3040,9 +3031,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -3413,9 +3402,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
