@@ -127,6 +127,23 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C1_UndoBringsBackTheRowsThatClearAllEmptied()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                ListView rows = Ui.Field<ListView>(dialog, "daqListView");
+                Ui.KeyDown(rows, Keys.Shift | Keys.Delete);
+                Ui.KeyDown(rows, Keys.Control | Keys.Z);
+                Assert.True(Ui.Field<Button>(dialog, "okButton").Enabled, "OK is offered again");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
+        }
+
+        [Fact]
         public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);

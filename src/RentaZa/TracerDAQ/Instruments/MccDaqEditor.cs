@@ -2655,7 +2655,10 @@ namespace RentaZa.TracerDAQ.Instruments
                     listViewItem.SubItems[3].Text = undoClusters[i].beta;
                     listViewItem.SubItems[5].Text = undoClusters[i].gamma;
                 }
+                // The clear commands leave the channel cell's Tag null; validation reads it back.
+                listViewItem.SubItems[(int)TextIndex.Three].Tag = GetRangeType(listViewItem.SubItems[3].Text);
             }
+            foundInvalidChannel = false;
             m_isDaqChannelsValid = true;
             for (int i = 0; i < listView.Items.Count; ++i)
             {
