@@ -144,6 +144,21 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C1_CancelLeavesTheChannelsAsTheDialogOpenedWithThem()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                Ui.ChooseChannel(dialog, 0, "Ai5");
+                Ui.ChooseChannel(dialog, 1, "Ai6");
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
+        }
+
+        [Fact]
         public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);

@@ -131,6 +131,19 @@ namespace TracerDAQ.Tests
             Find<Button>(dialog, "okButton").PerformClick();
         }
 
+        /// <summary>In the DAQ Hardware Settings: a row's channel chosen from its drop-down list.</summary>
+        public static void ChooseChannel(MccDaqEditor dialog, int row, string channel)
+        {
+            ListView rows = Find<ListView>(dialog, "daqListView");
+            System.Drawing.Rectangle arrow = rows.Items[row].SubItems[4].Bounds;
+            MouseEventArgs at = new MouseEventArgs(MouseButtons.None, 0, arrow.X + 2, arrow.Y + 2, 0);
+            Call(rows, "OnMouseMove", at);
+            Call(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            ComboBox list = Find<ComboBox>(dialog, "betaSelectionList");
+            list.SelectedItem = channel;
+            Call(list, "OnSelectionChangeCommitted", EventArgs.Empty);
+        }
+
         private static readonly List<Timer> watches = new List<Timer>();
 
         /// <summary>Runs tick from the message loop every 50 ms, until its timer is disposed or Unwatch.</summary>

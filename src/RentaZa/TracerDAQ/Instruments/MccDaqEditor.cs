@@ -3136,9 +3136,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         private void Cancel_Click(Object sender, EventArgs e)
         {
-            //undo everything!
-
-            this.configClusters = this.undoClusters;
+            // Only OK writes the rows to configClusters, so they stay as the dialog opened with them.
             // A channel-count change made during this session is reverted to the earlier count.
             if (lastListViewArray != null)
             {
