@@ -159,6 +159,31 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C1_TheChannelsChosenAfterTwoCountChangesAreKept()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                foreach (int count in new[] { 3, 2 })
+                {
+                    OnDialog<NumberOfChannelsDlg>(counter =>
+                    {
+                        Ui.Field<NumericUpDown>(counter, "numberOfChannelsNumericUpDown").Value = count;
+                        Ui.Field<Button>(counter, "okButton").PerformClick();
+                    });
+                    Ui.KeyDown(Ui.Field<ListView>(dialog, "daqListView"), Keys.Control | Keys.N);
+                }
+                Ui.ChooseChannel(dialog, 0, "Ai2");
+                Ui.ChooseChannel(dialog, 1, "Ai5");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal(2, chart.ChannelGroup.NumberOfChannels);
+            Assert.Equal("Ai2 Ai5", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 2));
+        }
+
+        [Fact]
         public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);

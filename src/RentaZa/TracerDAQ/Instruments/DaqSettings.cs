@@ -231,11 +231,14 @@ namespace RentaZa.TracerDAQ.Instruments
             // "no dialog" apart from Cancel.
             if (moduleClone != null && moduleClone.IsConfigUserEditable)
             {
-                // The module edits config in place; config itself is not reassigned here.
-                DialogResult result = moduleClone.ShowConfigDialog(config, owner);
+                // The module edits config in place. A channel-count change in the dialog refreshes
+                // the owner, which may replace config meanwhile, so OK puts the edited one back.
+                object edited = config;
+                DialogResult result = moduleClone.ShowConfigDialog(edited, owner);
 
                 if ((result == DialogResult.OK) && (propertyChanged != null))
                 {
+                    config = edited;
                     propertyChanged(ChangeNature.Generic);
                 }
 
