@@ -191,12 +191,12 @@ namespace TracerDAQ.Tests
             FunctionGeneratorForm form = Open(Edition.Standard);
             ConfigureDaq(form);
             Assert.True(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.True(DaqSettingsToolTips(form));
+            Assert.True(Ui.DaqSettingsToolTips(form));
             Ui.Click(form, "toolTipsToolStripMenuItem");
             Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.False(DaqSettingsToolTips(form));
+            Assert.False(Ui.DaqSettingsToolTips(form));
             Ui.Click(form, "toolTipsToolStripMenuItem");
-            Assert.True(DaqSettingsToolTips(form));
+            Assert.True(Ui.DaqSettingsToolTips(form));
         }
 
         [Fact]
@@ -708,19 +708,6 @@ namespace TracerDAQ.Tests
             return rows;
         }
 
-
-        /// <summary>Whether the DAQ Hardware Settings dialog, as it opens, shows its tool tips.</summary>
-        private static bool DaqSettingsToolTips(FunctionGeneratorForm form)
-        {
-            bool shown = false;
-            Ui.WhenShown<MccDaqEditor>(dialog =>
-            {
-                shown = dialog.showApplicationToolTips;
-                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
-            });
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-            return shown;
-        }
 
         /// <summary>Starts the output from the Action menu, samples an analog input, stops.</summary>
         private static double[] Output(FunctionGeneratorForm form, int channel, int count, int rate)

@@ -323,6 +323,18 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C6_TheHardwareDialogKeepsItsToolTipsAfterOKAndAfterALoad()
+        {
+            Open(Edition.Standard);
+            SelectHardware();
+            Assert.True(Ui.DaqSettingsToolTips(form), "after OK");
+            Ui.Click(form, "user3ToolStripMenuItem_Save");
+            Ui.Hover(form, "loadConfigurationToolStripMenuItem");
+            Ui.Click(form, "user3ToolStripMenuItem_Load");
+            Assert.True(Ui.DaqSettingsToolTips(form), "after a load");
+        }
+
+        [Fact]
         public void C7_HelpAboutAndTheProLinkOpenWhatTheyName()
         {
             Open(Edition.Standard);

@@ -131,6 +131,19 @@ namespace TracerDAQ.Tests
             Find<Button>(dialog, "okButton").PerformClick();
         }
 
+        /// <summary>Whether the DAQ Hardware Settings dialog, as it opens from Edit, shows its tool tips.</summary>
+        public static bool DaqSettingsToolTips(Form form)
+        {
+            bool shown = false;
+            WhenShown<MccDaqEditor>(dialog =>
+            {
+                shown = dialog.showApplicationToolTips;
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "dAQConfigurationToolStripMenuItem");
+            return shown;
+        }
+
         /// <summary>In the DAQ Hardware Settings: a row's channel chosen from its drop-down list.</summary>
         public static void ChooseChannel(MccDaqEditor dialog, int row, string channel)
         {

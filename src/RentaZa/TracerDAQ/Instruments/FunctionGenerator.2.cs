@@ -102,12 +102,8 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				daqSettings.moduleClone = daqSettings.module;
 				daqSettings.moduleClone.UpdateConfig(daqSettings.config, daqSettings.filter);
-				// The rebuilt config has a new editor, which is handed the application's tool tip
-				// setting of the old one.
-				bool showApplicationToolTips = ((MccDaqConfig)daqSettings.config).editor.showApplicationToolTips;
 				daqSettings.config = null;
 				daqSettings.config = daqSettings.moduleClone.GetConfig();
-				((MccDaqConfig)daqSettings.config).editor.showApplicationToolTips = showApplicationToolTips;
 
 				Range [] ranges = daqSettings.moduleClone.GetChannelRanges();
 				for (int index = 0; index < channelGroup.numberOfChannelsClone; index++)

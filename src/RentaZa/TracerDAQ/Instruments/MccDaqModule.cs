@@ -229,6 +229,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 // config that fails validation returns null.
                 MccDaq.ResourceInfo[] ri = MccDaq.GetResourceInfos();
                 cfg = new MccDaqConfig(owner, type, daqFilter, ri, filter, clusters);
+                // Its editor shows the application's tool tips as the owner's current one does.
+                ((MccDaqConfig)cfg).editor.showApplicationToolTips =
+                    ((MccDaqConfig)owner.DaqSettings.Config).editor.showApplicationToolTips;
                 if (ValidateConfig(cfg))
                     return cfg;
                 return null;
@@ -238,8 +241,11 @@ namespace RentaZa.TracerDAQ.Instruments
 
         public object GetConfig()
         {
-            return new MccDaqConfig(owner, type, daqFilter,
+            MccDaqConfig copy = new MccDaqConfig(owner, type, daqFilter,
                 resourceInfos, config.SelectFilter, config.ConfigClusters);
+            // The copy's editor shows the application's tool tips as the config's editor did.
+            copy.editor.showApplicationToolTips = config.editor.showApplicationToolTips;
+            return copy;
         }
 
         public void CopyConfigClusters(ConfigCluster[] sourceClusters)
@@ -904,6 +910,8 @@ namespace RentaZa.TracerDAQ.Instruments
             this.config.DaqFilter = this.daqFilter;
             this.config.SelectFilter = cfg.SelectFilter;
             this.config.ConfigClusters = cfg.ConfigClusters;
+            // Kept for the configs GetConfig builds from this one.
+            this.config.editor.showApplicationToolTips = cfg.editor.showApplicationToolTips;
 
             // Pacer flags and validity are recomputed from scratch on every update; both validity
             // flags start true and are cleared only by an invalid entry.
