@@ -168,20 +168,9 @@ namespace TracerDAQ.Tests
             string config = Generator(form).ConfigFolder;
             File.WriteAllText(Path.Combine(Scratch, "file"), "");
             string bad = Path.Combine(Scratch, "file", "Config");
-            string message = null;
-            bool stayedOpen = false;
-            Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
-            {
-                Ui.Find<TextBox>(dialog, "configurationFilePathTextBox").Text = bad;
-                Ui.AnswerMessageBox("OK", text => message = text);
-                Ui.Find<Button>(dialog, "okButton").PerformClick();
-                stayedOpen = dialog.Visible;
-                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
-            });
-            Ui.Click(form, "preferencesToolStripMenuItem");
+            string message = Ui.PreferencesRefuse<FunctionGeneratorPreferences>(form, "configurationFilePathTextBox", bad);
 
             Assert.Contains("could not be created", message);
-            Assert.True(stayedOpen, "dialog stayed open");
             Assert.Equal(config, Generator(form).ConfigFolder);
         }
 

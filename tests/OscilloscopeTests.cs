@@ -215,6 +215,18 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void PreferencesReportAFolderThatCannotBeCreatedAndStayOpen()
+        {
+            File.WriteAllText(Path.Combine(folder, "file"), "");
+            using (OscilloscopeForm form = Open(Edition.Standard))
+            {
+                string bad = Path.Combine(folder, "file", "Data");
+                Assert.Contains("could not be created", Ui.PreferencesRefuse<OscilloscopePreferences>(form, "dataFilePathTextBox", bad));
+                Assert.Equal(DataFolder, form.OscilloscopeControl.ExportFolder);
+            }
+        }
+
+        [Fact]
         public void ToolTipsTurnOffAndOnForTheDaqDialog()
         {
             using (OscilloscopeForm form = Open(Edition.Standard))

@@ -391,17 +391,8 @@ namespace TracerDAQ.Tests
             File.WriteAllText(Path.Combine(folder, "file.txt"), "");
             using (RateGeneratorForm form = Open(Edition.Standard))
             {
-                Ui.WhenShown<RateGeneratorPreferences>(dialog =>
-                {
-                    Ui.Find<Control>(dialog, "configurationFilePathTextBox").Text = Path.Combine(folder, "file.txt", "Config");
-                    // Mono closes the dialog before the OK handler runs; Windows keeps it open with a message.
-                    Ui.AnswerMessageBox("OK");
-                    Ui.Find<Button>(dialog, "okButton").PerformClick();
-                    if (dialog.Visible)
-                        Ui.Find<Button>(dialog, "cancelButton").PerformClick();
-                });
-                Ui.Click(form, "preferencesToolStripMenuItem");
-
+                string bad = Path.Combine(folder, "file.txt", "Config");
+                Assert.Contains("could not be created", Ui.PreferencesRefuse<RateGeneratorPreferences>(form, "configurationFilePathTextBox", bad));
                 Assert.Equal(folder, Gen(form).ConfigFolder);
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(PreferencesKey))
                     Assert.Equal(folder, key.GetValue("ConfigPath"));

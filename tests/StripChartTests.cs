@@ -293,6 +293,25 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C5_AFolderThatCannotBeCreatedIsReportedAndKeepsTheDialogOpen()
+        {
+            StripChart chart = Open(Edition.Standard);
+            File.WriteAllText(Path.Combine(root, "file"), "");
+            OnDialog<StripChartPreferences>(dialog =>
+            {
+                Ui.Field<TextBox>(dialog, "dataFilePathTextBox").Text = Path.Combine(root, "file", "Data");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "preferencesToolStripMenuItem");
+
+            // One message, shown as OK is refused; none for the Cancel.
+            Assert.Single(boxes);
+            Assert.Contains("could not be created", boxes[0]);
+            Assert.Equal(Path.Combine(root, "Data"), chart.ExportFolder);
+        }
+
+        [Fact]
         public void C5_TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
         {
             Open(Edition.Professional);

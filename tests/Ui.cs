@@ -217,6 +217,25 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>
+        /// Edit > Preferences: types a folder that cannot be created into the box of this name,
+        /// presses OK, then Cancel. Returns the text of the message box that OK showed (null for
+        /// none); the dialog shows it as it refuses to close.
+        /// </summary>
+        public static string PreferencesRefuse<T>(Form form, string box, string folder) where T : Form
+        {
+            string message = null;
+            WhenShown<T>(dialog =>
+            {
+                Find<TextBox>(dialog, box).Text = folder;
+                AnswerMessageBox("OK", text => message = text);
+                Find<Button>(dialog, "okButton").PerformClick();
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "preferencesToolStripMenuItem");
+            return message;
+        }
+
+        /// <summary>
         /// Answers the next file dialog (Mono's own form): picks the file type (its FilterIndex,
         /// from 1), types the path and presses Open or Save.
         /// </summary>

@@ -178,7 +178,6 @@ namespace TracerDAQ.Applications
             // 
             // okButton
             // 
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Location = new System.Drawing.Point(458, 144);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
@@ -632,8 +631,8 @@ namespace TracerDAQ.Applications
         }
 
         /// <summary>
-        /// The button's DialogResult closes the dialog after this handler returns, and OnClosing
-        /// then cancels the close if a folder could not be created. A path that fails keeps its
+        /// The DialogResult given at the end closes the dialog, and OnClosing then cancels the
+        /// close if a folder could not be created. A path that fails keeps its
         /// previous value, and all other settings are still stored.
         /// </summary>
         private void okButton_Click(object sender, EventArgs e)
@@ -714,15 +713,18 @@ namespace TracerDAQ.Applications
 
             // store results in registry for persistence
             StorePrefsInRegistry();
-            
+            // OK is given only now: Mono raises the closing events as soon as DialogResult is set,
+            // and OnClosing needs the paths checked above.
+            DialogResult = DialogResult.OK;
         }
 
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
             // Closing is held back only after OK has run and some folder failed. One message box
-            // is shown per failed path.
-            if (m_validatePaths && (m_invalidPaths.Count > 0))
+            // is shown per failed path. Mono closes a Cancel before cancelButton_Click clears the
+            // flag, hence the result test.
+            if (m_validatePaths && (m_invalidPaths.Count > 0) && DialogResult == DialogResult.OK)
             {
                 e.Cancel = true;
                 foreach (string path in m_invalidPaths)

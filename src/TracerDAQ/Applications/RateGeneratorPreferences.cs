@@ -129,7 +129,6 @@ namespace TracerDAQ.Applications
             // 
             // okButton
             // 
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Location = new System.Drawing.Point(387, 99);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
@@ -319,6 +318,9 @@ namespace TracerDAQ.Applications
             }
 
             StorePrefsInRegistry();
+            // OK is given only now: Mono raises the closing events as soon as DialogResult is set,
+            // and OnClosing needs the path checked above.
+            DialogResult = System.Windows.Forms.DialogResult.OK;
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -326,8 +328,9 @@ namespace TracerDAQ.Applications
             base.OnClosing(e);
 
             // One message is shown for each failed path. The list is cleared only on the next OK
-            // click.
-            if (m_validatePaths)
+            // click. Mono closes a Cancel before cancelButton_Click clears the flag, hence the
+            // result test.
+            if (m_validatePaths && DialogResult == System.Windows.Forms.DialogResult.OK)
             {
                 if (m_invalidPaths.Count > 0)
                 {

@@ -228,7 +228,7 @@ namespace TracerDAQ.Applications
         }
 
         /// <summary>
-        /// okButton has DialogResult.OK, so the form starts closing after this handler returns.
+        /// OK is given at the end, so the form starts closing after the folders are checked.
         /// OnClosing then keeps it open if any folder could not be created. The registry is written
         /// either way.
         /// </summary>
@@ -326,6 +326,9 @@ namespace TracerDAQ.Applications
             }
  
             StorePrefsInRegistry();
+            // OK is given only now: Mono raises the closing events as soon as DialogResult is set,
+            // and OnClosing needs the paths checked above.
+            DialogResult = DialogResult.OK;
         }
 
         /// <summary>
@@ -336,7 +339,8 @@ namespace TracerDAQ.Applications
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
-            if (m_validatePaths && (m_invalidPaths.Count > 0))
+            // Mono closes a Cancel before cancelButton_Click clears the flag, hence the result test.
+            if (m_validatePaths && (m_invalidPaths.Count > 0) && DialogResult == DialogResult.OK)
             {
                 e.Cancel = true;
 
@@ -912,7 +916,6 @@ namespace TracerDAQ.Applications
             // 
             // okButton
             // 
-            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Location = new System.Drawing.Point(464, 222);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
