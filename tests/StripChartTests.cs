@@ -396,6 +396,16 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C7_AboutShowsTheProductsNameAndVersion()
+        {
+            Open(Edition.Standard);
+            string product = null;
+            OnDialog<AboutForm>(about => { product = Ui.Field<Label>(about, "productLabel").Text; about.Close(); });
+            Ui.Click(form, "aboutToolStripMenuItem");
+            Assert.Matches(@"^TracerDAQ \d+\.\d+\.\d+$", product);
+        }
+
+        [Fact]
         public void S2_NewClearsTheChannelLabelsAndAsksForTheHardware()
         {
             StripChart chart = Open(Edition.Standard);
