@@ -168,20 +168,9 @@ namespace TracerDAQ.Tests
             string config = Generator(form).ConfigFolder;
             File.WriteAllText(Path.Combine(Scratch, "file"), "");
             string bad = Path.Combine(Scratch, "file", "Config");
-            string message = null;
-            bool stayedOpen = false;
-            Ui.WhenShown<FunctionGeneratorPreferences>(dialog =>
-            {
-                Ui.Find<TextBox>(dialog, "configurationFilePathTextBox").Text = bad;
-                Ui.AnswerMessageBox("OK", text => message = text);
-                Ui.Find<Button>(dialog, "okButton").PerformClick();
-                stayedOpen = dialog.Visible;
-                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
-            });
-            Ui.Click(form, "preferencesToolStripMenuItem");
+            string message = Ui.PreferencesRefuse<FunctionGeneratorPreferences>(form, "configurationFilePathTextBox", bad);
 
             Assert.Contains("could not be created", message);
-            Assert.True(stayedOpen, "dialog stayed open");
             Assert.Equal(config, Generator(form).ConfigFolder);
         }
 
@@ -191,12 +180,12 @@ namespace TracerDAQ.Tests
             FunctionGeneratorForm form = Open(Edition.Standard);
             Ui.ConfigureDaq(form);
             Assert.True(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.True(DaqSettingsToolTips(form));
+            Assert.True(Ui.DaqSettingsToolTips(form));
             Ui.Click(form, "toolTipsToolStripMenuItem");
             Assert.False(Ui.Item(form, "toolTipsToolStripMenuItem").Checked);
-            Assert.False(DaqSettingsToolTips(form));
+            Assert.False(Ui.DaqSettingsToolTips(form));
             Ui.Click(form, "toolTipsToolStripMenuItem");
-            Assert.True(DaqSettingsToolTips(form));
+            Assert.True(Ui.DaqSettingsToolTips(form));
         }
 
         [Fact]
@@ -675,19 +664,6 @@ namespace TracerDAQ.Tests
         private static List<string> Items(Control parent, string comboName)
         {
             return Ui.Find<ComboBox>(parent, comboName).Items.Cast<object>().Select(o => o.ToString()).ToList();
-        }
-
-        /// <summary>Whether the DAQ Hardware Settings dialog, as it opens, shows its tool tips.</summary>
-        private static bool DaqSettingsToolTips(FunctionGeneratorForm form)
-        {
-            bool shown = false;
-            Ui.WhenShown<MccDaqEditor>(dialog =>
-            {
-                shown = dialog.showApplicationToolTips;
-                Ui.Find<Button>(dialog, "cancelButton").PerformClick();
-            });
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-            return shown;
         }
 
         /// <summary>Starts the output from the Action menu, samples an analog input, stops.</summary>

@@ -91,6 +91,88 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C1_TheRowsRightClickMenuClearsAndAutoFillsAsItsShortcutsDo()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            List<string> channels = new List<string>();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                ListView rows = Ui.Field<ListView>(dialog, "daqListView");
+                ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(dialog, "fillMenuStrip");
+                foreach (string item in new[] { "clearAllToolStripMenuItem", "autoFillAllToolStripMenuItem" })
+                {
+                    Rectangle name = rows.Items[0].SubItems[0].Bounds;
+                    Ui.Call(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, name.X + 2, name.Y + 2, 0));
+                    Assert.True(Ui.Pump(() => menu.Visible, 5000), "the menu did not open");
+                    menu.Items[item].PerformClick();
+                    channels.Add(rows.Items[3].SubItems[3].Text);
+                }
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal(new[] { "", "Ai3" }, channels);
+            Assert.Equal("Ai3", Clusters(chart)[3].Beta);
+        }
+
+        [Fact]
+        public void C1_UndoBringsBackTheRowsThatClearAllEmptied()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                ListView rows = Ui.Field<ListView>(dialog, "daqListView");
+                Ui.KeyDown(rows, Keys.Shift | Keys.Delete);
+                Ui.KeyDown(rows, Keys.Control | Keys.Z);
+                Assert.True(Ui.Field<Button>(dialog, "okButton").Enabled, "OK is offered again");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
+        }
+
+        [Fact]
+        public void C1_CancelLeavesTheChannelsAsTheDialogOpenedWithThem()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                Ui.ChooseChannel(dialog, 0, "Ai5");
+                Ui.ChooseChannel(dialog, 1, "Ai6");
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
+        }
+
+        [Fact]
+        public void C1_TheChannelsChosenAfterTwoCountChangesAreKept()
+        {
+            StripChart chart = Open(Edition.Standard);
+            SelectHardware();
+            OnDialog<MccDaqEditor>(dialog =>
+            {
+                foreach (int count in new[] { 3, 2 })
+                {
+                    OnDialog<NumberOfChannelsDlg>(counter =>
+                    {
+                        Ui.Field<NumericUpDown>(counter, "numberOfChannelsNumericUpDown").Value = count;
+                        Ui.Field<Button>(counter, "okButton").PerformClick();
+                    });
+                    Ui.KeyDown(Ui.Field<ListView>(dialog, "daqListView"), Keys.Control | Keys.N);
+                }
+                Ui.ChooseChannel(dialog, 0, "Ai2");
+                Ui.ChooseChannel(dialog, 1, "Ai5");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+            });
+            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal(2, chart.ChannelGroup.NumberOfChannels);
+            Assert.Equal("Ai2 Ai5", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 2));
+        }
+
+        [Fact]
         public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);
@@ -200,6 +282,25 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
+        public void C5_AFolderThatCannotBeCreatedIsReportedAndKeepsTheDialogOpen()
+        {
+            StripChart chart = Open(Edition.Standard);
+            File.WriteAllText(Path.Combine(root, "file"), "");
+            OnDialog<StripChartPreferences>(dialog =>
+            {
+                Ui.Field<TextBox>(dialog, "dataFilePathTextBox").Text = Path.Combine(root, "file", "Data");
+                Ui.Field<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Ui.Click(form, "preferencesToolStripMenuItem");
+
+            // One message, shown as OK is refused; none for the Cancel.
+            Assert.Single(boxes);
+            Assert.Contains("could not be created", boxes[0]);
+            Assert.Equal(Path.Combine(root, "Data"), chart.ExportFolder);
+        }
+
+        [Fact]
         public void C5_TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
         {
             Open(Edition.Professional);
@@ -227,6 +328,18 @@ namespace TracerDAQ.Tests
             Assert.False(editor.showApplicationToolTips);
             Ui.Click(form, "toolTipsToolStripMenuItem");
             Assert.True(editor.showApplicationToolTips);
+        }
+
+        [Fact]
+        public void C6_TheHardwareDialogKeepsItsToolTipsAfterOKAndAfterALoad()
+        {
+            Open(Edition.Standard);
+            SelectHardware();
+            Assert.True(Ui.DaqSettingsToolTips(form), "after OK");
+            Ui.Click(form, "user3ToolStripMenuItem_Save");
+            Ui.Hover(form, "loadConfigurationToolStripMenuItem");
+            Ui.Click(form, "user3ToolStripMenuItem_Load");
+            Assert.True(Ui.DaqSettingsToolTips(form), "after a load");
         }
 
         [Fact]
@@ -269,6 +382,16 @@ namespace TracerDAQ.Tests
             }
             Assert.False(scalingEnabled, "scaling is Pro");
             Assert.True(Ui.Pump(() => File.ReadAllText(opened).Contains(probe + "/TracerDAQPro"), 5000), "the Pro page was not opened");
+        }
+
+        [Fact]
+        public void C7_AboutShowsTheProductsNameAndVersion()
+        {
+            Open(Edition.Standard);
+            string product = null;
+            OnDialog<AboutForm>(about => { product = Ui.Field<Label>(about, "productLabel").Text; about.Close(); });
+            Ui.Click(form, "aboutToolStripMenuItem");
+            Assert.Matches(@"^TracerDAQ \d+\.\d+\.\d+$", product);
         }
 
         [Fact]

@@ -186,6 +186,32 @@ namespace TracerDAQ.Tests
             Pump(50);
         }
 
+        /// <summary>Whether the DAQ Hardware Settings dialog, as it opens from Edit, shows its tool tips.</summary>
+        public static bool DaqSettingsToolTips(Form form)
+        {
+            bool shown = false;
+            WhenShown<MccDaqEditor>(dialog =>
+            {
+                shown = dialog.showApplicationToolTips;
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "dAQConfigurationToolStripMenuItem");
+            return shown;
+        }
+
+        /// <summary>In the DAQ Hardware Settings: a row's channel chosen from its drop-down list.</summary>
+        public static void ChooseChannel(MccDaqEditor dialog, int row, string channel)
+        {
+            ListView rows = Find<ListView>(dialog, "daqListView");
+            System.Drawing.Rectangle arrow = rows.Items[row].SubItems[4].Bounds;
+            MouseEventArgs at = new MouseEventArgs(MouseButtons.None, 0, arrow.X + 2, arrow.Y + 2, 0);
+            Call(rows, "OnMouseMove", at);
+            Call(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            ComboBox list = Find<ComboBox>(dialog, "betaSelectionList");
+            list.SelectedItem = channel;
+            Call(list, "OnSelectionChangeCommitted", EventArgs.Empty);
+        }
+
         private static readonly List<Timer> watches = new List<Timer>();
 
         /// <summary>Runs tick from the message loop every 50 ms, until its timer is disposed or Unwatch.</summary>
@@ -243,6 +269,25 @@ namespace TracerDAQ.Tests
                     read(Field<string>(box, "msgbox_text"));
                 box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
             });
+        }
+
+        /// <summary>
+        /// Edit > Preferences: types a folder that cannot be created into the box of this name,
+        /// presses OK, then Cancel. Returns the text of the message box that OK showed (null for
+        /// none); the dialog shows it as it refuses to close.
+        /// </summary>
+        public static string PreferencesRefuse<T>(Form form, string box, string folder) where T : Form
+        {
+            string message = null;
+            WhenShown<T>(dialog =>
+            {
+                Find<TextBox>(dialog, box).Text = folder;
+                AnswerMessageBox("OK", text => message = text);
+                Find<Button>(dialog, "okButton").PerformClick();
+                Find<Button>(dialog, "cancelButton").PerformClick();
+            });
+            Click(form, "preferencesToolStripMenuItem");
+            return message;
         }
 
         /// <summary>

@@ -2580,13 +2580,12 @@ namespace RentaZa.TracerDAQ.Instruments
             ListView listView = null;
             ListViewItem listViewItem = null;
 
-            // A non-null EventArgs means the call came from the context menu, and the list view is
-            // the menu's source control. Keyboard shortcuts pass the list view itself and null.
+            // A non-null EventArgs means the call came from the context menu, which is shown on
+            // currentListView (Mono leaves its SourceControl null). Keyboard shortcuts pass the list
+            // view itself and null.
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2635,9 +2634,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2658,7 +2655,10 @@ namespace RentaZa.TracerDAQ.Instruments
                     listViewItem.SubItems[3].Text = undoClusters[i].beta;
                     listViewItem.SubItems[5].Text = undoClusters[i].gamma;
                 }
+                // The clear commands leave the channel cell's Tag null; validation reads it back.
+                listViewItem.SubItems[(int)TextIndex.Three].Tag = GetRangeType(listViewItem.SubItems[3].Text);
             }
+            foundInvalidChannel = false;
             m_isDaqChannelsValid = true;
             for (int i = 0; i < listView.Items.Count; ++i)
             {
@@ -2693,9 +2693,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2837,9 +2835,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -2965,9 +2961,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -3040,9 +3034,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
@@ -3144,9 +3136,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         private void Cancel_Click(Object sender, EventArgs e)
         {
-            //undo everything!
-
-            this.configClusters = this.undoClusters;
+            // Only OK writes the rows to configClusters, so they stay as the dialog opened with them.
             // A channel-count change made during this session is reverted to the earlier count.
             if (lastListViewArray != null)
             {
@@ -3413,9 +3403,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (e != null)
             {
-                ToolStripMenuItem fillMenuItem = (ToolStripMenuItem)sender;
-                ContextMenuStrip listMenu = (ContextMenuStrip)fillMenuItem.GetCurrentParent();
-                listView = (ListView)listMenu.SourceControl;
+                listView = this.currentListView;
             }
             else
             {
