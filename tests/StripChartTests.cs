@@ -116,7 +116,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_UndoBringsBackTheRowsThatClearAllEmptied()
+        public void C1_UndoBringsBackTheRowsThatClearAllEmptiedAndRedoTheFilledOnes()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -126,6 +126,11 @@ namespace TracerDAQ.Tests
                 Ui.KeyDown(rows, Keys.Shift | Keys.Delete);
                 Ui.KeyDown(rows, Keys.Control | Keys.Z);
                 Assert.True(Ui.Field<Button>(dialog, "okButton").Enabled, "OK is offered again");
+                Ui.KeyDown(rows, Keys.Shift | Keys.Delete);
+                Ui.KeyDown(rows, Keys.Shift | Keys.Insert);
+                Ui.KeyDown(rows, Keys.Control | Keys.Z);
+                Ui.KeyDown(rows, Keys.Control | Keys.Y);
+                Assert.True(Ui.Field<Button>(dialog, "okButton").Enabled, "OK is offered after Redo");
                 Ui.Field<Button>(dialog, "okButton").PerformClick();
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");

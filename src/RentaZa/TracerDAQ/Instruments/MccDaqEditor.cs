@@ -2609,6 +2609,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     listViewItem.SubItems[5].Text = redoClusters[i].gamma;
                 }
             }
+            foundInvalidChannel = false;
             m_isDaqChannelsValid = true;
             for (int i = 0; i < listView.Items.Count; ++i)
             {
