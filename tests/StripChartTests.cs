@@ -138,17 +138,19 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_CancelLeavesTheChannelsAsTheDialogOpenedWithThem()
+        public void C1_CancelLeavesTheChannelsAndTheirCountAsTheDialogOpenedWithThem()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
             OnDialog<MccDaqEditor>(dialog =>
             {
+                ChangeCount(dialog, 3, 2);
                 Ui.ChooseChannel(dialog, 0, "Ai5");
                 Ui.ChooseChannel(dialog, 1, "Ai6");
                 Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");
+            Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
             Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
         }
 
@@ -159,15 +161,7 @@ namespace TracerDAQ.Tests
             SelectHardware();
             OnDialog<MccDaqEditor>(dialog =>
             {
-                foreach (int count in new[] { 3, 2 })
-                {
-                    OnDialog<NumberOfChannelsDlg>(counter =>
-                    {
-                        Ui.Field<NumericUpDown>(counter, "numberOfChannelsNumericUpDown").Value = count;
-                        Ui.Field<Button>(counter, "okButton").PerformClick();
-                    });
-                    Ui.KeyDown(Ui.Field<ListView>(dialog, "daqListView"), Keys.Control | Keys.N);
-                }
+                ChangeCount(dialog, 3, 2);
                 Ui.ChooseChannel(dialog, 0, "Ai2");
                 Ui.ChooseChannel(dialog, 1, "Ai5");
                 Ui.Field<Button>(dialog, "okButton").PerformClick();
@@ -958,6 +952,20 @@ namespace TracerDAQ.Tests
         private static Rectangle Menu(StripChart chart, string hotspot)
         {
             return Ui.Field<Rectangle>(Ui.Field<object>(chart, "menuRectangles"), hotspot);
+        }
+
+        /// <summary>In the DAQ Hardware Settings: Number Of Channels (Ctrl+N on the rows), once for each count.</summary>
+        private void ChangeCount(MccDaqEditor dialog, params int[] counts)
+        {
+            foreach (int count in counts)
+            {
+                OnDialog<NumberOfChannelsDlg>(counter =>
+                {
+                    Ui.Field<NumericUpDown>(counter, "numberOfChannelsNumericUpDown").Value = count;
+                    Ui.Field<Button>(counter, "okButton").PerformClick();
+                });
+                Ui.KeyDown(Ui.Field<ListView>(dialog, "daqListView"), Keys.Control | Keys.N);
+            }
         }
 
         private static int PortA()

@@ -3138,10 +3138,10 @@ namespace RentaZa.TracerDAQ.Instruments
         private void Cancel_Click(Object sender, EventArgs e)
         {
             // Only OK writes the rows to configClusters, so they stay as the dialog opened with them.
-            // A channel-count change made during this session is reverted to the earlier count.
+            // A channel-count change made during this session is reverted to the count at opening.
             if (lastListViewArray != null)
             {
-                this.owner.ChannelGroup.NumberOfChannels = lastListViewArray.GetLength(0);
+                this.owner.ChannelGroup.NumberOfChannels = numberOfChannelsAtOpening;
             }
 
             this.Close();
@@ -3176,9 +3176,12 @@ namespace RentaZa.TracerDAQ.Instruments
             base.OnHelpButtonClicked(e);
         }
 
+        private int numberOfChannelsAtOpening;
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            numberOfChannelsAtOpening = this.owner.ChannelGroup.NumberOfChannels;
 
             // Rows are built after the base load so they reflect the clusters and filter set
             // before the dialog was shown.
