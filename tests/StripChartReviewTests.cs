@@ -576,6 +576,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
             Assert.Equal(100, chart.ScanRate);
             Assert.True(Ui.Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
+            Assert.True(Ui.Item(form, "daqToolStripMenuItem").Enabled, "Action > Daq");
             Assert.False(Ui.Item(form, "closeToolStripMenuItem").Enabled);
         }
 

@@ -1535,6 +1535,7 @@ namespace TracerDAQ.Applications
 				StripChartControl.Timebase.Scale = savedTimeBase;
 				UpdateStatusMessage(string.Empty);
 				EnableDaqSettingsMenuItems(true);
+				EnableActionMenuItems(StripChartControl.Status);
 				closeToolStripMenuItem.Enabled = false;
 				playbackToolStripMenuItem.Enabled = false;
 				EnableViewMenuItems(true);
