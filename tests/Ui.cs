@@ -208,7 +208,10 @@ namespace TracerDAQ.Tests
             Call(rows, "OnMouseMove", at);
             Call(rows, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
             ComboBox list = Find<ComboBox>(dialog, "betaSelectionList");
+            if (!Pump(() => list.DroppedDown, 2000))
+                throw new InvalidOperationException("the row's channel list did not open");
             list.SelectedItem = channel;
+            list.DroppedDown = false;
             Call(list, "OnSelectionChangeCommitted", EventArgs.Empty);
         }
 

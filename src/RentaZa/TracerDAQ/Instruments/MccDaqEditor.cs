@@ -1862,10 +1862,10 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </summary>
         private void delayTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            // Opens the positioned combo's list. The timer's SynchronizingObject makes this run on
-            // the form's thread.
-            NativeMethods.SendMessage(this.currentSelectionList.Handle, NativeMethods.CB_SHOWDROPDOWN, 
-                Convert.ToInt32(true), IntPtr.Zero);
+            // Opens the positioned combo's list, hidden combo and all, through the managed property
+            // (Mono's combo has no native window to take a CB_SHOWDROPDOWN message). The timer's
+            // SynchronizingObject makes this run on the form's thread.
+            this.currentSelectionList.DroppedDown = true;
 
             NativeMethods.GetComboBoxInfo(this.currentSelectionList.Handle, ref this.comboBoxInfo);
             // Focus goes to the combo's own window, so keyboard selection acts on the open list.

@@ -10,7 +10,6 @@ namespace RentaZa.TracerDAQ.Instruments
     {
         internal const int WM_COMMAND = 0x0111;
         internal const int WM_MOUSEMOVE = 0x0200;
-        internal const int CB_SHOWDROPDOWN = 0x014F;
         internal const int LVM_GETHEADER = 0x101F;
 
         [StructLayout(LayoutKind.Sequential)]
