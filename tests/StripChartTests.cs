@@ -137,25 +137,10 @@ namespace TracerDAQ.Tests
             Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
         }
 
-        [Fact]
-        public void C1_CancelLeavesTheChannelsAndTheirCountAsTheDialogOpenedWithThem()
-        {
-            StripChart chart = Open(Edition.Standard);
-            SelectHardware();
-            OnDialog<MccDaqEditor>(dialog =>
-            {
-                ChangeCount(dialog, 3, 2);
-                Ui.ChooseChannel(dialog, 0, "Ai5");
-                Ui.ChooseChannel(dialog, 1, "Ai6");
-                Ui.Field<Button>(dialog, "cancelButton").PerformClick();
-            });
-            Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-            Assert.Equal(4, chart.ChannelGroup.NumberOfChannels);
-            Assert.Equal("Ai0 Ai1 Ai2 Ai3", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 4));
-        }
-
-        [Fact]
-        public void C1_TheChannelsChosenAfterTwoCountChangesAreKept()
+        [Theory]
+        [InlineData("okButton", "Ai2 Ai5")]
+        [InlineData("cancelButton", "Ai0 Ai1 Ai2 Ai3")]
+        public void C1_AfterTwoCountChangesOKKeepsTheChoiceAndCancelTheChannelsTheDialogOpenedWith(string button, string channels)
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -164,11 +149,10 @@ namespace TracerDAQ.Tests
                 ChangeCount(dialog, 3, 2);
                 Ui.ChooseChannel(dialog, 0, "Ai2");
                 Ui.ChooseChannel(dialog, 1, "Ai5");
-                Ui.Field<Button>(dialog, "okButton").PerformClick();
+                Ui.Field<Button>(dialog, button).PerformClick();
             });
             Ui.Click(form, "dAQConfigurationToolStripMenuItem");
-            Assert.Equal(2, chart.ChannelGroup.NumberOfChannels);
-            Assert.Equal("Ai2 Ai5", string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, 2));
+            Assert.Equal(channels, string.Join(" ", Array.ConvertAll(Clusters(chart), c => c.Beta), 0, chart.ChannelGroup.NumberOfChannels));
         }
 
         [Fact]
