@@ -478,7 +478,7 @@ namespace TracerDAQ.Tests
             Ui.AnswerMessageBox("OK", text =>
             {
                 message = text;
-                status = form.Controls.OfType<StatusStrip>().First().Items[0].Text;
+                status = Ui.StatusText(form);
             });
             Ui.WhenShown<MccDaqEditor>(dialog => { offered = true; Ui.AutoFill(dialog); });
             Ui.Click(form, "startToolStripMenuItem");

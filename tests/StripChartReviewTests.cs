@@ -335,7 +335,7 @@ namespace TracerDAQ.Tests
             Assert.True(Cursor(chart) < 100, "the slow rate ran to the end");
             Assert.Equal("Stopped", Ui.Field<object>(chart, "playbackStatus").ToString());
             Assert.Equal("&Start", Ui.Item(form, "playbackStartToolStripMenuItem").Text);
-            Assert.Equal("Idle", Ui.Find<StatusStrip>(form, "statusStrip1").Items["statusToolStripStatusLabel"].Text);
+            Assert.Equal("Idle", Ui.StatusText(form));
         }
 
         [Fact]

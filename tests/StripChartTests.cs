@@ -186,7 +186,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(2.5, data[2, 5], 2);
             Assert.Equal(5.0, data[0, last], 2);
             Assert.Equal(-1.25, data[3, last], 2);
-            Assert.Equal("Idle", Ui.Field<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+            Assert.Equal("Idle", Ui.StatusText(form));
         }
 
         [Fact]
@@ -533,7 +533,7 @@ namespace TracerDAQ.Tests
             SelectHardware();
             Acquire(chart, 20);
             Assert.Equal(TriggerSource.None, chart.TriggerSource);
-            Assert.Equal("Idle", Ui.Field<ToolStripStatusLabel>(form, "statusToolStripStatusLabel").Text);
+            Assert.Equal("Idle", Ui.StatusText(form));
         }
 
         [Fact]
