@@ -41,7 +41,7 @@ namespace TracerDAQ.Tests
                 OscilloscopeForm form = (OscilloscopeForm)Application.OpenForms["OscilloscopeForm"];
                 Assert.Equal(Edition.Standard, Instrument.m_edition);
                 Assert.Equal(2, form.OscilloscopeControl.MaxChannels);
-                Ui.Hover(form, "editToolStripMenuItem");
+                Ui.OpenMenu(form, "editToolStripMenuItem");
                 Assert.False(Ui.Item(form, "copyToClipboardToolStripMenuItem").Enabled);
                 main.Close();
                 Assert.True(form.IsDisposed);
@@ -535,7 +535,7 @@ namespace TracerDAQ.Tests
                 Ui.SetVoltage(0, 2.5);
                 Ui.SetVoltage(1, -1.25);
                 Capture(form);
-                OpenMenu(form, "fileToolStripMenuItem");
+                Ui.OpenMenu(form, "fileToolStripMenuItem");
                 Assert.True(Ui.Item(form, "saveAsToolStripMenuItem").Enabled);
                 string[] formats = { "osh", "csv", "txt" };
                 for (int i = 0; i < formats.Length; i++)
@@ -640,32 +640,39 @@ namespace TracerDAQ.Tests
             }
         }
 
+        /// <summary>
+        /// Copy To Clipboard and Measurements are Professional in both applications: a click on
+        /// Edit and on View sets them.
+        /// </summary>
         [Theory]
-        [InlineData(Edition.Standard)]
-        [InlineData(Edition.Professional)]
-        public void CopyToClipboardIsProAndCopiesTheScreenPicture(Edition edition)
+        [InlineData(typeof(OscilloscopeForm), Edition.Standard)]
+        [InlineData(typeof(OscilloscopeForm), Edition.Professional)]
+        [InlineData(typeof(StripChartForm), Edition.Standard)]
+        [InlineData(typeof(StripChartForm), Edition.Professional)]
+        public void CopyAndMeasurementsArePro(Type application, Edition edition)
         {
-            using (OscilloscopeForm form = Open(edition))
+            using (Form form = (Form)Activator.CreateInstance(application, edition))
             {
-                Ui.Hover(form, "editToolStripMenuItem");
-                ToolStripMenuItem copy = Ui.Item(form, "copyToClipboardToolStripMenuItem");
-                Assert.Equal(edition == Edition.Professional, copy.Enabled);
-                if (!copy.Enabled)
-                    return;
-                Clipboard.SetText("before");
-                Ui.Click(form, "copyToClipboardToolStripMenuItem");
-                // Mono's clipboard tells that it holds a picture but does not hand it back.
-                Assert.True(Clipboard.ContainsImage());
+                form.Show();
+                Ui.Pump(200);
+                Ui.OpenMenu(form, "editToolStripMenuItem");
+                Ui.OpenMenu(form, "viewToolStripMenuItem");
+                Assert.Equal(edition == Edition.Professional, Ui.Item(form, "copyToClipboardToolStripMenuItem").Enabled);
+                Assert.Equal(edition == Edition.Professional, Ui.Item(form, "measurementsToolStripMenuItem").Enabled);
+                form.Close();
             }
         }
 
         [Fact]
-        public void MeasurementsAreOffInStandard()
+        public void CopyToClipboardCopiesTheScreenPicture()
         {
-            using (OscilloscopeForm form = Open(Edition.Standard))
+            using (OscilloscopeForm form = Open(Edition.Professional))
             {
-                Ui.Hover(form, "viewToolStripMenuItem");
-                Assert.False(Ui.Item(form, "measurementsToolStripMenuItem").Enabled);
+                Ui.OpenMenu(form, "editToolStripMenuItem");
+                Clipboard.SetText("before");
+                Ui.Click(form, "copyToClipboardToolStripMenuItem");
+                // Mono's clipboard tells that it holds a picture but does not hand it back.
+                Assert.True(Clipboard.ContainsImage());
             }
         }
 
@@ -675,7 +682,7 @@ namespace TracerDAQ.Tests
             using (OscilloscopeForm form = Open(Edition.Professional))
             {
                 Ui.ConfigureDaq(form);
-                Ui.Hover(form, "viewToolStripMenuItem");
+                Ui.OpenMenu(form, "viewToolStripMenuItem");
                 Ui.Click(form, "measurementsToolStripMenuItem");
                 OscilloscopeMeasurementWindow window = form.MeasurementWindow;
                 Assert.True(window != null && window.Visible, "no measurement window");
@@ -1035,15 +1042,6 @@ namespace TracerDAQ.Tests
             form.Show();
             Ui.Pump(200);
             return form;
-        }
-
-        /// <summary>Opens and closes a menu of the menu bar, as a user looking into it.</summary>
-        private static void OpenMenu(Form form, string name)
-        {
-            ToolStripMenuItem menu = (ToolStripMenuItem)form.MainMenuStrip.Items[name];
-            menu.ShowDropDown();
-            Ui.Pump(50);
-            menu.HideDropDown();
         }
 
         /// <summary>Starts, waits for a frame on both channels, stops.</summary>

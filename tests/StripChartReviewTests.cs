@@ -430,14 +430,6 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S17_MeasurementsAreProfessionalOnly()
-        {
-            Open(Edition.Standard);
-            Assert.False(Menu("measurementsToolStripMenuItem"), "Standard offers the measurements");
-            Assert.Null(form.MeasurementWindow);
-        }
-
-        [Fact]
         public void S18_ShiftClickAddsAnAnnotationThatViewAnnotationsHidesAndShows()
         {
             StripChart chart = Open(Edition.Professional);
@@ -631,9 +623,9 @@ namespace TracerDAQ.Tests
         }
 
         /// <summary>
-        /// Clicks a menu item as a user does with the mouse: its menus are hovered and opened first
-        /// (their MouseHover and DropDownOpening handlers run), then the item is clicked. Returns
-        /// false when the item is disabled.
+        /// Clicks a menu item as a user does with the mouse: its menus are opened first (their
+        /// DropDownOpening handlers run, and the MouseHover ones of menus inside a drop-down, as
+        /// under Mono), then the item is clicked. Returns false when the item is disabled.
         /// </summary>
         private bool Menu(string name)
         {
@@ -643,7 +635,8 @@ namespace TracerDAQ.Tests
                 path.Insert(0, (ToolStripMenuItem)owner);
             foreach (ToolStripMenuItem menu in path)
             {
-                Ui.Call(menu, "OnMouseHover", EventArgs.Empty);
+                if (menu.OwnerItem != null)
+                    Ui.Call(menu, "OnMouseHover", EventArgs.Empty);
                 menu.ShowDropDown();
             }
             bool enabled = item.Enabled;

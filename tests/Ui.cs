@@ -41,10 +41,22 @@ namespace TracerDAQ.Tests
             Item(form, itemName).PerformClick();
         }
 
-        /// <summary>Rests the mouse on the menu item of this name, so its MouseHover handlers run.</summary>
+        /// <summary>
+        /// Rests the mouse on the menu item of this name, so its MouseHover handlers run (Mono
+        /// raises MouseHover only for items inside a drop-down menu).
+        /// </summary>
         public static void Hover(Form form, string itemName)
         {
             Call(Item(form, itemName), "OnMouseHover", EventArgs.Empty);
+        }
+
+        /// <summary>Opens and closes a menu, as a user's click looking into it.</summary>
+        public static void OpenMenu(Form form, string itemName)
+        {
+            ToolStripMenuItem menu = Item(form, itemName);
+            menu.ShowDropDown();
+            Pump(50);
+            menu.HideDropDown();
         }
 
         /// <summary>The menu item of this name in the form's main menu (or its first menu strip).</summary>

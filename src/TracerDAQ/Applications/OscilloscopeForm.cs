@@ -1355,7 +1355,7 @@ namespace TracerDAQ.Applications
 
         /// <summary>
         /// Copy is offered only in the Professional edition and outside History mode. The state is
-        /// refreshed when the pointer hovers over Edit.
+        /// refreshed when the pointer hovers over Edit or its menu opens.
         /// </summary>
         private void editToolStripMenuItem_MouseHover(object sender, EventArgs e)
         {
@@ -1370,7 +1370,8 @@ namespace TracerDAQ.Applications
         }
 
         /// <summary>
-        /// Measurements follow the same rule as Copy, refreshed when the pointer hovers over View.
+        /// Measurements follow the same rule as Copy, refreshed when the pointer hovers over View or
+        /// its menu opens.
         /// </summary>
         private void viewToolStripMenuItem_MouseHover(object sender, EventArgs e)
         {
@@ -1940,6 +1941,7 @@ namespace TracerDAQ.Applications
             this.editToolStripMenuItem.Name = "editToolStripMenuItem";
             this.editToolStripMenuItem.Size = new System.Drawing.Size(39, 20);
             this.editToolStripMenuItem.Text = "&Edit";
+            this.editToolStripMenuItem.DropDownOpening += new System.EventHandler(this.editToolStripMenuItem_MouseHover);
             this.editToolStripMenuItem.MouseHover += new System.EventHandler(this.editToolStripMenuItem_MouseHover);
             // 
             // dAQConfigurationToolStripMenuItem
@@ -2003,6 +2005,7 @@ namespace TracerDAQ.Applications
             this.viewToolStripMenuItem.Name = "viewToolStripMenuItem";
             this.viewToolStripMenuItem.Size = new System.Drawing.Size(44, 20);
             this.viewToolStripMenuItem.Text = "&View";
+            this.viewToolStripMenuItem.DropDownOpening += new System.EventHandler(this.viewToolStripMenuItem_MouseHover);
             this.viewToolStripMenuItem.MouseHover += new System.EventHandler(this.viewToolStripMenuItem_MouseHover);
             // 
             // resetToolStripMenuItem

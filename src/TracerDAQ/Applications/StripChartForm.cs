@@ -3271,6 +3271,7 @@ namespace TracerDAQ.Applications
 			this.editToolStripMenuItem.Name = "editToolStripMenuItem";
 			this.editToolStripMenuItem.Size = new System.Drawing.Size(39, 20);
 			this.editToolStripMenuItem.Text = "&Edit";
+			this.editToolStripMenuItem.DropDownOpening += new System.EventHandler(this.editToolStripMenuItem_MouseHover);
 			this.editToolStripMenuItem.MouseHover += new System.EventHandler(this.editToolStripMenuItem_MouseHover);
 			// 
 			// dAQConfigurationToolStripMenuItem
@@ -3344,6 +3345,7 @@ namespace TracerDAQ.Applications
 			this.viewToolStripMenuItem.Size = new System.Drawing.Size(44, 20);
 			this.viewToolStripMenuItem.Text = "&View";
 			this.viewToolStripMenuItem.DropDownOpening += new System.EventHandler(this.ViewToolStrip_DropDownOpening);
+			this.viewToolStripMenuItem.DropDownOpening += new System.EventHandler(this.viewToolStripMenuItem_MouseHover);
 			this.viewToolStripMenuItem.MouseHover += new System.EventHandler(this.viewToolStripMenuItem_MouseHover);
 			// 
 			// markersToolStripMenuItem
