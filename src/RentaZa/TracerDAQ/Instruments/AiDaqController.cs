@@ -168,7 +168,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     {
                         channelIndexes[i] = i;
                     }
-                    if (functionInfo.scaleQueueSupport)
+                    if (functionInfo.channelQueueSupport || functionInfo.scaleQueueSupport)
                     {
                         channelQueue[i] = (short)channelInfoList[i].channel;
                     }
@@ -219,6 +219,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
             }
 
+            minScanRate = functionInfo.minHWPacedRate;
             //Determine maxScanRate
             if (functionInfo.contigMemoryRequired)
             {
@@ -262,7 +263,6 @@ namespace RentaZa.TracerDAQ.Instruments
                 maxScanRate = ((float)Math.Min(functionInfo.maxSWPacedRate, functionInfo.maxSWPacedRate / channelCount));
                 minScanRate = functionInfo.minSWPacedRate;
             }
-            minScanRate = functionInfo.minHWPacedRate;
             // minScanRate is capped at maxScanRate so the allowed range is never inverted.
             if (minScanRate > maxScanRate)
             {
