@@ -470,6 +470,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     // xferMutex keeps SetNextScanData from replacing dataBufferOutXfer while a
                     // sample is being converted.
                     this.xferMutex.WaitOne();
+                    this.scanIndex = this.scanCount % this.dataBufferOutXfer.GetLength(1);
                     ushort* memHandlePtr = (ushort*) this.memory.Handle;
                     for (int i = 0; i < this.channelCount; i++)
                     {
