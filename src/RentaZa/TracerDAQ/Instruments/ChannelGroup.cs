@@ -238,7 +238,7 @@ namespace RentaZa.TracerDAQ.Instruments
         /// </returns>
         public Channel GetChannel(int index)
         {
-            if (owner == null || this.channel == null || index < 0 || index >= this.channel.Length)
+            if (this.channel == null || index < 0 || index >= this.channel.Length)
             {
                 return null;
             }
