@@ -271,7 +271,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     {
                         //full scale count returns -(2^31)
                         if (currentCountValue < 0)
-                            countValue = currentCountValue + int.MaxValue;
+                            countValue = currentCountValue + (long)uint.MaxValue + 1;
                         else
                             countValue = currentCountValue;
 
