@@ -360,6 +360,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             // Held for the whole conversion and hardware update. There is no return between this
             // line and the release at the end.
             this.xferMutex.WaitOne();   //  wait for the mutex before we update
+            try {
 
             //  Make sure the data buffer has been initialized
             if (this.dataBufferOutXfer == null) {
@@ -624,7 +625,9 @@ namespace RentaZa.TracerDAQ.Instruments {
                     }
                 }
             }
+            } finally {
             this.xferMutex.ReleaseMutex();
+            }
         }
 
         /// <summary>
@@ -730,10 +733,10 @@ namespace RentaZa.TracerDAQ.Instruments {
                     // Step 1.  Implement the exponent code from the UL C# Function Library for the getBestFreqValues function block
                     float actualExponentFreq = 4;
                     do {
-                        // Here the exponent divides by powers of 10 and the count is rounded to
+                        // Here the exponent divides by powers of 16 and the count is rounded to
                         // whole clocks, never below 4. For example, a 1,000,000 Hz clock and 1,000
                         // Hz requested give 1,000 at exponent 0.
-                        actualExponentFreq = (float)Math.Max(4, Math.Round(this.functionInfo.baseClock / (Math.Pow(10, singleScanData2[i, 6]) * singleScanData2[i, 1])) ); // Using max/min from UL INsight file, unlike ProgramInterface (max = 0x10000 (65536+600), min = 4)
+                        actualExponentFreq = (float)Math.Max(4, Math.Round(this.functionInfo.baseClock / (Math.Pow(16, singleScanData2[i, 6]) * singleScanData2[i, 1])) ); // Using max/min from UL INsight file, unlike ProgramInterface (max = 0x10000 (65536+600), min = 4)
                         // Need to check if Counter Config indicates the clock output should being High or Low
                         if (singleScanData2[i, 3] == 0) {
                             // The halves are truncated to whole clocks. The same minimum of 2
@@ -787,10 +790,9 @@ namespace RentaZa.TracerDAQ.Instruments {
                     
                 } else if (base.channelInfoList[i].mask == 7) {
                     this.ulSynchronizer.TimerOutStop(this.deviceID, this.channelInfoList[i].channel);                            //  stop the counter
-                    // The timer branch reads the scan transfer buffer rather than this call's
-                    // buffer, so SetNextScanData must have run first.
-                    if (this.dataBufferOutXfer[i, 0] != 0F) {
-                        double pFreq = this.dataBufferOutXfer[i, 1];
+                    // The timer branch reads this call's buffer.
+                    if (this.singleScanData2[i, 0] != 0F) {
+                        double pFreq = this.singleScanData2[i, 1];
                         this.errorCode = this.ulSynchronizer.TimerOutStart(this.deviceID, this.channelInfoList[i].channel, ref pFreq);    //  start the counter
                     }
                     if (this.errorCode != 0) {
@@ -801,8 +803,25 @@ namespace RentaZa.TracerDAQ.Instruments {
                         this.taskMutexList.Clear();
                         return;
                     }
-                    // The timer is stopped again straight after the start.
-                    this.ulSynchronizer.TimerOutStop(this.deviceID, this.channelInfoList[i].channel);                            //  stop the counter
+                    // The timer is left running after the start.
+                } else if (base.channelInfoList[i].mask == 9) {
+                    this.ulSynchronizer.PulseOutStop(this.deviceID, this.channelInfoList[i].channel);                            //  stop the counter
+                    if (this.singleScanData2[i, 0] != 0F) {
+                        double frequency = Math.Round((double)this.singleScanData2[i, 1], 2);
+                        double dutyCycle = (double)this.singleScanData2[i, 2];
+                        int idleState = (int)this.singleScanData2[i, 3];
+                        double initialDelay = 0;
+                        int pulseCount = 0;
+                        this.errorCode = this.ulSynchronizer.PulseOutStart(this.deviceID, this.channelInfoList[i].channel, ref frequency, ref dutyCycle, 0, ref initialDelay, idleState, pulseCount);    //  start the counter
+                    }
+                    if (this.errorCode != 0) {
+                        this.status = MccDaq.Status.Error;
+                        for (int j = 0; j < this.taskMutexList.Count; j++) {
+                            this.taskMutexList[j].ReleaseMutex();
+                        }
+                        this.taskMutexList.Clear();
+                        return;
+                    }
                 }
             }
 
@@ -860,7 +879,8 @@ namespace RentaZa.TracerDAQ.Instruments {
             }
             
             // Verify the input channel.
-            if ((channelInfo.channel < 0)||(channelInfo.channel > (this.functionInfo.numberOfChannels-1))) {
+            int firstChannel = (channelInfo.mask == 2) ? 1 : 0;
+            if ((channelInfo.channel < firstChannel)||(channelInfo.channel > (this.functionInfo.numberOfChannels-1+firstChannel))) {
                 this.errorCode = 3006;   //  bad channel
                 this.status = MccDaq.Status.Error;
                 return;
