@@ -431,10 +431,15 @@ namespace RentaZa.TracerDAQ.Instruments
 						this.scanRate = Math.Max(functionInfo.minHWPacedRate, Math.Min(scanRate, maxScanRate));
 						daqScanRate = (int)Math.Round((double)this.scanRate);
 
-						options = MccDaq.Options.Background;
+						options = MccDaq.Options.Background | (options & MccDaq.Options.Continuous);
 						if(externalClock)
 						{
 							options |= MccDaq.Options.ExtClock;
+						}
+
+						if(functionInfo.simultSupport)
+						{
+							options |= MccDaq.Options.Simultaneous;
 						}
 
 						errorCode = ulSynchronizer.DaqOutScan(deviceID, channelNumberArray, channelTypeArray, channelGainArray, channelCount, ref daqScanRate, totalCount, memory.Handle, options);
@@ -508,7 +513,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				//duplicate index checking...
 				for(int entryIndex = 0; entryIndex < channelInfoList.Count; ++entryIndex)
 				{
-					if(channelInfoList[entryIndex].channel == channelInfo.channel)
+					if((channelInfoList[entryIndex].type == channelInfo.type) && (channelInfoList[entryIndex].channel == channelInfo.channel))
 					{
 						errorCode =(int)ErrorInfo.ErrorCode.BadChannelList;
 						status = MccDaq.Status.Error;
