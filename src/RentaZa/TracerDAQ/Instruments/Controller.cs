@@ -644,9 +644,10 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 try
                 {
-                    int result = 0;
-                    // result stays at its initial value throughout, so the reset branch below is
-                    // entered only through forceReset.
+                    int result;
+                    device.CheckCooperativeLevel(out result);
+                    // result holds the device's cooperative level, so the reset branch below is
+                    // entered when the device needs a reset or through forceReset.
                     if ((result == (int)Microsoft.DirectX.Direct3D.ResultCode.DeviceLost) && (!forceReset))
                         break;
                     
