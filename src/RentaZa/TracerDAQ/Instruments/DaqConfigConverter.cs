@@ -71,9 +71,11 @@ namespace RentaZa.TracerDAQ.Instruments
       {
          if (value != null)
          {
-            // Looks up the converter by the type of the incoming value, so a string input is
-            // handled by a string converter and not by the Config type's converter.
-            TypeConverter converter = TypeDescriptor.GetConverter(value);
+            // Looks up the converter by the type of the current Config value, so a string input is
+            // handled by the Config type's converter; the incoming value's type is used only when
+            // Config is not available.
+            object defaultTypeEditor = context != null ? context.Instance.GetType().GetProperty("Config").GetValue(context.Instance, null) : null;
+            TypeConverter converter = TypeDescriptor.GetConverter(defaultTypeEditor ?? value);
             if (converter != null)
             {
                return converter.ConvertFrom(context, culture, value);
