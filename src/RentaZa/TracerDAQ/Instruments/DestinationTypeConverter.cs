@@ -24,7 +24,8 @@ namespace RentaZa.TracerDAQ.Instruments
          if (context != null)
          {
             object instance = context.Instance;
-            object typeTag = instance.GetType().GetProperty("TypeTag").GetValue(instance, null);
+            System.Reflection.PropertyInfo typeTagProperty = instance.GetType().GetProperty("TypeTag");
+            object typeTag = typeTagProperty != null ? typeTagProperty.GetValue(instance, null) : null;
             // Only channels owned by a strip chart are filtered; other instances see every lane.
             if ((string)typeTag == "Channel")
             {
@@ -52,7 +53,8 @@ namespace RentaZa.TracerDAQ.Instruments
          if (destinationType == typeof(string) && context != null && value != null)
          {
             object instance = context.Instance;
-            object typeTag = instance.GetType().GetProperty("TypeTag").GetValue(instance, null);
+            System.Reflection.PropertyInfo typeTagProperty = instance.GetType().GetProperty("TypeTag");
+            object typeTag = typeTagProperty != null ? typeTagProperty.GetValue(instance, null) : null;
             if ((string)typeTag == "Channel")
             {
                object owner = instance.GetType().GetProperty("Owner").GetValue(instance, null);
