@@ -160,6 +160,11 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     for (int k = 0; k < this.channelCount; k++)
                     {
+                        if (this.channelInfoList[k].channel != this.channelCodeList[i])
+                        {
+                            continue;
+                        }
+
                         int bitNumber = this.GetBitNumber(this.channelInfoList[k].mask);
                         int firstPortNumber = 0;
                         int bitOffset = 0;
@@ -170,6 +175,11 @@ namespace RentaZa.TracerDAQ.Instruments
                         if (this.errorCode == 169)
                         {
                             this.errorCode = 0;
+                        }
+
+                        if (this.errorCode != 0 && this.errorCode != 41 && this.errorCode != 43)
+                        {
+                            break;
                         }
                     }
                 }
