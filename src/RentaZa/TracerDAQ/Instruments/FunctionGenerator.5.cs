@@ -152,7 +152,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
                 if (configStreamLength > 0)
                 {
-                    configStreamArray = new Byte[daqSettings.configStreamMaxLength];
+                    configStreamArray = new Byte[configStreamLength];
                     configStream.Position = 0;
                     configStream.Read(configStreamArray, 0, configStreamLength);
                     writer.Write(configStreamArray);
