@@ -1654,11 +1654,17 @@ namespace RentaZa.TracerDAQ.Instruments
                 // captured image is stretched to the printable area, and output is always a single
                 // page.
                 this.refreshMutex.WaitOne();
+                try
+                {
                 e.Graphics.DrawImage(ImageExtractor(this.device), e.Graphics.VisibleClipBounds);
                 // Restores the graphics after the extraction, as GetSnapshotImage does.
                 this.graphicsReady = InitializeGraphics();
                 e.HasMorePages = false;
+                }
+                finally
+                {
                 this.refreshMutex.ReleaseMutex();
+                }
             }
         }
 
