@@ -38,9 +38,8 @@ namespace RentaZa.TracerDAQ.Instruments
 		private float[] mathChanneldata;
 		public float[] ProcessData(string function, float[,] visualDataBuffer, int startScanIndex, int numberOfScans, float[] scaleFactor, float scanRate)
 		{
-			// The output is written at the source indices, not from 0. startScanIndex +
-			// numberOfScans must therefore not exceed numberOfScans, which only holds when
-			// startScanIndex is 0.
+			// The output is written from 0, one entry per scan read from the source indices
+			// startScanIndex to startScanIndex + numberOfScans - 1.
 			if(mathChanneldata == null || mathChanneldata.Length != numberOfScans)
 			{
 				mathChanneldata = new Single[numberOfScans];
@@ -53,34 +52,34 @@ namespace RentaZa.TracerDAQ.Instruments
 				switch (function)
 				{
 					case "CH0 + CH1":
-						mathChanneldata[i] = (visualDataBuffer[0, i] + visualDataBuffer[1, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[0, i] + visualDataBuffer[1, i]);
 						break;
 					case "CH0 - CH1":
-						mathChanneldata[i] = (visualDataBuffer[0, i] - visualDataBuffer[1, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[0, i] - visualDataBuffer[1, i]);
 						break;
 					case "CH1 - CH0":
-						mathChanneldata[i] = (visualDataBuffer[1, i] - visualDataBuffer[0, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[1, i] - visualDataBuffer[0, i]);
 						break;
 					case "CH2 + CH3":
-						mathChanneldata[i] = (visualDataBuffer[2, i] + visualDataBuffer[3, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[2, i] + visualDataBuffer[3, i]);
 						break;
 					case "CH2 - CH3":
-						mathChanneldata[i] = (visualDataBuffer[2, i] - visualDataBuffer[3, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[2, i] - visualDataBuffer[3, i]);
 						break;
 					case "CH3 - CH2":
-						mathChanneldata[i] = (visualDataBuffer[3, i] - visualDataBuffer[2, i]);
+						mathChanneldata[i - startScanIndex] = (visualDataBuffer[3, i] - visualDataBuffer[2, i]);
 						break;
 					case "CH0 Invert":
-                        mathChanneldata[i] = (-1.0f * visualDataBuffer[0, i]);
+                        mathChanneldata[i - startScanIndex] = (-1.0f * visualDataBuffer[0, i]);
 						break;
 					case "CH1 Invert":
-						mathChanneldata[i] = (-1.0f * visualDataBuffer[1, i]);
+						mathChanneldata[i - startScanIndex] = (-1.0f * visualDataBuffer[1, i]);
 						break;
 					case "CH2 Invert":
-						mathChanneldata[i] = (-1.0f * visualDataBuffer[2, i]);
+						mathChanneldata[i - startScanIndex] = (-1.0f * visualDataBuffer[2, i]);
 						break;
 					case "CH3 Invert":
-                        mathChanneldata[i] = (-1.0f * visualDataBuffer[3, i]);
+                        mathChanneldata[i - startScanIndex] = (-1.0f * visualDataBuffer[3, i]);
 						break;
 				}	
 			}
