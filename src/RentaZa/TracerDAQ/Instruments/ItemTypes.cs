@@ -410,9 +410,9 @@ namespace RentaZa.TracerDAQ.Instruments
 		/// <returns>The requested lane object. If the index is out of range, <see langword="null"/> is returned.</returns>
 		public Lane GetLane(int index)
 		{
-			// A group built with the public constructor has no owner, so this always returns null
-			// for it, even when lanes were supplied.
-			if (this.owner == null || this.lane == null || index < 0 || index >= this.lane.Length)
+			// A group built with the public constructor has no owner, but its supplied lanes are
+			// still returned.
+			if (this.lane == null || index < 0 || index >= this.lane.Length)
 				return null;
 
 			return this.lane[index];
