@@ -737,14 +737,18 @@ internal class MccDaq
         }
 
         // This key is read from the current user's hive, while LoadConfig reads the local machine
-        // hive. If the key is missing, key is null and the next line throws.
+        // hive. If the key is missing, the board is reported as not composite.
         RegistryKey key = Registry.CurrentUser.OpenSubKey(
             "SOFTWARE\\" + companyName + "\\Daq Device\\Hardware Info\\" + deviceName);
+        if (key == null)
+            return false;
         byte[] inputSupport = (byte[])key.GetValue("compositeInputSupport");
         byte[] outputSupport = (byte[])key.GetValue("compositeOutputSupport");
         // Only the first byte of each value is used, and any nonzero byte counts as support. The
-        // device is composite if either input or output support is set. The key is never closed.
-        return Convert.ToBoolean(inputSupport[0]) | Convert.ToBoolean(outputSupport[0]);
+        // device is composite if either input or output support is set. A missing value counts as
+        // no support. The key is never closed.
+        return (inputSupport != null && Convert.ToBoolean(inputSupport[0])) |
+            (outputSupport != null && Convert.ToBoolean(outputSupport[0]));
     }
 
     /// <summary>Gets the descriptions of the devices found by the last resource query.</summary>
