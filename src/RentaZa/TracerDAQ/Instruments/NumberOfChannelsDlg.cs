@@ -64,10 +64,10 @@ namespace RentaZa.TracerDAQ.Instruments
             this.numberOfChannelsNumericUpDown.Minimum = 1M;
             // The lower of the instrument's channel count and the owner's limit is used: 8
             // available with a limit of 16 gives 8.
-            this.numberOfChannelsNumericUpDown.Maximum = Math.Min(num, this.m_Owner.MaxChannels);
+            this.numberOfChannelsNumericUpDown.Maximum = Math.Max(this.numberOfChannelsNumericUpDown.Minimum, Math.Min(num, this.m_Owner.MaxChannels));
             // Value must lie between Minimum and Maximum here, or NumericUpDown throws
             // ArgumentOutOfRangeException.
-            this.numberOfChannelsNumericUpDown.Value = this.m_NumberOfChannels;
+            this.numberOfChannelsNumericUpDown.Value = Math.Min(this.numberOfChannelsNumericUpDown.Maximum, Math.Max(this.numberOfChannelsNumericUpDown.Minimum, this.m_NumberOfChannels));
 
         }
 
