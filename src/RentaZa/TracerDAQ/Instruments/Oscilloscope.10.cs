@@ -84,17 +84,17 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				channelNames[i] = channelGroup.channel[i].name;
 			}
-			if (path == null || path.Length == 0)
-			{
-				if (!Directory.Exists(exportFolder))
-				{
-					Directory.CreateDirectory(exportFolder);
-				}
-				exportEngine.fileFormatClone = exportEngine.FileFormat;
-				path = exportFolder + "\\" + new DateTime(timestamps[0]).ToString("MMM dd yyyy, hh_mm_ss.fff tt", DateTimeFormatInfo.InvariantInfo) + "." + exportEngine.fileFormatClone;
-			}
 			try
 			{
+				if (path == null || path.Length == 0)
+				{
+					if (!Directory.Exists(exportFolder))
+					{
+						Directory.CreateDirectory(exportFolder);
+					}
+					exportEngine.fileFormatClone = exportEngine.FileFormat;
+					path = exportFolder + "\\" + new DateTime(timestamps[0]).ToString("MMM dd yyyy, hh_mm_ss.fff tt", DateTimeFormatInfo.InvariantInfo) + "." + exportEngine.fileFormatClone;
+				}
 				if (exportEngine.fileFormatList.IndexOf(exportEngine.fileFormatClone) < exportEngine.internalModule.GetFileFormats().Length)
 				{
 					exportEngine.internalModule.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, deliniator, dataBuffer, 0, counter, scanRateClone, precision, null); 
@@ -336,9 +336,9 @@ namespace RentaZa.TracerDAQ.Instruments
 							int j;	// looping counter
 							for (j = 0; j <= channelGroup.channel[i].refLength; j++)
 							{
-								binaryWriter.Write(refCloneVerts[j].X);
-								binaryWriter.Write(refCloneVerts[j].Y);
-								binaryWriter.Write(refCloneVerts[j].Z);
+								binaryWriter.Write(channelGroup.channel[i].refX[j]);
+								binaryWriter.Write(channelGroup.channel[i].refY[j]);
+								binaryWriter.Write(channelGroup.channel[i].refZ[j]);
 								binaryWriter.Write(channelGroup.channel[i].refColor[j].ToArgb());
 							}
 						}
@@ -388,7 +388,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					byte[] configStreamData = new byte[daqSettings.configStreamMaxLength];
 					stream.Position = 0;
 					stream.Read(configStreamData, 0, length);
-					binaryWriter.Write(configStreamData);
+					binaryWriter.Write(configStreamData, 0, length);
 				}
 				
 				// Custom application settings come last, so a module can add any amount of data
@@ -761,7 +761,7 @@ namespace RentaZa.TracerDAQ.Instruments
 									}
 								}
 								// refBufferClone is created once, on the first recalled trace, and
-								// kept locked. refCloneVerts is what SaveConfig writes back out.
+								// kept locked.
 								if (refBufferClone == null)
 								{
 									refBufferClone = new VertexBuffer(typeof(CustomVertex.PositionColored), maxCountPerScreen, device, 0, CustomVertex.PositionColored.Format, Pool.Default);

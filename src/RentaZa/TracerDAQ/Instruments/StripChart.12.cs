@@ -947,20 +947,19 @@ namespace RentaZa.TracerDAQ.Instruments
                 channelNames[channelIndex] = channelGroup.channel[channelIndex].name;
             }
 
-            // Build default file name and save to the export folder.
-            if ((path == null) || (path.Length == 0))
-            {
-                if (!Directory.Exists(exportFolder))
-                {
-                    Directory.CreateDirectory(exportFolder);
-                }
-                exportEngine.fileFormatClone = exportEngine.FileFormat;
-                // The default export name comes from the time of the first scan in the buffer.
-                path = exportFolder + "\\" + new DateTime(timestamps[0]).ToString("MMM dd yyyy, hh_mm_ss.fff tt", CultureInfo.InvariantCulture) + "." + exportEngine.fileFormatClone;
-            }
-
             try
             {
+                // Build default file name and save to the export folder.
+                if ((path == null) || (path.Length == 0))
+                {
+                    if (!Directory.Exists(exportFolder))
+                    {
+                        Directory.CreateDirectory(exportFolder);
+                    }
+                    exportEngine.fileFormatClone = exportEngine.FileFormat;
+                    // The default export name comes from the time of the first scan in the buffer.
+                    path = exportFolder + "\\" + new DateTime(timestamps[0]).ToString("MMM dd yyyy, hh_mm_ss.fff tt", CultureInfo.InvariantCulture) + "." + exportEngine.fileFormatClone;
+                }
                 if (exportEngine.fileFormatList.IndexOf(exportEngine.fileFormatClone) < exportEngine.internalModule.GetFileFormats().Length)
                 {
                     exportEngine.internalModule.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, delimitor, dataBuffer, 0, scanCountOut, scanRateClone, precision, memoList);
