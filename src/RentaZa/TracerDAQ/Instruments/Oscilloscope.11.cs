@@ -465,9 +465,9 @@ namespace RentaZa.TracerDAQ.Instruments
 								CustomVertex.PositionColored[] arrayPltOutColored = (CustomVertex.PositionColored[]) pRef.Lock(0, 0); 
 								if (this.refBufferClone != null){
 									for (int j = 0; j <= channelGroup.channel[i].refLength; j++){
-										arrayPltOutColored[j].X = refCloneVerts[j].X;
-										arrayPltOutColored[j].Y = refCloneVerts[j].Y;
-										arrayPltOutColored[j].Z = refCloneVerts[j].Z;
+										arrayPltOutColored[j].X = channelGroup.channel[i].refX[j];
+										arrayPltOutColored[j].Y = channelGroup.channel[i].refY[j];
+										arrayPltOutColored[j].Z = channelGroup.channel[i].refZ[j];
 										arrayPltOutColored[j].Color = Utility.ColorBlending(
 											0.5f, channelGroup.channel[i].color, this.BackColor);
 									}
@@ -508,10 +508,16 @@ namespace RentaZa.TracerDAQ.Instruments
 
 					mathChannel.bufValueOut = mathChannel.bufValue;
 
-					// The math trace reuses channel 0's X coordinates. It is blanked wherever
-					// channel 0 is drawn in the background color. Missing or short results are
-					// plotted at 0.
-					VertexBuffer v = channelGroup.channel[0].curData;
+					// The math trace reuses the last enabled channel's X coordinates. It is blanked
+					// wherever that channel is drawn in the background color. Missing or short
+					// results are plotted at 0.
+					int refChannel = 0;
+					for (int i = 0; i < channelGroup.numberOfChannelsClone; i++){
+						if (channelGroup.channel[i].enabled){
+							refChannel = i;
+						}
+					}
+					VertexBuffer v = channelGroup.channel[refChannel].curData;
 					CustomVertex.PositionColored[] pArrayAI = (CustomVertex.PositionColored[]) v.Lock(0, 0); 
 					VertexBuffer pData = mathChannel.curData;
 					CustomVertex.PositionColored[] pArrayMath = (CustomVertex.PositionColored[]) pData.Lock(0, 0); 
@@ -544,9 +550,9 @@ namespace RentaZa.TracerDAQ.Instruments
 							CustomVertex.PositionColored[] arrayPltOutColored = (CustomVertex.PositionColored[]) pRef.Lock(0, 0); 
 							if (this.refBufferClone != null){
 								for (int j = 0; j <= channelGroup.channel[i].refLength; j++){
-									arrayPltOutColored[j].X = refCloneVerts[j].X;
-									arrayPltOutColored[j].Y = refCloneVerts[j].Y;
-									arrayPltOutColored[j].Z = refCloneVerts[j].Z;
+									arrayPltOutColored[j].X = channelGroup.channel[i].refX[j];
+									arrayPltOutColored[j].Y = channelGroup.channel[i].refY[j];
+									arrayPltOutColored[j].Z = channelGroup.channel[i].refZ[j];
 									arrayPltOutColored[j].Color = Utility.ColorBlending(
 										0.5f, channelGroup.channel[i].color, this.BackColor);
 								}
