@@ -47,7 +47,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 // The text is turned back into an exponent with log10 and cut to an int, then its
                 // underlying number is formatted and parsed as the enum; 100x gives 2, while a
                 // rate between powers of ten such as 50x drops to 1.
-                return (base.ConvertFrom(context, culture, base.ConvertTo(null, culture, (int)(Math.Log10(Double.Parse((value.ToString().Trim(new char[] { 'x' })), culture))), typeof(String))));
+                return (base.ConvertFrom(context, culture, base.ConvertTo(null, culture, (int)(Math.Log10(Double.Parse((value.ToString().Trim(new char[] { 'x' })), CultureInfo.InvariantCulture))), typeof(String))));
             }
             return base.ConvertFrom(context, culture, value);
         }
