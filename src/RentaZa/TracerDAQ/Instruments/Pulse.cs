@@ -157,9 +157,14 @@ namespace RentaZa.TracerDAQ.Instruments
 			}
 			set
 			{
-				// The limits are taken from the owner as a RateGenerator, so the owner must be a
-				// RateGenerator when this setter runs.
+				// The limits are taken from the owner as a RateGenerator. Without such an owner
+				// the value is stored as given, as the public constructor does.
 				RateGenerator rateGenerator = owner as RateGenerator;
+				if(rateGenerator == null)
+				{
+					frequency = value;
+					return;
+				}
 				float min = rateGenerator.GetRangeInfo().minScanRate;
 				float max = rateGenerator.GetRangeInfo().maxScanRate;
 				// Outside design mode, out-of-range values are reported and ignored. In design
