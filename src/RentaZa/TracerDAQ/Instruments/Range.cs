@@ -155,8 +155,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 if (this.upperLimit != value)
                 {
                     // Adjust scale values, which generates correctly scaled upper limit and display upper limit
-                    Utility.AdjustScaleValue(value, out this.upperLimit, ref this.displayUpperLimit);
-                    this.upperLimit = value;
+                    float adjustedUpperLimitValue;
+                    Utility.AdjustScaleValue(value, out adjustedUpperLimitValue, ref this.displayUpperLimit);
+                    this.upperLimit = adjustedUpperLimitValue;
 
                     if (this.PropertyChanged != null)
                     {
@@ -180,8 +181,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 if (this.lowerLimit != value)
                 {
                     // Adjust scale values, which generates correctly scaled lower limit and display lower limit
-                    Utility.AdjustScaleValue(value, out this.lowerLimit, ref this.displayLowerLimit);
-                    this.lowerLimit = value;
+                    float adjustedLowerLimitValue;
+                    Utility.AdjustScaleValue(value, out adjustedLowerLimitValue, ref this.displayLowerLimit);
+                    this.lowerLimit = adjustedLowerLimitValue;
 
                     if (this.PropertyChanged != null)
                     {
