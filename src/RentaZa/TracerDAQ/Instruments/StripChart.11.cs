@@ -349,7 +349,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                 memo = new Memo(scanCountOut + 1, MemoType.DaqResume, newTick);
                                 memoList.Add(memo);
                                 breakList.Add(memo.scanCount);
-                                UpdateMemoView();
+                                DynamicInvoke(new SimpleDelegate(this.UpdateMemoView), new object[] { });
                                 samplesProcessedSinceLastStart = 0;
                             }
                             else;
@@ -485,7 +485,7 @@ namespace RentaZa.TracerDAQ.Instruments
                                     activeStatus = ActiveStatus.Triggered;
                                     triggerIncrement++;
                                     currentDaqCount = Math.Max(0,
-                                        ((DateTime.Now.Ticks - firstDaqTime.Ticks) * (long)scanRateClone) / 10000000L - 1);
+                                        (long)(((DateTime.Now.Ticks - firstDaqTime.Ticks) * (double)scanRateClone) / 1E7) - 1);
                                     proxiDaqTime = new DateTime(firstDaqTime.Ticks +
                                         (long)(1E7 * ((double)(currentDaqCount + 1) / (double)scanRateClone)));
                                     triggerTime = proxiDaqTime;
