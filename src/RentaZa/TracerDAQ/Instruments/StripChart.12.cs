@@ -293,8 +293,8 @@ namespace RentaZa.TracerDAQ.Instruments
                             if (trigTime > 0)
                             {
                                 int length = freshData.GetLength(1) - trigTime;
-                                currentDaqCount += length;
-                                daqCountSinceLastStart += length;
+                                currentDaqCount += trigTime;
+                                daqCountSinceLastStart += trigTime;
 
                                 // Only the samples from the trigger index onward are kept, so the
                                 // stored record starts at the trigger.
