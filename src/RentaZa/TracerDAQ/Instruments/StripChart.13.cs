@@ -243,16 +243,14 @@ namespace RentaZa.TracerDAQ.Instruments
 				if(stream != null) 
 					length = Math.Min(daqSettings.configStreamMaxLength, (int)stream.Length);
 				bin.Write(length);
-				// The whole configStreamMaxLength buffer is written while only length is stored as
-				// the size. Example: with a max of 4096 and a stream of 300 bytes, 300 is stored
-				// and 4096 bytes follow; the reader reads 300, leaving 3796 bytes that the
-				// following fields are then read from.
+				// Only the first length bytes of the configStreamMaxLength buffer are written, so
+				// the data matches the stored size that the reader uses.
 				if(length>0)
 				{
 					byte[] buffer = new byte[daqSettings.configStreamMaxLength];
 					stream.Position = 0;
 					stream.Read(buffer, 0, length);
-					bin.Write(buffer);
+					bin.Write(buffer, 0, length);
 				}
 
 
@@ -281,7 +279,7 @@ namespace RentaZa.TracerDAQ.Instruments
 						byte[] buffer = new byte[auxSettings.configStreamMaxLength];
 						streamAux.Position = 0;
 						streamAux.Read(buffer, 0, lengthAux);
-						bin.Write(buffer);
+						bin.Write(buffer, 0, lengthAux);
 					}
 				}
 				else
