@@ -288,9 +288,8 @@ namespace RentaZa.TracerDAQ.Instruments
 				if (memoType == MemoType.DaqError)
 				{
 					String label = String.Format("Error: {0}", daqModuleStatus.ErrorCode);
-					// The error message is used as the format string, so braces inside it can make
-					// String.Format throw.
-					String comment = String.Format(daqModuleStatus.ErrorMessage);
+					// The error message is taken as it is, so braces inside it stay plain text.
+					String comment = daqModuleStatus.ErrorMessage;
 					memo = new Memo(scanCountOut, memoType, blockDaqTime, label, comment);
 				}
 				else
