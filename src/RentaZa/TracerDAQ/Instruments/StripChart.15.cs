@@ -222,6 +222,8 @@ namespace RentaZa.TracerDAQ.Instruments
 									}
 									max = float.MinValue;
 									min = float.MaxValue;
+									minMaxIndex[2] = minMaxIndex[0];
+									minMaxIndex[3] = minMaxIndex[1];
 									for (k = scanCount + step; ((k < scanCount + stepMultiplier * step) && (k < displayLength)); k++)
 									{
 										if (dataBuffer[i, k] > max)
@@ -419,11 +421,11 @@ namespace RentaZa.TracerDAQ.Instruments
 								scanCount = breakList[k] - 1;
 								if ((scanCount >= startIndex) && (scanCount < displayLength))
 								{
-									j = (scanCount - startIndex) / step;
+									j = ((scanCount - startIndex) / (stepMultiplier * step)) * pointsPerStep;
 									if (j >= 0 && j <= vertsDataLength)
 									{
 										if (channelGroup.channel[l].bufIndex[j] > scanCount) --j;
-										if (j >= 0 && channelGroup.channel[l].bufIndex[j] < scanCount) ++j;
+										while (j >= 0 && j <= vertsDataLength && channelGroup.channel[l].bufIndex[j] < scanCount) ++j;
 									}
 									// j must be above 0 so that a previous vertex exists. The
 									// segment from j-1 to j is redrawn in the background colour,
@@ -489,11 +491,11 @@ namespace RentaZa.TracerDAQ.Instruments
 												currentScanCount = breakList[n] - 1;
 												if ((currentScanCount >= startIndex) && (currentScanCount < displayLength))
 												{
-													j = (currentScanCount - startIndex) / step;
+													j = ((currentScanCount - startIndex) / (stepMultiplier * step)) * pointsPerStep;
 													if (j >= 0 && j <= vertsDataLength)
 													{
 														if (channelGroup.channel[arCurrent].bufIndex[j] > currentScanCount) --j;
-														if (j >= 0 && channelGroup.channel[arCurrent].bufIndex[j] < currentScanCount) ++j;
+														while (j >= 0 && j <= vertsDataLength && channelGroup.channel[arCurrent].bufIndex[j] < currentScanCount) ++j;
 													}
 													// startOfBreak marks the vertex just before the gap.
 													// endOfBreak marks the vertex before it, which is
