@@ -55,8 +55,8 @@ namespace RentaZa.TracerDAQ.Instruments
                                     var time = new TimeSpan(0, 0, 1);
                                     // A custom trigger fires one second before the scheduled
                                     // start, so 2500 ms becomes 1500 ms. A start less than one
-                                    // second away leaves a zero or negative Interval.
-                                    startTimer.Interval -= (int)(time.Ticks / TimeSpan.TicksPerMillisecond);  // initiate one second early
+                                    // second away gets the shortest Interval, 1 ms.
+                                    startTimer.Interval = Math.Max(1, startTimer.Interval - (int)(time.Ticks / TimeSpan.TicksPerMillisecond));  // initiate one second early
                                 }
                                 startTimer.Start();
                                 pendingTimer.Start();
@@ -1104,8 +1104,8 @@ namespace RentaZa.TracerDAQ.Instruments
                 memoCommentEdit.Visible = false;
                 memoListView.Visible = true;
 
-                // The mutex is released only inside this branch. A click outside the Apply
-                // rectangle leaves it held.
+                // The view is refreshed only inside this branch. The mutex is released after it
+                // in every case.
                 if (annotationRectangles.Apply.Contains(e.X, e.Y))
                 {
                     UpdateMemoView();
@@ -1120,8 +1120,8 @@ namespace RentaZa.TracerDAQ.Instruments
                     }
 
                     FastRefreshGraphics();
-                    refreshMutex.ReleaseMutex();
                 }
+                refreshMutex.ReleaseMutex();
             }
         }
 
@@ -1173,7 +1173,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 refreshMutex.WaitOne();
 
                 // Only user memos can be edited, and history memos only when editing is enabled.
-                if (memoList[memoSelectedIndex].memoType != MemoType.User)
+                if (memoSelectedIndex < 0 || memoList[memoSelectedIndex].memoType != MemoType.User)
                 {
                     refreshMutex.ReleaseMutex();
                     return;
