@@ -117,9 +117,11 @@ namespace RentaZa.TracerDAQ.Instruments
                             }
                             else if (activeStatus != ActiveStatus.Stopped)
                             {
+                                timeoutOccurred = true;
                                 activeStatus = ActiveStatus.Stopped;
                                 AppendSysMemo(MemoType.DaqTimeout);
                                 AppendSysMemo(MemoType.DaqStop);
+                                OnPropertyChanged(ChangeNature.Generic);
                                 FastRefreshGraphics();
                             }
                         }
@@ -636,6 +638,8 @@ namespace RentaZa.TracerDAQ.Instruments
                 return false;
             }
 
+            errorMessage = "No Errors";
+
             if (!historyData.GetType().IsArray)
             {
                 errorMessage = "Data must be 1D or 2D array of numeric values.";
@@ -659,7 +663,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
             }
 
-            // This relies on errorMessage already holding "No Errors" on entry; the type checks
+            // errorMessage is set to "No Errors" before the type checks; the type checks
             // above overwrite it only on failure.
             if (errorMessage == "No Errors")
             {
