@@ -996,10 +996,10 @@ namespace RentaZa.TracerDAQ.Instruments
                 for (int channel = 0; channel < numberOfChannelsInLane; channel++)
                 {
                     // The channels kept are the consecutive run from startChannelInLane,
-                    // numberOfChannelsInSelectZoom long. The index is offset by the first visible
-                    // channel's index, which assumes the visible channels are contiguous.
+                    // numberOfChannelsInSelectZoom long. The index is taken from the list of
+                    // visible channels, so gaps between visible channels are skipped.
                     if ((channel < startChannelInLane) || (channel > startChannelInLane + numberOfChannelsInSelectZoom - 1))
-                        channelGroup.channel[minChanIndex + channel].Visible = false;
+                        channelGroup.channel[channelsVisibleList[channel]].Visible = false;
                 }
                 // Channels set to invisible
             }
