@@ -386,9 +386,9 @@ namespace RentaZa.TracerDAQ.Instruments
 
             // Each font is restored only if it exists and has not been disposed, so a reset before
             // creation or after disposal does nothing.
-            if (direct3dTFont != null && !direct3dTFont.Disposed) direct3dTFont.OnResetDevice();
-            if (direct3dSFont != null && !direct3dSFont.Disposed) direct3dSFont.OnResetDevice();
-            if (direct3dMFont != null && !direct3dMFont.Disposed) direct3dMFont.OnResetDevice();
+            if (defaultFont != null && !defaultFont.Disposed) defaultFont.OnResetDevice();
+            if (smallFont != null && !smallFont.Disposed) smallFont.OnResetDevice();
+            if (menuFont != null && !menuFont.Disposed) menuFont.OnResetDevice();
         }
 
         /// <summary>
