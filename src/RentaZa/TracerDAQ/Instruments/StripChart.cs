@@ -616,9 +616,13 @@ namespace RentaZa.TracerDAQ.Instruments {
 
 		[Obfuscation(Exclude=false, Feature="default", StripAfterObfuscation=false)]
 		public AlarmState[,] GetAlarmData() {
-			// alarmData is declared as a one-dimensional array, so this cast to a two-dimensional
-			// array throws InvalidCastException whenever alarmData is not null.
-			if(alarmData!=null) return((AlarmState[,])alarmData.Clone());
+			// alarmData is declared as a one-dimensional array, so it is copied into the single row
+			// of a new two-dimensional array; callers cannot change the chart's buffer.
+			if(alarmData!=null) {
+				AlarmState[,] result=new AlarmState[1, alarmData.Length];
+				for(int index=0; index<alarmData.Length; index++) result[0, index]=alarmData[index];
+				return result;
+			}
 			else return null;
 		}
 
