@@ -298,9 +298,9 @@ namespace RentaZa.TracerDAQ.Instruments
                 return;
             }
 
-            // Allocated once and reused; its size is taken from the channel count of the first
-            // call.
-            if (singleScanData == null)
+            // Allocated once and reused; it is reallocated when the channel count grows past its
+            // size.
+            if (singleScanData == null || singleScanData.Length < channelCount)
                 singleScanData = new float[channelCount];
 
             if (individualRead)
