@@ -389,13 +389,21 @@ namespace RentaZa.TracerDAQ.Instruments
 			}
 			set
 			{
-				// The values are copied field by field into the existing sweep object, and the
-				// sweep reference itself is never replaced. Each field is checked on its own. An
-				// invalid field keeps its old value and raises its own error, while the valid
-				// fields are still applied.
+				// The values are copied field by field into the existing sweep object; only when
+				// there is none yet is the given sweep taken as it is. Each field is checked on its
+				// own. An invalid field keeps its old value and raises its own error, while the
+				// valid fields are still applied.
 				if(value != null) 
 				{
-					if(sweep != value)
+					if(sweep == null)
+					{
+						sweep = value;
+						if(PropertyChanged != null)
+						{
+							PropertyChanged(ChangeNature.Pattern);
+						}
+					}
+					else if(sweep != value)
 					{
 						if(Enum.IsDefined(typeof(SweepMode), value.sweepMode))
 						{
