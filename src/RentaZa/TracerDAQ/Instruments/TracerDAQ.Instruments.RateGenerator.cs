@@ -2229,8 +2229,8 @@ namespace RentaZa.TracerDAQ.Instruments
             int streamLength = binaryReader.ReadInt32();
             if (streamLength > 0)
             {
-                byte[] tempConfig = binaryReader.ReadBytes(streamLength);
-                MemoryStream cfgStream = new MemoryStream(tempConfig);
+                byte[] tempConfig = binaryReader.ReadBytes(this.daqSettings.configStreamMaxLength);
+                MemoryStream cfgStream = new MemoryStream(tempConfig, 0, streamLength);
                 // The stored bytes are converted by the module now loaded; if that fails the
                 // current config is kept.
                 object convertedConfig = this.daqSettings.moduleClone.ConvertStreamToConfig(cfgStream);
