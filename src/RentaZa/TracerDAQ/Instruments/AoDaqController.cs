@@ -265,11 +265,11 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             // A named system mutex per device keeps other processes and other controllers from
             // writing to the same analog outputs at the same time.
-            this.taskMutex = new Mutex(false, "MCC-Daq AoScan Dev#" + this.deviceID.ToString(CultureInfo.InvariantCulture));
+            Mutex singleMutex = new Mutex(false, "MCC-Daq AoScan Dev#" + this.deviceID.ToString(CultureInfo.InvariantCulture));
             timedOut = false;
             // WaitOne(0) does not wait; a scan that is already running or held elsewhere is
             // reported as busy.
-            if (this.TaskRunning || !this.taskMutex.WaitOne(0, true))
+            if (this.TaskRunning || !singleMutex.WaitOne(0, true))
             {
                 this.status = MccDaq.Status.Error;
                 this.errorCode = 0x7d7;
@@ -337,7 +337,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.scanCount = 1;
                     this.status = MccDaq.Status.Idle;
                 }
-                this.taskMutex.ReleaseMutex();
+                singleMutex.ReleaseMutex();
             }
         }
 

@@ -289,10 +289,10 @@ namespace RentaZa.TracerDAQ.Instruments
 
             CheckChannelScales();
 
-            taskMutex = new Mutex(false, "MCC-Daq TiScan Dev#" + deviceID.ToString(CultureInfo.InvariantCulture));
+            Mutex singleMutex = new Mutex(false, "MCC-Daq TiScan Dev#" + deviceID.ToString(CultureInfo.InvariantCulture));
             // Refuses a single read while a continuous scan is running or another holder owns the
             // device.
-            if (TaskRunning || !taskMutex.WaitOne(0, true))
+            if (TaskRunning || !singleMutex.WaitOne(0, true))
             {
                 status = MccDaq.Status.Error;
                 return;
@@ -335,7 +335,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 status = MccDaq.Status.Idle;
             }
 
-            taskMutex.ReleaseMutex();
+            singleMutex.ReleaseMutex();
         }
 
         [Obfuscation(Feature = "default", Exclude = false, StripAfterObfuscation = false)]

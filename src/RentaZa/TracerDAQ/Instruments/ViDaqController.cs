@@ -210,8 +210,8 @@ namespace RentaZa.TracerDAQ.Instruments
             timedOut = false;
             if (!CheckChannelList())
                 return;
-            this.taskMutex = new Mutex(false, "MCC-Daq TiScan Dev#" + this.deviceID.ToString(CultureInfo.InvariantCulture));
-            if (this.TaskRunning || !(this.taskMutex.WaitOne(0, true)))
+            Mutex singleMutex = new Mutex(false, "MCC-Daq TiScan Dev#" + this.deviceID.ToString(CultureInfo.InvariantCulture));
+            if (this.TaskRunning || !(singleMutex.WaitOne(0, true)))
             {
                 this.status = MccDaq.Status.Error;
                 return;
@@ -248,7 +248,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 this.scanCount = 1;
                 this.status = MccDaq.Status.Idle;
             }
-            this.taskMutex.ReleaseMutex();
+            singleMutex.ReleaseMutex();
         }
 
         /// <summary>
