@@ -449,13 +449,12 @@ namespace TracerDAQ.Applications {
             int i = m_startLine-1;
             int firstSample = 0;
             int lastSample = m_ArbitraryData.Length;
-            int channelCount = m_ChannelMapArray.Length;
 
             float[] arData = new float[lastSample-i];
 
             for (int sample = i; sample < lastSample; sample++) {
 
-                fields = m_ArbitraryData[sample].Split(delimiters, (channelCount + 10), StringSplitOptions.RemoveEmptyEntries);
+                fields = m_ArbitraryData[sample].Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                 try {
                     arData[firstSample++] = Convert.ToSingle(fields[m_ChannelMapArray[chan]]);
@@ -504,11 +503,9 @@ namespace TracerDAQ.Applications {
                 int sampleCount = 0;
                 for (int sample = i; sample < lastSample; sample++) {
 
-                    // The split limit of channelCount+10 caps the field count. With 2 channels a
-                    // line yields at most 12 fields, and the 12th holds the rest of the line, so a
-                    // mapped column index must stay below channelCount+9 to be sure of a single
-                    // value. RemoveEmptyEntries makes a run of delimiters count as one.
-                    fields = m_ArbitraryData[sample].ToString().Split(delimiters, (channelCount + 10), StringSplitOptions.RemoveEmptyEntries);
+                    // Every field of the line is split out, so any mapped column index gives a
+                    // single value. RemoveEmptyEntries makes a run of delimiters count as one.
+                    fields = m_ArbitraryData[sample].ToString().Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
 
                     try {
                         // Convert.ToSingle uses the current culture, so the decimal separator
@@ -671,6 +668,7 @@ namespace TracerDAQ.Applications {
                 string[] fields = m_ArbitraryData[headerSize].Split(delimiters, 100, StringSplitOptions.RemoveEmptyEntries);
 
                 availableListView.Items.Clear();
+                selectedListView.Items.Clear();
                 for (int i = 0; i < fields.Length; i++)  {
                     availableListView.Items.Add("Column" + i.ToString());
                 }
@@ -857,8 +855,8 @@ namespace TracerDAQ.Applications {
 
         private void ValidateSource()
         {
-            // Any non-empty path enables OK, whatever the channel selection, and clears the status
-            // text.
+            // A non-empty path clears the status text; OK then needs an existing file and a
+            // selected channel.
             if (sourceTextBox.Text == string.Empty)
             {
                 okButton.Enabled = false;
@@ -866,7 +864,7 @@ namespace TracerDAQ.Applications {
             else
             {
                 UpdateStatusLabel("", false);
-                okButton.Enabled = true;
+                CheckEnableOkButton();
             }
         }
 
