@@ -67,14 +67,16 @@ namespace TracerDAQ.Applications
         }
 
         /// <summary>
-        /// The converter is chosen from the incoming value, usually the typed string, and not from
-        /// the held value's type.
+        /// The converter is chosen from the held value's type when there is one, otherwise from
+        /// the incoming value.
         /// </summary>
         public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
         {
             if (value != null)
             {
-                TypeConverter valueConverter = TypeDescriptor.GetConverter(value);
+                object held = (context != null && context.Instance != null)
+                    ? context.Instance.GetType().GetProperties()[0].GetValue(context.Instance, null) : null;
+                TypeConverter valueConverter = TypeDescriptor.GetConverter(held ?? value);
                 if (valueConverter != null)
                     return valueConverter.ConvertFrom(context, culture, value);
             }
