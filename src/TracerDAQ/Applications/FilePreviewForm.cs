@@ -295,7 +295,7 @@ namespace TracerDAQ.Applications
 					m_lines += Environment.NewLine + FilePreviewForm.EOF;
 				}
 
-				startLineNumericUpDown.Maximum = lineCount - ((reader.EndOfStream == true) ? 1 : 0);
+				startLineNumericUpDown.Maximum = Math.Max(lineCount, FilePreviewForm.m_minStartLine);
 				filePreviewTextBox.Text = m_lines;
 
 				reader.Close();
