@@ -506,6 +506,9 @@ namespace TracerDAQ.Applications
 
             // Validate the contrast on numeric keypress.
             ValidateContrast(false);
+
+            // restrict decimal places and increment once the typed value is valid
+            SetDecimalPlaces(e, nud);
         }
 
         /// <summary>
