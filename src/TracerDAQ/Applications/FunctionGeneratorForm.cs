@@ -794,7 +794,11 @@ namespace TracerDAQ.Applications
             {
                 // Download pro files to the daq settings
                 float[,] waveData = m_ArbitraryWave.SelectedChannelData;
-                for (int channel = 0; channel < numberOfChannelsSelected; channel++)
+                // The group size follows the file, up to the device or edition limit, before any
+                // channel is fetched.
+                int channelCount = Math.Min(numberOfChannelsSelected, functionGenerator1.MaxChannels);
+                functionGenerator1.ChannelGroup.NumberOfChannels = channelCount;
+                for (int channel = 0; channel < channelCount; channel++)
                 {
                     // Get the data wave for this channel
                     float[] data = new float[waveData.GetLength(1)];
@@ -807,8 +811,6 @@ namespace TracerDAQ.Applications
                     functionGenerator1.ChannelGroup.GetChannel(channel).Pattern.SetArbitraryData(data);
                     functionGenerator1.ChannelGroup.GetChannel(channel).Pattern.PatternType = PatternType.Arbitrary;
                 }
-                // The group size follows the file only after every selected channel has its data.
-                functionGenerator1.ChannelGroup.NumberOfChannels = numberOfChannelsSelected;
             }
         }
 
