@@ -31,8 +31,8 @@ namespace TracerDAQ.Applications
             }
 
             int numSort = 0;
-            // Entries for channel names with no matching property stay null, so the array can end
-            // with nulls when fewer properties match than NumberOfChannels.
+            // Channel names with no matching property leave unused entries at the end, which are
+            // trimmed before the collection is built.
             PropertyDescriptor[] sortListInOrder = new PropertyDescriptor[stPropOrder.Length];
             foreach (string check in stPropOrder)
             {
@@ -45,6 +45,7 @@ namespace TracerDAQ.Applications
                     }
                 }
             }
+            Array.Resize(ref sortListInOrder, numSort);
             PropertyDescriptorCollection sortedPDC = new PropertyDescriptorCollection(sortListInOrder);
             // Sort by the explicit name list keeps numeric order, so Channel10 comes after
             // Channel9 rather than after Channel1.
