@@ -199,8 +199,7 @@ namespace TracerDAQ.Applications
       // stops those handlers from applying the displayed values to every selected channel.
       m_SelectingChannels = true;
 
-      // The range is reset to 1..100 here. SetControlRanges below narrows it only when a channel
-      // is selected.
+      // The range is reset to 1..100 here. SetControlRanges below narrows it to the device limit.
       numberOfChannelsNumericUpDown.Minimum = 1;
       numberOfChannelsNumericUpDown.Maximum = 100;
 
@@ -289,6 +288,8 @@ namespace TracerDAQ.Applications
 
       if (channelListBox.SelectedIndex != -1)
         SetControlRanges(channelListBox.SelectedIndex);
+      else
+        SetControlRanges(0);
 
       m_SelectingChannels = false;
     }
