@@ -180,8 +180,10 @@ namespace TracerDAQ.Tests
         {
             using (OscilloscopeForm form = Open(Edition.Standard))
             {
+                Ui.ConfigureDaq(form);
                 form.OscilloscopeControl.Timebase.Scale = TimebaseScale.To50msPerDiv;
                 form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name = "LAST";
+                form.OscilloscopeControl.TriggerSource = TriggerSource.Channel1;
                 Ui.Click(form, "exitToolStripMenuItem");
             }
             Assert.True(File.Exists(Path.Combine(ConfigFolder, "Last.osc")));
@@ -190,6 +192,9 @@ namespace TracerDAQ.Tests
                 Assert.Equal("Oscilloscope - Last.osc configuration", form.Text);
                 Assert.Equal(TimebaseScale.To50msPerDiv, form.OscilloscopeControl.Timebase.Scale);
                 Assert.Equal("LAST", form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name);
+                Ui.WhenShown<OscilloscopeTriggerConfigEditor>(dialog => Ui.Find<Button>(dialog, "cancelButton").PerformClick());
+                Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+                Assert.Equal(TriggerSource.Channel1, form.OscilloscopeControl.TriggerSource);
 
                 // New goes back to Last.osc too.
                 form.OscilloscopeControl.ChannelGroup.GetChannel(0).Name = "CHANGED";

@@ -61,10 +61,13 @@ namespace TracerDAQ.Applications
 			// The level limits come from channel 0, the first source selected below.
 			this.SetControlRanges(0);
 
-			// m_FormLoading is still false here, so these assignments run the selection handlers.
+			// m_FormLoading is set around these assignments, so the selection handlers do not
+			// write to the oscilloscope before Load takes its snapshot.
+			m_FormLoading = true;
 			triggerSourceComboBox.SelectedIndex = 0;
 			triggerModeComboBox.SelectedIndex = (int)chGrp.GetChannel(0).TriggerMode;
 			triggerSlopeComboBox.SelectedIndex = (int)chGrp.GetChannel(0).TriggerSlope;
+			m_FormLoading = false;
 		}
 
 		string m_MaxTriggerLevelExceededMsg = "Maximum trigger level of {0} has been exceeded.";
@@ -500,7 +503,19 @@ namespace TracerDAQ.Applications
 					{												
 						Channel myChannel = m_Oscilloscope.ChannelGroup.GetChannel(triggerSourceComboBox.SelectedIndex);
 						
-						triggerLevelNumericUpDown.Value  = Convert.ToDecimal(myChannel.TriggerLevel); 
+						SetControlRanges(triggerSourceComboBox.SelectedIndex);
+
+						decimal channelLevel = Convert.ToDecimal(myChannel.TriggerLevel);
+						if(channelLevel < triggerLevelNumericUpDown.Minimum)
+						{
+							channelLevel = triggerLevelNumericUpDown.Minimum;
+						}
+						if(channelLevel > triggerLevelNumericUpDown.Maximum)
+						{
+							channelLevel = triggerLevelNumericUpDown.Maximum;
+						}
+
+						triggerLevelNumericUpDown.Value  = channelLevel;
 						triggerSlopeComboBox.SelectedIndex = (int) myChannel.TriggerSlope;
 						triggerModeComboBox.SelectedIndex = (int) myChannel.triggerMode;
 					}
@@ -508,8 +523,8 @@ namespace TracerDAQ.Applications
 
 				if(triggerSourceComboBox.SelectedIndex != -1)
 				{
-					// Ranges are reloaded only for indices 1 to Count-2. Index 0 and the last item
-					// keep the current range.
+					// Ranges are reloaded again for indices 1 to Count-2. Every channel's range is
+					// already loaded above, before its level is set.
 					if( triggerSourceComboBox.SelectedIndex > 0 && triggerSourceComboBox.SelectedIndex < triggerSourceComboBox.Items.Count - 1)
 					{
 						SetControlRanges(triggerSourceComboBox.SelectedIndex);
