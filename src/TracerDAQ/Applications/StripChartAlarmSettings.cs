@@ -801,9 +801,15 @@ namespace TracerDAQ.Applications
           if (e.FormattedValue.ToString() != string.Empty)
           {
             // A true result means out of range. Cancelling keeps the cell in edit mode until a
-            // valid level is entered. Convert.ToSingle throws FormatException on text that is not
-            // a number, and nothing here catches it.
-            if (ValidateLevel(channelNumber, System.Convert.ToSingle(e.FormattedValue)))
+            // valid level is entered. Text that is not a number is rejected the same way.
+            float parsedLevel;
+            if (!float.TryParse(e.FormattedValue.ToString(), out parsedLevel))
+            {
+              m_validationStatusLabel.Text = string.Format("Please enter a number for {0}", m_alarmInputGridView.Columns[e.ColumnIndex].HeaderText);
+              m_alarmTextLabel.Text = string.Empty;
+              e.Cancel = true;
+            }
+            else if (ValidateLevel(channelNumber, parsedLevel))
             {
               e.Cancel = true;
             }
@@ -890,6 +896,10 @@ namespace TracerDAQ.Applications
       for (int index = 0; index < m_numberOfAlarms; index++)
       {
         int channelNumber = (int)m_StripChart.AlarmGroup.alarm[index].Source;
+        if (channelNumber >= m_StripChart.ChannelGroup.NumberOfChannels)
+        {
+          channelNumber = m_StripChart.ChannelGroup.NumberOfChannels - 1;
+        }
 
         Channel channel = m_StripChart.ChannelGroup.channel[channelNumber];
         object associatedObj = channel.extensionsTag;
@@ -935,8 +945,11 @@ namespace TracerDAQ.Applications
       {
         UpdateAlarmTextLabel();
         // Once a cell passes validation, any pink highlight set by HighlightAlarmLevelCells is
-        // reset to white.
-        m_alarmInputGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = Color.White;
+        // reset to white. The colour swatch keeps its alarm colour.
+        if (e.ColumnIndex != m_alarmColorColumn.Index)
+        {
+          m_alarmInputGridView.Rows[e.RowIndex].Cells[e.ColumnIndex].Style.BackColor = Color.White;
+        }
       }
     }
 
