@@ -989,7 +989,13 @@ namespace TracerDAQ.Applications
             }
 
             // This snapshot of the scaling parameters is copied back on Cancel.
-            m_ScalingParams.CopyTo(m_SavedScalingParams, 0);
+            for (Int32 i = 0; i < m_ScalingParams.Length; i++)
+            {
+                m_SavedScalingParams[i] = new ScalingParams();
+                m_SavedScalingParams[i].multiplier = m_ScalingParams[i].multiplier;
+                m_SavedScalingParams[i].offset = m_ScalingParams[i].offset;
+                m_SavedScalingParams[i].enabled = m_ScalingParams[i].enabled;
+            }
 
             //
             // Fill listbox with all the channels available
@@ -1201,6 +1207,8 @@ namespace TracerDAQ.Applications
         /// </summary>
         private void enableScalingCheckBox_CheckedChanged(object sender, EventArgs e)
         {
+            if (channelListBox.SelectedIndex < 0)
+                return;
             bool enabled = enableScalingCheckBox.Checked;
             // Not gated by the loading flags, so showing a channel's state writes the same value
             // back. The first selected index is written, then every selected index.
@@ -1217,6 +1225,8 @@ namespace TracerDAQ.Applications
         private void multiplierNumericUpDown_ValueChanged(object sender, EventArgs e)
         {
             multiplierNumericUpDown.ForeColor = Color.Black;
+            if (channelListBox.SelectedIndex < 0)
+                return;
             decimal multiplier = multiplierNumericUpDown.Value;
             // Decimal becomes float, which keeps about 7 significant digits. For example,
             // 1.23456789 is stored as about 1.234568.
@@ -1241,6 +1251,8 @@ namespace TracerDAQ.Applications
         private void offsetNumericUpDown_ValueChanged(object sender, EventArgs e)
         {
             offsetNumericUpDown.ForeColor = Color.Black;
+            if (channelListBox.SelectedIndex < 0)
+                return;
             decimal offset = offsetNumericUpDown.Value;
             m_ScalingParams[channelListBox.SelectedIndex].offset = Convert.ToSingle(offset);
             for (int i = 0; i < channelListBox.SelectedIndices.Count; i++)
