@@ -1237,7 +1237,7 @@ namespace TracerDAQ.Applications
         {
             if (m_formLoading == false)
             {
-                if ((m_StripChart != null) && (lanesListBox.SelectedIndices.Count >= 0))
+                if ((m_StripChart != null) && (m_selectingLanes == false) && (lanesListBox.SelectedIndices.Count >= 0))
                 {
                     laneLabelTextBox.ForeColor = Color.Black;
                     for (int index = 0; index < lanesListBox.SelectedIndices.Count; index++)
