@@ -927,7 +927,11 @@ namespace TracerDAQ.Applications
 
         private void copyToClipboardToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Clipboard.SetImage(oscilloscope1.GetSnapshotImage());
+            Image image = oscilloscope1.GetSnapshotImage();
+            if (image != null)
+            {
+                Clipboard.SetImage(image);
+            }
         }
 
         /// <summary>

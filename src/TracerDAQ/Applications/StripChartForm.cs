@@ -1546,7 +1546,11 @@ namespace TracerDAQ.Applications
 
 		private void copyToClipboardToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			Clipboard.SetImage(StripChartControl.GetSnapshotImage());
+			Image image = StripChartControl.GetSnapshotImage();
+			if (image != null)
+			{
+				Clipboard.SetImage(image);
+			}
 		}
 
 		private void stripChart1_BackColorChanged(object sender, EventArgs e)
