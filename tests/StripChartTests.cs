@@ -430,6 +430,7 @@ namespace TracerDAQ.Tests
             OnDialog<StripChartChannelConfigEditor>(dialog =>
             {
                 Ui.Field<TextBox>(dialog, "nameTextBox").Text = "Pump";
+
                 Ui.Field<Button>(dialog, "cancelButton").PerformClick();
             });
             Ui.Click(form, "channelConfigurationToolStripMenuItem");
@@ -522,8 +523,12 @@ namespace TracerDAQ.Tests
         public void S4_TheCloseBoxLeavesTheTriggerAsCancelDoes()
         {
             StripChart chart = Open(Edition.Professional);
+            OnDialog<StripChartTriggerConfigEditor>(dialog => dialog.Close());
+            Ui.Click(form, "triggerConfigurationToolStripMenuItem");
+            bool pageShown = false;
             OnDialog<StripChartTriggerConfigEditor>(dialog =>
             {
+                pageShown = Ui.Field<GroupBox>(dialog, "settingsGroupBox").Controls.Contains(dialog.TriggerTypeNone);
                 TreeView tree = Ui.Field<TreeView>(dialog, "triggerTypeTreeView");
                 tree.SelectedNode = tree.Nodes[3];
                 dialog.Close(); // WM_CLOSE, as the title bar's close box sends
@@ -534,6 +539,7 @@ namespace TracerDAQ.Tests
             Acquire(chart, 20);
             Assert.Equal(TriggerSource.None, chart.TriggerSource);
             Assert.Equal("Idle", Ui.StatusText(form));
+            Assert.True(pageShown, "the trigger page is gone when the dialog opens again");
         }
 
         [Fact]

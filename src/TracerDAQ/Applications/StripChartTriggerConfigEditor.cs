@@ -292,6 +292,8 @@ namespace TracerDAQ.Applications
             // raise AfterSelect again.
             if (m_Node == null) m_Node = triggerTypeTreeView.Nodes[0];
             triggerTypeTreeView.SelectedNode = m_Node;
+            if (!settingsGroupBox.Controls.Contains(m_CurrentPage))
+                triggerTypeTreeView_AfterSelect(triggerTypeTreeView, new TreeViewEventArgs(m_Node));
 
             m_OwnerForm.UpdateTriggerMessage("Trigger Mode:  " + triggerTypeTreeView.SelectedNode.Text);
             m_CurrentPage.ParseControlsIntoText();              //make sure timeouts get shown
