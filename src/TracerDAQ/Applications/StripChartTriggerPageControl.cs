@@ -487,10 +487,9 @@ namespace TracerDAQ.Applications
             if (this.m_dateTimeEditing)
             {
                 decimalString = m_acquireSecondsNumericUpDownRef.Text;
-                // With no point, IndexOf returns -1, so the start index is 0 and the whole text is
-                // taken as the fraction digits.
-                temp = decimalString.Substring(Math.Max(0, decimalString.IndexOf(".") + 1));
-                milliSeconds1 = 1000 * Convert.ToInt32(temp);
+                // With no point, or with nothing after the point, there are no fraction digits.
+                temp = decimalString.IndexOf(".") >= 0 ? decimalString.Substring(decimalString.IndexOf(".") + 1) : string.Empty;
+                milliSeconds1 = temp.Length > 0 ? 1000 * Convert.ToInt32(temp) : 0;
                 decimals = temp.Length;
             }
             if ((milliSeconds > 0) || (milliSeconds1 > milliSeconds && milliSeconds > 0))
@@ -981,11 +980,11 @@ namespace TracerDAQ.Applications
                     Convert.ToInt32(this.m_acquireMinutesNumericUpDownRef.Text),
                     Convert.ToInt32(seconds),
                     milliSeconds);
-                sampleCount = (int)(Convert.ToDouble(this.ScanRate) * timespan.TotalSeconds);
+                sampleCount = (int)Math.Min((double)int.MaxValue, Convert.ToDouble(this.ScanRate) * timespan.TotalSeconds);
             }
             else
             {
-                sampleCount = (int)(Convert.ToDouble(this.ScanRate) * this.AcquireTimespan.TotalSeconds);
+                sampleCount = (int)Math.Min((double)int.MaxValue, Convert.ToDouble(this.ScanRate) * this.AcquireTimespan.TotalSeconds);
             }
 
             // When the scan rate box is out of range, this returns without a status message and
@@ -1316,7 +1315,10 @@ namespace TracerDAQ.Applications
                         Convert.ToInt32(m_timeoutSecondsNumericUpDownRef.Text));
 
                     this.SetTimeoutTimespan(this.StopConditionTimespan);
-                    this.ValidateTimeout(StopConditionTimespan, true);
+                    if (this.m_StopCondition == EStopCondition.eNumberOfTriggers)
+                        this.ValidateTimeout(StopConditionTimespan, true);
+                    else
+                        this.ValidateTimespan(StopConditionTimespan, true);
 
                     // Set after validation. While it is true, ShowStopConditionDescription reads
                     // the timeout days and hours from Text instead of Value.
