@@ -659,12 +659,12 @@ namespace TracerDAQ.Applications
                 // gives 12 triggers, ScanTimespan is cut to 60 s, and the remaining 2 s is the
                 // unused span.
                 TimespanTriggerCount = (int)(ScanTimespan.TotalSeconds / AcquireTimespan.TotalSeconds);
-                // The acquire period is rounded to whole seconds here, so 2.75 s counts as 3 s and
-                // 2.5 s counts as 2 s.
-                theTimeSpan = new TimeSpan(0, 0, 0, Convert.ToInt32(AcquireTimespan.TotalSeconds) * TimespanTriggerCount);
+                // The full acquire period, milliseconds included, is used for each trigger, so
+                // 2.75 s counts as 2.75 s.
+                theTimeSpan = new TimeSpan(AcquireTimespan.Ticks * TimespanTriggerCount);
                 UnusedTimeSpan = CalculateUnusedTimeSpan();
                 theTimeoutTimeSpan = AcquireTimespan;
-                ScanTimespan = new TimeSpan(0, 0, 0, Convert.ToInt32(AcquireTimespan.TotalSeconds) * TimespanTriggerCount);
+                ScanTimespan = new TimeSpan(AcquireTimespan.Ticks * TimespanTriggerCount);
             }
             // The count shown in the box, which is derived in timespan mode, is checked against
             // the per-channel trigger limit. ShowTriggerCountTooHighErrorMessage decides the
