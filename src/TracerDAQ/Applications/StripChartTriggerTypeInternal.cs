@@ -1347,8 +1347,8 @@ namespace TracerDAQ.Applications
                 // Truncating division; 60 s with a 7 s acquire gives 8.
                 TimespanTriggerCount = (int)(ScanTimespan.TotalSeconds / AcquireTimespan.TotalSeconds);
 
-                // Uses the acquire time rounded to whole seconds; 7 s × 8 = 56 s.
-                totalSpan = new TimeSpan(0, 0, 0, Convert.ToInt32(AcquireTimespan.TotalSeconds) * TimespanTriggerCount);
+                // Uses the full acquire time, including milliseconds; 7 s × 8 = 56 s.
+                totalSpan = new TimeSpan(AcquireTimespan.Ticks * TimespanTriggerCount);
 
                 // Computed before ScanTimespan is trimmed below.
                 UnusedTimeSpan = CalculateUnusedTimeSpan();
@@ -1357,7 +1357,7 @@ namespace TracerDAQ.Applications
                 
                 // The stop timespan is trimmed to whole acquire spans: 60 s becomes 56 s. One
                 // acquire span is kept as the remainder for the check at 1297.
-                ScanTimespan = new TimeSpan(0, 0, 0, Convert.ToInt32(AcquireTimespan.TotalSeconds) * TimespanTriggerCount);
+                ScanTimespan = new TimeSpan(AcquireTimespan.Ticks * TimespanTriggerCount);
             }
 
             // In timespan mode this box shows the derived TimespanTriggerCount, so the limit
