@@ -239,6 +239,19 @@ namespace TracerDAQ.Applications
             // The designer wires no handlers to the seconds box, so it gets its own set here
             // instead of the shared acquire handlers. Every numeric box also gets the shared Leave
             // handler.
+            acquireSecondsNumericUpDown.KeyDown -= new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyDown);
+            acquireSecondsNumericUpDown.KeyUp -= new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyUp);
+            acquireSecondsNumericUpDown.MouseDown -= new System.Windows.Forms.MouseEventHandler(this.AcquireSecondsUpDown_MouseDown);
+            acquireSecondsNumericUpDown.ValueChanged -= new EventHandler(AcquireSecondsUpDown_ValueChanged);
+            acquireSecondsNumericUpDown.Leave -= new System.EventHandler(this.AcquireSecondsUpDown_Leave);
+            acquireDaysNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            acquireHoursNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            acquireMinutesNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutDaysNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutHoursNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutMinutesNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutSecondsNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            triggerCountNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
             acquireSecondsNumericUpDown.KeyDown += new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyDown);
             acquireSecondsNumericUpDown.KeyUp += new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyUp);
             acquireSecondsNumericUpDown.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AcquireSecondsUpDown_MouseDown);

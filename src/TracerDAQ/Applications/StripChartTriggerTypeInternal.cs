@@ -1124,8 +1124,21 @@ namespace TracerDAQ.Applications
             // events for the Acquire seconds numeric up-down.
             //
 
+            acquireSecondsNumericUpDown.KeyDown -= new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyDown);
+            acquireSecondsNumericUpDown.KeyUp -= new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyUp);
+            acquireSecondsNumericUpDown.MouseDown -= new System.Windows.Forms.MouseEventHandler(this.AcquireSecondsUpDown_MouseDown);
+            acquireSecondsNumericUpDown.ValueChanged -= new System.EventHandler(this.AcquireSecondsUpDown_ValueChanged);
+            acquireSecondsNumericUpDown.Leave -= new System.EventHandler(this.AcquireSecondsUpDown_Leave);
+            acquireDaysNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            acquireHoursNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            acquireMinutesNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            triggerCountNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutDaysNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutHoursNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutMinutesNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
+            timeoutSecondsNumericUpDown.Leave -= new System.EventHandler(this.ProcessGenericUpDownLeave);
             acquireSecondsNumericUpDown.KeyDown += new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyDown);
-            // Each Init call adds a further subscription with +=.
+            // Each handler is taken off first, so repeated Init calls subscribe it once.
             acquireSecondsNumericUpDown.KeyUp += new System.Windows.Forms.KeyEventHandler(this.AcquireSecondsUpDown_KeyUp);
             acquireSecondsNumericUpDown.MouseDown += new System.Windows.Forms.MouseEventHandler(this.AcquireSecondsUpDown_MouseDown);
             acquireSecondsNumericUpDown.ValueChanged += new System.EventHandler(this.AcquireSecondsUpDown_ValueChanged);

@@ -107,6 +107,7 @@ namespace TracerDAQ.Applications
 			SetControlRanges();	
             if (ScanRate < (float)scanRateNumericTextBox.MinValue ) ScanRate = (float) scanRateNumericTextBox.MinValue;
             if (ScanRate > (float)scanRateNumericTextBox.MaxValue) ScanRate = (float) scanRateNumericTextBox.MaxValue;
+            scanRateNumericTextBox.Value = (decimal)ScanRate;
 
             // test the value for validity:  if the computed value as an interger is less than
 			// the allocated buffer size, then we meet the requirements
@@ -115,7 +116,7 @@ namespace TracerDAQ.Applications
 			{
 				// Despite the name, this is samples per channel, e.g. 100 Hz × 90 s = 9000, and it
 				// is compared against m_MaxSamplesPerChannel below.
-				maxAcquireSeconds = (Int32)(ScanRate * AcquireTimespan.TotalSeconds);
+				maxAcquireSeconds = checked((Int32)(ScanRate * AcquireTimespan.TotalSeconds));
 			}
 			catch(System.Exception /*exc*/)
 			{
@@ -157,6 +158,14 @@ namespace TracerDAQ.Applications
 
             // The seconds control gets its key and mouse handlers only here; the designer wires
             // just its ValueChanged.
+            acquireSecondsNumericUpDown.KeyDown    -= new System.Windows.Forms.KeyEventHandler(AcquireSecondsUpDown_KeyDown);
+            acquireSecondsNumericUpDown.KeyUp      -= new System.Windows.Forms.KeyEventHandler(AcquireSecondsUpDown_KeyUp);
+		    acquireSecondsNumericUpDown.MouseDown  -= new MouseEventHandler(AcquireSecondsUpDown_MouseDown);
+		    acquireSecondsNumericUpDown.ValueChanged -= new System.EventHandler(AcquireSecondsUpDown_ValueChanged);
+		    acquireSecondsNumericUpDown.Leave		-= new System.EventHandler(AcquireSecondsUpDown_Leave);
+		    acquireDaysNumericUpDown.Leave			-= new EventHandler(ProcessGenericUpDownLeave);
+		    acquireHoursNumericUpDown.Leave			-= new EventHandler(ProcessGenericUpDownLeave);
+		    acquireMinutesNumericUpDown.Leave		-= new EventHandler(ProcessGenericUpDownLeave);
             acquireSecondsNumericUpDown.KeyDown    += new System.Windows.Forms.KeyEventHandler(AcquireSecondsUpDown_KeyDown);
             acquireSecondsNumericUpDown.KeyUp      += new System.Windows.Forms.KeyEventHandler(AcquireSecondsUpDown_KeyUp);
 		    acquireSecondsNumericUpDown.MouseDown  += new MouseEventHandler(AcquireSecondsUpDown_MouseDown);
