@@ -853,7 +853,7 @@ namespace TracerDAQ.Applications
             decimal[] timespan;
 
             if (m_dateTimeEditing)  //calledf from validating NumericUpDown controls
-                timespan = new decimal[] {Convert.ToInt32(this.acquireDaysNumericUpDown.Text), Convert.ToInt32(this.acquireHoursNumericUpDown.Text), Convert.ToInt32(this.acquireMinutesNumericUpDown.Text), Convert.ToInt32(this.acquireSecondsNumericUpDown.Text)};
+                timespan = new decimal[] {Convert.ToInt32(this.acquireDaysNumericUpDown.Text), Convert.ToInt32(this.acquireHoursNumericUpDown.Text), Convert.ToInt32(this.acquireMinutesNumericUpDown.Text), Convert.ToDecimal(this.acquireSecondsNumericUpDown.Text)};
             else    //called from other controls that have valid values in the spin box
                 timespan = new decimal[] { (int)this.acquireDaysNumericUpDown.Value, (int)this.acquireHoursNumericUpDown.Value, (int)this.acquireMinutesNumericUpDown.Value, (int)this.acquireSecondsNumericUpDown.Value };
 
