@@ -101,11 +101,10 @@ namespace TracerDAQ.Applications
                 m_Starting = false;
             }
             // The buffer start equals acquire start plus samples so far divided by rate. Example:
-            // 5000 samples at 1000 Hz gives 5000 ms. Convert.ToInt32 throws OverflowException once
-            // the milliseconds pass Int32.MaxValue.
-            TimeSpan bufferAcquireStartTime = new TimeSpan(0, 0, 0, 0, Convert.ToInt32(m_TotalSampleCount / scanRate * 1000));
+            // 5000 samples at 1000 Hz gives 5000 ms. The milliseconds are computed in double precision.
+            TimeSpan bufferAcquireStartTime = TimeSpan.FromMilliseconds((Double)m_TotalSampleCount / scanRate * 1000);
             DateTime bufferReadStartTime = m_AcquireStartTime.Add(bufferAcquireStartTime);
-            TimeSpan bufferAcquireTime = new TimeSpan(0, 0, 0, 0, Convert.ToInt32((m_TotalSampleCount + scanDataBuffer.GetLength(1)) / scanRate * 1000));
+            TimeSpan bufferAcquireTime = TimeSpan.FromMilliseconds(((Double)m_TotalSampleCount + scanDataBuffer.GetLength(1)) / scanRate * 1000);
             DateTime bufferReadTime = m_AcquireStartTime.Add(bufferAcquireTime);
 
             m_LastBufferEndTime = bufferReadTime;
@@ -171,8 +170,8 @@ namespace TracerDAQ.Applications
                     {
                         timeSpan = dt.Subtract(m_CurrentTriggerTime);
                         // Example: with a 2 s interval and a trigger 7 s overdue, 3.5 + 1 = 4.5
-                        // rounds to 4, so 8 s is added and the next trigger lands 1 s ahead.
-                        int numIntervalsSinceLastTrigger = Convert.ToInt32((timeSpan.Duration().TotalMilliseconds / m_Interval.TotalMilliseconds) + 1);
+                        // is floored to 4, so 8 s is added and the next trigger lands 1 s ahead.
+                        int numIntervalsSinceLastTrigger = Convert.ToInt32(Math.Floor((timeSpan.Duration().TotalMilliseconds / m_Interval.TotalMilliseconds) + 1));
                         // The skip is rounded to whole seconds, so fractional intervals do not add
                         // up exactly.
                         TimeSpan trigTime = new TimeSpan(0, 0, 0,
