@@ -163,7 +163,7 @@ namespace TracerDAQ
                 e.Handled = true;
             else if (temp.Contains(NEGATIVE_SIGN.ToString()) && temp.IndexOf(NEGATIVE_SIGN.ToString()) > 0)
                 e.Handled = true;
-            else if (temp.Contains(DECIMAL))
+            else if (temp.Contains(DECIMAL) && Char.IsDigit(charCode))
             {
                 // Counts digits after the separator; with NumberOfDecimals 2, "1.234" has 3 and
                 // the key is refused. NumberOfDecimals 0 refuses every digit after a separator.
