@@ -53,7 +53,7 @@ namespace TracerDAQ.Applications
     /// settings, and the driver's code for output data that could not keep up with the pacer.
     /// PacerOverrunError is the output underrun that the function generator detects by the
     /// driver's text "The FIFO went empty", slows down and restarts on (code 78,
-    /// FunctionGenerator.4.cs).
+    /// FunctionGenerator.DeviceAndData.cs).
     /// </summary>
     internal static class ErrorCode
     {
