@@ -12,7 +12,7 @@ using Xunit;
 namespace TracerDAQ.Tests
 {
     /// <summary>
-    /// Strip Chart jobs S12-S21, each run through StripChartForm as the main window builds it, on
+    /// Further Strip Chart jobs, each run through StripChartForm as the main window builds it, on
     /// the simulated board (AI k reads AO k % 2).
     /// </summary>
     public class StripChartReviewTests : IDisposable
@@ -70,7 +70,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S12_DataLoggerImportPutsTheChosenChannelsOnTheirLanesInTheChosenUnits()
+        public void DataLoggerImportPutsTheChosenChannelsOnTheirLanesInTheChosenUnits()
         {
             string file = Path.Combine(Root, "log.bin");
             // 1 s interval, 5 samples: AI channel 3 unscaled, AI channel 5 in degrees C, one CJC, one DIO
@@ -104,7 +104,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData("1,2", "could not be read")]
         [InlineData("Sample Number,Date/Time,CHANNEL0,Events", "The date and time could not be read")]
-        public void S12_AFileThatIsNotALoggerFileIsRefusedAndTheChartKept(string text, string told)
+        public void AFileThatIsNotALoggerFileIsRefusedAndTheChartKept(string text, string told)
         {
             string file = Path.Combine(Root, "notlog.bin");
             File.WriteAllText(file, text);
@@ -123,7 +123,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S12_ATimeRangeImportsOnlyTheSamplesBetweenItsEnds()
+        public void ATimeRangeImportsOnlyTheSamplesBetweenItsEnds()
         {
             string file = Path.Combine(Root, "range.bin");
             DateTime start = new DateTime(2024, 3, 1, 9, 0, 0);
@@ -146,7 +146,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S13_TextImportReadsBackAFileTheChartExported()
+        public void TextImportReadsBackAFileTheChartExported()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -187,7 +187,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S13_TheTextFilesAnnotationsAreTheChartsAndADataLoggerImportStartsWithout()
+        public void TheTextFilesAnnotationsAreTheChartsAndADataLoggerImportStartsWithout()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -223,7 +223,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S13_TextWithoutHeaderTakesItsColumnsAndItsRateFromTheTimeColumn()
+        public void TextWithoutHeaderTakesItsColumnsAndItsRateFromTheTimeColumn()
         {
             string file = Path.Combine(Root, "plain.txt");
             File.WriteAllLines(file, new[] { "time;flow;level", "00:00:00.0;1.5;-2", "00:00:00.5;1.75;-2.5", "00:00:01.0;2;-3" });
@@ -247,7 +247,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S13_ALineRangeImportsThoseLinesAndResetRangeTakesTheRestOfTheFileAgain()
+        public void ALineRangeImportsThoseLinesAndResetRangeTakesTheRestOfTheFileAgain()
         {
             string file = Path.Combine(Root, "lines.csv");
             File.WriteAllLines(file, new[] { "10", "20", "30", "40", "50" });
@@ -277,7 +277,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S13_ALineThatIsNotANumberIsNamedAndTheImportCanBeCancelled()
+        public void ALineThatIsNotANumberIsNamedAndTheImportCanBeCancelled()
         {
             string file = Path.Combine(Root, "bad.csv");
             File.WriteAllLines(file, new[] { "1,2", "3,x", "5,6" });
@@ -303,7 +303,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S14_PlaybackStartsPausesStepsChangesRateResumesAndStops()
+        public void PlaybackStartsPausesStepsChangesRateResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -339,7 +339,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S15_LassoZoomsCtrlDragPansAndTheContextMenuZoomsOutAndBackToNormal()
+        public void LassoZoomsCtrlDragPansAndTheContextMenuZoomsOutAndBackToNormal()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -382,7 +382,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S16_MarkerValuesShowBothMarkersAndTheirDifferencePerChannel()
+        public void MarkerValuesShowBothMarkersAndTheirDifferencePerChannel()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -407,7 +407,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S17_MeasurementsShowEachChannelsRunningStatistics()
+        public void MeasurementsShowEachChannelsRunningStatistics()
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -430,7 +430,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S18_ShiftClickAddsAnAnnotationThatViewAnnotationsHidesAndShows()
+        public void ShiftClickAddsAnAnnotationThatViewAnnotationsHidesAndShows()
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -456,7 +456,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S18_StandardOnlyListsTheAnnotations()
+        public void StandardOnlyListsTheAnnotations()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -471,7 +471,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S19_PrintPreviewPutsTheChartsSnapshotOnThePageWithinItsMargins()
+        public void PrintPreviewPutsTheChartsSnapshotOnThePageWithinItsMargins()
         {
             StripChart chart = Open(Edition.Standard);
             Bitmap page = new Bitmap(1100, 850);
@@ -505,7 +505,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S19_PrintWithoutAPrinterSaysToConnectOne()
+        public void PrintWithoutAPrinterSaysToConnectOne()
         {
             Open(Edition.Standard);
             string told = null;
@@ -517,7 +517,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S20_CopyPutsTheChartsImageOnTheClipboard()
+        public void CopyPutsTheChartsImageOnTheClipboard()
         {
             Open(Edition.Professional);
             Clipboard.SetText("before");
@@ -528,7 +528,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S20_StandardGreysTheCopyItemButCtrlCOnTheChartCopies()
+        public void StandardGreysTheCopyItemButCtrlCOnTheChartCopies()
         {
             StripChart chart = Open(Edition.Standard);
             Clipboard.SetText("before");
@@ -539,7 +539,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S21_ClearDisplayAsksThenDropsTheImportAndRestoresTheSetup()
+        public void ClearDisplayAsksThenDropsTheImportAndRestoresTheSetup()
         {
             StripChart chart = Open(Edition.Standard);
             string file = Path.Combine(Root, "Logger", "clear.bin");

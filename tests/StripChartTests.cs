@@ -12,8 +12,8 @@ using Xunit;
 namespace TracerDAQ.Tests
 {
     /// <summary>
-    /// Strip Chart jobs C1-C7 and S1-S11, each run through StripChartForm as the main window
-    /// builds it, on the simulated board (AI k reads AO k % 2, port A reads port B).
+    /// Strip Chart jobs, each run through StripChartForm as the main window builds it, on the
+    /// simulated board (AI k reads AO k % 2, port A reads port B).
     /// </summary>
     public class StripChartTests : IDisposable
     {
@@ -67,7 +67,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_StartWithNoChannelsAsksForTheHardwareWhichListsBoard0AndSelectsItsInputs()
+        public void StartWithNoChannelsAsksForTheHardwareWhichListsBoard0AndSelectsItsInputs()
         {
             StripChart chart = Open(Edition.Standard);
             string devices = null;
@@ -91,7 +91,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_TheRowsRightClickMenuClearsAndAutoFillsAsItsShortcutsDo()
+        public void TheRowsRightClickMenuClearsAndAutoFillsAsItsShortcutsDo()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -116,7 +116,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_UndoBringsBackTheRowsThatClearAllEmptiedAndRedoTheFilledOnes()
+        public void UndoBringsBackTheRowsThatClearAllEmptiedAndRedoTheFilledOnes()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -140,7 +140,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData("okButton", "Ai2 Ai5")]
         [InlineData("cancelButton", "Ai0 Ai1 Ai2 Ai3")]
-        public void C1_AfterTwoCountChangesOKKeepsTheChoiceAndCancelTheChannelsTheDialogOpenedWith(string button, string channels)
+        public void AfterTwoCountChangesOKKeepsTheChoiceAndCancelTheChannelsTheDialogOpenedWith(string button, string channels)
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -156,7 +156,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S1_AcquiresTheBoardsInputsAndPausesResumesAndStops()
+        public void AcquiresTheBoardsInputsAndPausesResumesAndStops()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -190,7 +190,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C2_C3_SavesAndLoadsAUserSlotAndANamedConfiguration()
+        public void SavesAndLoadsAUserSlotAndANamedConfiguration()
         {
             StripChart chart = Open(Edition.Standard);
             StripChartTriggerTypeNone rate = form.TriggerConfigEditor.TriggerTypeNone;
@@ -222,7 +222,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C4_LastConfigurationIsSavedOnCloseAndRestoredOnOpen()
+        public void LastConfigurationIsSavedOnCloseAndRestoredOnOpen()
         {
             StripChart chart = Open(Edition.Standard);
             form.TriggerConfigEditor.TriggerTypeNone.ScanRate = 40;
@@ -237,7 +237,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C5_PreferencesAreStoredAndHandedToTheChart()
+        public void PreferencesAreStoredAndHandedToTheChart()
         {
             StripChart chart = Open(Edition.Standard);
             string data = Path.Combine(root, "Data2");
@@ -265,7 +265,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C5_AFolderThatCannotBeCreatedIsReportedAndKeepsTheDialogOpen()
+        public void AFolderThatCannotBeCreatedIsReportedAndKeepsTheDialogOpen()
         {
             StripChart chart = Open(Edition.Standard);
             File.WriteAllText(Path.Combine(root, "file"), "");
@@ -284,7 +284,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C5_TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
+        public void TheAlarmsPreferenceOpensAndClosesTheAlarmsWindow()
         {
             Open(Edition.Professional);
             foreach (bool show in new[] { true, false })
@@ -301,7 +301,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C6_ToolTipsAreTurnedOffAndOnForTheHardwareDialog()
+        public void ToolTipsAreTurnedOffAndOnForTheHardwareDialog()
         {
             StripChart chart = Open(Edition.Standard);
             MccDaqEditor editor = ((MccDaqConfig)chart.DaqSettings.Config).editor;
@@ -314,7 +314,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C6_TheHardwareDialogKeepsItsToolTipsAfterOKAndAfterALoad()
+        public void TheHardwareDialogKeepsItsToolTipsAfterOKAndAfterALoad()
         {
             Open(Edition.Standard);
             SelectHardware();
@@ -326,7 +326,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C7_HelpAboutAndTheProLinkOpenWhatTheyName()
+        public void HelpAboutAndTheProLinkOpenWhatTheyName()
         {
             Open(Edition.Standard);
             string opened = Path.Combine(root, "opened.txt");
@@ -368,7 +368,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C7_AboutShowsTheProductsNameAndVersion()
+        public void AboutShowsTheProductsNameAndVersion()
         {
             Open(Edition.Standard);
             string product = null;
@@ -378,7 +378,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S2_NewClearsTheChannelLabelsAndAsksForTheHardware()
+        public void NewClearsTheChannelLabelsAndAsksForTheHardware()
         {
             StripChart chart = Open(Edition.Standard);
             chart.ChannelGroup.channel[0].Name = "Tank";
@@ -402,7 +402,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S3_ChannelSettingsNameAndScaleTheAcquiredChannelAndCancelRestores()
+        public void ChannelSettingsNameAndScaleTheAcquiredChannelAndCancelRestores()
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -438,7 +438,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S4_RateAndSpanAreSetOnTheNonePageAndTheTriggerPagesAreProInStandard()
+        public void RateAndSpanAreSetOnTheNonePageAndTheTriggerPagesAreProInStandard()
         {
             StripChart chart = Open(Edition.Standard);
             bool internalOffered = true;
@@ -469,7 +469,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData(Slope.Rising, 0.0, 2.5)]
         [InlineData(Slope.Falling, 2.5, -2.0)]
-        public void S4_InternalTriggerWaitsForItsEdgeThenAcquiresAndStopsAfterItsCount(Slope slope, double before, double after)
+        public void InternalTriggerWaitsForItsEdgeThenAcquiresAndStopsAfterItsCount(Slope slope, double before, double after)
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -490,7 +490,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S4_TimeIntervalTriggerAcquiresOncePerIntervalUntilItsTimespan()
+        public void TimeIntervalTriggerAcquiresOncePerIntervalUntilItsTimespan()
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -520,7 +520,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S4_TheCloseBoxLeavesTheTriggerAsCancelDoes()
+        public void TheCloseBoxLeavesTheTriggerAsCancelDoes()
         {
             StripChart chart = Open(Edition.Professional);
             OnDialog<StripChartTriggerConfigEditor>(dialog => dialog.Close());
@@ -543,7 +543,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S4_ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
+        public void ExternalTriggerIsRefusedWithoutAHardwareTriggerSource()
         {
             // SIM-DAQ has no trigger input, so the hardware dialog's trigger row stays empty.
             StripChart chart = Open(Edition.Professional);
@@ -561,7 +561,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S5_AnAlarmOnAChannelDrivesItsDigitalOutputAndTheAlarmsWindow()
+        public void AnAlarmOnAChannelDrivesItsDigitalOutputAndTheAlarmsWindow()
         {
             SetPreference("ShowAlarms", 1);
             StripChart chart = Open(Edition.Professional);
@@ -585,7 +585,7 @@ namespace TracerDAQ.Tests
         [InlineData(" >= ", 1)]
         [InlineData(" <= ", 0)]
         [InlineData(" < ", 0)]
-        public void S5_AlarmConditionsCompareTheChannelWithTheLevel(string condition, int output)
+        public void AlarmConditionsCompareTheChannelWithTheLevel(string condition, int output)
         {
             StripChart chart = Open(Edition.Professional);
             SelectHardware();
@@ -598,7 +598,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S5_AlarmSettingsAreProInStandard()
+        public void AlarmSettingsAreProInStandard()
         {
             Open(Edition.Standard);
             SelectHardware();
@@ -613,7 +613,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S9_S8_SavesTheAcquiredDataAsHistoryAndOpensAndClosesIt()
+        public void SavesTheAcquiredDataAsHistoryAndOpensAndClosesIt()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -650,7 +650,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S8_CloseGivesBackTheActionMenusStart()
+        public void CloseGivesBackTheActionMenusStart()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -669,7 +669,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData("VIOSC", "The log file has an invalid format for this device.")]
         [InlineData(null, "Config Recall Error.")]
-        public void S8_AFileThatIsNotAStripChartHistoryFileIsRefused(string header, string message)
+        public void AFileThatIsNotAStripChartHistoryFileIsRefused(string header, string message)
         {
             StripChart chart = Open(Edition.Standard);
             string bad = Path.Combine(root, "Data", "other.sch");
@@ -691,7 +691,7 @@ namespace TracerDAQ.Tests
         [Theory]
         [InlineData(2, "csv")]
         [InlineData(3, "txt")]
-        public void S10_ExportsTheAcquiredDataAsText(int filter, string extension)
+        public void ExportsTheAcquiredDataAsText(int filter, string extension)
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -716,7 +716,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S11_LoggingWritesAHistoryFileWhileAcquiring()
+        public void LoggingWritesAHistoryFileWhileAcquiring()
         {
             SetPreference("EnableLogging", 1);
             StripChart chart = Open(Edition.Standard);
@@ -738,7 +738,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S6_DisplaySettingsChangeTheChartLiveAndCancelRestores()
+        public void DisplaySettingsChangeTheChartLiveAndCancelRestores()
         {
             StripChart chart = Open(Edition.Standard);
             decimal maxLanes = 0;
@@ -776,7 +776,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void S7_TheControlsDrawnOnTheChartRunTheChartAndSetItsProperties()
+        public void TheControlsDrawnOnTheChartRunTheChartAndSetItsProperties()
         {
             StripChart chart = Open(Edition.Standard);
             SelectHardware();
@@ -811,7 +811,7 @@ namespace TracerDAQ.Tests
         }
 
         [Fact]
-        public void C1_AlarmSettingsWithNoInputChannelsAskForTheHardwareFirst()
+        public void AlarmSettingsWithNoInputChannelsAskForTheHardwareFirst()
         {
             Open(Edition.Professional);
             bool hardwareAsked = false;
@@ -830,7 +830,7 @@ namespace TracerDAQ.Tests
         [InlineData(Edition.Standard, 10, false)]
         [InlineData(Edition.Standard, 5, true)]
         [InlineData(Edition.Professional, 10, true)]
-        public void S4_TheSpanIsHeldToTheEditionsSamplesPerChannel(Edition edition, int minutes, bool accepted)
+        public void TheSpanIsHeldToTheEditionsSamplesPerChannel(Edition edition, int minutes, bool accepted)
         {
             StripChart chart = Open(edition);
             bool okEnabled = !accepted;
@@ -857,7 +857,7 @@ namespace TracerDAQ.Tests
             return form.StripChartControl;
         }
 
-        /// <summary>C1 as a user does it: Edit > DAQ Hardware Settings, AutoFill All, OK.</summary>
+        /// <summary>The hardware chosen as a user does it: Edit > DAQ Hardware Settings, AutoFill All, OK.</summary>
         private void SelectHardware()
         {
             OnDialog<MccDaqEditor>(dialog =>
