@@ -586,16 +586,16 @@ namespace RentaZa.TracerDAQ.Instruments
 						// visible, units, measure, destination, color name, ARGB, style, position,
 						// level, slope.
 						s = bin.ReadString();
-						bool temp15 = bin.ReadBoolean();
+						bin.ReadBoolean();
 						s = bin.ReadString();
-						bool temp16 = bin.ReadBoolean();
-						int temp17 = bin.ReadInt32();
+						bin.ReadBoolean();
+						bin.ReadInt32();
 						s = bin.ReadString();
-						int temp18 = bin.ReadInt32();
-						int temp19 = bin.ReadInt32();
-						float temp20 = bin.ReadSingle();
-						float temp21 = bin.ReadSingle();
-						int temp22 = bin.ReadInt32();
+						bin.ReadInt32();
+						bin.ReadInt32();
+						bin.ReadSingle();
+						bin.ReadSingle();
+						bin.ReadInt32();
 					}
 				}
 				//Chunk B end
@@ -618,11 +618,11 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					else
 					{	
-						bool temp23 = bin.ReadBoolean();
+						bin.ReadBoolean();
 						s = bin.ReadString();
-						int temp24 = bin.ReadInt32();
-						float temp25 = bin.ReadSingle();
-						int temp26 = bin.ReadInt32();
+						bin.ReadInt32();
+						bin.ReadSingle();
+						bin.ReadInt32();
 					}
 				}
 				//Chunk C End
@@ -656,12 +656,12 @@ namespace RentaZa.TracerDAQ.Instruments
 						}
 						else
 						{
-							float temp27 = bin.ReadSingle();
-							float temp28 = bin.ReadSingle();
-							int temp29 = bin.ReadInt32();
-							float temp30 = bin.ReadSingle();
-							float temp31 = bin.ReadSingle();
-							float temp32 = bin.ReadSingle();
+							bin.ReadSingle();
+							bin.ReadSingle();
+							bin.ReadInt32();
+							bin.ReadSingle();
+							bin.ReadSingle();
+							bin.ReadSingle();
 						}						
 						s = bin.ReadString().TrimEnd(trimChar);
 						aRGB = bin.ReadInt32(); 
@@ -669,18 +669,18 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 					else
 					{
-						string temp33 = bin.ReadString(); 
-						int temp34 = bin.ReadInt32();
-						int temp35 = bin.ReadInt32();			
-						float temp36 = bin.ReadSingle(); 		
-						float temp37 = bin.ReadSingle();
-						float temp38 = bin.ReadSingle();
-						int temp39 = bin.ReadInt32();
-						float temp40 = bin.ReadSingle();
-						float temp41 = bin.ReadSingle();
-						float temp42 = bin.ReadSingle();
-						string temp43 = bin.ReadString();			
-	                    int temp44 = bin.ReadInt32();
+						bin.ReadString(); 
+						bin.ReadInt32();
+						bin.ReadInt32();			
+						bin.ReadSingle(); 		
+						bin.ReadSingle();
+						bin.ReadSingle();
+						bin.ReadInt32();
+						bin.ReadSingle();
+						bin.ReadSingle();
+						bin.ReadSingle();
+						bin.ReadString();			
+	                    bin.ReadInt32();
 					}
 				}
 				//Chunk D end
@@ -704,9 +704,9 @@ namespace RentaZa.TracerDAQ.Instruments
 					else
 					{
 	
-						float temp45 = bin.ReadSingle();
-						float temp46 = bin.ReadSingle();
-						int temp47 = bin.ReadInt32();
+						bin.ReadSingle();
+						bin.ReadSingle();
+						bin.ReadInt32();
 						s = bin.ReadString();
 					}
 				}
@@ -763,14 +763,14 @@ namespace RentaZa.TracerDAQ.Instruments
 					
 					else
 					{	
-						bool temp48 = bin.ReadBoolean();
-						bool temp49 = bin.ReadBoolean();
-						bool temp50 = bin.ReadBoolean();
-						bool temp51 = bin.ReadBoolean();
-						bool temp52 = bin.ReadBoolean();
-						bool temp53 = bin.ReadBoolean();
-						bool temp54 = bin.ReadBoolean();
-						bool temp55 = bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
 						int sizeAux = bin.ReadInt32();
 						if(sizeAux>0 )
 							bin.ReadBytes(sizeAux);
@@ -782,14 +782,14 @@ namespace RentaZa.TracerDAQ.Instruments
 					// In History mode the hardware section is consumed without applying it, so the
 					// recorded device settings never replace the live ones.
 					s = bin.ReadString();
-					bool temp57 = bin.ReadBoolean();
-					bool temp58 = bin.ReadBoolean();
-					bool temp59 = bin.ReadBoolean();
-					bool temp60 = bin.ReadBoolean();
-					bool temp61 = bin.ReadBoolean();
-					bool temp62 = bin.ReadBoolean();
-					bool temp63 = bin.ReadBoolean();
-					bool temp64 = bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
+					bin.ReadBoolean();
 					
 					int size = bin.ReadInt32();
 					if(size>0 )
@@ -797,28 +797,28 @@ namespace RentaZa.TracerDAQ.Instruments
 	
 					if(Instrument.m_edition == Edition.Professional)
 					{
-						bool temp65 = bin.ReadBoolean();
-						bool temp66 = bin.ReadBoolean();
-						bool temp67 = bin.ReadBoolean();
-						bool temp68 = bin.ReadBoolean();
-						bool temp69 = bin.ReadBoolean();
-						bool temp70 = bin.ReadBoolean();
-						bool temp71 = bin.ReadBoolean();
-						bool temp72 = bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
 						int sizeAux = bin.ReadInt32();
 						if(sizeAux>0 )
 							bin.ReadBytes(sizeAux);
 					}
 					else
 					{	
-						bool temp73 = bin.ReadBoolean();
-						bool temp74 = bin.ReadBoolean();
-						bool temp75 = bin.ReadBoolean();
-						bool temp76 = bin.ReadBoolean();
-						bool temp77 = bin.ReadBoolean();
-						bool temp78 = bin.ReadBoolean();
-						bool temp79 = bin.ReadBoolean();
-						bool temp80 = bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
+						bin.ReadBoolean();
 						int sizeAux = bin.ReadInt32();
 						if(sizeAux>0 )
 							bin.ReadBytes(sizeAux);
