@@ -343,7 +343,7 @@ namespace TracerDAQ.Applications
             for (int i = 0; i < StripChartControl.LaneGroup.NumberOfLanes; i++)
 			{
 				string laneUnits = String.Empty;
-				bool isSame = false;
+				bool unitsDiffer = false;
 				bool unitsSet = false;
 
 				if (StripChartControl.LaneGroup.lane[i].Label == "Lane" + i.ToString())
@@ -357,9 +357,9 @@ namespace TracerDAQ.Applications
 								if (laneUnits != StripChartControl.ChannelGroup.channel[j].units)
 								{
 									laneUnits = StripChartControl.ChannelGroup.channel[j].units;
-									// Despite its name, isSame is set when two channels on the
-									// lane disagree on units, and that keeps the default label.
-									isSame = true;
+									// Two channels on the lane that disagree on units keep the
+									// default label.
+									unitsDiffer = true;
                                     break;
 								}
 							}
@@ -370,7 +370,7 @@ namespace TracerDAQ.Applications
 							}
 						}
 					}
-					if (!isSame)
+					if (!unitsDiffer)
 					{
 						StripChartControl.LaneGroup.lane[i].Label = laneUnits;
 					}

@@ -111,21 +111,21 @@ namespace TracerDAQ.Applications
 
             // test the value for validity:  if the computed value as an interger is less than
 			// the allocated buffer size, then we meet the requirements
-			int      maxAcquireSeconds;
+			int      maxAcquireSamples;
 			try
 			{
-				// Despite the name, this is samples per channel, e.g. 100 Hz × 90 s = 9000, and it
-				// is compared against m_MaxSamplesPerChannel below.
-				maxAcquireSeconds = checked((Int32)(ScanRate * AcquireTimespan.TotalSeconds));
+				// Samples per channel, e.g. 100 Hz × 90 s = 9000, compared against
+				// m_MaxSamplesPerChannel below.
+				maxAcquireSamples = checked((Int32)(ScanRate * AcquireTimespan.TotalSeconds));
 			}
 			catch(System.Exception /*exc*/)
 			{
-				maxAcquireSeconds = int.MaxValue;
+				maxAcquireSamples = int.MaxValue;
 			}
 			// Too many samples shortens the acquire time to the buffer limit in whole seconds,
 			// e.g. 1,000,000 samples at 3 Hz gives 333,333 s; TimeSpan spreads that over days,
 			// hours and minutes.
-			if(maxAcquireSeconds > m_OwnerForm.m_MaxSamplesPerChannel)
+			if(maxAcquireSamples > m_OwnerForm.m_MaxSamplesPerChannel)
 				AcquireTimespan = new TimeSpan(0,
 				                               0,
 				                               0,
