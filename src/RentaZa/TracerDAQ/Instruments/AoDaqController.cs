@@ -111,10 +111,10 @@ namespace RentaZa.TracerDAQ.Instruments
                 for (int j = 0; j < this.channelCount; j++)
                 {
                     this.channelIndexes[j] = -1;
-                    int num2 = j + this.firstChannel;
+                    int channel = j + this.firstChannel;
                     for (int k = 0; k < this.channelInfoList.Count; k++)
                     {
-                        if ((this.channelInfoList[k].dataIndex >= 0) && (this.channelInfoList[k].channel == num2))
+                        if ((this.channelInfoList[k].dataIndex >= 0) && (this.channelInfoList[k].channel == channel))
                         {
                             this.channelIndexes[j] = k;
                         }
@@ -149,29 +149,29 @@ namespace RentaZa.TracerDAQ.Instruments
             if (this.CheckChannelList())
             {
                 this.xferMutex.WaitOne();
-                bool flag = false;
+                bool bufferLengthChanged = false;
                 if (this.functionInfo.pacerSupport && !this.pacerOverride)
                 {
                     // Hardware-paced buffer length is rounded up to a whole number of waveform
                     // repeats covering at least minBufferSize samples. Example: minBufferSize
                     // 1000, 100 points, 3 channels gives ceil(1000/300)=4 repeats, so 1200
                     // samples.
-                    int num = (int) Math.Ceiling((double) (((double) this.functionInfo.minBufferSize) / ((double) (scanData.GetLength(1) * this.channelCount))));
-                    num *= scanData.GetLength(1) * this.channelCount;
-                    // A changed buffer length sets the flag so a running scan is restarted on the
-                    // new buffer below.
-                    if (num != this.totalCount)
+                    int alignedTotalCount = (int) Math.Ceiling((double) this.functionInfo.minBufferSize / (scanData.GetLength(1) * this.channelCount));
+                    alignedTotalCount *= scanData.GetLength(1) * this.channelCount;
+                    // A changed buffer length sets bufferLengthChanged, so a running scan is
+                    // restarted on the new buffer below.
+                    if (alignedTotalCount != this.totalCount)
                     {
-                        flag = true;
-                        this.totalCount = num;
+                        bufferLengthChanged = true;
+                        this.totalCount = alignedTotalCount;
                     }
                     this.memory.Allocate(this.totalCount);
-                    ushort* numPtr = (ushort*) this.memory.Handle;
-                    int num2 = 0;
+                    ushort* memPtr = (ushort*) this.memory.Handle;
+                    int memIndex = 0;
                     // Number of times the waveform is repeated to fill the buffer; the division is
                     // exact because totalCount is a multiple of points times channels.
-                    int num3 = this.totalCount / (scanData.GetLength(1) * this.channelCount);
-                    for (int j = 0; j < num3; j++)
+                    int repetitions = this.totalCount / (scanData.GetLength(1) * this.channelCount);
+                    for (int j = 0; j < repetitions; j++)
                     {
                         for (int k = 0; k < scanData.GetLength(1); k++)
                         {
@@ -201,14 +201,14 @@ namespace RentaZa.TracerDAQ.Instruments
                                 // lower). Example: range -10..10 V, maxCount 65535, v = 0 gives
                                 // 32767. The value is clamped to the range first so the cast to
                                 // ushort stays within 0..maxCount.
-                                numPtr[num2++] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                                memPtr[memIndex++] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                             }
                         }
                     }
                     // A running hardware scan must be stopped and restarted to take a new rate or
                     // a new buffer length; a change in the data alone goes into the buffer already
                     // in use.
-                    if (this.TaskRunning && ((this.scanRate != scanRate) || flag))
+                    if (this.TaskRunning && ((this.scanRate != scanRate) || bufferLengthChanged))
                     {
                         ulSynchronizer.StopBackground(this.deviceID, this.functionType);
                         // The rate is kept between the hardware minimum and the maxScanRate set in
@@ -288,18 +288,18 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.options = MccDaq.Options.Simultaneous;
                 }
                 this.memory.Allocate(this.channelCount);
-                ushort* numPtr = (ushort*) this.memory.Handle;
+                ushort* memPtr = (ushort*) this.memory.Handle;
                 for (int i = 0; i < this.channelCount; i++)
                 {
                     this.channelInfo = this.channelInfoList[i];
                     this.currentFloatValue = Math.Min(this.channelInfo.upperLimit, Math.Max(this.channelInfo.lowerLimit, scanData[this.channelInfoList[this.channelIndexes[i]].dataIndex]));
                     if (this.channelIndexes[i] >= 0)
                     {
-                        numPtr[i] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                        memPtr[i] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                     }
                     else
                     {
-                        numPtr[i] = (ushort) ((this.functionInfo.maxCount * (0f - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                        memPtr[i] = (ushort) ((this.functionInfo.maxCount * (0f - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                     }
                 }
                 this.errorCode = ulSynchronizer.AoScan(this.deviceID, this.firstChannel, this.lastChannel, this.channelCount, ref this.daqScanRate, this.channelInfoList[0].scale, this.memory.Handle, this.options);
@@ -314,18 +314,18 @@ namespace RentaZa.TracerDAQ.Instruments
                     int firstChannel = this.firstChannel;
                     for (int j = 0; j < this.channelCount; j++)
                     {
-                        ushort num3;
+                        ushort countValue;
                         this.channelInfo = this.channelInfoList[j];
                         this.currentFloatValue = Math.Min(this.channelInfo.upperLimit, Math.Max(this.channelInfo.lowerLimit, scanData[this.channelInfoList[this.channelIndexes[j]].dataIndex]));
                         if (this.channelIndexes[j] >= 0)
                         {
-                            num3 = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                            countValue = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                         }
                         else
                         {
-                            num3 = (ushort) ((this.functionInfo.maxCount * (0f - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                            countValue = (ushort) ((this.functionInfo.maxCount * (0f - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                         }
-                        this.errorCode = MccDaq.AOut(this.deviceID, firstChannel++, this.channelInfoList[0].scale, num3);
+                        this.errorCode = MccDaq.AOut(this.deviceID, firstChannel++, this.channelInfoList[0].scale, countValue);
                     }
                 }
                 if (this.errorCode != 0)
@@ -421,7 +421,7 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             else
             {
-                int num;
+                int channel;
                 this.totalCount = this.channelCount;
                 this.scanLoop = new Thread(new ThreadStart(this.ScanLoopThread));
                 this.scanPacer = new Thread(new ThreadStart(this.ScanPacerThread));
@@ -429,12 +429,12 @@ namespace RentaZa.TracerDAQ.Instruments
                 // first sample sent matches the scan count.
                 this.scanIndex = this.scanCount % this.dataBufferOutXfer.GetLength(1);
                 this.previousIndex = this.scanIndex;
-                ushort* numPtr = (ushort*) this.memory.Handle;
-                for (num = 0; num < this.channelCount; num++)
+                ushort* memPtr = (ushort*) this.memory.Handle;
+                for (channel = 0; channel < this.channelCount; channel++)
                 {
-                    this.channelInfo = this.channelInfoList[num];
-                    this.currentFloatValue = Math.Min(this.channelInfo.upperLimit, Math.Max(this.channelInfo.lowerLimit, this.dataBufferOutXfer[num, this.scanIndex]));
-                    numPtr[num] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
+                    this.channelInfo = this.channelInfoList[channel];
+                    this.currentFloatValue = Math.Min(this.channelInfo.upperLimit, Math.Max(this.channelInfo.lowerLimit, this.dataBufferOutXfer[channel, this.scanIndex]));
+                    memPtr[channel] = (ushort) ((this.functionInfo.maxCount * (this.currentFloatValue - this.channelInfo.lowerLimit)) / (this.channelInfo.upperLimit - this.channelInfo.lowerLimit));
                 }
                 this.errorCode = ulSynchronizer.AoScan(this.deviceID, this.firstChannel, this.lastChannel, this.totalCount, ref this.daqScanRate, this.channelInfoList[0].scale, this.memory.Handle, this.options);
                 if (this.errorCode != 0)
@@ -556,11 +556,11 @@ namespace RentaZa.TracerDAQ.Instruments
                             // added back before the difference is turned into whole scans.
                             // Example: totalCount 1200, 3 channels, index moving from 1150 to 50
                             // gives (50-1150+1200)/3 = 33 scans.
-                            this.scanCount += (int) ((((long) (((this.currentIndex - this.previousIndex) + this.totalCount))) / ((long) this.channelCount)));
+                            this.scanCount += (this.currentIndex - this.previousIndex + this.totalCount) / this.channelCount;
                         }
                         else
                         {
-                            this.scanCount += (int) ((((long) (this.currentIndex - this.previousIndex))) / ((long) this.channelCount));
+                            this.scanCount += (this.currentIndex - this.previousIndex) / this.channelCount;
                         }
                         this.previousIndex = this.currentIndex;
                     }
