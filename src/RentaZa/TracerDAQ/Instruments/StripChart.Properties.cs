@@ -20,40 +20,6 @@ namespace RentaZa.TracerDAQ.Instruments
             get
             {
                 Color color;
-                int num;
-                Color color2;
-                int num2;
-                int num3;
-                int num4;
-                int num5;
-                int num6;
-                int num7;
-                int num8;
-                int num9;
-                int num10;
-                int num11;
-                int num12;
-                int num13;
-                int num14;
-                int num15;
-                int num16;
-                int num17;
-                int num18;
-                int num19;
-                int num20;
-                int num21;
-                int num22;
-                int num23;
-                int num24;
-                int num25;
-                int num26;
-                int num27;
-                int num28;
-                int num29;
-                int num30;
-                int num31;
-                int num32;
-                int num33;
 
                 // The blocks run in sequence, not as an else-if chain. Once a block sets Custom,
                 // none of the later blocks match, so at most one comparison block does any work
@@ -64,13 +30,13 @@ namespace RentaZa.TracerDAQ.Instruments
                     // Only the channels currently in use are compared. The setter paints all
                     // maxChannels, so a channel past this count can hold any colour without making
                     // the scheme Custom.
-                    for (num = 0; num < this.channelGroup.numberOfChannelsClone; num++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
                         // The channel colours cycle through four entries by index. For example,
                         // channel 5 gives 5 % 4 = 1, which is Orange, and channel 8 gives 0, which
                         // is Red. This cycle must match the one in the setter's Rainbow block, or
                         // a freshly applied scheme would read back as Custom.
-                        switch ((num % 4))
+                        switch ((channel % 4))
                         {
                             case 0:
                                 color = Color.Red;
@@ -91,21 +57,21 @@ namespace RentaZa.TracerDAQ.Instruments
                         // The loop keeps running after a mismatch. The extra assignments only
                         // repeat Custom, and the field is tested again only when the next block
                         // starts.
-                        if (this.channelGroup.channel[num].color != color)
+                        if (this.channelGroup.channel[channel].color != color)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num2 = 0; num2 < this.markerGroup.numberOfMarkersClone; num2++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num2].color != Color.Navy)
+                        if (this.markerGroup.marker[marker].color != Color.Navy)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num3 = 0; num3 < this.alarmGroup.numberOfAlarmsClone; num3++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num3].color != Color.Navy)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Navy)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -131,62 +97,62 @@ namespace RentaZa.TracerDAQ.Instruments
                 // channels, and it must stay in step with the setter.
                 if (this.colorScheme == ColorScheme.BigTop)
                 {
-                    color2 = Color.Black;
-                    for (num4 = 0; num4 < this.channelGroup.numberOfChannelsClone; num4++)
+                    color = Color.Black;
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        switch ((num4 % 4))
+                        switch ((channel % 4))
                         {
                             case 0:
-                                color2 = Color.Yellow;
+                                color = Color.Yellow;
                                 break;
 
                             case 1:
-                                color2 = Color.Red;
+                                color = Color.Red;
                                 break;
 
                             case 2:
-                                color2 = Color.Cyan;
+                                color = Color.Cyan;
                                 break;
 
                             default:
-                                color2 = Color.Orange;
+                                color = Color.Orange;
                                 break;
                         }
-                        if (this.channelGroup.channel[num4].color != color2)
+                        if (this.channelGroup.channel[channel].color != color)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num5 = 0; num5 < this.markerGroup.numberOfMarkersClone; num5++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num5].color != Color.SlateBlue)
+                        if (this.markerGroup.marker[marker].color != Color.SlateBlue)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
                     // The alarm colour at index 2 is Blue, whereas channels use Cyan at that
                     // position. Keep both tables identical to those in the setter.
-                    for (num6 = 0; num6 < this.alarmGroup.numberOfAlarmsClone; num6++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        switch ((num6 % 4))
+                        switch ((alarm % 4))
                         {
                             case 0:
-                                color2 = Color.Yellow;
+                                color = Color.Yellow;
                                 break;
 
                             case 1:
-                                color2 = Color.Red;
+                                color = Color.Red;
                                 break;
 
                             case 2:
-                                color2 = Color.Blue;
+                                color = Color.Blue;
                                 break;
 
                             default:
-                                color2 = Color.Orange;
+                                color = Color.Orange;
                                 break;
                         }
-                        if (this.alarmGroup.alarm[num6].color != color2)
+                        if (this.alarmGroup.alarm[alarm].color != color)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -208,23 +174,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.DeepSea)
                 {
-                    for (num7 = 0; num7 < this.channelGroup.numberOfChannelsClone; num7++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num7].color != Color.Aqua)
+                        if (this.channelGroup.channel[channel].color != Color.Aqua)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num8 = 0; num8 < this.markerGroup.numberOfMarkersClone; num8++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num8].color != Color.Aqua)
+                        if (this.markerGroup.marker[marker].color != Color.Aqua)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num9 = 0; num9 < this.alarmGroup.numberOfAlarmsClone; num9++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num9].color != Color.Aqua)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Aqua)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -246,23 +212,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 // exact colours and the 0.55f contrast as the unchanged state.
                 if (this.colorScheme == ColorScheme.Lcd1)
                 {
-                    for (num10 = 0; num10 < this.channelGroup.numberOfChannelsClone; num10++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num10].color != Color.Black)
+                        if (this.channelGroup.channel[channel].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num11 = 0; num11 < this.markerGroup.numberOfMarkersClone; num11++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num11].color != Color.Black)
+                        if (this.markerGroup.marker[marker].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num12 = 0; num12 < this.alarmGroup.numberOfAlarmsClone; num12++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num12].color != Color.Black)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -282,23 +248,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.Lcd2)
                 {
-                    for (num13 = 0; num13 < this.channelGroup.numberOfChannelsClone; num13++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num13].color != Color.Black)
+                        if (this.channelGroup.channel[channel].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num14 = 0; num14 < this.markerGroup.numberOfMarkersClone; num14++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num14].color != Color.Black)
+                        if (this.markerGroup.marker[marker].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num15 = 0; num15 < this.alarmGroup.numberOfAlarmsClone; num15++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num15].color != Color.Black)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -320,23 +286,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.SeaGreen)
                 {
-                    for (num16 = 0; num16 < this.channelGroup.numberOfChannelsClone; num16++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num16].color != Color.Black)
+                        if (this.channelGroup.channel[channel].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num17 = 0; num17 < this.markerGroup.numberOfMarkersClone; num17++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num17].color != Color.Black)
+                        if (this.markerGroup.marker[marker].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num18 = 0; num18 < this.alarmGroup.numberOfAlarmsClone; num18++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num18].color != Color.Black)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Black)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -356,23 +322,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.WhiteGold)
                 {
-                    for (num19 = 0; num19 < this.channelGroup.numberOfChannelsClone; num19++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num19].color != Color.White)
+                        if (this.channelGroup.channel[channel].color != Color.White)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num20 = 0; num20 < this.markerGroup.numberOfMarkersClone; num20++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num20].color != Color.White)
+                        if (this.markerGroup.marker[marker].color != Color.White)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num21 = 0; num21 < this.alarmGroup.numberOfAlarmsClone; num21++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num21].color != Color.White)
+                        if (this.alarmGroup.alarm[alarm].color != Color.White)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -392,23 +358,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.YellowGold)
                 {
-                    for (num22 = 0; num22 < this.channelGroup.numberOfChannelsClone; num22++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num22].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
+                        if (this.channelGroup.channel[channel].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num23 = 0; num23 < this.markerGroup.numberOfMarkersClone; num23++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num23].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
+                        if (this.markerGroup.marker[marker].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num24 = 0; num24 < this.alarmGroup.numberOfAlarmsClone; num24++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num24].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
+                        if (this.alarmGroup.alarm[alarm].color != Color.FromArgb(0xff, 0xff, 0xff, 0x80))
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -431,23 +397,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 // 0.55f for Rainbow).
                 if (this.colorScheme == ColorScheme.NavyBlue)
                 {
-                    for (num25 = 0; num25 < this.channelGroup.numberOfChannelsClone; num25++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num25].color != Color.Navy)
+                        if (this.channelGroup.channel[channel].color != Color.Navy)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num26 = 0; num26 < this.markerGroup.numberOfMarkersClone; num26++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num26].color != Color.Navy)
+                        if (this.markerGroup.marker[marker].color != Color.Navy)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num27 = 0; num27 < this.alarmGroup.numberOfAlarmsClone; num27++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num27].color != Color.Navy)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Navy)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -467,23 +433,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.Maroon)
                 {
-                    for (num28 = 0; num28 < this.channelGroup.numberOfChannelsClone; num28++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num28].color != Color.Maroon)
+                        if (this.channelGroup.channel[channel].color != Color.Maroon)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num29 = 0; num29 < this.markerGroup.numberOfMarkersClone; num29++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num29].color != Color.Maroon)
+                        if (this.markerGroup.marker[marker].color != Color.Maroon)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num30 = 0; num30 < this.alarmGroup.numberOfAlarmsClone; num30++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num30].color != Color.Maroon)
+                        if (this.alarmGroup.alarm[alarm].color != Color.Maroon)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -505,23 +471,23 @@ namespace RentaZa.TracerDAQ.Instruments
                 }
                 if (this.colorScheme == ColorScheme.Midnight)
                 {
-                    for (num31 = 0; num31 < this.channelGroup.numberOfChannelsClone; num31++)
+                    for (int channel = 0; channel < this.channelGroup.numberOfChannelsClone; channel++)
                     {
-                        if (this.channelGroup.channel[num31].color != Color.LightSteelBlue)
+                        if (this.channelGroup.channel[channel].color != Color.LightSteelBlue)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num32 = 0; num32 < this.markerGroup.numberOfMarkersClone; num32++)
+                    for (int marker = 0; marker < this.markerGroup.numberOfMarkersClone; marker++)
                     {
-                        if (this.markerGroup.marker[num32].color != Color.LightSteelBlue)
+                        if (this.markerGroup.marker[marker].color != Color.LightSteelBlue)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
                     }
-                    for (num33 = 0; num33 < this.alarmGroup.numberOfAlarmsClone; num33++)
+                    for (int alarm = 0; alarm < this.alarmGroup.numberOfAlarmsClone; alarm++)
                     {
-                        if (this.alarmGroup.alarm[num33].color != Color.LightSteelBlue)
+                        if (this.alarmGroup.alarm[alarm].color != Color.LightSteelBlue)
                         {
                             this.colorScheme = ColorScheme.Custom;
                         }
@@ -549,8 +515,6 @@ namespace RentaZa.TracerDAQ.Instruments
             set
             {
                 Color color;
-                Color color2;
-                Color color3;
                 // An undefined enum value is reported through the instrument error event instead
                 // of throwing an exception. Nothing else changes, and the mutex is not taken.
                 if (!Enum.IsDefined(typeof(ColorScheme), value))
@@ -568,31 +532,6 @@ namespace RentaZa.TracerDAQ.Instruments
                     // below.
                     if ((this.colorScheme != value) && (value != 0))
                     {
-                        int num;
-                        int num2;
-                        int num3;
-                        int num4;
-                        int num5;
-                        int num6;
-                        int num7;
-                        int num8;
-                        int num9;
-                        int num10;
-                        int num11;
-                        int num12;
-                        int num13;
-                        int num14;
-                        int num15;
-                        int num16;
-                        int num17;
-                        int num18;
-                        int num19;
-                        int num20;
-                        int num21;
-                        int num22;
-                        int num23;
-                        int num24;
-                        int num25;
                         // The field is stored before the blocks run, because each block below
                         // selects on the stored field rather than on value.
                         this.colorScheme = value;
@@ -603,12 +542,12 @@ namespace RentaZa.TracerDAQ.Instruments
                             this.contrastFactor = 0.55f;
                             // All maxChannels slots are painted, not only the active ones.
                             // Channels enabled later then already carry the scheme's colour.
-                            for (num = 0; num < maxChannels; num++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
                                 color = Color.Black;
                                 // This is the same four-entry cycle that the getter checks. For
                                 // example, index 6 gives 6 % 4 = 2, which is Green.
-                                switch ((num % 4))
+                                switch ((channel % 4))
                                 {
                                     case 0:
                                         color = Color.Red;
@@ -626,17 +565,17 @@ namespace RentaZa.TracerDAQ.Instruments
                                         color = Color.Blue;
                                         break;
                                 }
-                                this.channelGroup.channel[num].color = color;
+                                this.channelGroup.channel[channel].color = color;
                             }
                             // Markers and alarms are also painted up to their maximum counts, for
                             // the same reason as the channels.
-                            for (num2 = 0; num2 < maxMarkers; num2++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num2].color = Color.Navy;
+                                this.markerGroup.marker[marker].color = Color.Navy;
                             }
-                            for (num3 = 0; num3 < maxAlarms; num3++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num3].color = Color.Navy;
+                                this.alarmGroup.alarm[alarm].color = Color.Navy;
                             }
                         }
                         if (this.colorScheme == ColorScheme.BigTop)
@@ -646,57 +585,57 @@ namespace RentaZa.TracerDAQ.Instruments
                             // The contrast literal must match the getter's comparison exactly, or
                             // the scheme reads back as Custom straight away.
                             this.contrastFactor = 0.5f;
-                            for (num4 = 0; num4 < maxChannels; num4++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                color2 = Color.Black;
-                                switch ((num4 % 4))
+                                color = Color.Black;
+                                switch ((channel % 4))
                                 {
                                     case 0:
-                                        color2 = Color.Yellow;
+                                        color = Color.Yellow;
                                         break;
 
                                     case 1:
-                                        color2 = Color.Red;
+                                        color = Color.Red;
                                         break;
 
                                     case 2:
-                                        color2 = Color.Cyan;
+                                        color = Color.Cyan;
                                         break;
 
                                     default:
-                                        color2 = Color.Orange;
+                                        color = Color.Orange;
                                         break;
                                 }
-                                this.channelGroup.channel[num4].color = color2;
+                                this.channelGroup.channel[channel].color = color;
                             }
-                            for (num5 = 0; num5 < maxMarkers; num5++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num5].color = Color.SlateBlue;
+                                this.markerGroup.marker[marker].color = Color.SlateBlue;
                             }
                             // Alarm colours follow their own cycle, where index 2 is Blue. This
                             // mirrors the getter's BigTop alarm check.
-                            for (num6 = 0; num6 < maxAlarms; num6++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                color3 = Color.Black;
-                                switch ((num6 % 4))
+                                color = Color.Black;
+                                switch ((alarm % 4))
                                 {
                                     case 0:
-                                        color3 = Color.Yellow;
+                                        color = Color.Yellow;
                                         break;
 
                                     case 1:
-                                        color3 = Color.Red;
+                                        color = Color.Red;
                                         break;
 
                                     case 2:
-                                        color3 = Color.Blue;
+                                        color = Color.Blue;
                                         break;
 
                                     default:
-                                        color3 = Color.Orange;
+                                        color = Color.Orange;
                                         break;
                                 }
-                                this.alarmGroup.alarm[num6].color = color3;
+                                this.alarmGroup.alarm[alarm].color = color;
                             }
                         }
                         if (this.colorScheme == ColorScheme.DeepSea)
@@ -704,17 +643,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.Black;
                             base.ForeColor = Color.Aqua;
                             this.contrastFactor = 0.7f;
-                            for (num7 = 0; num7 < maxChannels; num7++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num7].color = Color.Aqua;
+                                this.channelGroup.channel[channel].color = Color.Aqua;
                             }
-                            for (num8 = 0; num8 < maxMarkers; num8++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num8].color = Color.Aqua;
+                                this.markerGroup.marker[marker].color = Color.Aqua;
                             }
-                            for (num9 = 0; num9 < maxAlarms; num9++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num9].color = Color.Aqua;
+                                this.alarmGroup.alarm[alarm].color = Color.Aqua;
                             }
                         }
                         if (this.colorScheme == ColorScheme.Lcd1)
@@ -722,17 +661,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.Ivory;
                             base.ForeColor = Color.Black;
                             this.contrastFactor = 0.55f;
-                            for (num10 = 0; num10 < maxChannels; num10++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num10].color = Color.Black;
+                                this.channelGroup.channel[channel].color = Color.Black;
                             }
-                            for (num11 = 0; num11 < maxMarkers; num11++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num11].color = Color.Black;
+                                this.markerGroup.marker[marker].color = Color.Black;
                             }
-                            for (num12 = 0; num12 < maxAlarms; num12++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num12].color = Color.Black;
+                                this.alarmGroup.alarm[alarm].color = Color.Black;
                             }
                         }
                         if (this.colorScheme == ColorScheme.Lcd2)
@@ -743,17 +682,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.FromArgb(0xff, 0xe3, 0xdb, 0xbb);
                             base.ForeColor = Color.Black;
                             this.contrastFactor = 0.55f;
-                            for (num13 = 0; num13 < maxChannels; num13++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num13].color = Color.Black;
+                                this.channelGroup.channel[channel].color = Color.Black;
                             }
-                            for (num14 = 0; num14 < maxMarkers; num14++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num14].color = Color.Black;
+                                this.markerGroup.marker[marker].color = Color.Black;
                             }
-                            for (num15 = 0; num15 < maxAlarms; num15++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num15].color = Color.Black;
+                                this.alarmGroup.alarm[alarm].color = Color.Black;
                             }
                         }
                         if (this.colorScheme == ColorScheme.SeaGreen)
@@ -761,17 +700,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.FromArgb(0xff, 0xb8, 0xcc, 0xb7);
                             base.ForeColor = Color.Black;
                             this.contrastFactor = 0.55f;
-                            for (num16 = 0; num16 < maxChannels; num16++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num16].color = Color.Black;
+                                this.channelGroup.channel[channel].color = Color.Black;
                             }
-                            for (num17 = 0; num17 < maxMarkers; num17++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num17].color = Color.Black;
+                                this.markerGroup.marker[marker].color = Color.Black;
                             }
-                            for (num18 = 0; num18 < maxAlarms; num18++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num18].color = Color.Black;
+                                this.alarmGroup.alarm[alarm].color = Color.Black;
                             }
                         }
                         if (this.colorScheme == ColorScheme.WhiteGold)
@@ -779,17 +718,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.Black;
                             base.ForeColor = Color.White;
                             this.contrastFactor = 0.7f;
-                            for (num19 = 0; num19 < maxChannels; num19++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num19].color = Color.White;
+                                this.channelGroup.channel[channel].color = Color.White;
                             }
-                            for (num20 = 0; num20 < maxMarkers; num20++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num20].color = Color.White;
+                                this.markerGroup.marker[marker].color = Color.White;
                             }
-                            for (num21 = 0; num21 < maxAlarms; num21++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num21].color = Color.White;
+                                this.alarmGroup.alarm[alarm].color = Color.White;
                             }
                         }
                         if (this.colorScheme == ColorScheme.YellowGold)
@@ -799,17 +738,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             // series in this scheme. Each copy must match the getter's literal.
                             base.ForeColor = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
                             this.contrastFactor = 0.7f;
-                            for (num22 = 0; num22 < maxChannels; num22++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num22].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
+                                this.channelGroup.channel[channel].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
                             }
-                            for (num23 = 0; num23 < maxMarkers; num23++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num23].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
+                                this.markerGroup.marker[marker].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
                             }
-                            for (num24 = 0; num24 < maxAlarms; num24++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num24].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
+                                this.alarmGroup.alarm[alarm].color = Color.FromArgb(0xff, 0xff, 0xff, 0x80);
                             }
                         }
                         if (this.colorScheme == ColorScheme.NavyBlue)
@@ -817,17 +756,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.White;
                             base.ForeColor = Color.Navy;
                             this.contrastFactor = 0.6f;
-                            for (num25 = 0; num25 < maxChannels; num25++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num25].color = Color.Navy;
+                                this.channelGroup.channel[channel].color = Color.Navy;
                             }
-                            for (int num26 = 0; num26 < maxMarkers; num26++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num26].color = Color.Navy;
+                                this.markerGroup.marker[marker].color = Color.Navy;
                             }
-                            for (int num27 = 0; num27 < maxAlarms; num27++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num27].color = Color.Navy;
+                                this.alarmGroup.alarm[alarm].color = Color.Navy;
                             }
                         }
                         if (this.colorScheme == ColorScheme.Maroon)
@@ -836,17 +775,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.ForeColor = Color.Maroon;
                             // Maroon uses 0.54f, which must match the getter's comparison exactly.
                             this.contrastFactor = 0.54f;
-                            for (int num28 = 0; num28 < maxChannels; num28++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num28].color = Color.Maroon;
+                                this.channelGroup.channel[channel].color = Color.Maroon;
                             }
-                            for (int num29 = 0; num29 < maxMarkers; num29++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num29].color = Color.Maroon;
+                                this.markerGroup.marker[marker].color = Color.Maroon;
                             }
-                            for (int num30 = 0; num30 < maxAlarms; num30++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num30].color = Color.Maroon;
+                                this.alarmGroup.alarm[alarm].color = Color.Maroon;
                             }
                         }
                         if (this.colorScheme == ColorScheme.Midnight)
@@ -854,17 +793,17 @@ namespace RentaZa.TracerDAQ.Instruments
                             base.BackColor = Color.MidnightBlue;
                             base.ForeColor = Color.LightSteelBlue;
                             this.contrastFactor = 0.6f;
-                            for (int num31 = 0; num31 < maxChannels; num31++)
+                            for (int channel = 0; channel < maxChannels; channel++)
                             {
-                                this.channelGroup.channel[num31].color = Color.LightSteelBlue;
+                                this.channelGroup.channel[channel].color = Color.LightSteelBlue;
                             }
-                            for (int num32 = 0; num32 < maxMarkers; num32++)
+                            for (int marker = 0; marker < maxMarkers; marker++)
                             {
-                                this.markerGroup.marker[num32].color = Color.LightSteelBlue;
+                                this.markerGroup.marker[marker].color = Color.LightSteelBlue;
                             }
-                            for (int num33 = 0; num33 < maxAlarms; num33++)
+                            for (int alarm = 0; alarm < maxAlarms; alarm++)
                             {
-                                this.alarmGroup.alarm[num33].color = Color.LightSteelBlue;
+                                this.alarmGroup.alarm[alarm].color = Color.LightSteelBlue;
                             }
                         }
                         // The fade colour is derived only after the background and foreground have
