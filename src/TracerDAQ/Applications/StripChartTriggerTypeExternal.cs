@@ -368,21 +368,21 @@ namespace TracerDAQ.Applications
 
         private void enableTimeoutCheckBox_CheckedChanged(object sender, System.EventArgs e)
         {
-            bool flag;
+            bool timeoutEnabled;
             if (enableTimeoutCheckBox.Checked)
             {
-                flag = true;
+                timeoutEnabled = true;
             }
             else
             {
-                flag = false;
+                timeoutEnabled = false;
             }
-            m_EnableTimeouts = flag;
+            m_EnableTimeouts = timeoutEnabled;
             // The timeout boxes are editable only while the timeout is enabled.
-            timeoutSecondsNumericUpDown.Enabled = flag;
-            timeoutMinutesNumericUpDown.Enabled = flag;
-            timeoutHoursNumericUpDown.Enabled = flag;
-            timeoutDaysNumericUpDown.Enabled = flag;
+            timeoutSecondsNumericUpDown.Enabled = timeoutEnabled;
+            timeoutMinutesNumericUpDown.Enabled = timeoutEnabled;
+            timeoutHoursNumericUpDown.Enabled = timeoutEnabled;
+            timeoutDaysNumericUpDown.Enabled = timeoutEnabled;
 
             //checks to make sure that value is within the minimum/maximum range
             ValidateTimeout(new TimeSpan((int)m_timeoutDaysNumericUpDownRef.Value,

@@ -30,7 +30,7 @@ namespace RentaZa.TracerDAQ.Instruments
 
         private void NumberOfChannelsDlg_Load(object sender, EventArgs e)
         {
-            int num = 0;
+            int availableChannels = 0;
             Instrument instrument = this.m_Owner as Instrument;
             StripChart chart = null;
             Oscilloscope oscilloscope = null;
@@ -43,28 +43,28 @@ namespace RentaZa.TracerDAQ.Instruments
                 rangeInfo = chart.GetRangeInfo();
                 // A strip chart can mix all four input kinds, so its limit is their sum; the other
                 // instruments count a single kind.
-                num = ((rangeInfo.numberOfAiChannels + rangeInfo.numberOfDiChannels) + rangeInfo.numberOfCiChannels) + rangeInfo.numberOfTiChannels;
+                availableChannels = ((rangeInfo.numberOfAiChannels + rangeInfo.numberOfDiChannels) + rangeInfo.numberOfCiChannels) + rangeInfo.numberOfTiChannels;
             }
             else if ((oscilloscope = instrument as Oscilloscope) != null)
             {
                 rangeInfo = oscilloscope.GetRangeInfo();
-                num = rangeInfo.numberOfAiChannels;
+                availableChannels = rangeInfo.numberOfAiChannels;
             }
             else if ((generator = instrument as FunctionGenerator) != null)
             {
                 rangeInfo = generator.GetRangeInfo();
-                num = rangeInfo.numberOfAoChannels;
+                availableChannels = rangeInfo.numberOfAoChannels;
             }
             else if ((generator2 = instrument as RateGenerator) != null)
             {
                 rangeInfo = generator2.GetRangeInfo();
-                num = rangeInfo.numberOfCoChannels;
+                availableChannels = rangeInfo.numberOfCoChannels;
             }
             
             this.numberOfChannelsNumericUpDown.Minimum = 1M;
             // The lower of the instrument's channel count and the owner's limit is used: 8
             // available with a limit of 16 gives 8.
-            this.numberOfChannelsNumericUpDown.Maximum = Math.Max(this.numberOfChannelsNumericUpDown.Minimum, Math.Min(num, this.m_Owner.MaxChannels));
+            this.numberOfChannelsNumericUpDown.Maximum = Math.Max(this.numberOfChannelsNumericUpDown.Minimum, Math.Min(availableChannels, this.m_Owner.MaxChannels));
             // Value must lie between Minimum and Maximum here, or NumericUpDown throws
             // ArgumentOutOfRangeException.
             this.numberOfChannelsNumericUpDown.Value = Math.Min(this.numberOfChannelsNumericUpDown.Maximum, Math.Max(this.numberOfChannelsNumericUpDown.Minimum, this.m_NumberOfChannels));

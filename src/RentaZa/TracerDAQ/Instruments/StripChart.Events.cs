@@ -137,14 +137,14 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             // Each tick subtracts the interval in seconds: a 250 ms interval takes 0.25 off the
             // displayed value.
-            double num = Convert.ToDouble(this.customTriggerDisplayObject) - (((double) this.customTriggerTimer.Interval) / 1000.0);
+            double secondsLeft = Convert.ToDouble(this.customTriggerDisplayObject) - this.customTriggerTimer.Interval / 1000.0;
             // The timer stops once the value reaches zero or less, and the last value stored can
             // be negative: 0.1 minus 0.25 leaves -0.15.
-            if (num <= 0.0)
+            if (secondsLeft <= 0.0)
             {
                 this.customTriggerTimer.Stop();
             }
-            this.customTriggerDisplayObject = num;
+            this.customTriggerDisplayObject = secondsLeft;
         }
 
         private void MemoView_KeyUp(object sender, KeyEventArgs e)
