@@ -18,7 +18,7 @@ namespace RentaZa.TracerDAQ.Instruments
             this.errorCode = 0;
             if (!MccDaq.DeviceDetected(this.deviceID, false))
             {
-                this.errorCode = 3000;
+                this.errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 this.status = MccDaq.Status.Error;
             }
             else if (channelInfo.type != MccDaq.ResourceType.AoChannel)
@@ -272,7 +272,7 @@ namespace RentaZa.TracerDAQ.Instruments
             if (this.TaskRunning || !singleMutex.WaitOne(0, true))
             {
                 this.status = MccDaq.Status.Error;
-                this.errorCode = 0x7d7;
+                this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
             }
             else
             {
@@ -372,7 +372,7 @@ namespace RentaZa.TracerDAQ.Instruments
             if (!this.taskMutex.WaitOne(0, true))
             {
                 this.status = MccDaq.Status.Error;
-                this.errorCode = 0x7d7;
+                this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
                 return;
             }
             this.scanRate = Math.Max(this.functionInfo.minHWPacedRate, Math.Min(scanRate, this.maxScanRate));

@@ -32,7 +32,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             if (base.channelInfoList.Count == 0) {
                 // An empty channel list is reported as an error status rather than raised as an
                 // exception.
-                base.errorCode = 0x0bb9;
+                base.errorCode = (int)DaqControllerErrorCodes.ChannelListIsEmpty;
                 base.status = MccDaq.Status.Error;
             } else {
                 // Get the current timer output configuration information
@@ -136,7 +136,7 @@ namespace RentaZa.TracerDAQ.Instruments {
                         }
                         this.taskMutexList.Clear();
                         base.status = MccDaq.Status.Error;
-                        base.errorCode = 0x000007d7;   //  RESOURCE_IN_USE
+                        base.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
                         return;
                     } else {
                         this.taskMutexList.Add(base.taskMutex);
@@ -352,7 +352,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             // Checked before xferMutex is taken, so an early return here never leaves that mutex
             // held.
             if (this.channelInfoList.Count == 0) {
-                base.errorCode = 0x0bb9;  // invalid channel count
+                base.errorCode = (int)DaqControllerErrorCodes.ChannelListIsEmpty;
                 base.status = MccDaq.Status.Error;
                 return;
             }
@@ -682,7 +682,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             // those held by Start.
             if (this.TaskRunning) {
                 this.status = MccDaq.Status.Error;
-                this.errorCode = 0x000007d7;   //  RESOURCE_IN_USE
+                this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
                 return;
             }
 
@@ -704,7 +704,7 @@ namespace RentaZa.TracerDAQ.Instruments {
                     }
                     this.taskMutexList.Clear();
                     base.status = MccDaq.Status.Error;
-                    base.errorCode = 0x000007d7;   //  RESOURCE_IN_USE
+                    base.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
                     return;
                 } else {
                     this.taskMutexList.Add(base.taskMutex);
@@ -860,20 +860,20 @@ namespace RentaZa.TracerDAQ.Instruments {
             // The device is checked first. Each failure sets an error code and status without
             // adding the channel.
             if (!MccDaq.DeviceDetected(this.deviceID, false)) {
-                this.errorCode = 3000;   //  no device
+                this.errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             // Verify the channel type
             if (channelInfo.type != MccDaq.ResourceType.CoChannel) {
-                this.errorCode = 3006;   //  bad channel
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;  
             }
 
             if (!FunctionSupported(MccDaq.SupportMask.CoSupport)) {
-                this.errorCode = 3007;   // No counter output available
+                this.errorCode = (int)DaqControllerErrorCodes.ChannelTypeNotSupported;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -881,7 +881,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             // Verify the input channel.
             int firstChannel = (channelInfo.mask == 2) ? 1 : 0;
             if ((channelInfo.channel < firstChannel)||(channelInfo.channel > (this.functionInfo.numberOfChannels-1+firstChannel))) {
-                this.errorCode = 3006;   //  bad channel
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -889,7 +889,7 @@ namespace RentaZa.TracerDAQ.Instruments {
             // Check if this channel allready exists
             for (int i = 0; i < this.channelInfoList.Count; i++) {
                 if (this.channelInfoList[i].channel == channelInfo.channel) {
-                    this.errorCode = 3002;   //  channel already exists
+                    this.errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
                     this.status = MccDaq.Status.Error;
                     return;
                 }

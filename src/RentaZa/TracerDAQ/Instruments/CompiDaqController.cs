@@ -439,7 +439,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if (!taskMutex.WaitOne(0, true))
 			{
 				status = MccDaq.Status.Error;
-				errorCode = 2007;
+				errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 				return;
 			}
 
@@ -954,7 +954,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			errorCode = 0;
 			if (!(channelInfo.type == ResourceType.AiChannel || channelInfo.type == ResourceType.TiChannel || channelInfo.type == ResourceType.DiChannel || channelInfo.type == ResourceType.CiChannel))
 			{
-				errorCode = 3006;
+				errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
 				status = MccDaq.Status.Error;
 				return;
 			}
@@ -964,7 +964,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				// 2 digital, 3 counter.
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[0].numberOfChannels - 1)))
 				{
-					errorCode = 3006;
+					errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -978,7 +978,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[1].numberOfChannels - 1)))
 				{
-					errorCode = 3006;
+					errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -989,7 +989,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[2].numberOfChannels - 1)))
 				{
-					errorCode = 3006;
+					errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -1000,7 +1000,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				if (((channelInfo.channel < 0) || (channelInfo.channel > compositeFunctionInfoList[3].numberOfChannels - 1)))
 				{
-					errorCode = 3006;
+					errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
 					status = MccDaq.Status.Error;
 					return;
 				}
@@ -1015,7 +1015,7 @@ namespace RentaZa.TracerDAQ.Instruments
 				{
 					if (channelInfoList[i].channel == channelInfo.channel)
 					{
-						errorCode = 3002;
+						errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
 						status = MccDaq.Status.Error;
 						return;
 					}

@@ -131,7 +131,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.taskMutexList.Clear();
 
                     this.status = MccDaq.Status.Error;
-                    this.errorCode = 2007;
+                    this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 
                     return;
                 }
@@ -441,7 +441,7 @@ namespace RentaZa.TracerDAQ.Instruments
             if (this.TaskRunning)
             {
                 this.status = MccDaq.Status.Error;
-                this.errorCode = 2007;
+                this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
                 return;
             }
 
@@ -464,7 +464,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					this.taskMutexList.Clear();
 
 					this.status = MccDaq.Status.Error;
-					this.errorCode = 2007;
+					this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 
 					return;
 				}
@@ -575,28 +575,28 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (!MccDaq.DeviceDetected(this.deviceID, false))
             {
-                this.errorCode = 3000;
+                this.errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             if (channelInfo.type != MccDaq.ResourceType.DiChannel)
             {
-                this.errorCode = 3006;
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
 			if (!this.FunctionSupported(MccDaq.SupportMask.DiSupport)) // Does the device support digital input?
 			{
-				this.errorCode = 3007;
+				this.errorCode = (int)DaqControllerErrorCodes.ChannelTypeNotSupported;
 				this.status = MccDaq.Status.Error;
 				return;
 			}
 
             if (channelInfo.channel < 0 || channelInfo.channel > this.functionInfo.numberOfChannels-1)
             {
-                this.errorCode = 3006;
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -605,7 +605,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 if (this.channelInfoList[i].channel == channelInfo.channel)
                 {
-                    this.errorCode = 3002;
+                    this.errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
                     this.status = MccDaq.Status.Error;
                     return;
                 }

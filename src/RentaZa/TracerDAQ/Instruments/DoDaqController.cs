@@ -139,7 +139,7 @@ namespace RentaZa.TracerDAQ.Instruments
                     this.taskMutexList.Clear();
 
                     this.status = MccDaq.Status.Error;
-                    this.errorCode = 2007;
+                    this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 
                     return;
                 }
@@ -410,7 +410,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			if (this.TaskRunning)
 			{
 				this.status = MccDaq.Status.Error;
-				this.errorCode = 2007;
+				this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 				return;
 			}
 
@@ -433,7 +433,7 @@ namespace RentaZa.TracerDAQ.Instruments
 					this.taskMutexList.Clear();
 
 					this.status = MccDaq.Status.Error;
-					this.errorCode = 2007;
+					this.errorCode = (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse;
 
 					return;
 				}
@@ -526,14 +526,14 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (!MccDaq.DeviceDetected(this.deviceID, false))
             {
-                this.errorCode = 3000;
+                this.errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             if (channelInfo.type != MccDaq.ResourceType.DoChannel)
             {
-                this.errorCode = 3006;
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -541,7 +541,7 @@ namespace RentaZa.TracerDAQ.Instruments
 			// The device must report digital output support before any channel can be added.
 			if (!this.FunctionSupported(MccDaq.SupportMask.DoSupport)) // Does the device support digital output?
 			{
-				this.errorCode = 3007;
+				this.errorCode = (int)DaqControllerErrorCodes.ChannelTypeNotSupported;
 				this.status = MccDaq.Status.Error;
 				return;
 			}
@@ -549,7 +549,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // Valid channel numbers run from 0 to numberOfChannels - 1.
             if (channelInfo.channel < 0 || channelInfo.channel > this.functionInfo.numberOfChannels-1)
             {
-                this.errorCode = 3006;
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -559,7 +559,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 if (this.channelInfoList[i].channel == channelInfo.channel)
                 {
-                    this.errorCode = 3002;
+                    this.errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
                     this.status = MccDaq.Status.Error;
                     return;
                 }

@@ -418,7 +418,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             get
             {
-                if (errorCode == 2007)
+                if (errorCode == (int)DaqConfigErrorCodes.HardwareResourceAlreadyInUse)
                 {
                     this.errorMessage = hardwareAlreadyInUseErrorMsg + Application.ProductName + ".";
                 }
@@ -426,45 +426,45 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     this.errorMessage = MccDaq.GetErrorMessage(deviceID, errorCode);
                 }
-                else if (errorCode == 3000)
+                else if (errorCode == (int)DaqControllerErrorCodes.DeviceNotDetected)
                 {
                     this.errorMessage = "The specified device was not detected.";
                 }
-                else if (errorCode == 3001)
+                else if (errorCode == (int)DaqControllerErrorCodes.ChannelListIsEmpty)
                 {
                     this.errorMessage = "The channel list is empty";
                 }
-                else if (errorCode == 3002)
+                else if (errorCode == (int)DaqControllerErrorCodes.DuplicateChannel)
                 {
                     this.errorMessage = "A duplicate channel was specified.";
                 }
-                else if (errorCode == 3003)
+                else if (errorCode == (int)DaqControllerErrorCodes.GainQueueNotSupported)
                 {
                     this.errorMessage = "The specified device does not support gain queue.";
                 }
-                else if (errorCode == 3004)
+                else if (errorCode == (int)DaqControllerErrorCodes.NonContiguousChannels)
                 {
                     this.errorMessage = "non-contiguous channels were specified";
                 }
-                else if (errorCode == 3005)
+                else if (errorCode == (int)DaqControllerErrorCodes.InconsistentGains)
                 {
                     this.errorMessage = "Different upper/lower limits were specified for different channels.";
                     this.errorMessage += Environment.NewLine;
                     this.errorMessage += "The specified devices does not support gain queue";
                 }
-                else if (errorCode == 3006)
+                else if (errorCode == (int)DaqControllerErrorCodes.InvalidChannel)
                 {
                     this.errorMessage = "The channel specified is invalid for the specified device.";
                 }
-                else if (errorCode == 3007)
+                else if (errorCode == (int)DaqControllerErrorCodes.ChannelTypeNotSupported)
                 {
                     this.errorMessage = "The channel specified is not the correct type for this operation.";
                 }
-                else if (errorCode == 3008)
+                else if (errorCode == (int)DaqControllerErrorCodes.MaxScanRateExceeded)
                 {
                     this.errorMessage = "The maximum scan rate has been exceeded.";
                 }
-                else if (errorCode == 3009)
+                else if (errorCode == (int)DaqControllerErrorCodes.MinScanRateExceeded)
                 {
                     this.errorMessage = "The minimum scan rate has been exceeded.";
                 }
@@ -964,7 +964,7 @@ namespace RentaZa.TracerDAQ.Instruments
         {
             if (channelInfoList.Count == 0)
             {
-                errorCode = 3001;
+                errorCode = (int)DaqControllerErrorCodes.ChannelListIsEmpty;
                 status = MccDaq.Status.Error;
                 return false;
             }

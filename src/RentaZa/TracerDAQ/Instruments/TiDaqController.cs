@@ -345,21 +345,21 @@ namespace RentaZa.TracerDAQ.Instruments
 
             if (!MccDaq.DeviceDetected(deviceID, false))
             {
-                errorCode = 3000;
+                errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 status = MccDaq.Status.Error;
                 return;
             }
 
             if (channelInfo.type != MccDaq.ResourceType.TiChannel)
             {
-                errorCode = 3006;
+                errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 status = MccDaq.Status.Error;
                 return;
             }
 
             if (!FunctionSupported(MccDaq.SupportMask.TiSupport))
             {
-                errorCode = 3007;
+                errorCode = (int)DaqControllerErrorCodes.ChannelTypeNotSupported;
                 status = MccDaq.Status.Error;
                 return;
             }
@@ -367,7 +367,7 @@ namespace RentaZa.TracerDAQ.Instruments
             // Valid channel numbers run from 0 to numberOfChannels - 1.
             if (channelInfo.channel < 0 || channelInfo.channel > functionInfo.numberOfChannels - 1)
             {
-                errorCode = 3006;
+                errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 status = MccDaq.Status.Error;
                 return;
             }
@@ -377,7 +377,7 @@ namespace RentaZa.TracerDAQ.Instruments
                 // A channel number may be added only once; a repeat fails with 3002.
                 if (channelInfoList[i].channel == channelInfo.channel)
                 {
-                    errorCode = 3002;
+                    errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
                     status = MccDaq.Status.Error;
                     return;
                 }

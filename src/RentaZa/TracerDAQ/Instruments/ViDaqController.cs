@@ -262,28 +262,28 @@ namespace RentaZa.TracerDAQ.Instruments
             this.errorCode = 0;
             if (!MccDaq.DeviceDetected(deviceID, false))
             {
-                this.errorCode = 3000; // device not detected
+                this.errorCode = (int)DaqControllerErrorCodes.DeviceNotDetected;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             if (channelInfo.type != MccDaq.ResourceType.AiChannel)
             {
-                this.errorCode = 3006; // channel not Ai channel
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             if (!FunctionSupported(MccDaq.SupportMask.AiSupport))
             {
-                this.errorCode = 3007; // channel type incorrect
+                this.errorCode = (int)DaqControllerErrorCodes.ChannelTypeNotSupported;
                 this.status = MccDaq.Status.Error;
                 return;
             }
 
             if ((channelInfo.channel < 0) || (channelInfo.channel > functionInfo.numberOfChannels - 1))
             {
-                this.errorCode = 3006; // invalid channel
+                this.errorCode = (int)DaqControllerErrorCodes.InvalidChannel;
                 this.status = MccDaq.Status.Error;
                 return;
             }
@@ -292,7 +292,7 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 if (channelInfoList[i].channel == channelInfo.channel)
                 {
-                    this.errorCode = 3002; // duplicate channel
+                    this.errorCode = (int)DaqControllerErrorCodes.DuplicateChannel;
                     this.status = MccDaq.Status.Error;
                     return;
                 }
