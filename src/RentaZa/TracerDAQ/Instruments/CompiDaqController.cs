@@ -472,14 +472,14 @@ namespace RentaZa.TracerDAQ.Instruments
 					{
 						// In continuous mode the buffer holds four times a whole number of packets
 						// across all channels, so it wraps on a scan boundary.
-						totalCount = 4 * (int)((float)(int)functionInfo.minBufferSize / ((int)functionInfo.packetSize * channelCount) * ((int)functionInfo.packetSize * channelCount));
+						totalCount = 4 * (int)((float)functionInfo.minBufferSize / (functionInfo.packetSize * channelCount) * (functionInfo.packetSize * channelCount));
 					}
 					else
 					{
 						// Example: rate 1000, packet 64, 3 channels gives ceil(1000 / 192) = 6
 						// packets, and totalCount = 4 * 6 * 192 = 4608.
-						int numberOfPackets = (int)Math.Ceiling(daqScanRate / ((float)(int)functionInfo.packetSize * channelCount));
-						totalCount = 4 * (numberOfPackets * ((int)functionInfo.packetSize * channelCount));
+						int numberOfPackets = (int)Math.Ceiling(daqScanRate / ((float)functionInfo.packetSize * channelCount));
+						totalCount = 4 * (numberOfPackets * (functionInfo.packetSize * channelCount));
 					}
 				}
 
