@@ -15,13 +15,13 @@ namespace TracerDAQ.Tests
     /// Further Strip Chart jobs, each run through StripChartForm as the main window builds it, on
     /// the simulated board (AI k reads AO k % 2).
     /// </summary>
-    public class StripChartReviewTests : IDisposable
+    public class StripChartImportAndViewTests : IDisposable
     {
         private readonly List<string> unexpected = new List<string>();
         private readonly System.Windows.Forms.Timer watchdog;
         private StripChartForm form;
 
-        public StripChartReviewTests()
+        public StripChartImportAndViewTests()
         {
             Driver.Install();
             if (Directory.Exists(Root))
@@ -576,7 +576,7 @@ namespace TracerDAQ.Tests
 
         private static string Root
         {
-            get { return Path.Combine(Path.GetTempPath(), "StripChartReviewTests"); }
+            get { return Path.Combine(Path.GetTempPath(), "StripChartImportAndViewTests"); }
         }
 
         /// <summary>Opens the Strip Chart as the main window does.</summary>
