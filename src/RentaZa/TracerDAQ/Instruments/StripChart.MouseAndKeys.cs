@@ -930,7 +930,6 @@ namespace RentaZa.TracerDAQ.Instruments
             // autoscale which will zoom in.
             List<int> channelsVisibleList = new List<int>();
             int numberOfChannelsInLane = 0;
-            int minChanIndex = -1;
             int numberOfChannelsInSelectZoom = 0;
             float selectZoomHighLimit = 0;
             float currentChannelProportion = 0;
@@ -949,9 +948,6 @@ namespace RentaZa.TracerDAQ.Instruments
                 {
                     if (channelGroup.channel[channel].Visible == true)
                     {
-                        if (numberOfChannelsInLane == 0)
-                            minChanIndex = channel; // this may not be 0, so we need this local variable
-
                         channelsVisibleList.Add(channel);
                         numberOfChannelsInLane++;
                     }
