@@ -74,6 +74,10 @@ namespace TracerDAQ.Tests
                 Assert.Equal("Dev0 Error: Device connection error.", input.ErrorMessage);
                 input.errorCode = 2007;
                 Assert.EndsWith("already in use by TracerDAQ.", input.ErrorMessage);
+                // An error that opens no dialog keeps its code and message too.
+                InstrumentException error = new InstrumentException(InstrumentErrorCodeType.UniversalLibraryErrorCode, 29, input.ErrorMessage, ErrorAction.NoAction);
+                Assert.Equal(29, error.ErrorCode);
+                Assert.Equal(input.ErrorMessage, error.ErrorMessage);
             }
         }
 

@@ -590,6 +590,9 @@ namespace TracerDAQ.Tests
                 Assert.True(Ui.Item(form, "closeToolStripMenuItem").Enabled);
                 Assert.False(Ui.Item(form, "startToolStripMenuItem").Enabled);
                 Assert.False(Ui.Item(form, "dAQConfigurationToolStripMenuItem").Enabled);
+                // A second history file keeps the live setup that Close goes back to.
+                Ui.AnswerFileDialog(path);
+                Ui.Click(form, "openToolStripMenuItem");
 
                 Ui.Click(form, "closeToolStripMenuItem");
                 Assert.Equal(DataSource.Internal, osc.DataSource);

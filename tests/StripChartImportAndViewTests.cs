@@ -76,16 +76,32 @@ namespace TracerDAQ.Tests
             // 1 s interval, 5 samples: AI channel 3 unscaled, AI channel 5 in degrees C, one CJC, one DIO
             WriteLoggerFile(file, 1, new DateTime(2024, 3, 1, 14, 30, 0), new[] { 3, 5 }, new[] { 1, 0 }, 1, 1,
                 i => new float[] { i, 10 * i, 20 }, i => new[] { i % 2 });
+            string other = Path.Combine(Root, "other.bin");
+            WriteLoggerFile(other, 1, new DateTime(2024, 3, 1, 14, 30, 0), new[] { 7 }, new[] { 1 }, 0, 0,
+                i => new float[] { -i }, i => new int[0]);
 
-            StripChart chart = Open(Edition.Standard);
+            StripChart chart = Open(Edition.Professional);
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
-                Ui.AnswerFileDialog(file);
+                Ui.AnswerFileDialog(other);
                 Press(dialog, "browseButton");
+                Add(dialog, "Channel 7 (unscaled)");
+                // A path typed over the browsed one starts a new selection.
+                TextBox source = Ui.Find<TextBox>(dialog, "sourceTextBox");
+                source.Text = file;
+                Ui.KeyDown(source, Keys.Return);
                 Ui.Find<RadioButton>(dialog, "fahrenheitRadioButton").Checked = true;
-                Add(dialog, "Channel 3 (unscaled)", "Channel 5 (temperature)", "CJC 0 (temperature)");
-                Ui.Find<ComboBox>(dialog, "laneComboBox").SelectedIndex = 1;
+                // Lane 2, filled before lane 1 and emptied last, leaves the two lanes below it.
+                ComboBox lanes = Ui.Find<ComboBox>(dialog, "laneComboBox");
+                lanes.SelectedIndex = 2;
+                Add(dialog, "CJC 0 (temperature)");
+                lanes.SelectedIndex = 1;
                 Add(dialog, "DIO 0");
+                lanes.SelectedIndex = 2;
+                Ui.Find<ListView>(dialog, "selectedListView").Items[0].Selected = true;
+                Press(dialog, "removeButton");
+                lanes.SelectedIndex = 0;
+                Add(dialog, "Channel 3 (unscaled)", "Channel 5 (temperature)", "CJC 0 (temperature)");
                 Press(dialog, "okButton");
             });
             Menu("dataLoggerFileMenuItem");
@@ -170,6 +186,8 @@ namespace TracerDAQ.Tests
                 // The exported header takes lines 1 to 8; the data start on line 9.
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Comma, 9));
                 Press(dialog, "browseButton");
+                // Enter in the path box reads the file again as text.
+                Ui.KeyDown(Ui.Find<TextBox>(dialog, "sourceTextBox"), Keys.Return);
                 offered = Ui.Find<ListView>(dialog, "availableListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
                 Press(dialog, "addAllButton");
                 Press(dialog, "okButton");

@@ -1372,8 +1372,11 @@ namespace TracerDAQ.Applications
 				// The selection is copied first because refilling the list clears it.
 				channelListBox.SelectedIndices.CopyTo(numberOfChannelsSelected, 0);
 
-				// Update channel information
+				// Update channel information. The flag keeps the enable box, set there from
+				// channel 0, from being written to the channels still selected.
+				m_SelectingChannels = true;
 				InitChannels();
+				m_SelectingChannels = false;
 
 				// Select the previous channels if they exist
 				foreach (int i in numberOfChannelsSelected)
@@ -1505,7 +1508,7 @@ namespace TracerDAQ.Applications
 
 				// Enable control ranges for selected channels
 				for (int i=0;  i < channelListBox.SelectedIndices.Count; ++i)
-					SetControlRanges(i);
+					SetControlRanges(channelListBox.SelectedIndices[i]);
 			}
 		}
 
@@ -2127,7 +2130,9 @@ namespace TracerDAQ.Applications
 			// Widens these fields before the selection handler assigns another channel's values.
 			// NumericUpDown throws ArgumentOutOfRangeException for a Value outside
 			// Minimum..Maximum, so the previous channel's limits could otherwise reject the new
-			// value. DC level and the sweep frequencies are not widened here.
+			// value. The sweep frequencies are not widened here.
+			dcLevelNumericUpDown.Minimum = -Decimal.MaxValue;
+			dcLevelNumericUpDown.Maximum = Decimal.MaxValue;
 			amplitudeNumericUpDown.Minimum = -Decimal.MaxValue;
 			amplitudeNumericUpDown.Maximum = Decimal.MaxValue;
 			frequencyNumericUpDown.Minimum = -Decimal.MaxValue;

@@ -409,8 +409,9 @@ namespace TracerDAQ.Applications
             {
                 // The live setup is saved to the temp file before the data source switches to
                 // History. Close and FormClosing recall it from there, so this save must come
-                // before the history file is loaded.
-                oscilloscope1.SaveTempConfig(m_TempDirectory + ExternalFileTempConfig);
+                // before the history file is loaded, and a second history file keeps it.
+                if (oscilloscope1.DataSource != DataSource.History)
+                    oscilloscope1.SaveTempConfig(m_TempDirectory + ExternalFileTempConfig);
                 DataSource prevSource = oscilloscope1.DataSource;
                 oscilloscope1.DataSource = DataSource.History;
                 m_CurrentDataFile = m_OpenFileDlg.FileName;
@@ -854,7 +855,8 @@ namespace TracerDAQ.Applications
                             type = GetChannelType(item.Beta);
                         }
 
-                        if (type == MccDaq.ResourceType.AiChannel)
+                        // Clusters past the channel count, such as the trigger's, have no channel.
+                        if (type == MccDaq.ResourceType.AiChannel && i < oscilloscope1.ChannelGroup.NumberOfChannels)
                         {
                             oscilloscope1.ChannelGroup.channel[i].Units = "V";
                         }

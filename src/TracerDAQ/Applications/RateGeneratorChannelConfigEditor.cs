@@ -486,8 +486,11 @@ namespace TracerDAQ.Applications
                 // Save the selection first, because InitChannels clears and refills the list.
                 channelListBox.SelectedIndices.CopyTo(indexSaveArray, 0);
 
-                // re initialize the channels
+                // re initialize the channels. The flag keeps the enable box, set there from
+                // channel 0, from being written to the channels still selected.
+                m_SelectingChannels = true;
                 InitChannels();
+                m_SelectingChannels = false;
 
                 // restore the current selected indices
                 foreach (int index in indexSaveArray)

@@ -51,20 +51,20 @@ namespace TracerDAQ.Applications
                 Point[] downPoints = new Point[4];
                 // Points sit at fifths of the width and quarters of the height. For a 20x16 box at
                 // 0,0, x is 4, 8, 12, 16 and y is 12 or 4.
-                downPoints[0] = new Point(e.Bounds.X + (int)Math.Round(1 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
-                downPoints[1] = new Point(e.Bounds.X + (int)Math.Round(2 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
-                downPoints[2] = new Point(e.Bounds.X + (int)Math.Round(3 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
-                downPoints[3] = new Point(e.Bounds.X + (int)Math.Round(4 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
+                downPoints[0] = new Point(e.Bounds.X + (int)Math.Round(1 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
+                downPoints[1] = new Point(e.Bounds.X + (int)Math.Round(2 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
+                downPoints[2] = new Point(e.Bounds.X + (int)Math.Round(3 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
+                downPoints[3] = new Point(e.Bounds.X + (int)Math.Round(4 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
                 points = downPoints;
             }
 
             if ((Slope)e.Value == Slope.Rising)
             {
                 Point[] upPoints = new Point[4];
-                upPoints[0] = new Point(e.Bounds.X + (int)Math.Round(1 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
-                upPoints[1] = new Point(e.Bounds.X + (int)Math.Round(2 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
-                upPoints[2] = new Point(e.Bounds.X + (int)Math.Round(3 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
-                upPoints[3] = new Point(e.Bounds.X + (int)Math.Round(4 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
+                upPoints[0] = new Point(e.Bounds.X + (int)Math.Round(1 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
+                upPoints[1] = new Point(e.Bounds.X + (int)Math.Round(2 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(3 * (double)e.Bounds.Height / 4));
+                upPoints[2] = new Point(e.Bounds.X + (int)Math.Round(3 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
+                upPoints[3] = new Point(e.Bounds.X + (int)Math.Round(4 * (double)e.Bounds.Width / 5), e.Bounds.Y + (int)Math.Round(1 * (double)e.Bounds.Height / 4));
                 points = upPoints;
             }
             

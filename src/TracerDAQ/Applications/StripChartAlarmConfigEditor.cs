@@ -711,9 +711,10 @@ namespace TracerDAQ.Applications
 				colorButton.Enabled = false;
 			}
 
-			// Assumes the list holds at least one alarm. Selecting Alarm0 runs
-			// AlarmSelectionChanged, which loads alarm 0's values into the controls.
-			alarmsListBox.SelectedIndex = 0;
+			// Selecting Alarm0 runs AlarmSelectionChanged, which loads alarm 0's values into the
+			// controls. With no alarms nothing is selected.
+			if (alarmsListBox.Items.Count > 0)
+				alarmsListBox.SelectedIndex = 0;
 
             m_formLoading = false;
         }
@@ -742,6 +743,10 @@ namespace TracerDAQ.Applications
                     string s = "Alarm" + i.ToString();
                     alarmsListBox.Items.Add(s);
                 }
+                // The output tab's lists hold one slot per alarm, so they are rebuilt as entering
+                // the tab does.
+                if (settingsTabControl.SelectedIndex == 1)
+                    SettingsTabIndexChanged(sender, e);
 
                 // Reselect previously selected item if possible
                 foreach (int i in selectedIndices)
@@ -776,7 +781,8 @@ namespace TracerDAQ.Applications
             ListBox.SelectedIndexCollection idx = alarmsListBox.SelectedIndices;
 
             // resets the daq card value in the nums box when a new alarm is selected.
-            if (settingsTabControl.SelectedIndex == 1)
+            // Clearing the list leaves no alarm selected, and so no slot to show.
+            if (settingsTabControl.SelectedIndex == 1 && alarmsListBox.SelectedIndex >= 0)
             {
                 if (deviceList[alarmsListBox.SelectedIndex].type != MccDaq.ResourceType.None)
                 {

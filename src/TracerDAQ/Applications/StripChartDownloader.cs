@@ -1060,6 +1060,16 @@ namespace TracerDAQ.Applications
                 if (m_LaneIndex == m_maxLaneStack.Peek())
                 {
                     m_maxLaneStack.Pop();
+                    // A lower lane filled after a higher one was never pushed, so the highest
+                    // lane still in use above the new top is pushed now.
+                    for (int iLane = m_LaneIndex - 1; iLane >= 0 && (m_maxLaneStack.Count == 0 || iLane > m_maxLaneStack.Peek()); iLane--)
+                    {
+                        if (m_LaneMap[iLane].Count > 0)
+                        {
+                            m_maxLaneStack.Push(iLane);
+                            break;
+                        }
+                    }
                 }
             }
             availableListView.Sort();
@@ -1435,8 +1445,10 @@ namespace TracerDAQ.Applications
         public void ReleaseSelectedChannelData()
         {
             // The lane map is kept so MapChannelsToControl can still assign channels after the
-            // data is handed over.
+            // data is handed over. The raw text lines go now too; until then the dialog can be
+            // shown again and its OK parses them once more.
             this.m_SelectedChannelData = null;
+            this.m_ArbitraryData = null;
         }
 
         /// <summary>
@@ -1444,11 +1456,30 @@ namespace TracerDAQ.Applications
         /// </summary>
         private bool CheckSourceFile()
         {
-            // Parses the path as a binary logger file. An empty file is rejected as well as a
-            // missing one.
+            // Parses the path as the dialog's mode reads it, a text file with the delimiter and
+            // start line last chosen in the preview. An empty file is rejected as well as a
+            // missing one. As in a browse, the previous file's selection no longer applies.
             if(File.Exists(m_FilePath) && new FileInfo(m_FilePath).Length > 0)
             {
-                PopulateDialogFromBinaryFile(this.m_FilePath);
+                this.m_NumberOfAiChannelsSelected = 0;
+                this.m_NumberOfCjcChannelsSelected = 0;
+                this.m_NumberOfDioChannelsSelected = 0;
+                this.m_NumberOfAiChannels = 0;
+                this.m_NumberOfCjcChannels = 0;
+                this.m_NumberOfDioChannels = 0;
+                ClearSelectionList();
+                try
+                {
+                    if (m_mode == DownloadMode.Binary)
+                        PopulateDialogFromBinaryFile(this.m_FilePath);
+                    else
+                        PopulateDialogFromTextFile(this.m_FilePath);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "File Open Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
                 rangeGroupBox.Enabled = true;
                 unitsGroupBox.Enabled = true;
                 return true;
@@ -1952,8 +1983,6 @@ namespace TracerDAQ.Applications
                     }
                 }
             }
-            // Releases the raw lines once they are parsed.
-            m_ArbitraryData = null;
             downloadProgressBar.Increment(downloadProgressBar.Maximum - downloadProgressBar.Value);
             downloadProgressBar.PerformStep();
             System.Threading.Thread.Sleep(200);

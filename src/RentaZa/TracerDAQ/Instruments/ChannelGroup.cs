@@ -168,6 +168,23 @@ namespace RentaZa.TracerDAQ.Instruments
         }
 
         /// <summary>
+        /// Fills the slots that growing the owner's MaxChannels left null, each channel wired as
+        /// the constructors wire theirs.
+        /// </summary>
+        internal void FillChannels(IOwner owner)
+        {
+            for (int i = 0; i < this.channel.Length; i++)
+            {
+                if (this.channel[i] == null)
+                {
+                    this.channel[i] = new Channel(owner, i);
+                    this.channel[i].PropertyChanged += new PropertyChangedDelegate(OnPropertyChanged);
+                    this.channel[i].ErrorOccurred += new InternalErrorDelegate(OnErrorOccurred);
+                }
+            }
+        }
+
+        /// <summary>
         /// Relays a channel's change unchanged. With no subscribers the notification is dropped.
         /// </summary>
         private void OnPropertyChanged(ChangeNature changeNature)

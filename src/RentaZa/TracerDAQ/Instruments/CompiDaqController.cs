@@ -72,11 +72,12 @@ namespace RentaZa.TracerDAQ.Instruments
 				channelIndexes = new int[1];
 				channelInfos.Clear();
 
-				channelNumberArray[0] = 0;
+				channelNumberArray[0] = (short)channelInfoList[0].channel;
 				channelTypeArray[0] = 0;
 				channelGainArray[0] = (short)channelInfoList[0].scale;
 				channelIndexes[0] = 0;
 				aiChannelCount = 1;
+				tiChannelCount = 0;
 				channelInfos.Add(channelInfoList[0]);
 			}
 			//End Single Channel Case:
@@ -206,10 +207,10 @@ namespace RentaZa.TracerDAQ.Instruments
 									channelTypeWorkingList[x] = (short)11;
 								}
 							}
-							// On devices other than 317 and 318 a counter takes a second slot
+							// On devices other than 317 and 318 a 32-bit counter takes a second slot
 							// (type 5 or 12) holding the high word, which is added into the same
 							// output value when the scan is read.
-							if (deviceType != 317 && deviceType != 318)
+							if (deviceType != 317 && deviceType != 318 && this.counterWidth == CounterWidth.ThirtyTwo)
 							{
 								newIndex++;
 								x = converIndex[newIndex];
@@ -344,8 +345,6 @@ namespace RentaZa.TracerDAQ.Instruments
 					}
 				}
 			}
-			// In the single-channel case channelCount is 1 and tiChannelCount keeps its earlier
-			// value.
 			channelCount = channelNumberArray.Length;
 			// End of Multi channel case.
 
@@ -784,9 +783,7 @@ namespace RentaZa.TracerDAQ.Instruments
 								channelInfo = channelInfoList[channelInfoIndex];
 								if (channelInfo.dataIndex >= 0)
 								{
-									// This indexes channelTypeArray with a channelInfoList
-									// position, not with i.
-									if (channelTypeArray[channelInfoIndex] == 16)
+									if (channelTypeArray[i] == 16)
 									{
 										if (channelInfo.scale == 1)
 										{

@@ -298,7 +298,7 @@ namespace RentaZa.TracerDAQ.Instruments
         public int MaxChannels
         {
             get { return maxChannels; }
-            set { maxChannels = value; Array.Resize<Channel>(ref this.ChannelGroup.channel, maxChannels); }
+            set { maxChannels = value; Array.Resize<Channel>(ref this.ChannelGroup.channel, maxChannels); this.ChannelGroup.FillChannels(this); }
         }
 
         /// <summary>

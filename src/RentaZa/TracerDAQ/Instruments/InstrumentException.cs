@@ -14,9 +14,6 @@ namespace RentaZa.TracerDAQ.Instruments
 		private int m_ErrorCode;
 		private ErrorAction m_ErrorAction;
 
-		/// <summary>
-		/// This default stays only when the constructor returns early.
-		/// </summary>
 		private string m_ErrorMessage = new string('\0', 256);
 
 		#endregion
@@ -32,9 +29,6 @@ namespace RentaZa.TracerDAQ.Instruments
 		/// <param name="action">The error action</param>
 		public InstrumentException(InstrumentErrorCodeType type, int code, string message, ErrorAction action)
 		{
-			// A driver error with any action other than ShowErrorDialog keeps the default values:
-			// code 0 and a message of 256 null characters.
-			if (type == InstrumentErrorCodeType.UniversalLibraryErrorCode && action != ErrorAction.ShowErrorDialog) return;
 			m_ErrorType = (int)type;
 			m_ErrorCode = code;
 			m_ErrorMessage = message;

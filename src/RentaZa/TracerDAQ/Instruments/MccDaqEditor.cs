@@ -1112,8 +1112,8 @@ namespace RentaZa.TracerDAQ.Instruments
             }
             // Callers set m_isDaqChannelsValid to true before a validation pass. Each non-trigger
             // row then combines its own result into it.
-            if (m_isDaqChannelsValid && listViewItem.Text != "TRIGGER")
-                m_isDaqChannelsValid = alphaStatus && betaStatus && gammaStatus;
+            if (listViewItem.Text != "TRIGGER")
+                m_isDaqChannelsValid = m_isDaqChannelsValid && alphaStatus && betaStatus && gammaStatus;
             else
                 m_isTriggerChannelValid = alphaStatus && betaStatus && gammaStatus;
 

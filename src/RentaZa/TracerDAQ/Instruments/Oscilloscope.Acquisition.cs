@@ -799,13 +799,14 @@ namespace RentaZa.TracerDAQ.Instruments
                     ProcessInternalMeasure();
                     isDataBufferReady = false;
 
+                    // The flags follow the module that is cloned below, not the previous clone.
                     bool[] doCustomMeasureOnChannel = null;
-                    if (customMeasureModuleClone != null)
+                    if (customMeasureModule != null)
                         doCustomMeasureOnChannel = new bool[channelGroup.numberOfChannelsClone];
-                    for (int i = 0; i < maxChannels; i++)
+                    for (int i = 0; i < channelGroup.numberOfChannelsClone; i++)
                         if (channelGroup.channel[i].enabled && channelGroup.channel[i].measure)
                         {
-                            if (customMeasureModuleClone != null)
+                            if (doCustomMeasureOnChannel != null)
                                 doCustomMeasureOnChannel[i] = true;
                             isDataBufferReady = true;
                         }

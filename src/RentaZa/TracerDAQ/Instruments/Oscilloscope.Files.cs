@@ -97,11 +97,11 @@ namespace RentaZa.TracerDAQ.Instruments
 				}
 				if (exportEngine.fileFormatList.IndexOf(exportEngine.fileFormatClone) < exportEngine.internalModule.GetFileFormats().Length)
 				{
-					exportEngine.internalModule.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, deliniator, dataBuffer, 0, counter, scanRateClone, precision, null); 
+					exportEngine.internalModule.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, deliniator, dataBufferClone, 0, counter, scanRateClone, precision, null); 
 				}
 				else if (Instrument.m_edition == Edition.Professional)
 				{
-					exportEngine.customModuleClone.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, deliniator, dataBuffer, 0, counter, scanRateClone, precision, null);
+					exportEngine.customModuleClone.ProcessData(path, exportEngine.fileFormatClone, channelNames, timestamps, deliniator, dataBufferClone, 0, counter, scanRateClone, precision, null);
 				}
 			}
 			catch (Exception ex)

@@ -332,8 +332,9 @@ namespace RentaZa.TracerDAQ.Instruments
             { 
                 maxChannels = value;
                 // Resizing keeps the channel array length equal to maxChannels. Growing it adds
-                // null entries, and shrinking it drops the higher channels.
+                // new channels, and shrinking it drops the higher channels.
                 Array.Resize(ref this.ChannelGroup.channel, maxChannels);
+                this.ChannelGroup.FillChannels(this);
             }
         }
 

@@ -159,9 +159,10 @@ namespace RentaZa.TracerDAQ.Instruments
 			{
 				maxChannels = value;
 				
-				// Same resize rule as MaxLanes. Any slot added by growing stays null until it is
-				// filled, and ChannelGroup's setter writes to it by index.
+				// Same resize rule as MaxLanes. Any slot added by growing gets a new channel,
+				// since ChannelGroup's setter writes to it by index.
 				Array.Resize<Channel> (ref this.ChannelGroup.channel, maxChannels);
+				this.ChannelGroup.FillChannels(this);
 			}
 		}
 

@@ -941,12 +941,11 @@ namespace RentaZa.TracerDAQ.Instruments
             {
                 numberOfChannelsInLane = 0;
 
-                // Every visible channel in the group is collected and treated as part of this
-                // lane. The list is saved with the zoom entry so that ZoomOut can make them
-                // visible again.
+                // Every visible channel routed to this lane is collected. The list is saved with
+                // the zoom entry so that ZoomOut can make them visible again.
                 for (int channel = 0; channel < channelGroup.NumberOfChannels; channel++)
                 {
-                    if (channelGroup.channel[channel].Visible == true)
+                    if (channelGroup.channel[channel].Visible == true && (int)channelGroup.channel[channel].destinationClone == selectedLane)
                     {
                         channelsVisibleList.Add(channel);
                         numberOfChannelsInLane++;

@@ -227,10 +227,16 @@ namespace RentaZa.TracerDAQ.Instruments
          set
          {
             this.maxChannels = value;
-            // Resizing keeps existing channel objects and truncates or pads with nulls; code that
+            // Resizing keeps existing channel objects and truncates or adds new ones; code that
             // loops to maxChannels, such as OnDeviceCreate and SaveConfig, expects every slot up
-            // to this count to be filled.
+            // to this count to be filled, with a range as the constructor gives.
             Array.Resize(ref this.ChannelGroup.channel, this.maxChannels);
+            this.ChannelGroup.FillChannels(this);
+            for (int i = this.daqChannelRanges.Length; i < this.maxChannels; i++)
+            {
+               Array.Resize(ref this.daqChannelRanges, i + 1);
+               this.daqChannelRanges[i] = new Range(1e7f, 1f, false);
+            }
          }
       }
 
