@@ -941,6 +941,10 @@ namespace TracerDAQ.Applications
 
         private void ClearSelectionList()
         {
+            // The selected counts go with the selection they count.
+            this.m_NumberOfAiChannelsSelected = 0;
+            this.m_NumberOfCjcChannelsSelected = 0;
+            this.m_NumberOfDioChannelsSelected = 0;
             selectedListView.Items.Clear();
             for (int iLane = 0; iLane < m_StripChart.maxLanes; iLane++)
             {
@@ -1461,12 +1465,6 @@ namespace TracerDAQ.Applications
             // missing one. As in a browse, the previous file's selection no longer applies.
             if(File.Exists(m_FilePath) && new FileInfo(m_FilePath).Length > 0)
             {
-                this.m_NumberOfAiChannelsSelected = 0;
-                this.m_NumberOfCjcChannelsSelected = 0;
-                this.m_NumberOfDioChannelsSelected = 0;
-                this.m_NumberOfAiChannels = 0;
-                this.m_NumberOfCjcChannels = 0;
-                this.m_NumberOfDioChannels = 0;
                 ClearSelectionList();
                 try
                 {

@@ -232,9 +232,13 @@ namespace RentaZa.TracerDAQ.Instruments
             // to this count to be filled, with a range as the constructor gives.
             Array.Resize(ref this.ChannelGroup.channel, this.maxChannels);
             this.ChannelGroup.FillChannels(this);
-            for (int i = this.daqChannelRanges.Length; i < this.maxChannels; i++)
+            int rangeCount = this.daqChannelRanges.Length;
+            if (rangeCount < this.maxChannels)
             {
-               Array.Resize(ref this.daqChannelRanges, i + 1);
+               Array.Resize(ref this.daqChannelRanges, this.maxChannels);
+            }
+            for (int i = rangeCount; i < this.maxChannels; i++)
+            {
                this.daqChannelRanges[i] = new Range(1e7f, 1f, false);
             }
          }
