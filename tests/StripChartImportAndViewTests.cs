@@ -159,6 +159,25 @@ namespace TracerDAQ.Tests
 
             Assert.Equal(0.5f, chart.ScanRate);
             Assert.Equal(new[] { 2f, 3, 4, 5 }, Waveform(chart, 0));
+
+            // A file from 21:00 on the 1st to 09:00 on the 4th: a range may end at any time of a
+            // middle day.
+            DateTime evening = new DateTime(2024, 3, 1, 21, 0, 0);
+            WriteLoggerFile(file, 6 * 3600, evening, new[] { 0 }, new[] { 1 }, 0, 0, i => new float[] { i }, i => new int[0], 10);
+            Ui.WhenShown<StripChartDownloader>(dialog =>
+            {
+                Ui.AnswerFileDialog(file);
+                Press(dialog, "browseButton");
+                Ui.Find<RadioButton>(dialog, "rangeRadioButton").Checked = true;
+                Ui.Find<DateTimePicker>(dialog, "endDateDateTimePicker").Value = new DateTime(2024, 3, 2, 9, 0, 0);
+                Ui.Find<DateTimePicker>(dialog, "endTimeDateTimePicker").Value = new DateTime(2024, 3, 2, 15, 0, 0);
+                Press(dialog, "addAllButton");
+                Press(dialog, "okButton");
+            });
+            Menu("dataLoggerFileMenuItem");
+
+            // The chart shows the last samples of its scale, up to the sample before the end time.
+            Assert.Equal(2f, Waveform(chart, 0).Last());
         }
 
         [Fact]
@@ -245,10 +264,16 @@ namespace TracerDAQ.Tests
         {
             string file = Path.Combine(Root, "plain.txt");
             File.WriteAllLines(file, new[] { "time;flow;level", "00:00:00.0;1.5;-2", "00:00:00.5;1.75;-2.5", "00:00:01.0;2;-3" });
+            string logged = Path.Combine(Root, "logged.txt");
+            File.WriteAllLines(logged, new[] { "Header Size: 2", "Sampling Rate: 1", "Sample Number;Events;level", "1;;5" });
             StripChart chart = Open(Edition.Standard);
             string[] offered = null;
             Ui.WhenShown<StripChartDownloader>(dialog =>
             {
+                // A file with an events column, browsed first, leaves no events column behind.
+                Ui.AnswerFileDialog(logged, 2);
+                Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Semicolon, 4));
+                Press(dialog, "browseButton");
                 Ui.AnswerFileDialog(file, 2);
                 Ui.WhenShown<FilePreviewForm>(preview => Preview(preview, Delimiter.Semicolon, 2));
                 Press(dialog, "browseButton");
@@ -262,6 +287,7 @@ namespace TracerDAQ.Tests
             Assert.Equal(2, chart.ScanRate);
             Assert.Equal(1, chart.ChannelGroup.NumberOfChannels);
             Assert.Equal(new[] { -2f, -2.5f, -3f }, Waveform(chart, 0));
+            Assert.DoesNotContain(chart.Memos, m => m.memoType == MemoType.User);
         }
 
         [Fact]

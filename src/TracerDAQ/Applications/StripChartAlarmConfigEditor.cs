@@ -528,6 +528,7 @@ namespace TracerDAQ.Applications
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Strip Chart Alarm Settings";
             this.Load += new System.EventHandler(this.AlarmConfigurationLoad);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.AlarmConfigurationClosing);
             ((System.ComponentModel.ISupportInitialize)(this.numberOfAlarmsNumericUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.durationNumericUpDown)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.proximityNumericUpDown)).EndInit();
@@ -604,7 +605,7 @@ namespace TracerDAQ.Applications
         {
             // Writes one hardware cluster per alarm from the output-tab lists. deviceList stays
             // null until the output tab has been opened; then no cluster changes and the existing
-            // array is stored back.
+            // array is stored back. An alarm given no device on the tab keeps its stored cluster.
             int i, numberOfClusters;
 
             numberOfClusters = (deviceList != null) ? deviceList.Count : 0;
@@ -613,6 +614,8 @@ namespace TracerDAQ.Applications
 
             for (i = 0; i < numberOfClusters; i++)
             {
+                if (deviceList[i].type == MccDaq.ResourceType.None)
+                    continue;
                 // Writes into the existing cluster array, so it must have at least as many entries
                 // as deviceList. The third argument is always "Inverted".
                 clusters[i] = new ConfigCluster(deviceList[i].ToString(), channelList[i].name, "Inverted");
@@ -630,6 +633,16 @@ namespace TracerDAQ.Applications
         {
             m_StripChart.RecallTempConfig(m_TempDirectory + "TempConfig.tmp");
             this.Close();
+        }
+
+        /// <summary>
+        /// The close box closes without the Cancel button's click, so it puts the snapshot back
+        /// here. Every close but OK does.
+        /// </summary>
+        private void AlarmConfigurationClosing(object sender, FormClosingEventArgs e)
+        {
+            if (this.DialogResult != DialogResult.OK)
+                m_StripChart.RecallTempConfig(m_TempDirectory + "TempConfig.tmp");
         }
 
         //--------------------------

@@ -1415,11 +1415,12 @@ namespace TracerDAQ.Applications
                     timePicker.Value = timePicker.Value.AddDays(-1);
                 }
                 // On the file's first day the earliest time is the file start, and on its last day
-                // the latest time is the file end. Other days allow the whole day.
+                // the latest time is the file end. Other days allow the whole day, whatever time of
+                // day the date picker holds.
                 if (timePicker.Value.DayOfYear == dtp.MinDate.DayOfYear)
                 {
                     timePicker.MinDate = dtp.MinDate;
-                    timePicker.MaxDate = dtp.Value + (DateTime.MaxValue.TimeOfDay - dtp.MinDate.TimeOfDay);
+                    timePicker.MaxDate = dtp.Value + (DateTime.MaxValue.TimeOfDay - dtp.Value.TimeOfDay);
                 }
                 else if (timePicker.Value.DayOfYear == dtp.MaxDate.DayOfYear)
                 {
@@ -1429,7 +1430,7 @@ namespace TracerDAQ.Applications
                 else
                 {
                     timePicker.MinDate = dtp.Value - (dtp.Value.TimeOfDay);
-                    timePicker.MaxDate = dtp.Value + (DateTime.MaxValue.TimeOfDay - dtp.MinDate.TimeOfDay);
+                    timePicker.MaxDate = dtp.Value + (DateTime.MaxValue.TimeOfDay - dtp.Value.TimeOfDay);
                 }
                 m_adjustingTime = false;
             }
@@ -1526,9 +1527,10 @@ namespace TracerDAQ.Applications
                 m_textFileLineCount - m_startLine + 1;
             char[] delimiters = m_delimiter.ToCharArray();
             string[] columnNames;
+            // A file without a header has no events column either.
+            m_hasEventsColumn = false;
             if(m_HasGalsarenHeader)
             {
-                m_hasEventsColumn = false;
                 columnNames = GetColumnNames(delimiters);
                 int counter = 0;
                 m_eventColumn = 0;
