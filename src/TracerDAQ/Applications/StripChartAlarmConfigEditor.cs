@@ -631,13 +631,13 @@ namespace TracerDAQ.Applications
         //-------------------------
         private void AlarmConfigurationCancel(object sender, System.EventArgs e)
         {
-            m_StripChart.RecallTempConfig(m_TempDirectory + "TempConfig.tmp");
+            // AlarmConfigurationClosing puts the snapshot back.
             this.Close();
         }
 
         /// <summary>
-        /// The close box closes without the Cancel button's click, so it puts the snapshot back
-        /// here. Every close but OK does.
+        /// Every close but OK puts the snapshot back here: the Cancel button, and the close box,
+        /// which closes without the button's click.
         /// </summary>
         private void AlarmConfigurationClosing(object sender, FormClosingEventArgs e)
         {
